@@ -1,0 +1,6 @@
+using System.Resources;
+using System.Windows.Forms;
+
+namespace PlayerControl
+{
+}

@@ -1,0 +1,7 @@
+namespace RoundTableLogic
+{
+    /// <summary>
+    /// Role a participant holds within a conference.
+    /// </summary>
+    public enum Roles { Master, Chairman, Participant };
+}

@@ -1,0 +1,8 @@
+namespace ContentWindow
+{
+    /// <summary>
+    /// Represents the method that will handle disabling subtitles
+    /// </summary>
+    public delegate void DalsavexContentWindowdelegateDisableSubtitles();
+
+}

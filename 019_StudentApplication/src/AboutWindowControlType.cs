@@ -1,0 +1,35 @@
+using System.Windows.Forms;
+using GUICommon;
+using GUIControls;
+using ContentWindows;
+
+using RegistryReader;
+using StudentApplication.SupportClasses;
+
+namespace StudentApplication
+{
+    /// <summary>
+    /// About window control type definitions
+    /// </summary>
+    public enum AboutWindowControlType
+    {
+        /// <summary>
+        /// None is the default for an unset control.
+        /// </summary>
+        None,
+        LogoImage,
+        AboutText,
+        ButtonOk,
+        TitleText,
+        ProgramNameText,
+        CopyrightText,
+        TrademarkText,
+        ModuleTexts,
+        LicenseText,
+        /// <summary>
+        /// The logo entries identify image controls shown in the window.
+        /// </summary>
+        IvonaLogo,
+        NuanceLogo
+    }
+}

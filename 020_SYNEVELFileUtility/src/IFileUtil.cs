@@ -1,0 +1,390 @@
+using System;
+using System.IO;
+using SYNEVEL.FileUtility;
+using SYNEVEL.RawPacketUtility;
+
+namespace SYNEVEL.FileUtility
+{
+	/// <summary>
+	/// Facade over FileUtil: long operations are queued to the thread pool, and every FileUtil
+	/// event is raised to subscribers and then forwarded to the owner.
+	/// </summary>
+	public class IFileUtil : IFileUtilEvents, IDisposable
+	{
+		/// <summary>
+		/// Backing delegates for the five events, changed only under the synchronized add and
+		/// remove accessors.
+		/// </summary>
+		private FileUtilFolderShare dh = null;
+		private FileUtilFileListReceived di = null;
+		private FileUtilShareListReceived dj = null;
+		private FileUtilStartTransfer dk = null;
+		private FileUtilFolderUpdated dl = null;
+
+
+		private FileUtil m_FileUtil;
+		private SYNEVELCommon.IFileUtilOwner m_Owner;
+
+		/// <summary>
+		/// Subscribes to FileUtil before any call can be made, so events raised by later operations
+		/// are not lost.
+		/// </summary>
+		public IFileUtil(SYNEVELCommon.IFileUtilOwner a_Owner)
+		{
+			m_Owner = a_Owner;
+            m_FileUtil = new FileUtil(a_Owner);
+            m_FileUtil.eventStartTransfer += new FileUtilStartTransfer(OnStartTransfer);
+            m_FileUtil.eventFileListReceived += new FileUtilFileListReceived(OnFileListReceived);
+            m_FileUtil.eventShareListReceived += new FileUtilShareListReceived(OnShareListReceived);
+            m_FileUtil.eventFolderShare += new FileUtilFolderShare(OnFolderShare);
+            m_FileUtil.eventFolderUpdated += new FileUtilFolderUpdated(OnFolderUpdated);
+		}
+
+		/// <summary>
+		/// Unsubscribes with new delegate instances; this works because delegate removal matches on
+		/// target and method, not on the instance.
+		/// </summary>
+		private void dm()
+		{
+            m_FileUtil.eventStartTransfer -= new FileUtilStartTransfer(OnStartTransfer);
+            m_FileUtil.eventFileListReceived -= new FileUtilFileListReceived(OnFileListReceived);
+            m_FileUtil.eventShareListReceived -= new FileUtilShareListReceived(OnShareListReceived);
+            m_FileUtil.eventFolderShare -= new FileUtilFolderShare(OnFolderShare);
+            m_FileUtil.eventFolderUpdated -= new FileUtilFolderUpdated(OnFolderUpdated);
+			// After this, every member that uses m_FileUtil throws NullReferenceException, so
+			// Dispose must be the last call.
+			m_FileUtil = null;
+		}
+
+		/// <summary>
+		/// Close does not unsubscribe the handlers; only Dispose does.
+		/// </summary>
+		public void Close()
+		{
+			m_FileUtil.Close();
+		}
+
+		public void PassData(object a_Classroom, object a_Dest, object a_Sender, object a_Data)
+		{
+            m_FileUtil.PassData(a_Classroom, a_Dest, a_Sender, a_Data);
+		}
+
+		/// <summary>
+		/// Returns at once; FileUtil.Send runs on a pool thread, so errors surface through events
+		/// and not as exceptions to the caller.
+		/// </summary>
+		public void Send(object a_Classroom, object a_Dest, string a_RemotePath, string a_File, string a_IP, object a_Tag)
+		{
+			// The order must match the parameters of delegateSend, because DelegateArgs passes the
+			// array positionally.
+			object[] arguments = new object[6] { a_Classroom, a_Dest, a_RemotePath, a_File, a_IP, a_Tag } ;
+			DelegateArgs da = new DelegateArgs(new FileUtil.delegateSend(m_FileUtil.Send), arguments);
+			System.Threading.ThreadPool.QueueUserWorkItem(new System.Threading.WaitCallback(DelegateArgs.Invoke), da);
+		}
+
+        public void Get(object a_Classroom, object a_Dest, string a_RemotePath, string a_File, string a_IP, object a_Tag)
+        {
+            // The order must match the parameters of delegateGet.
+            object[] arguments = new object[6] { a_Classroom, a_Dest, a_RemotePath, a_File, a_IP, a_Tag };
+            DelegateArgs da = new DelegateArgs(new FileUtil.delegateGet(m_FileUtil.Get), arguments);
+            System.Threading.ThreadPool.QueueUserWorkItem(new System.Threading.WaitCallback(DelegateArgs.Invoke), da);
+        }
+
+        /// <summary>
+        /// Queued like Send and Get, so an abort may run before or after an earlier queued send has
+        /// started; pool threads give no ordering.
+        /// </summary>
+        public void AbortTransfer(string a_IP)
+        {
+            object[] arguments = new object[1] { a_IP };
+            DelegateArgs da = new DelegateArgs(new FileUtil.delegateAbortTransfer(m_FileUtil.AbortTransfer), arguments);
+            System.Threading.ThreadPool.QueueUserWorkItem(new System.Threading.WaitCallback(DelegateArgs.Invoke), da);
+        }
+
+        public void Share(object a_Classroom, object a_Dest, string a_Path, string a_Name, int a_AccessRights)
+		{
+			// a_AccessRights is boxed here; delegateShare must take an int in fifth place.
+			object[] arguments = new object[5] { a_Classroom, a_Dest, a_Path, a_Name, a_AccessRights } ;
+			DelegateArgs da = new DelegateArgs(new FileUtil.delegateShare(m_FileUtil.Share), arguments);
+			System.Threading.ThreadPool.QueueUserWorkItem(new System.Threading.WaitCallback(DelegateArgs.Invoke), da);
+		}
+
+		public void RemoveShare(object a_Classroom, object a_Dest, string a_Name)
+		{
+			object[] arguments = new object[3] { a_Classroom, a_Dest, a_Name } ;
+			DelegateArgs da = new DelegateArgs(new FileUtil.delegateRemoveShare(m_FileUtil.RemoveShare), arguments);
+			System.Threading.ThreadPool.QueueUserWorkItem(new System.Threading.WaitCallback(DelegateArgs.Invoke), da);
+		}
+
+		/// <summary>
+		/// Unlike Share, the query methods below run synchronously on the caller's thread.
+		/// </summary>
+		public IShareItem GetLocalShare(object a_Classroom, object a_Dest, string a_Path)
+		{
+            return m_FileUtil.GetLocalShare(a_Classroom, a_Dest, a_Path);
+		}
+
+		public void GetShareList(object a_Classroom, object a_Dest)
+		{
+            m_FileUtil.GetShareList(a_Classroom, a_Dest);
+		}
+
+		public void GetShareFileList(object a_Classroom, object a_Dest, string a_Path)
+		{
+            m_FileUtil.GetShareFileList(a_Classroom, a_Dest, a_Path);
+		}
+
+		public void WatchFolder(object a_Classroom, object a_Dest, string a_Path)
+		{
+            m_FileUtil.WatchFolder(a_Classroom, a_Dest, a_Path);
+		}
+
+		public void RemoveWatchFolder(object a_Classroom, object a_Dest, string a_Path)
+		{
+            m_FileUtil.RemoveWatchFolder(a_Classroom, a_Dest, a_Path);
+		}
+
+        public void ListenFolder(object a_Classroom, object a_Dest, object a_Listener, string a_RemotePath)
+        {
+            m_FileUtil.ListenFolder(a_Classroom, a_Dest, a_Listener, a_RemotePath);
+        }
+
+        public void RemoveListenFolder(object a_Classroom, object a_Dest, object a_Listener, string a_RemotePath)
+        {
+            m_FileUtil.RemoveListenFolder(a_Classroom, a_Dest, a_Listener, a_RemotePath);
+        }
+
+
+        public virtual event FileUtilFolderShare eventFolderShare
+        {
+            // Synchronized locks on this instance, so add and remove for all five events share one
+            // lock.
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
+            add
+            {
+                dh = (FileUtilFolderShare)System.Delegate.Combine(dh, value);
+            }
+
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
+            remove
+            {
+                dh = (FileUtilFolderShare)System.Delegate.Remove(dh, value);
+            }
+        }
+
+        protected virtual void raise_eventFolderShare(FolderShareEventArgs value0)
+        {
+            // Copies the delegate first so that a concurrent remove to null cannot break the null
+            // check and the call.
+            FileUtilFolderShare handler = dh;
+            if (handler != null)
+            {
+                handler(value0);
+            }
+        }
+
+        public virtual event FileUtilFileListReceived eventFileListReceived
+        {
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
+            add
+            {
+                di = (FileUtilFileListReceived)System.Delegate.Combine(di, value);
+            }
+
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
+            remove
+            {
+                di = (FileUtilFileListReceived)System.Delegate.Remove(di, value);
+            }
+        }
+
+        protected virtual void raise_eventFileListReceived(FileListReceivedEventArgs value0)
+        {
+            FileUtilFileListReceived handler = di;
+            if (handler != null)
+            {
+                handler(value0);
+            }
+        }
+
+        public virtual event FileUtilShareListReceived eventShareListReceived
+        {
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
+            add
+            {
+                dj = (FileUtilShareListReceived)System.Delegate.Combine(dj, value);
+            }
+
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
+            remove
+            {
+                dj = (FileUtilShareListReceived)System.Delegate.Remove(dj, value);
+            }
+        }
+
+        protected virtual void raise_eventShareListReceived(ShareListReceivedEventArgs value0)
+        {
+            FileUtilShareListReceived handler = dj;
+            if (handler != null)
+            {
+                handler(value0);
+            }
+        }
+
+        public virtual event FileUtilStartTransfer eventStartTransfer
+        {
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
+            add
+            {
+                dk = (FileUtilStartTransfer)System.Delegate.Combine(dk, value);
+            }
+
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
+            remove
+            {
+                dk = (FileUtilStartTransfer)System.Delegate.Remove(dk, value);
+            }
+        }
+
+        protected virtual void raise_eventStartTransfer(StartTransferEventArgs value0)
+        {
+            FileUtilStartTransfer handler = dk;
+            if (handler != null)
+            {
+                handler(value0);
+            }
+        }
+
+        public virtual event FileUtilFolderUpdated eventFolderUpdated
+        {
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
+            add
+            {
+                dl = (FileUtilFolderUpdated)System.Delegate.Combine(dl, value);
+            }
+
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
+            remove
+            {
+                dl = (FileUtilFolderUpdated)System.Delegate.Remove(dl, value);
+            }
+        }
+
+        protected virtual void raise_eventFolderUpdated(FolderUpdatedEventArgs value0)
+        {
+            FileUtilFolderUpdated handler = dl;
+            if (handler != null)
+            {
+                handler(value0);
+            }
+        }
+
+		/// <summary>
+		/// Subscribers run first and the owner second, both on the thread FileUtil raises from; an
+		/// exception in a subscriber stops the owner call.
+		/// </summary>
+		private void OnFolderUpdated(FolderUpdatedEventArgs  a_Args)
+		{
+			raise_eventFolderUpdated(a_Args);
+			// The owner may be null; events are still raised to subscribers.
+			if (m_Owner != null)
+            {
+                m_Owner.OnFolderUpdated(a_Args.Classroom, a_Args.Sender, a_Args.Path, a_Args.IsShare);
+			}
+		}
+
+		private void OnFolderShare(FolderShareEventArgs  a_Args)
+		{
+			raise_eventFolderShare(a_Args);
+			if (m_Owner != null)
+			{
+				m_Owner.OnFolderShare(a_Args.Share, a_Args.Removed);
+			}
+		}
+
+		private void OnFileListReceived(FileListReceivedEventArgs  a_Args)
+		{
+			raise_eventFileListReceived(a_Args);
+			if (m_Owner != null)
+			{
+                m_Owner.OnFileListReceived(a_Args.Classroom, a_Args.Client, a_Args.Path, a_Args.Files, a_Args.IsShare);
+			}
+		}
+
+		private void OnShareListReceived(ShareListReceivedEventArgs  a_Args)
+		{
+			raise_eventShareListReceived(a_Args);
+			if (m_Owner != null)
+            {
+                m_Owner.OnShareListReceived(a_Args.Classroom, a_Args.Destination, a_Args.Shares);
+			}
+		}
+
+
+		private void OnStartTransfer(StartTransferEventArgs  a_Args)
+		{
+			raise_eventStartTransfer(a_Args);
+			if (m_Owner != null)
+			{
+				m_Owner.OnStartTransfer(a_Args.Transfer);
+			}
+		}
+
+		#region IDisposable Members
+        /// <summary>
+        /// With false, from a finalizer, nothing is done because the handlers would belong to
+        /// another managed object.
+        /// </summary>
+        protected virtual void Dispose(bool A_0)
+        {
+            if (A_0)
+                dm();
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+            // Has no effect since there is no finalizer, but keeps a derived finalizer from
+            // running twice.
+            GC.SuppressFinalize(this);
+        }
+		#endregion
+	}
+}
+namespace SYNEVEL.FileUtility
+{
+/// <summary>
+/// A delegate type for hooking up change notifications.
+/// </summary>
+public delegate void FileUtilFolderUpdated(FolderUpdatedEventArgs  a_Args);
+
+
+/// <summary>
+/// An interface to subscribe to events
+/// </summary>
+public interface IFileUtilEvents
+{
+event FileUtilFolderShare eventFolderShare ;
+
+event FileUtilFileListReceived eventFileListReceived ;
+
+event FileUtilShareListReceived eventShareListReceived ;
+
+event FileUtilStartTransfer eventStartTransfer ;
+
+event FileUtilFolderUpdated eventFolderUpdated ;
+
+}
+/// <summary>
+/// An interface to access shared data...
+/// </summary>
+public interface IShareItem
+{
+string Path { get; set; } 
+
+string Name { get; set; } 
+
+int AccessRights { get; set; } 
+
+} // IShareItem
+}

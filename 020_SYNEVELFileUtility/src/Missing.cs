@@ -1,0 +1,8 @@
+namespace SYNEVEL.FileUtility
+{
+	public class Missing
+	{
+		public int Pos;
+		public int Len;
+	}
+}
