@@ -39,14 +39,20 @@ namespace CmdButton
         public enum ButtonClickBehaveType : int
         {
             Normal = 0,
-            Toggle = 1
+            Toggle = 1,
+            // Names of the same two behaviours used by PollQuery: a click on release, and a press
+            // that holds the button in until it is pressed again.
+            QueryMouseUpToBeClicked = Normal,
+            QueryPreMouseDownToBeClicked = Toggle
         }
 
 
         public enum ButtonStateType : int
         {
             ButtonUp,
-            ButtonDown
+            ButtonDown,
+            ButtonStateNormal = ButtonUp,
+            ButtonStateClick = ButtonDown
         }
 
 

@@ -1,0 +1,14 @@
+#!/usr/bin/env bash
+# Usage: ./start.sh NAME [args]
+# Starts program NAME (Student, ProcMaster, BlockingEntry, DriverInstaller, ...) from the build
+# output under Mono; under xvfb-run when there is no display.
+root=$(cd "$(dirname "$0")" && pwd)
+name=${1:?usage: start.sh NAME [args]}
+shift
+exe="$root/bin/$name.exe"
+[ -f "$exe" ] || { echo "no program $name in $root/bin (build with ./test.sh or dotnet build LanguageLab.sln)" >&2; exit 127; }
+export MONO_IOMAP=all
+if [ -z "${DISPLAY:-}" ] && command -v xvfb-run >/dev/null; then
+  exec xvfb-run -a mono "$exe" "$@"
+fi
+exec mono "$exe" "$@"

@@ -1,0 +1,26 @@
+#!/usr/bin/env bash
+# Builds the solution and runs every test assembly under tests/ with the xunit console runner
+# under Mono and Xvfb. Ends non-zero when the build or a test fails.
+set -u
+cd "$(dirname "$0")"
+dotnet build LanguageLab.sln -nologo -v q -clp:ErrorsOnly || { echo "build failed"; exit 1; }
+packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
+runner="$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
+passed=0 failed=0 status=0
+for dll in tests/*/bin/Debug/*.Tests.dll; do
+  [ -f "$dll" ] || continue
+  out=$(xvfb-run -a mono "$runner" "$dll" -noshadow -parallel none 2>&1)
+  code=$?
+  echo "$out"
+  summary=$(echo "$out" | grep -Eo 'Total: [0-9]+, Errors: [0-9]+, Failed: [0-9]+, Skipped: [0-9]+' | tail -1)
+  if [ -z "$summary" ]; then
+    failed=$((failed + 1)); status=1; continue
+  fi
+  read -r total errors fails skipped <<<"$(echo "$summary" | grep -Eo '[0-9]+' | tr '\n' ' ')"
+  passed=$((passed + total - errors - fails - skipped))
+  failed=$((failed + errors + fails))
+  [ "$code" -eq 0 ] || status=1
+done
+echo "$passed passed, $failed failed"
+[ "$failed" -eq 0 ] || status=1
+exit $status
