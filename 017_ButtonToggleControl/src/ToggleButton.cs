@@ -41,7 +41,7 @@ namespace ButtonToggleControl
         private System.ComponentModel.Container components;
 
         public enum ImageStatusType   { UpEnable, }
-        public enum ToggleState       { None, Up, Down }
+        public enum ToggleState       { None, Up, Down, TOGGLE_UP = Up, TOGGLE_DOWN = Down }
 
         #endregion
 
@@ -440,7 +440,11 @@ namespace ButtonToggleControl
         }
     
     }
-    public enum EventTypeButton { None, UpClicked, DownClicked }
+    /// <summary>
+    /// CLICK_UP and ToggleOn name UpClicked (the toggle has just gone down, i.e. on), CLICK_DOWN
+    /// names DownClicked.
+    /// </summary>
+    public enum EventTypeButton { None, UpClicked, DownClicked, CLICK_UP = UpClicked, CLICK_DOWN = DownClicked, ToggleOn = UpClicked }
     //Delegate Declaration
     public delegate  void MyEventHandler(object sender, MyEventArgs e);
 

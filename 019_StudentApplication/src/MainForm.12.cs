@@ -14,6 +14,7 @@ using RegistryReader;
 using STM;
 using MediaDrv;
 using GUICommon;
+using GUICommon.Enums;
 using Pridelio.Licensing;
 using STMCommon;
 using System.Management;

@@ -712,7 +712,7 @@ namespace StudentApplication
 		private string GetLiteTypeStatusText()
 		{
 			if (!IsTutorPlayer())
-				return (uiData.RecorderFeatureMode == GUICommon.Enums.RecorderFeatureMode.Lite) ?
+				return (uiData.RecorderFeatureMode == UserInterfaceData.RecorderUIMode.Lite) ?
            (rm.GetString("_LiteText").ToUpperInvariant()) : (rm.GetString("_SoloText").ToUpperInvariant());
 			else
 				return rm.GetString("activityTutorPlayer");

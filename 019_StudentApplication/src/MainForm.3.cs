@@ -98,7 +98,7 @@ namespace StudentApplication
 
 			// Set and Remove above run even when the session is locked; only Select and the naming
 			// window below are blocked by the lock.
-			if (myActivity.SessionActivityLock != LockTypes.None) return; // lock checker
+			if (myActivity.SessionActivityLock != (int)ActivityLockType.None) return; // lock checker
 
 			#endregion
 

@@ -539,7 +539,7 @@ namespace StudentApplication
             }
             uiData.audioDeviceStatus = result;
 
-            volumebar1.SetProperty(GUICommon.Enums.VolumeBarProperty.AudioStatus,
+            volumebar1.SetProperty(VolumeBarProperty.AudioStatus,
                 result.playbackOK, result.captureOK);
             playerUI.SetProperty(PlayerControl.PropertyType.AudioDevicesStatus, result.captureOK);
             playerUI.SetProperty(PlayerControl.PropertyType.LineinStatus, result.lineinOK);

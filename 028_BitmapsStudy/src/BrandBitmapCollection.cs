@@ -1,4 +1,5 @@
 using System.Drawing;
+using Brand;
 
 namespace BitmapsStudy
 {

@@ -1,6 +1,7 @@
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
+using Brand;
 
 namespace BitmapsStudy
 {

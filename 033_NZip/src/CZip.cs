@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 
 using System.IO;
-using ICSharpCode.SharpZipLibPridelio.Zip;
+using ICSharpCode.SharpZipLib.Zip;
 
 
 namespace NZip {

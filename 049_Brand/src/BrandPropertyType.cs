@@ -1,6 +1,4 @@
 using Brand;
-using BrandBitmaps;
-using CustomizableContent;
 
 namespace Brand
 {
@@ -103,6 +101,50 @@ namespace Brand
         /// </summary>
         Ivona = 289,
         Nuance = 290,
+
+        /// <summary>
+        /// Kinds the student program and BitmapsStudy ask for that had no value here.
+        /// </summary>
+        BGLessonFiles = 291,
+        BrowserBackground = 292,
+        PlayerButtonsBG = 293,
+        StatusAreaBG = 294,
+        VolumeSliderBG = 295,
+        PlayerProgressIndicator = 296,
+        PlayerModuleProgress = 297,
+        TalkingMicStart = 298,
+        SpeakingMicStart = 299,
+        TalkSpeakMicStart = 300,
+
+        /// <summary>
+        /// The student program's names for kinds above: one value each, so both reach the same image.
+        /// </summary>
+        BrandLogoStart = CompanyLogo,
+        BrandToolbarCloseStart = AppClose,
+        BrandToolbarMininmizeStart = AppMinimize,
+        PropertyTypeMainBackground = BGNone,
+        PropertyTypePlayerBackground = PlayerBG,
+        PropertyTypeCaptionBackground = BGLessonFiles,
+        PropertyTypeStatusAreaBackground = StatusAreaBG,
+        PropertyTypeNavigateAreaBackground = PlayerButtonsBG,
+        PlayerButtonAreas = PlayerButtonsBG,
+        VolumeBarBackground = VolumeSliderBG,
+        BackgroundImage = BrowserBackground,
+        bitmapPlayerMenuPlay = PlayerTab1Front,
+        bitmapPlayerMenuPlayBack = PlayerTab1Back,
+        bitmapPlayerMenuContent = PlayerTab2Front,
+        bitmapPlayerMenuContentBack = PlayerTab2Back,
+        ivonaLogoBitmap = Ivona,
+        nuanceLogoBitmap = Nuance,
+
+        /// <summary>
+        /// The button strip reads its images as TabControlStart + offset: +0..+4 the player tab
+        /// (UH, UD, D, DH, DD), +6..+12 the call button, +13..+16 the message button and
+        /// +23..+34 the follow buttons, so the start sits on PlayerButtonUH.
+        /// </summary>
+        TabsBackground = PlayerButtonU,
+        TabControlStart = PlayerButtonUH,
+        TabsEdge = PlayerButtonG,
 
     }
 

@@ -1,0 +1,12 @@
+using System;
+
+namespace SYNEVELCommon
+{
+	/// <summary>
+	/// マーカーのオーナー
+	/// </summary>
+	public interface IMarkerOwner
+	{
+		int OnMarkerClosed();
+	}
+}
