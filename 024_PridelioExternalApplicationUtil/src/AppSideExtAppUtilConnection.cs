@@ -112,7 +112,7 @@ namespace Pridelio.ExternalApplicationUtil
 
 			owner.ReceiveMessage(message.Payload, message.PayloadLength, message.MessageId, message.Classroom, message.Destination);
 
-			if (message.MessageId == (int)MessageType.Stop)
+			if (message.MessageId == (int)ExtUtilConnectionCommons.MessageId.Stop)
 			{
 				ExternalApplicationUtilLogger.WriteLog("AppSideExtAppUtilConnection.HandleMessage: Stop message received -> No action");
 			}

@@ -276,7 +276,7 @@ namespace Pridelio.ExternalApplicationUtil
 				ExternalApplicationUtilLogger.WriteLog("SYNEVELSideExtAppUtilConnection.HandleMessage: Starting to handle the message");							
 				// Start and stop messages come from the application side. They are echoed to every
 				// session of that util type and are not passed to the owner.
-				if ((message.MessageId == (int)MessageType.Start) || (message.MessageId == (int)MessageType.Stop))
+				if ((message.MessageId == (int)ExtUtilConnectionCommons.MessageId.Start) || (message.MessageId == (int)ExtUtilConnectionCommons.MessageId.Stop))
 				{	
 					ExternalApplicationUtilLogger.WriteLog("SYNEVELSideExtAppUtilConnection.HandleMessage: Start or Stop message received");													
 
@@ -292,7 +292,7 @@ namespace Pridelio.ExternalApplicationUtil
 							SendData(message.UtilId, message.UtilId, message.MessageId, null, container.Classroom, container.Session);
 							
 							// The properties are needed by the start handler, so they are sent before the queue is flushed
-							if (message.MessageId == (int)MessageType.Start)
+							if (message.MessageId == (int)ExtUtilConnectionCommons.MessageId.Start)
 							{							
 								// Send properties
 								if (container.Properties != null)
@@ -388,9 +388,9 @@ namespace Pridelio.ExternalApplicationUtil
 			ExternalApplicationUtilMessage message = new ExternalApplicationUtilMessage();
 			message.Classroom = aClassroom;
 			message.Destination = aSession;
-			// Wraps raw data in a Common-type message addressed to aSendToUtilType, then frames it
+			// Wraps raw data in a Data-type message addressed to aSendToUtilType, then frames it
 			// through the other overload.
-			message.MessageId = (int)MessageType.Common;
+			message.MessageId = (int)ExtUtilConnectionCommons.MessageId.Data;
 			message.UtilId = aSendToUtilType;
 			message.Payload = data;
 
