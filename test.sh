@@ -3,6 +3,7 @@
 # under Mono and Xvfb. Ends non-zero when the build or a test fails.
 set -u
 cd "$(dirname "$0")"
+export MONO_IOMAP=all
 dotnet build LanguageLab.sln -nologo -v q -clp:ErrorsOnly || { echo "build failed"; exit 1; }
 packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
 runner="$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
