@@ -155,6 +155,12 @@ namespace NPlayerApi
             this.Load += new System.EventHandler(this.DummyForm_Load);
         }
 
+        private void open_timer_Tick(object sender, System.EventArgs e)
+        {
+            // Hands the oldest queued request over on each tick, on the thread that owns the form.
+            FireNext();
+        }
+
         private void DummyForm_Load(object sender, System.EventArgs e)
         {
             // Keeps the helper window hidden once it loads.

@@ -51,7 +51,9 @@ namespace Pridelio.Speech
         /// </summary>
         internal SpVoice Activate()
         {
-            SpVoice voice = (SpVoice)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("96749377-3391-11D2-9EE3-00C04F797396")));
+            // SpVoice's coclass (CLSID 96749377-3391-11D2-9EE3-00C04F797396) is created through the
+            // interop type: Mono has no COM class lookup by CLSID.
+            SpVoice voice = new SpVoice();
             ISpeechObjectTokens tok = voice.GetVoices("", "");
             for (int cc = 0; cc < tok.Count; cc++)
             {

@@ -114,19 +114,17 @@ namespace TTSSettings
 			CancelButton.Location = new Point(CancelButton.Location.X, ApplyButton.Location.Y);
 			// Set up voice combo box
 			DataTable dt = new DataTable();
-			// Both columns are added with the same name, and the same name is then used for
-			// DisplayMember and ValueMember. Column 0 holds the voice name and column 1 holds the
-			// id. Changing the names here requires changing both member assignments below.
-			dt.Columns.Add(Constants.vbNullString, typeof(string));
-			dt.Columns.Add(Constants.vbNullString, typeof(string));
+			// Column 0 holds the voice name, shown, and column 1 the id, the selected value.
+			dt.Columns.Add("Name", typeof(string));
+			dt.Columns.Add("Id", typeof(string));
 			Pridelio.Speech.Voice[] voices = new Pridelio.Speech.DefaultVoiceProvider().GetAvailableVoices();
 			
 			// a - get available voices and put them in combobox
 			foreach (Pridelio.Speech.Voice v in voices)
 				dt.Rows.Add(new object[] {v.Name, v.Id});
 			VoiceComboBox.DataSource = dt;
-			VoiceComboBox.DisplayMember = Constants.vbNullString;
-			VoiceComboBox.ValueMember = Constants.vbNullString;
+			VoiceComboBox.DisplayMember = "Name";
+			VoiceComboBox.ValueMember = "Id";
 			
 			// b - Select last used voice
 			if (_settings.Voice != null)

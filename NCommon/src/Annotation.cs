@@ -1,4 +1,5 @@
 using System.Windows.Forms;
+using NSubtitles;
 
 namespace NCommon
 {
@@ -50,5 +51,49 @@ namespace NCommon
         public Control iOwner { get; set; }
         public int VideoWidth { get; set; }
         public int VideoHeight { get; set; }
+        public CSubtitles iSubtitles { get; set; }
+    }
+
+    /// <summary>
+    /// An annotation as the player engine holds it on its timeline and hands it to its callers:
+    /// the engine's own copy of what a host gave it.
+    /// </summary>
+    public class TAnnotation : CAnnotation
+    {
+        public TAnnotation()
+        {
+        }
+
+        /// <summary>
+        /// Copies what the source carries: everything of an IPlayerAnnotation, plus the state, seek
+        /// position and subtitles of a CAnnotation.
+        /// </summary>
+        public TAnnotation(IAnnotation aSource)
+        {
+            iType = aSource.iType;
+            IPlayerAnnotation player = aSource as IPlayerAnnotation;
+            if (player != null)
+            {
+                iId = player.iId;
+                iGuiSlot = player.iGuiSlot;
+                iAVQTrackType = player.iAVQTrackType;
+                iStartPos = player.iStartPos;
+                iPeriod = player.iPeriod;
+                iFilename = player.iFilename;
+                iData = player.iData;
+                iLabel = player.iLabel;
+                iForm = player.iForm;
+                iOwner = player.iOwner;
+                VideoWidth = player.VideoWidth;
+                VideoHeight = player.VideoHeight;
+            }
+            CAnnotation annotation = aSource as CAnnotation;
+            if (annotation != null)
+            {
+                iState = annotation.iState;
+                iSeekPosition = annotation.iSeekPosition;
+                iSubtitles = annotation.iSubtitles;
+            }
+        }
     }
 }

@@ -99,6 +99,9 @@ namespace NCommon
         kSaveXml = EventCall_Save_MFF_XML,
         EventCall_XmlParserReady,
         kClose = EventCall_XmlParserReady,
+        // The XML parser reads a transcript and hands its annotations to its host.
+        EventCall_Load_MFF_XML,
+        kLoadXml = EventCall_Load_MFF_XML,
     }
 
     /// <summary>
@@ -360,6 +363,15 @@ namespace NCommon
         ETypeAnnotationStopped,
         AnnotationStop = ETypeAnnotationStopped,
         EAnnotationNeedNextData,
+    }
+
+    /// <summary>
+    /// Where the player puts an annotation property: the default container, or the numbered
+    /// property container that the value is cast from.
+    /// </summary>
+    public enum TAnnotationPropertyType : uint
+    {
+        EAnnotationPropertyDefault = 0,
     }
 
     public enum TAnnotationState
