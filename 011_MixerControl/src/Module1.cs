@@ -4,17 +4,14 @@ using System.Security;
 using System.Runtime.InteropServices;
 
 internal unsafe partial class Module1 {
-    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe void* @new(uint size);
+    internal static unsafe void* @new(uint size) => (void*)Marshal.AllocHGlobal((int)size);
 
-    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe void delete(void* pointer, uint size);
+    internal static unsafe void delete(void* pointer, uint size) => Marshal.FreeHGlobal((IntPtr)pointer);
 
-    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe void DeleteArray(void* pointer);
+    internal static unsafe void DeleteArray(void* pointer) => Marshal.FreeHGlobal((IntPtr)pointer);
 
     [DllImport("winmm.dll", EntryPoint = "mixerOpen", SetLastError = true, CallingConvention = CallingConvention.StdCall)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
@@ -28,26 +25,25 @@ internal unsafe partial class Module1 {
 
     internal static unsafe void DestroyAudioDevice(MixerControl._AudioDevice* a)
     {
-        // The native record is 24 bytes with 4-byte slots: full name at 0, device name at 4, line
-        // name at 8, type at 12, default flag at 16 and hardware id at 20. Each string slot is
-        // freed only when non-null, so a record from InitAudioDevice with no strings set can be
-        // destroyed without harm.
-        char* fullName = *(char**)a;
+        // The native record holds full name, device name, line name, type, default flag and
+        // hardware id (see _AudioDevice). Each string slot is freed only when non-null, so a
+        // record from InitAudioDevice with no strings set can be destroyed without harm.
+        char* fullName = a->FullName;
         if (fullName != null) {
             DeleteArray(fullName);
         }
-        char* deviceName = *(char**)(unchecked((nint)a) + 4);
+        char* deviceName = a->DeviceName;
         if (deviceName != null) {
             DeleteArray(deviceName);
         }
-        char* lineName = *(char**)(unchecked((nint)a) + 8);
+        char* lineName = a->LineName;
         if (lineName != null) {
             DeleteArray(lineName);
         }
-        char* hardwareId = *(char**)(unchecked((nint)a) + 20);
+        char* hardwareId = a->HardwareId;
         if (hardwareId != null) {
             DeleteArray(hardwareId);
-            *(int*)(unchecked((nint)a) + 20) = 0;
+            a->HardwareId = null;
         }
     }
 
@@ -57,32 +53,33 @@ internal unsafe partial class Module1 {
     /// </summary>
     internal static unsafe MixerControl._AudioDevice* InitAudioDevice(MixerControl._AudioDevice* a)
     {
-        *(int*)a = 0;
-        *(int*)(unchecked((nint)a) + 4) = 0;
-        *(int*)(unchecked((nint)a) + 8) = 0;
-        *(int*)(unchecked((nint)a) + 20) = 0;
+        a->FullName = null;
+        a->DeviceName = null;
+        a->LineName = null;
+        a->HardwareId = null;
         return a;
     }
 
     /// <summary>
-    /// Returns a new 24-byte record that the caller owns and must release with DestroyAudioDevice.
-    /// A null managed hardware id leaves slot 20 at zero, which ToManaged turns back into null.
+    /// Returns a new record that the caller owns and must release with DestroyAudioDevice.
+    /// A null managed hardware id leaves the hardware id slot null, which ToManaged turns back
+    /// into null.
     /// </summary>
     internal static unsafe MixerControl._AudioDevice* ToNative(MixerControl.AudioDevice device)
     {
-        MixerControl._AudioDevice* a = (MixerControl._AudioDevice*)@new(24u);
+        MixerControl._AudioDevice* a = (MixerControl._AudioDevice*)@new((uint)sizeof(MixerControl._AudioDevice));
         if (a != null) {
             InitAudioDevice(a);
         }
-        *(int*)(unchecked((nint)a) + 4) = ToWcharTPointer(device.DeviceName);
-        *(int*)a = ToWcharTPointer(device.FullName);
-        *(int*)(unchecked((nint)a) + 8) = ToWcharTPointer(device.LineName);
-        *(int*)(unchecked((nint)a) + 12) = (int)device.Type;
-        *(bool*)(unchecked((nint)a) + 16) = device.IsDefault;
-        *(int*)(unchecked((nint)a) + 20) = 0;
+        a->DeviceName = ToWcharTPointer(device.DeviceName);
+        a->FullName = ToWcharTPointer(device.FullName);
+        a->LineName = ToWcharTPointer(device.LineName);
+        a->Type = (int)device.Type;
+        a->IsDefault = device.IsDefault;
+        a->HardwareId = null;
         if (device.HardwareId != (string)null)
         {
-            *(int*)(unchecked((nint)a) + 20) = ToWcharTPointer(device.HardwareId);
+            a->HardwareId = ToWcharTPointer(device.HardwareId);
         }
         return a;
     }
@@ -92,14 +89,14 @@ internal unsafe partial class Module1 {
         MixerControl.AudioDevice result = new MixerControl.AudioDevice();
         // A null name slot gives an empty string here, while the hardware id below keeps null
         // apart from empty.
-        result.DeviceName = new string(*(char**)(unchecked((nint)device) + 4));
-        result.LineName = new string(*(char**)(unchecked((nint)device) + 8));
-        result.Type = (MixerControl.DeviceType)(*(int*)(unchecked((nint)device) + 12));
-        result.FullName = new string(*(char**)device);
+        result.DeviceName = new string(device->DeviceName);
+        result.LineName = new string(device->LineName);
+        result.Type = (MixerControl.DeviceType)device->Type;
+        result.FullName = new string(device->FullName);
         // Any non-zero byte counts as default, matching the single bool byte written by ToNative.
-        result.IsDefault = *(byte*)(unchecked((nint)device) + 16) != 0;
+        result.IsDefault = *(byte*)&device->IsDefault != 0;
         result.HardwareId = null;
-        char* hardwareId = *(char**)(unchecked((nint)device) + 20);
+        char* hardwareId = device->HardwareId;
         if (hardwareId != null) {
             result.HardwareId = new string(hardwareId);
         }
@@ -107,13 +104,13 @@ internal unsafe partial class Module1 {
     }
 
     /// <summary>
-    /// Version 6 and above gets the 24-byte Core Audio mixer, which keeps the event wrapper. Older
-    /// versions get the 140-byte mixer interface. If allocation returns null, null is returned.
+    /// Version 6 and above gets the Core Audio mixer, which keeps the event wrapper. Older
+    /// versions get the XP mixer. If allocation returns null, null is returned.
     /// </summary>
     internal static unsafe MixerControl.IVolumeMixer* CreateVolumeMixer(int osVersion, MixerControl.IAudioDeviceEventInterface pWrapper)
     {
         if (osVersion >= 6) {
-            MixerControl.VolumeMixerWin7* memory = (MixerControl.VolumeMixerWin7*)@new(24u);
+            MixerControl.VolumeMixerWin7* memory = (MixerControl.VolumeMixerWin7*)@new((uint)sizeof(MixerControl.VolumeMixerWin7));
             MixerControl.VolumeMixerWin7* mixer = null;
             // The flag is set only after the constructor returns, so memory is freed in finally
             // only when construction throws, and the exception still propagates.
@@ -125,12 +122,12 @@ internal unsafe partial class Module1 {
                 constructed = true;
             } finally {
                 if (!constructed) {
-                    delete((void*)memory, 24u);
+                    delete((void*)memory, (uint)sizeof(MixerControl.VolumeMixerWin7));
                 }
             }
             return (MixerControl.IVolumeMixer*)mixer;
         }
-        MixerControl.VolumeMixerXP* xpMemory = (MixerControl.VolumeMixerXP*)@new(140u);
+        MixerControl.VolumeMixerXP* xpMemory = (MixerControl.VolumeMixerXP*)@new((uint)sizeof(MixerControl.VolumeMixerXP));
         MixerControl.VolumeMixerXP* xpMixer = null;
         bool xpConstructed = false;
         try {
@@ -140,7 +137,7 @@ internal unsafe partial class Module1 {
             xpConstructed = true;
         } finally {
             if (!xpConstructed) {
-                delete((void*)xpMemory, 140u);
+                delete((void*)xpMemory, (uint)sizeof(MixerControl.VolumeMixerXP));
             }
         }
         return (MixerControl.IVolumeMixer*)xpMixer;
@@ -225,14 +222,14 @@ internal unsafe partial class Module1 {
         try {
             // The old map is destroyed and its slot zeroed before rebuilding, so a throw while
             // rebuilding leaves null in the slot rather than a freed pointer.
-            std.DeviceInfoMap* map = *(std.DeviceInfoMap**)(unchecked((nint)a) + 12);
+            std.DeviceInfoMap* map = a->map;
             if (map != null) {
                 ClearDeviceMap((std.DeviceInfoTree*)map);
                 DeleteDeviceMap(map, 1u);
-                *(int*)(unchecked((nint)a) + 12) = 0;
+                a->map = null;
             }
             Logger.LoggerClient.Log.LogInformation("MixerControl", new string[] { "VolumeMixerWin7::RefreshWMIData Phase 1" });
-            *(int*)(unchecked((nint)a) + 12) = agr();
+            a->map = agr();
         } catch (Exception ex) {
             Logger.LoggerClient.Log.LogInformation("MixerControl", new string[] { string.Concat("Exception: ", ex.ToString()) });
         }
@@ -270,8 +267,8 @@ internal unsafe partial class Module1 {
 
     internal static unsafe void VolumeMixerWin7OnAudioDeviceEvent(MixerControl.VolumeMixerWin7* a, char* pwstrDeviceId, MixerControl._AudioEventType eventType)
     {
-        // The event target sits at offset 20 of the mixer as a GCHandle set by SetEventTarget.
-        GetEventTarget((AudioEventTargetRoot*)(unchecked((nint)a) + 20)).OnAudioDeviceEvent(pwstrDeviceId, eventType);
+        // The event target sits in the mixer as a GCHandle set by SetEventTarget.
+        GetEventTarget(&a->eventTarget).OnAudioDeviceEvent(pwstrDeviceId, eventType);
     }
 
     internal static unsafe int OnDefaultDeviceChanged(MixerControl.CMMNotificationClient* a, __MIDL___MIDL_itf_mmdeviceapi_0000_0000_0001 flow, __MIDL___MIDL_itf_mmdeviceapi_0000_0000_0002 role, char* pwstrDeviceId)
@@ -323,30 +320,30 @@ internal unsafe partial class Module1 {
 
     internal static unsafe void ClearDeviceMap(std.DeviceInfoTree* a)
     {
-        // The tree has a sentinel head node. The root is at head+4, child links are at node+0 and
-        // node+8, and a non-zero byte at node+13 marks the sentinel or nil node.
-        std.DeviceInfoNode* head = *(std.DeviceInfoNode**)a;
-        std.DeviceInfoNode* node = *(std.DeviceInfoNode**)(unchecked((nint)head) + 4);
+        // The tree has a sentinel head node. The root is the head's parent, the child links are
+        // left and right, and a non-zero isnil marks the sentinel or nil node.
+        std.DeviceInfoNode* head = a->head;
+        std.DeviceInfoNode* node = head->parent;
         // The right subtree is erased by recursion and the left chain by iteration, so recursion
         // depth follows only one side.
-        while (*(sbyte*)(unchecked((nint)node) + 13) == 0) {
-            EraseDeviceMapSubtree((std.DeviceInfoTreeValue*)a, (std.DeviceInfoNodeAllocator*)a, *(std.DeviceInfoNode**)(unchecked((nint)node) + 8));
+        while (node->isnil == 0) {
+            EraseDeviceMapSubtree((std.DeviceInfoTreeValue*)a, (std.DeviceInfoNodeAllocator*)a, node->right);
             std.DeviceInfoNode* erased = node;
-            node = *(std.DeviceInfoNode**)node;
+            node = node->left;
             yb((std.DeviceInfoNodeAllocator*)a, erased);
         }
-        *(std.DeviceInfoNode**)(unchecked((nint)head) + 4) = head;
-        *(std.DeviceInfoNode**)head = head;
-        *(std.DeviceInfoNode**)(unchecked((nint)head) + 8) = head;
-        *(int*)(unchecked((nint)a) + 4) = 0;
+        head->parent = head;
+        head->left = head;
+        head->right = head;
+        a->size = 0;
     }
 
     internal static unsafe void EraseDeviceMapSubtree(std.DeviceInfoTreeValue* a, std.DeviceInfoNodeAllocator* allocator, std.DeviceInfoNode* rootNode)
     {
-        while (*(sbyte*)(unchecked((nint)rootNode) + 13) == 0) {
-            EraseDeviceMapSubtree(a, allocator, *(std.DeviceInfoNode**)(unchecked((nint)rootNode) + 8));
+        while (rootNode->isnil == 0) {
+            EraseDeviceMapSubtree(a, allocator, rootNode->right);
             std.DeviceInfoNode* erased = rootNode;
-            rootNode = *(std.DeviceInfoNode**)rootNode;
+            rootNode = rootNode->left;
             yb(allocator, erased);
         }
     }
@@ -354,10 +351,10 @@ internal unsafe partial class Module1 {
     internal static unsafe void* DeleteDeviceMap(std.DeviceInfoMap* a, uint flags)
     {
         DestroyDeviceMap((std.DeviceInfoTree*)a);
-        // Bit 1 of the flags also frees the 8-byte map object itself. Without it, only the
-        // contents are destroyed.
+        // Bit 1 of the flags also frees the map object itself. Without it, only the contents are
+        // destroyed.
         if ((flags & 1u) != 0u) {
-            delete((void*)a, 8u);
+            delete((void*)a, (uint)sizeof(std.DeviceInfoMap));
         }
         return (void*)a;
     }
@@ -384,7 +381,7 @@ internal unsafe partial class Module1 {
         // freed.
         GCHandle handle = GCHandle.FromIntPtr(new IntPtr(*(void**)a));
         handle.Free();
-        *(int*)a = 0;
+        a->handle = null;
     }
 
     internal static unsafe AudioEventTargetRoot* SetEventTarget(AudioEventTargetRoot* a, MixerControl.IAudioDeviceEventInterface target)
@@ -400,28 +397,28 @@ internal unsafe partial class Module1 {
     {
         // Both lists start as three null pointers, which is an empty list. A failed allocation
         // leaves a null list pointer in the line.
-        std.MixerControlList* controls = (std.MixerControlList*)@new(12u);
+        std.MixerControlList* controls = (std.MixerControlList*)@new((uint)sizeof(std.MixerControlList));
         if (controls != null) {
-            *(int*)controls = 0;
-            *(int*)(unchecked((nint)controls) + 4) = 0;
-            *(int*)(unchecked((nint)controls) + 8) = 0;
+            controls->first = null;
+            controls->last = null;
+            controls->end = null;
         }
-        *(std.MixerControlList**)(unchecked((nint)a) + 288) = controls;
-        std.MixerLineList* lines = (std.MixerLineList*)@new(12u);
+        a->controls = controls;
+        std.MixerLineList* lines = (std.MixerLineList*)@new((uint)sizeof(std.MixerLineList));
         if (lines != null) {
-            *(int*)lines = 0;
-            *(int*)(unchecked((nint)lines) + 4) = 0;
-            *(int*)(unchecked((nint)lines) + 8) = 0;
+            lines->first = null;
+            lines->last = null;
+            lines->end = null;
         }
-        *(std.MixerLineList**)(unchecked((nint)a) + 292) = lines;
-        *(int*)a = 0;
+        a->lines = lines;
+        a->mixer = null;
         return a;
     }
 
     internal static unsafe MixerControl.MixerXP* InitMixerXP(MixerControl.MixerXP* a)
     {
-        *(int*)(unchecked((nint)a) + 84) = 0;
-        *(int*)a = 0;
+        a->handle = null;
+        a->lines = null;
         return a;
     }
 
@@ -433,24 +430,24 @@ internal unsafe partial class Module1 {
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool OpenMixerXP(MixerControl.MixerXP* a, uint id)
     {
-        HMIXER__** handle = (HMIXER__**)(unchecked((nint)a) + 84);
+        HMIXER__** handle = &a->handle;
         // A handle that is already open is closed first, so reopening does not leave the earlier
         // mixer handle open.
-        if (*(int*)handle != 0) {
+        if (*handle != null) {
             aak(a);
         }
-        // No callback is requested. On either failure false is returned and the caps buffer at
-        // offset 4 (80 bytes) may be partly filled.
-        if (mixerOpen(handle, id, 0u, 0u, 0u) != 0u || mixerGetDevCapsW(id, (tagMIXERCAPSW*)(unchecked((nint)a) + 4), 80u) != 0u) {
+        // No callback is requested. On either failure false is returned and the caps buffer (80
+        // bytes) may be partly filled.
+        if (mixerOpen(handle, id, 0u, 0u, 0u) != 0u || mixerGetDevCapsW(id, &a->caps, 80u) != 0u) {
             return false;
         }
-        std.MixerLineList* lines = (std.MixerLineList*)@new(12u);
+        std.MixerLineList* lines = (std.MixerLineList*)@new((uint)sizeof(std.MixerLineList));
         if (lines != null) {
-            *(int*)lines = 0;
-            *(int*)(unchecked((nint)lines) + 4) = 0;
-            *(int*)(unchecked((nint)lines) + 8) = 0;
+            lines->first = null;
+            lines->last = null;
+            lines->end = null;
         }
-        *(std.MixerLineList**)a = lines;
+        a->lines = lines;
         return true;
     }
 
@@ -464,23 +461,23 @@ internal unsafe partial class Module1 {
     internal static unsafe void VolumeMixerXPRefreshWMIData(MixerControl.VolumeMixerXP* a)
     {
         try {
-            // Each slot, 136 and then 132, is destroyed and zeroed before it is rebuilt, so an
-            // exception partway through leaves each slot null or valid. Errors are logged and not
-            // rethrown.
-            std.DeviceInfoMap* captureMap = *(std.DeviceInfoMap**)(unchecked((nint)a) + 136);
+            // Each map, capture and then playback, is destroyed and zeroed before it is rebuilt,
+            // so an exception partway through leaves each slot null or valid. Errors are logged
+            // and not rethrown.
+            std.DeviceInfoMap* captureMap = a->captureMap;
             if (captureMap != null) {
                 ClearDeviceMap((std.DeviceInfoTree*)captureMap);
                 DeleteDeviceMap(captureMap, 1u);
-                *(int*)(unchecked((nint)a) + 136) = 0;
+                a->captureMap = null;
             }
-            *(int*)(unchecked((nint)a) + 136) = ags();
-            std.DeviceInfoMap* playbackMap = *(std.DeviceInfoMap**)(unchecked((nint)a) + 132);
+            a->captureMap = ags();
+            std.DeviceInfoMap* playbackMap = a->playbackMap;
             if (playbackMap != null) {
                 ClearDeviceMap((std.DeviceInfoTree*)playbackMap);
                 DeleteDeviceMap(playbackMap, 1u);
-                *(int*)(unchecked((nint)a) + 132) = 0;
+                a->playbackMap = null;
             }
-            *(int*)(unchecked((nint)a) + 132) = agr();
+            a->playbackMap = agr();
         } catch (Exception ex) {
             Logger.LoggerClient.Log.LogError("MixerControl", new string[] { string.Concat("Exception: ", ex.ToString()) });
         }

@@ -59,6 +59,65 @@ internal class Storage
     }
 
     /// <summary>
+    /// Writes the file LoadSettings reads: each associated role of the four with its device and
+    /// volume, the sidetone (when given) and the extra values (when there are any).
+    /// </summary>
+    public static void SaveSettings(string filename, Dictionary<int, AudioDevice> associations, Dictionary<int, float> volumes, SidetoneDevice sidetoneDevice, Dictionary<string, float> extraValues)
+    {
+        StudyAudioDevice[] roles = { StudyAudioDevice.Playback, StudyAudioDevice.Microphone, StudyAudioDevice.LineIn, StudyAudioDevice.Loopback };
+        string[] names = { "Playback", "Microphone", "LineIn", "Loopback" };
+        XmlWriterSettings settings = new XmlWriterSettings();
+        settings.Indent = true;
+        using (XmlWriter writer = XmlWriter.Create(filename, settings))
+        {
+            Storage.WriteXmlHeader(writer);
+            writer.WriteStartElement("Devices");
+            for (int i = 0; i < roles.Length; i++)
+            {
+                AudioDevice device;
+                if (!associations.TryGetValue((int)roles[i], out device))
+                {
+                    continue;
+                }
+                writer.WriteStartElement(names[i]);
+                writer.WriteElementString("DeviceName", device.DeviceName);
+                writer.WriteElementString("FullName", device.FullName);
+                writer.WriteElementString("LineName", device.LineName);
+                writer.WriteElementString("Type", ((int)device.Type).ToString(CultureInfo.InvariantCulture));
+                // Each element is written, even when empty, for the reader looks for them in order.
+                writer.WriteElementString("HardWareID", device.HardwareId ?? "");
+                float volume;
+                if (volumes.TryGetValue((int)roles[i], out volume))
+                {
+                    writer.WriteElementString("Volume", volume.ToString("R", CultureInfo.InvariantCulture));
+                }
+                writer.WriteEndElement();
+            }
+            if (sidetoneDevice != null)
+            {
+                writer.WriteStartElement("Sidetone");
+                writer.WriteElementString("Muted", sidetoneDevice.IsMuted ? "1" : "0");
+                writer.WriteElementString("Volume", sidetoneDevice.Volume.ToString("R", CultureInfo.InvariantCulture));
+                writer.WriteEndElement();
+            }
+            writer.WriteEndElement();
+            if (extraValues != null && extraValues.Count > 0)
+            {
+                writer.WriteStartElement("Extras");
+                foreach (KeyValuePair<string, float> value in extraValues)
+                {
+                    writer.WriteStartElement("Property");
+                    writer.WriteElementString("Key", value.Key);
+                    writer.WriteElementString("Value", value.Value.ToString("R", CultureInfo.InvariantCulture));
+                    writer.WriteEndElement();
+                }
+                writer.WriteEndElement();
+            }
+            Storage.WriteXmlFooter(writer);
+        }
+    }
+
+    /// <summary>
     /// Opens Mixer and leaves it open. WriteXmlFooter must close it after the devices are written.
     /// </summary>
     private static void WriteXmlHeader(XmlWriter writer)
