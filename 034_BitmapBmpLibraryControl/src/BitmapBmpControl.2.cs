@@ -337,6 +337,209 @@ namespace BitmapBmpLibraryControl
             pictureBox30 = new System.Windows.Forms.PictureBox();
             pictureBox31 = new System.Windows.Forms.PictureBox();
             pictureBox32 = new System.Windows.Forms.PictureBox();
+            picBookmarkRecord = new System.Windows.Forms.PictureBox();
+            picBookmarkRecord_Disabled = new System.Windows.Forms.PictureBox();
+            picBookmarkRecord_Disabled_F = new System.Windows.Forms.PictureBox();
+            picBookmarkRecord_Disabled_Mo = new System.Windows.Forms.PictureBox();
+            picBookmarkRecord_Disabled_Mo_F = new System.Windows.Forms.PictureBox();
+            picBookmarkRecord_F = new System.Windows.Forms.PictureBox();
+            picBookmarkRecord_Mo = new System.Windows.Forms.PictureBox();
+            picBookmarkRecord_Mo_F = new System.Windows.Forms.PictureBox();
+            picBookmarkRecord_Student2 = new System.Windows.Forms.PictureBox();
+            picBookmarkRecord_Student2_F = new System.Windows.Forms.PictureBox();
+            picBookmarkRecord_Student2_Mo = new System.Windows.Forms.PictureBox();
+            picBookmarkRecord_Student2_Mo_F = new System.Windows.Forms.PictureBox();
+            picButtonControl_VistaStandard_L = new System.Windows.Forms.PictureBox();
+            picDVD_Player = new System.Windows.Forms.PictureBox();
+            picDVD_Player_F = new System.Windows.Forms.PictureBox();
+            picDVD_Player_Mo = new System.Windows.Forms.PictureBox();
+            picDVD_Player_Mo_F = new System.Windows.Forms.PictureBox();
+            picPopupMediumButtonTextureMedium1 = new System.Windows.Forms.PictureBox();
+            picPopupMediumButtonTextureMedium2 = new System.Windows.Forms.PictureBox();
+            picPopupMediumButtonTextureMedium3 = new System.Windows.Forms.PictureBox();
+            picPopupMediumButtonTextureMedium4 = new System.Windows.Forms.PictureBox();
+            picPopupMediumButtonTextureWide1 = new System.Windows.Forms.PictureBox();
+            picPopupMediumButtonTextureWide2 = new System.Windows.Forms.PictureBox();
+            picPopupMediumButtonTextureWide3 = new System.Windows.Forms.PictureBox();
+            picPopupMediumButtonTextureWide4 = new System.Windows.Forms.PictureBox();
+            picPopupSmallButtonTextureMedium1 = new System.Windows.Forms.PictureBox();
+            picPopupSmallButtonTextureMedium2 = new System.Windows.Forms.PictureBox();
+            picPopupSmallButtonTextureMedium3 = new System.Windows.Forms.PictureBox();
+            picPopupSmallButtonTextureMedium4 = new System.Windows.Forms.PictureBox();
+            picPopupSmallButtonTextureWide1 = new System.Windows.Forms.PictureBox();
+            picPopupSmallButtonTextureWide2 = new System.Windows.Forms.PictureBox();
+            picPopupSmallButtonTextureWide3 = new System.Windows.Forms.PictureBox();
+            picPopupSmallButtonTextureWide4 = new System.Windows.Forms.PictureBox();
+            picRedRoundableGreenMicIconEnumVar = new System.Windows.Forms.PictureBox();
+            picRedRoundableRedMicIconEnumVar = new System.Windows.Forms.PictureBox();
+            picRedRoundableRedMicOffIconEnumVar = new System.Windows.Forms.PictureBox();
+            picSlider_Prog_Pause_Down = new System.Windows.Forms.PictureBox();
+            picSlider_Prog_Pause_Down_First = new System.Windows.Forms.PictureBox();
+            picSlider_Prog_Pause_Up = new System.Windows.Forms.PictureBox();
+            picSlider_Prog_Pause_Up_First = new System.Windows.Forms.PictureBox();
+            picSlider_Prog_Play_Down = new System.Windows.Forms.PictureBox();
+            picSlider_Prog_Play_Down_First = new System.Windows.Forms.PictureBox();
+            picSlider_Prog_Play_Up = new System.Windows.Forms.PictureBox();
+            picSlider_Prog_Play_Up_First = new System.Windows.Forms.PictureBox();
+            picSlider_Prog_Rec_Down = new System.Windows.Forms.PictureBox();
+            picSlider_Prog_Rec_Down_First = new System.Windows.Forms.PictureBox();
+            picSlider_Prog_Rec_Up = new System.Windows.Forms.PictureBox();
+            picSlider_Prog_Rec_Up_First = new System.Windows.Forms.PictureBox();
+            picSlider_Prog_Stop_Down = new System.Windows.Forms.PictureBox();
+            picSlider_Prog_Stop_Down_First = new System.Windows.Forms.PictureBox();
+            picSlider_Prog_Stop_Up = new System.Windows.Forms.PictureBox();
+            picSlider_Prog_Stop_Up_First = new System.Windows.Forms.PictureBox();
+            picSlider_Student_Pause_Down = new System.Windows.Forms.PictureBox();
+            picSlider_Student_Pause_Down_First = new System.Windows.Forms.PictureBox();
+            picSlider_Student_Pause_Up = new System.Windows.Forms.PictureBox();
+            picSlider_Student_Pause_Up_First = new System.Windows.Forms.PictureBox();
+            picSlider_Student_Play_Down = new System.Windows.Forms.PictureBox();
+            picSlider_Student_Play_Down_First = new System.Windows.Forms.PictureBox();
+            picSlider_Student_Play_Up = new System.Windows.Forms.PictureBox();
+            picSlider_Student_Play_Up_First = new System.Windows.Forms.PictureBox();
+            picSlider_Student_Rec_Down = new System.Windows.Forms.PictureBox();
+            picSlider_Student_Rec_Down_First = new System.Windows.Forms.PictureBox();
+            picSlider_Student_Rec_Up = new System.Windows.Forms.PictureBox();
+            picSlider_Student_Rec_Up_First = new System.Windows.Forms.PictureBox();
+            picSlider_Student_Stop_Down = new System.Windows.Forms.PictureBox();
+            picSlider_Student_Stop_Down_First = new System.Windows.Forms.PictureBox();
+            picSlider_Student_Stop_Up = new System.Windows.Forms.PictureBox();
+            picSlider_Student_Stop_Up_First = new System.Windows.Forms.PictureBox();
+            picSpeak = new System.Windows.Forms.PictureBox();
+            picSpeak_Disabled = new System.Windows.Forms.PictureBox();
+            picSpeak_Disabled_F = new System.Windows.Forms.PictureBox();
+            picSpeak_Disabled_Mo = new System.Windows.Forms.PictureBox();
+            picSpeak_Disabled_Mo_F = new System.Windows.Forms.PictureBox();
+            picSpeak_F = new System.Windows.Forms.PictureBox();
+            picSpeak_Mo = new System.Windows.Forms.PictureBox();
+            picSpeak_Mo_F = new System.Windows.Forms.PictureBox();
+            picSpeak_Student_Record = new System.Windows.Forms.PictureBox();
+            picSpeak_Student_Record_F = new System.Windows.Forms.PictureBox();
+            picSpeak_Student_Record_Mo = new System.Windows.Forms.PictureBox();
+            picSpeak_Student_Record_Mo_F = new System.Windows.Forms.PictureBox();
+            picVoiceMixbar64_Slider = new System.Windows.Forms.PictureBox();
+            picVoiceMixbar64_Slider_over = new System.Windows.Forms.PictureBox();
+            picVoiceMixbar64_Slider_pressed = new System.Windows.Forms.PictureBox();
+            picattach = new System.Windows.Forms.PictureBox();
+            picattach_newfile = new System.Windows.Forms.PictureBox();
+            picattach_over = new System.Windows.Forms.PictureBox();
+            picattach_pressed = new System.Windows.Forms.PictureBox();
+            picaudio1 = new System.Windows.Forms.PictureBox();
+            picaudio1_disable = new System.Windows.Forms.PictureBox();
+            picaudio1_off = new System.Windows.Forms.PictureBox();
+            picaudio1_on = new System.Windows.Forms.PictureBox();
+            picaudio2 = new System.Windows.Forms.PictureBox();
+            picaudio2_disable = new System.Windows.Forms.PictureBox();
+            picaudio2_off = new System.Windows.Forms.PictureBox();
+            picaudio2_on = new System.Windows.Forms.PictureBox();
+            picaudio3 = new System.Windows.Forms.PictureBox();
+            picaudio3_disable = new System.Windows.Forms.PictureBox();
+            picaudio3_off = new System.Windows.Forms.PictureBox();
+            picaudio3_on = new System.Windows.Forms.PictureBox();
+            picclose = new System.Windows.Forms.PictureBox();
+            picclose_disable = new System.Windows.Forms.PictureBox();
+            picclose_on = new System.Windows.Forms.PictureBox();
+            picclose_pb = new System.Windows.Forms.PictureBox();
+            pichot_norm = new System.Windows.Forms.PictureBox();
+            pichot_norm_on = new System.Windows.Forms.PictureBox();
+            pichot_norm_pb = new System.Windows.Forms.PictureBox();
+            pichot_norm_pb_d = new System.Windows.Forms.PictureBox();
+            pickey_opened = new System.Windows.Forms.PictureBox();
+            piclogossissa_app_off_w = new System.Windows.Forms.PictureBox();
+            piclogossissa_app_onpb_w = new System.Windows.Forms.PictureBox();
+            piclogossissa_app_w = new System.Windows.Forms.PictureBox();
+            piclooking_norm = new System.Windows.Forms.PictureBox();
+            piclooking_norm_on = new System.Windows.Forms.PictureBox();
+            piclooking_norm_pb = new System.Windows.Forms.PictureBox();
+            piclooking_norm_pb_d = new System.Windows.Forms.PictureBox();
+            picmagnifier1 = new System.Windows.Forms.PictureBox();
+            picmagnifier1_disabled = new System.Windows.Forms.PictureBox();
+            picmagnifier1_on = new System.Windows.Forms.PictureBox();
+            picmagnifier1_pb = new System.Windows.Forms.PictureBox();
+            picmic_speak = new System.Windows.Forms.PictureBox();
+            picmic_talk = new System.Windows.Forms.PictureBox();
+            picmic_talk_speak = new System.Windows.Forms.PictureBox();
+            picnetwork_bad = new System.Windows.Forms.PictureBox();
+            picout_disable_pb = new System.Windows.Forms.PictureBox();
+            picout_on_pb = new System.Windows.Forms.PictureBox();
+            picout_pb = new System.Windows.Forms.PictureBox();
+            picout_pressed_pb = new System.Windows.Forms.PictureBox();
+            picrec_disabled_button = new System.Windows.Forms.PictureBox();
+            picrec_norm_button = new System.Windows.Forms.PictureBox();
+            picrec_norm_over_button = new System.Windows.Forms.PictureBox();
+            picrec_norm_pb_button = new System.Windows.Forms.PictureBox();
+            picrec_paus_button = new System.Windows.Forms.PictureBox();
+            picrec_paus_disabled_button = new System.Windows.Forms.PictureBox();
+            picrec_paus_over_button = new System.Windows.Forms.PictureBox();
+            picrec_paus_pb_button = new System.Windows.Forms.PictureBox();
+            picrec_start_button = new System.Windows.Forms.PictureBox();
+            picrec_start_disabled_button = new System.Windows.Forms.PictureBox();
+            picrec_start_over_button = new System.Windows.Forms.PictureBox();
+            picrec_start_pb_button = new System.Windows.Forms.PictureBox();
+            picrec_stop_button = new System.Windows.Forms.PictureBox();
+            picrec_stop_disabled_button = new System.Windows.Forms.PictureBox();
+            picrec_stop_over_button = new System.Windows.Forms.PictureBox();
+            picrec_stop_pb_button = new System.Windows.Forms.PictureBox();
+            picset_pb = new System.Windows.Forms.PictureBox();
+            picset_pb_dis = new System.Windows.Forms.PictureBox();
+            picset_pb_onn_pb = new System.Windows.Forms.PictureBox();
+            picset_pb_onn_pb_pb = new System.Windows.Forms.PictureBox();
+            picset_pb_onn_pp = new System.Windows.Forms.PictureBox();
+            picset_pb_onn_pp_dis = new System.Windows.Forms.PictureBox();
+            picset_pb_onn_pp_pp = new System.Windows.Forms.PictureBox();
+            picset_pb_onp = new System.Windows.Forms.PictureBox();
+            picslides = new System.Windows.Forms.PictureBox();
+            picslides_d = new System.Windows.Forms.PictureBox();
+            picslides_hover = new System.Windows.Forms.PictureBox();
+            picslides_mouse = new System.Windows.Forms.PictureBox();
+            picslides_on = new System.Windows.Forms.PictureBox();
+            picslides_on_hover = new System.Windows.Forms.PictureBox();
+            picslides_on_html = new System.Windows.Forms.PictureBox();
+            picslides_pressed = new System.Windows.Forms.PictureBox();
+            pictool_repeat = new System.Windows.Forms.PictureBox();
+            pictool_repeatd = new System.Windows.Forms.PictureBox();
+            pictool_repeatonn = new System.Windows.Forms.PictureBox();
+            pictool_repeatonpb = new System.Windows.Forms.PictureBox();
+            pictool_repeatonpb_d = new System.Windows.Forms.PictureBox();
+            pictool_repeatonpb_onn = new System.Windows.Forms.PictureBox();
+            pictool_repeatonpb_p = new System.Windows.Forms.PictureBox();
+            pictool_repeatp = new System.Windows.Forms.PictureBox();
+            picwind_microbg = new System.Windows.Forms.PictureBox();
+            picwind_microbg_disable = new System.Windows.Forms.PictureBox();
+            picwind_microbg_nof = new System.Windows.Forms.PictureBox();
+            picwind_microbg_on = new System.Windows.Forms.PictureBox();
+            picwind_microbg_on_disable = new System.Windows.Forms.PictureBox();
+            picwind_microbg_on_over = new System.Windows.Forms.PictureBox();
+            picwind_microbg_on_pressed = new System.Windows.Forms.PictureBox();
+            picwind_microbg_over = new System.Windows.Forms.PictureBox();
+            picwind_microbg_pressed = new System.Windows.Forms.PictureBox();
+            picwind_next = new System.Windows.Forms.PictureBox();
+            picwind_next_disable = new System.Windows.Forms.PictureBox();
+            picwind_next_on = new System.Windows.Forms.PictureBox();
+            picwind_next_on_over = new System.Windows.Forms.PictureBox();
+            picwind_next_on_pressed = new System.Windows.Forms.PictureBox();
+            picwind_next_over = new System.Windows.Forms.PictureBox();
+            picwind_next_pressed = new System.Windows.Forms.PictureBox();
+            picwind_puff2_ff = new System.Windows.Forms.PictureBox();
+            picwind_puff2_ff_disable = new System.Windows.Forms.PictureBox();
+            picwind_puff2_ff_over = new System.Windows.Forms.PictureBox();
+            picwind_puff2_ff_pressed = new System.Windows.Forms.PictureBox();
+            picwind_puff2_pause = new System.Windows.Forms.PictureBox();
+            picwind_puff2_play = new System.Windows.Forms.PictureBox();
+            picwind_puff2_play_over = new System.Windows.Forms.PictureBox();
+            picwind_puff2_rew = new System.Windows.Forms.PictureBox();
+            picwind_puff2_rew_disable = new System.Windows.Forms.PictureBox();
+            picwind_puff2_rew_over = new System.Windows.Forms.PictureBox();
+            picwind_puff2_rew_pressed = new System.Windows.Forms.PictureBox();
+            picwind_puff2_stop = new System.Windows.Forms.PictureBox();
+            picwind_time_c = new System.Windows.Forms.PictureBox();
+            picwind_time_cd = new System.Windows.Forms.PictureBox();
+            picwind_time_he = new System.Windows.Forms.PictureBox();
+            picwind_time_hed = new System.Windows.Forms.PictureBox();
+            picwind_time_l = new System.Windows.Forms.PictureBox();
+            picwind_time_ld = new System.Windows.Forms.PictureBox();
+            picwind_time_r = new System.Windows.Forms.PictureBox();
+            picwind_time_rd = new System.Windows.Forms.PictureBox();
             ((System.ComponentModel.ISupportInitialize)(picRightArrowP)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(picBMLeftArrowP)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(picRightArrowH)).BeginInit();
@@ -657,6 +860,209 @@ namespace BitmapBmpLibraryControl
             ((System.ComponentModel.ISupportInitialize)(pictureBox30)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(pictureBox31)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(pictureBox32)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picBookmarkRecord)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picBookmarkRecord_Disabled)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picBookmarkRecord_Disabled_F)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picBookmarkRecord_Disabled_Mo)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picBookmarkRecord_Disabled_Mo_F)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picBookmarkRecord_F)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picBookmarkRecord_Mo)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picBookmarkRecord_Mo_F)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picBookmarkRecord_Student2)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picBookmarkRecord_Student2_F)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picBookmarkRecord_Student2_Mo)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picBookmarkRecord_Student2_Mo_F)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picButtonControl_VistaStandard_L)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picDVD_Player)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picDVD_Player_F)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picDVD_Player_Mo)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picDVD_Player_Mo_F)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picPopupMediumButtonTextureMedium1)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picPopupMediumButtonTextureMedium2)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picPopupMediumButtonTextureMedium3)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picPopupMediumButtonTextureMedium4)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picPopupMediumButtonTextureWide1)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picPopupMediumButtonTextureWide2)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picPopupMediumButtonTextureWide3)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picPopupMediumButtonTextureWide4)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picPopupSmallButtonTextureMedium1)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picPopupSmallButtonTextureMedium2)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picPopupSmallButtonTextureMedium3)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picPopupSmallButtonTextureMedium4)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picPopupSmallButtonTextureWide1)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picPopupSmallButtonTextureWide2)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picPopupSmallButtonTextureWide3)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picPopupSmallButtonTextureWide4)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picRedRoundableGreenMicIconEnumVar)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picRedRoundableRedMicIconEnumVar)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picRedRoundableRedMicOffIconEnumVar)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Prog_Pause_Down)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Prog_Pause_Down_First)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Prog_Pause_Up)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Prog_Pause_Up_First)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Prog_Play_Down)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Prog_Play_Down_First)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Prog_Play_Up)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Prog_Play_Up_First)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Prog_Rec_Down)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Prog_Rec_Down_First)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Prog_Rec_Up)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Prog_Rec_Up_First)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Prog_Stop_Down)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Prog_Stop_Down_First)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Prog_Stop_Up)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Prog_Stop_Up_First)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Student_Pause_Down)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Student_Pause_Down_First)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Student_Pause_Up)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Student_Pause_Up_First)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Student_Play_Down)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Student_Play_Down_First)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Student_Play_Up)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Student_Play_Up_First)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Student_Rec_Down)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Student_Rec_Down_First)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Student_Rec_Up)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Student_Rec_Up_First)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Student_Stop_Down)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Student_Stop_Down_First)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Student_Stop_Up)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Student_Stop_Up_First)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picSpeak)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picSpeak_Disabled)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picSpeak_Disabled_F)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picSpeak_Disabled_Mo)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picSpeak_Disabled_Mo_F)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picSpeak_F)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picSpeak_Mo)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picSpeak_Mo_F)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picSpeak_Student_Record)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picSpeak_Student_Record_F)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picSpeak_Student_Record_Mo)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picSpeak_Student_Record_Mo_F)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picVoiceMixbar64_Slider)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picVoiceMixbar64_Slider_over)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picVoiceMixbar64_Slider_pressed)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picattach)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picattach_newfile)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picattach_over)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picattach_pressed)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picaudio1)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picaudio1_disable)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picaudio1_off)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picaudio1_on)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picaudio2)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picaudio2_disable)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picaudio2_off)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picaudio2_on)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picaudio3)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picaudio3_disable)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picaudio3_off)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picaudio3_on)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picclose)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picclose_disable)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picclose_on)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picclose_pb)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(pichot_norm)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(pichot_norm_on)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(pichot_norm_pb)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(pichot_norm_pb_d)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(pickey_opened)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(piclogossissa_app_off_w)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(piclogossissa_app_onpb_w)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(piclogossissa_app_w)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(piclooking_norm)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(piclooking_norm_on)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(piclooking_norm_pb)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(piclooking_norm_pb_d)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picmagnifier1)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picmagnifier1_disabled)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picmagnifier1_on)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picmagnifier1_pb)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picmic_speak)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picmic_talk)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picmic_talk_speak)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picnetwork_bad)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picout_disable_pb)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picout_on_pb)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picout_pb)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picout_pressed_pb)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picrec_disabled_button)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picrec_norm_button)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picrec_norm_over_button)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picrec_norm_pb_button)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picrec_paus_button)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picrec_paus_disabled_button)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picrec_paus_over_button)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picrec_paus_pb_button)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picrec_start_button)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picrec_start_disabled_button)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picrec_start_over_button)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picrec_start_pb_button)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picrec_stop_button)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picrec_stop_disabled_button)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picrec_stop_over_button)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picrec_stop_pb_button)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picset_pb)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picset_pb_dis)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picset_pb_onn_pb)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picset_pb_onn_pb_pb)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picset_pb_onn_pp)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picset_pb_onn_pp_dis)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picset_pb_onn_pp_pp)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picset_pb_onp)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picslides)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picslides_d)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picslides_hover)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picslides_mouse)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picslides_on)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picslides_on_hover)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picslides_on_html)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picslides_pressed)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(pictool_repeat)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(pictool_repeatd)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(pictool_repeatonn)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(pictool_repeatonpb)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(pictool_repeatonpb_d)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(pictool_repeatonpb_onn)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(pictool_repeatonpb_p)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(pictool_repeatp)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_microbg)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_microbg_disable)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_microbg_nof)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_microbg_on)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_microbg_on_disable)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_microbg_on_over)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_microbg_on_pressed)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_microbg_over)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_microbg_pressed)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_next)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_next_disable)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_next_on)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_next_on_over)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_next_on_pressed)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_next_over)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_next_pressed)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_puff2_ff)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_puff2_ff_disable)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_puff2_ff_over)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_puff2_ff_pressed)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_puff2_pause)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_puff2_play)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_puff2_play_over)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_puff2_rew)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_puff2_rew_disable)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_puff2_rew_over)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_puff2_rew_pressed)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_puff2_stop)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_time_c)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_time_cd)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_time_he)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_time_hed)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_time_l)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_time_ld)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_time_r)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_time_rd)).BeginInit();
             SuspendLayout();
             // 
             // picRightArrowP
@@ -3543,6 +3949,1833 @@ namespace BitmapBmpLibraryControl
             pictureBox32.TabIndex = 498;
             pictureBox32.TabStop = false;
             // 
+            // picBookmarkRecord
+            // 
+            picBookmarkRecord.Image = (Image)resources.GetObject("picBookmarkRecord.Image");
+            picBookmarkRecord.Location = new Point(8, 1040);
+            picBookmarkRecord.Name = "picBookmarkRecord";
+            picBookmarkRecord.Size = new Size(24, 24);
+            picBookmarkRecord.TabIndex = 728;
+            picBookmarkRecord.TabStop = false;
+            // 
+            // picBookmarkRecord_Disabled
+            // 
+            picBookmarkRecord_Disabled.Image = (Image)resources.GetObject("picBookmarkRecord_Disabled.Image");
+            picBookmarkRecord_Disabled.Location = new Point(40, 1040);
+            picBookmarkRecord_Disabled.Name = "picBookmarkRecord_Disabled";
+            picBookmarkRecord_Disabled.Size = new Size(24, 24);
+            picBookmarkRecord_Disabled.TabIndex = 729;
+            picBookmarkRecord_Disabled.TabStop = false;
+            // 
+            // picBookmarkRecord_Disabled_F
+            // 
+            picBookmarkRecord_Disabled_F.Image = (Image)resources.GetObject("picBookmarkRecord_Disabled_F.Image");
+            picBookmarkRecord_Disabled_F.Location = new Point(72, 1040);
+            picBookmarkRecord_Disabled_F.Name = "picBookmarkRecord_Disabled_F";
+            picBookmarkRecord_Disabled_F.Size = new Size(24, 24);
+            picBookmarkRecord_Disabled_F.TabIndex = 730;
+            picBookmarkRecord_Disabled_F.TabStop = false;
+            // 
+            // picBookmarkRecord_Disabled_Mo
+            // 
+            picBookmarkRecord_Disabled_Mo.Image = (Image)resources.GetObject("picBookmarkRecord_Disabled_Mo.Image");
+            picBookmarkRecord_Disabled_Mo.Location = new Point(104, 1040);
+            picBookmarkRecord_Disabled_Mo.Name = "picBookmarkRecord_Disabled_Mo";
+            picBookmarkRecord_Disabled_Mo.Size = new Size(24, 24);
+            picBookmarkRecord_Disabled_Mo.TabIndex = 731;
+            picBookmarkRecord_Disabled_Mo.TabStop = false;
+            // 
+            // picBookmarkRecord_Disabled_Mo_F
+            // 
+            picBookmarkRecord_Disabled_Mo_F.Image = (Image)resources.GetObject("picBookmarkRecord_Disabled_Mo_F.Image");
+            picBookmarkRecord_Disabled_Mo_F.Location = new Point(136, 1040);
+            picBookmarkRecord_Disabled_Mo_F.Name = "picBookmarkRecord_Disabled_Mo_F";
+            picBookmarkRecord_Disabled_Mo_F.Size = new Size(24, 24);
+            picBookmarkRecord_Disabled_Mo_F.TabIndex = 732;
+            picBookmarkRecord_Disabled_Mo_F.TabStop = false;
+            // 
+            // picBookmarkRecord_F
+            // 
+            picBookmarkRecord_F.Image = (Image)resources.GetObject("picBookmarkRecord_F.Image");
+            picBookmarkRecord_F.Location = new Point(168, 1040);
+            picBookmarkRecord_F.Name = "picBookmarkRecord_F";
+            picBookmarkRecord_F.Size = new Size(24, 24);
+            picBookmarkRecord_F.TabIndex = 733;
+            picBookmarkRecord_F.TabStop = false;
+            // 
+            // picBookmarkRecord_Mo
+            // 
+            picBookmarkRecord_Mo.Image = (Image)resources.GetObject("picBookmarkRecord_Mo.Image");
+            picBookmarkRecord_Mo.Location = new Point(200, 1040);
+            picBookmarkRecord_Mo.Name = "picBookmarkRecord_Mo";
+            picBookmarkRecord_Mo.Size = new Size(24, 24);
+            picBookmarkRecord_Mo.TabIndex = 734;
+            picBookmarkRecord_Mo.TabStop = false;
+            // 
+            // picBookmarkRecord_Mo_F
+            // 
+            picBookmarkRecord_Mo_F.Image = (Image)resources.GetObject("picBookmarkRecord_Mo_F.Image");
+            picBookmarkRecord_Mo_F.Location = new Point(232, 1040);
+            picBookmarkRecord_Mo_F.Name = "picBookmarkRecord_Mo_F";
+            picBookmarkRecord_Mo_F.Size = new Size(24, 24);
+            picBookmarkRecord_Mo_F.TabIndex = 735;
+            picBookmarkRecord_Mo_F.TabStop = false;
+            // 
+            // picBookmarkRecord_Student2
+            // 
+            picBookmarkRecord_Student2.Image = (Image)resources.GetObject("picBookmarkRecord_Student2.Image");
+            picBookmarkRecord_Student2.Location = new Point(264, 1040);
+            picBookmarkRecord_Student2.Name = "picBookmarkRecord_Student2";
+            picBookmarkRecord_Student2.Size = new Size(24, 24);
+            picBookmarkRecord_Student2.TabIndex = 736;
+            picBookmarkRecord_Student2.TabStop = false;
+            // 
+            // picBookmarkRecord_Student2_F
+            // 
+            picBookmarkRecord_Student2_F.Image = (Image)resources.GetObject("picBookmarkRecord_Student2_F.Image");
+            picBookmarkRecord_Student2_F.Location = new Point(296, 1040);
+            picBookmarkRecord_Student2_F.Name = "picBookmarkRecord_Student2_F";
+            picBookmarkRecord_Student2_F.Size = new Size(24, 24);
+            picBookmarkRecord_Student2_F.TabIndex = 737;
+            picBookmarkRecord_Student2_F.TabStop = false;
+            // 
+            // picBookmarkRecord_Student2_Mo
+            // 
+            picBookmarkRecord_Student2_Mo.Image = (Image)resources.GetObject("picBookmarkRecord_Student2_Mo.Image");
+            picBookmarkRecord_Student2_Mo.Location = new Point(328, 1040);
+            picBookmarkRecord_Student2_Mo.Name = "picBookmarkRecord_Student2_Mo";
+            picBookmarkRecord_Student2_Mo.Size = new Size(24, 24);
+            picBookmarkRecord_Student2_Mo.TabIndex = 738;
+            picBookmarkRecord_Student2_Mo.TabStop = false;
+            // 
+            // picBookmarkRecord_Student2_Mo_F
+            // 
+            picBookmarkRecord_Student2_Mo_F.Image = (Image)resources.GetObject("picBookmarkRecord_Student2_Mo_F.Image");
+            picBookmarkRecord_Student2_Mo_F.Location = new Point(360, 1040);
+            picBookmarkRecord_Student2_Mo_F.Name = "picBookmarkRecord_Student2_Mo_F";
+            picBookmarkRecord_Student2_Mo_F.Size = new Size(24, 24);
+            picBookmarkRecord_Student2_Mo_F.TabIndex = 739;
+            picBookmarkRecord_Student2_Mo_F.TabStop = false;
+            // 
+            // picButtonControl_VistaStandard_L
+            // 
+            picButtonControl_VistaStandard_L.Image = (Image)resources.GetObject("picButtonControl_VistaStandard_L.Image");
+            picButtonControl_VistaStandard_L.Location = new Point(392, 1040);
+            picButtonControl_VistaStandard_L.Name = "picButtonControl_VistaStandard_L";
+            picButtonControl_VistaStandard_L.Size = new Size(24, 24);
+            picButtonControl_VistaStandard_L.TabIndex = 740;
+            picButtonControl_VistaStandard_L.TabStop = false;
+            // 
+            // picDVD_Player
+            // 
+            picDVD_Player.Image = (Image)resources.GetObject("picDVD_Player.Image");
+            picDVD_Player.Location = new Point(424, 1040);
+            picDVD_Player.Name = "picDVD_Player";
+            picDVD_Player.Size = new Size(24, 24);
+            picDVD_Player.TabIndex = 741;
+            picDVD_Player.TabStop = false;
+            // 
+            // picDVD_Player_F
+            // 
+            picDVD_Player_F.Image = (Image)resources.GetObject("picDVD_Player_F.Image");
+            picDVD_Player_F.Location = new Point(456, 1040);
+            picDVD_Player_F.Name = "picDVD_Player_F";
+            picDVD_Player_F.Size = new Size(24, 24);
+            picDVD_Player_F.TabIndex = 742;
+            picDVD_Player_F.TabStop = false;
+            // 
+            // picDVD_Player_Mo
+            // 
+            picDVD_Player_Mo.Image = (Image)resources.GetObject("picDVD_Player_Mo.Image");
+            picDVD_Player_Mo.Location = new Point(488, 1040);
+            picDVD_Player_Mo.Name = "picDVD_Player_Mo";
+            picDVD_Player_Mo.Size = new Size(24, 24);
+            picDVD_Player_Mo.TabIndex = 743;
+            picDVD_Player_Mo.TabStop = false;
+            // 
+            // picDVD_Player_Mo_F
+            // 
+            picDVD_Player_Mo_F.Image = (Image)resources.GetObject("picDVD_Player_Mo_F.Image");
+            picDVD_Player_Mo_F.Location = new Point(520, 1040);
+            picDVD_Player_Mo_F.Name = "picDVD_Player_Mo_F";
+            picDVD_Player_Mo_F.Size = new Size(24, 24);
+            picDVD_Player_Mo_F.TabIndex = 744;
+            picDVD_Player_Mo_F.TabStop = false;
+            // 
+            // picPopupMediumButtonTextureMedium1
+            // 
+            picPopupMediumButtonTextureMedium1.Image = (Image)resources.GetObject("picPopupMediumButtonTextureMedium1.Image");
+            picPopupMediumButtonTextureMedium1.Location = new Point(552, 1040);
+            picPopupMediumButtonTextureMedium1.Name = "picPopupMediumButtonTextureMedium1";
+            picPopupMediumButtonTextureMedium1.Size = new Size(24, 24);
+            picPopupMediumButtonTextureMedium1.TabIndex = 745;
+            picPopupMediumButtonTextureMedium1.TabStop = false;
+            // 
+            // picPopupMediumButtonTextureMedium2
+            // 
+            picPopupMediumButtonTextureMedium2.Image = (Image)resources.GetObject("picPopupMediumButtonTextureMedium2.Image");
+            picPopupMediumButtonTextureMedium2.Location = new Point(584, 1040);
+            picPopupMediumButtonTextureMedium2.Name = "picPopupMediumButtonTextureMedium2";
+            picPopupMediumButtonTextureMedium2.Size = new Size(24, 24);
+            picPopupMediumButtonTextureMedium2.TabIndex = 746;
+            picPopupMediumButtonTextureMedium2.TabStop = false;
+            // 
+            // picPopupMediumButtonTextureMedium3
+            // 
+            picPopupMediumButtonTextureMedium3.Image = (Image)resources.GetObject("picPopupMediumButtonTextureMedium3.Image");
+            picPopupMediumButtonTextureMedium3.Location = new Point(616, 1040);
+            picPopupMediumButtonTextureMedium3.Name = "picPopupMediumButtonTextureMedium3";
+            picPopupMediumButtonTextureMedium3.Size = new Size(24, 24);
+            picPopupMediumButtonTextureMedium3.TabIndex = 747;
+            picPopupMediumButtonTextureMedium3.TabStop = false;
+            // 
+            // picPopupMediumButtonTextureMedium4
+            // 
+            picPopupMediumButtonTextureMedium4.Image = (Image)resources.GetObject("picPopupMediumButtonTextureMedium4.Image");
+            picPopupMediumButtonTextureMedium4.Location = new Point(648, 1040);
+            picPopupMediumButtonTextureMedium4.Name = "picPopupMediumButtonTextureMedium4";
+            picPopupMediumButtonTextureMedium4.Size = new Size(24, 24);
+            picPopupMediumButtonTextureMedium4.TabIndex = 748;
+            picPopupMediumButtonTextureMedium4.TabStop = false;
+            // 
+            // picPopupMediumButtonTextureWide1
+            // 
+            picPopupMediumButtonTextureWide1.Image = (Image)resources.GetObject("picPopupMediumButtonTextureWide1.Image");
+            picPopupMediumButtonTextureWide1.Location = new Point(680, 1040);
+            picPopupMediumButtonTextureWide1.Name = "picPopupMediumButtonTextureWide1";
+            picPopupMediumButtonTextureWide1.Size = new Size(24, 24);
+            picPopupMediumButtonTextureWide1.TabIndex = 749;
+            picPopupMediumButtonTextureWide1.TabStop = false;
+            // 
+            // picPopupMediumButtonTextureWide2
+            // 
+            picPopupMediumButtonTextureWide2.Image = (Image)resources.GetObject("picPopupMediumButtonTextureWide2.Image");
+            picPopupMediumButtonTextureWide2.Location = new Point(712, 1040);
+            picPopupMediumButtonTextureWide2.Name = "picPopupMediumButtonTextureWide2";
+            picPopupMediumButtonTextureWide2.Size = new Size(24, 24);
+            picPopupMediumButtonTextureWide2.TabIndex = 750;
+            picPopupMediumButtonTextureWide2.TabStop = false;
+            // 
+            // picPopupMediumButtonTextureWide3
+            // 
+            picPopupMediumButtonTextureWide3.Image = (Image)resources.GetObject("picPopupMediumButtonTextureWide3.Image");
+            picPopupMediumButtonTextureWide3.Location = new Point(744, 1040);
+            picPopupMediumButtonTextureWide3.Name = "picPopupMediumButtonTextureWide3";
+            picPopupMediumButtonTextureWide3.Size = new Size(24, 24);
+            picPopupMediumButtonTextureWide3.TabIndex = 751;
+            picPopupMediumButtonTextureWide3.TabStop = false;
+            // 
+            // picPopupMediumButtonTextureWide4
+            // 
+            picPopupMediumButtonTextureWide4.Image = (Image)resources.GetObject("picPopupMediumButtonTextureWide4.Image");
+            picPopupMediumButtonTextureWide4.Location = new Point(776, 1040);
+            picPopupMediumButtonTextureWide4.Name = "picPopupMediumButtonTextureWide4";
+            picPopupMediumButtonTextureWide4.Size = new Size(24, 24);
+            picPopupMediumButtonTextureWide4.TabIndex = 752;
+            picPopupMediumButtonTextureWide4.TabStop = false;
+            // 
+            // picPopupSmallButtonTextureMedium1
+            // 
+            picPopupSmallButtonTextureMedium1.Image = (Image)resources.GetObject("picPopupSmallButtonTextureMedium1.Image");
+            picPopupSmallButtonTextureMedium1.Location = new Point(808, 1040);
+            picPopupSmallButtonTextureMedium1.Name = "picPopupSmallButtonTextureMedium1";
+            picPopupSmallButtonTextureMedium1.Size = new Size(24, 24);
+            picPopupSmallButtonTextureMedium1.TabIndex = 753;
+            picPopupSmallButtonTextureMedium1.TabStop = false;
+            // 
+            // picPopupSmallButtonTextureMedium2
+            // 
+            picPopupSmallButtonTextureMedium2.Image = (Image)resources.GetObject("picPopupSmallButtonTextureMedium2.Image");
+            picPopupSmallButtonTextureMedium2.Location = new Point(840, 1040);
+            picPopupSmallButtonTextureMedium2.Name = "picPopupSmallButtonTextureMedium2";
+            picPopupSmallButtonTextureMedium2.Size = new Size(24, 24);
+            picPopupSmallButtonTextureMedium2.TabIndex = 754;
+            picPopupSmallButtonTextureMedium2.TabStop = false;
+            // 
+            // picPopupSmallButtonTextureMedium3
+            // 
+            picPopupSmallButtonTextureMedium3.Image = (Image)resources.GetObject("picPopupSmallButtonTextureMedium3.Image");
+            picPopupSmallButtonTextureMedium3.Location = new Point(872, 1040);
+            picPopupSmallButtonTextureMedium3.Name = "picPopupSmallButtonTextureMedium3";
+            picPopupSmallButtonTextureMedium3.Size = new Size(24, 24);
+            picPopupSmallButtonTextureMedium3.TabIndex = 755;
+            picPopupSmallButtonTextureMedium3.TabStop = false;
+            // 
+            // picPopupSmallButtonTextureMedium4
+            // 
+            picPopupSmallButtonTextureMedium4.Image = (Image)resources.GetObject("picPopupSmallButtonTextureMedium4.Image");
+            picPopupSmallButtonTextureMedium4.Location = new Point(904, 1040);
+            picPopupSmallButtonTextureMedium4.Name = "picPopupSmallButtonTextureMedium4";
+            picPopupSmallButtonTextureMedium4.Size = new Size(24, 24);
+            picPopupSmallButtonTextureMedium4.TabIndex = 756;
+            picPopupSmallButtonTextureMedium4.TabStop = false;
+            // 
+            // picPopupSmallButtonTextureWide1
+            // 
+            picPopupSmallButtonTextureWide1.Image = (Image)resources.GetObject("picPopupSmallButtonTextureWide1.Image");
+            picPopupSmallButtonTextureWide1.Location = new Point(936, 1040);
+            picPopupSmallButtonTextureWide1.Name = "picPopupSmallButtonTextureWide1";
+            picPopupSmallButtonTextureWide1.Size = new Size(24, 24);
+            picPopupSmallButtonTextureWide1.TabIndex = 757;
+            picPopupSmallButtonTextureWide1.TabStop = false;
+            // 
+            // picPopupSmallButtonTextureWide2
+            // 
+            picPopupSmallButtonTextureWide2.Image = (Image)resources.GetObject("picPopupSmallButtonTextureWide2.Image");
+            picPopupSmallButtonTextureWide2.Location = new Point(968, 1040);
+            picPopupSmallButtonTextureWide2.Name = "picPopupSmallButtonTextureWide2";
+            picPopupSmallButtonTextureWide2.Size = new Size(24, 24);
+            picPopupSmallButtonTextureWide2.TabIndex = 758;
+            picPopupSmallButtonTextureWide2.TabStop = false;
+            // 
+            // picPopupSmallButtonTextureWide3
+            // 
+            picPopupSmallButtonTextureWide3.Image = (Image)resources.GetObject("picPopupSmallButtonTextureWide3.Image");
+            picPopupSmallButtonTextureWide3.Location = new Point(1000, 1040);
+            picPopupSmallButtonTextureWide3.Name = "picPopupSmallButtonTextureWide3";
+            picPopupSmallButtonTextureWide3.Size = new Size(24, 24);
+            picPopupSmallButtonTextureWide3.TabIndex = 759;
+            picPopupSmallButtonTextureWide3.TabStop = false;
+            // 
+            // picPopupSmallButtonTextureWide4
+            // 
+            picPopupSmallButtonTextureWide4.Image = (Image)resources.GetObject("picPopupSmallButtonTextureWide4.Image");
+            picPopupSmallButtonTextureWide4.Location = new Point(1032, 1040);
+            picPopupSmallButtonTextureWide4.Name = "picPopupSmallButtonTextureWide4";
+            picPopupSmallButtonTextureWide4.Size = new Size(24, 24);
+            picPopupSmallButtonTextureWide4.TabIndex = 760;
+            picPopupSmallButtonTextureWide4.TabStop = false;
+            // 
+            // picRedRoundableGreenMicIconEnumVar
+            // 
+            picRedRoundableGreenMicIconEnumVar.Image = (Image)resources.GetObject("picRedRoundableGreenMicIconEnumVar.Image");
+            picRedRoundableGreenMicIconEnumVar.Location = new Point(1064, 1040);
+            picRedRoundableGreenMicIconEnumVar.Name = "picRedRoundableGreenMicIconEnumVar";
+            picRedRoundableGreenMicIconEnumVar.Size = new Size(24, 24);
+            picRedRoundableGreenMicIconEnumVar.TabIndex = 761;
+            picRedRoundableGreenMicIconEnumVar.TabStop = false;
+            // 
+            // picRedRoundableRedMicIconEnumVar
+            // 
+            picRedRoundableRedMicIconEnumVar.Image = (Image)resources.GetObject("picRedRoundableRedMicIconEnumVar.Image");
+            picRedRoundableRedMicIconEnumVar.Location = new Point(1096, 1040);
+            picRedRoundableRedMicIconEnumVar.Name = "picRedRoundableRedMicIconEnumVar";
+            picRedRoundableRedMicIconEnumVar.Size = new Size(24, 24);
+            picRedRoundableRedMicIconEnumVar.TabIndex = 762;
+            picRedRoundableRedMicIconEnumVar.TabStop = false;
+            // 
+            // picRedRoundableRedMicOffIconEnumVar
+            // 
+            picRedRoundableRedMicOffIconEnumVar.Image = (Image)resources.GetObject("picRedRoundableRedMicOffIconEnumVar.Image");
+            picRedRoundableRedMicOffIconEnumVar.Location = new Point(1128, 1040);
+            picRedRoundableRedMicOffIconEnumVar.Name = "picRedRoundableRedMicOffIconEnumVar";
+            picRedRoundableRedMicOffIconEnumVar.Size = new Size(24, 24);
+            picRedRoundableRedMicOffIconEnumVar.TabIndex = 763;
+            picRedRoundableRedMicOffIconEnumVar.TabStop = false;
+            // 
+            // picSlider_Prog_Pause_Down
+            // 
+            picSlider_Prog_Pause_Down.Image = (Image)resources.GetObject("picSlider_Prog_Pause_Down.Image");
+            picSlider_Prog_Pause_Down.Location = new Point(1160, 1040);
+            picSlider_Prog_Pause_Down.Name = "picSlider_Prog_Pause_Down";
+            picSlider_Prog_Pause_Down.Size = new Size(24, 24);
+            picSlider_Prog_Pause_Down.TabIndex = 764;
+            picSlider_Prog_Pause_Down.TabStop = false;
+            // 
+            // picSlider_Prog_Pause_Down_First
+            // 
+            picSlider_Prog_Pause_Down_First.Image = (Image)resources.GetObject("picSlider_Prog_Pause_Down_First.Image");
+            picSlider_Prog_Pause_Down_First.Location = new Point(1192, 1040);
+            picSlider_Prog_Pause_Down_First.Name = "picSlider_Prog_Pause_Down_First";
+            picSlider_Prog_Pause_Down_First.Size = new Size(24, 24);
+            picSlider_Prog_Pause_Down_First.TabIndex = 765;
+            picSlider_Prog_Pause_Down_First.TabStop = false;
+            // 
+            // picSlider_Prog_Pause_Up
+            // 
+            picSlider_Prog_Pause_Up.Image = (Image)resources.GetObject("picSlider_Prog_Pause_Up.Image");
+            picSlider_Prog_Pause_Up.Location = new Point(1224, 1040);
+            picSlider_Prog_Pause_Up.Name = "picSlider_Prog_Pause_Up";
+            picSlider_Prog_Pause_Up.Size = new Size(24, 24);
+            picSlider_Prog_Pause_Up.TabIndex = 766;
+            picSlider_Prog_Pause_Up.TabStop = false;
+            // 
+            // picSlider_Prog_Pause_Up_First
+            // 
+            picSlider_Prog_Pause_Up_First.Image = (Image)resources.GetObject("picSlider_Prog_Pause_Up_First.Image");
+            picSlider_Prog_Pause_Up_First.Location = new Point(1256, 1040);
+            picSlider_Prog_Pause_Up_First.Name = "picSlider_Prog_Pause_Up_First";
+            picSlider_Prog_Pause_Up_First.Size = new Size(24, 24);
+            picSlider_Prog_Pause_Up_First.TabIndex = 767;
+            picSlider_Prog_Pause_Up_First.TabStop = false;
+            // 
+            // picSlider_Prog_Play_Down
+            // 
+            picSlider_Prog_Play_Down.Image = (Image)resources.GetObject("picSlider_Prog_Play_Down.Image");
+            picSlider_Prog_Play_Down.Location = new Point(1288, 1040);
+            picSlider_Prog_Play_Down.Name = "picSlider_Prog_Play_Down";
+            picSlider_Prog_Play_Down.Size = new Size(24, 24);
+            picSlider_Prog_Play_Down.TabIndex = 768;
+            picSlider_Prog_Play_Down.TabStop = false;
+            // 
+            // picSlider_Prog_Play_Down_First
+            // 
+            picSlider_Prog_Play_Down_First.Image = (Image)resources.GetObject("picSlider_Prog_Play_Down_First.Image");
+            picSlider_Prog_Play_Down_First.Location = new Point(1320, 1040);
+            picSlider_Prog_Play_Down_First.Name = "picSlider_Prog_Play_Down_First";
+            picSlider_Prog_Play_Down_First.Size = new Size(24, 24);
+            picSlider_Prog_Play_Down_First.TabIndex = 769;
+            picSlider_Prog_Play_Down_First.TabStop = false;
+            // 
+            // picSlider_Prog_Play_Up
+            // 
+            picSlider_Prog_Play_Up.Image = (Image)resources.GetObject("picSlider_Prog_Play_Up.Image");
+            picSlider_Prog_Play_Up.Location = new Point(1352, 1040);
+            picSlider_Prog_Play_Up.Name = "picSlider_Prog_Play_Up";
+            picSlider_Prog_Play_Up.Size = new Size(24, 24);
+            picSlider_Prog_Play_Up.TabIndex = 770;
+            picSlider_Prog_Play_Up.TabStop = false;
+            // 
+            // picSlider_Prog_Play_Up_First
+            // 
+            picSlider_Prog_Play_Up_First.Image = (Image)resources.GetObject("picSlider_Prog_Play_Up_First.Image");
+            picSlider_Prog_Play_Up_First.Location = new Point(1384, 1040);
+            picSlider_Prog_Play_Up_First.Name = "picSlider_Prog_Play_Up_First";
+            picSlider_Prog_Play_Up_First.Size = new Size(24, 24);
+            picSlider_Prog_Play_Up_First.TabIndex = 771;
+            picSlider_Prog_Play_Up_First.TabStop = false;
+            // 
+            // picSlider_Prog_Rec_Down
+            // 
+            picSlider_Prog_Rec_Down.Image = (Image)resources.GetObject("picSlider_Prog_Rec_Down.Image");
+            picSlider_Prog_Rec_Down.Location = new Point(1416, 1040);
+            picSlider_Prog_Rec_Down.Name = "picSlider_Prog_Rec_Down";
+            picSlider_Prog_Rec_Down.Size = new Size(24, 24);
+            picSlider_Prog_Rec_Down.TabIndex = 772;
+            picSlider_Prog_Rec_Down.TabStop = false;
+            // 
+            // picSlider_Prog_Rec_Down_First
+            // 
+            picSlider_Prog_Rec_Down_First.Image = (Image)resources.GetObject("picSlider_Prog_Rec_Down_First.Image");
+            picSlider_Prog_Rec_Down_First.Location = new Point(1448, 1040);
+            picSlider_Prog_Rec_Down_First.Name = "picSlider_Prog_Rec_Down_First";
+            picSlider_Prog_Rec_Down_First.Size = new Size(24, 24);
+            picSlider_Prog_Rec_Down_First.TabIndex = 773;
+            picSlider_Prog_Rec_Down_First.TabStop = false;
+            // 
+            // picSlider_Prog_Rec_Up
+            // 
+            picSlider_Prog_Rec_Up.Image = (Image)resources.GetObject("picSlider_Prog_Rec_Up.Image");
+            picSlider_Prog_Rec_Up.Location = new Point(8, 1072);
+            picSlider_Prog_Rec_Up.Name = "picSlider_Prog_Rec_Up";
+            picSlider_Prog_Rec_Up.Size = new Size(24, 24);
+            picSlider_Prog_Rec_Up.TabIndex = 774;
+            picSlider_Prog_Rec_Up.TabStop = false;
+            // 
+            // picSlider_Prog_Rec_Up_First
+            // 
+            picSlider_Prog_Rec_Up_First.Image = (Image)resources.GetObject("picSlider_Prog_Rec_Up_First.Image");
+            picSlider_Prog_Rec_Up_First.Location = new Point(40, 1072);
+            picSlider_Prog_Rec_Up_First.Name = "picSlider_Prog_Rec_Up_First";
+            picSlider_Prog_Rec_Up_First.Size = new Size(24, 24);
+            picSlider_Prog_Rec_Up_First.TabIndex = 775;
+            picSlider_Prog_Rec_Up_First.TabStop = false;
+            // 
+            // picSlider_Prog_Stop_Down
+            // 
+            picSlider_Prog_Stop_Down.Image = (Image)resources.GetObject("picSlider_Prog_Stop_Down.Image");
+            picSlider_Prog_Stop_Down.Location = new Point(72, 1072);
+            picSlider_Prog_Stop_Down.Name = "picSlider_Prog_Stop_Down";
+            picSlider_Prog_Stop_Down.Size = new Size(24, 24);
+            picSlider_Prog_Stop_Down.TabIndex = 776;
+            picSlider_Prog_Stop_Down.TabStop = false;
+            // 
+            // picSlider_Prog_Stop_Down_First
+            // 
+            picSlider_Prog_Stop_Down_First.Image = (Image)resources.GetObject("picSlider_Prog_Stop_Down_First.Image");
+            picSlider_Prog_Stop_Down_First.Location = new Point(104, 1072);
+            picSlider_Prog_Stop_Down_First.Name = "picSlider_Prog_Stop_Down_First";
+            picSlider_Prog_Stop_Down_First.Size = new Size(24, 24);
+            picSlider_Prog_Stop_Down_First.TabIndex = 777;
+            picSlider_Prog_Stop_Down_First.TabStop = false;
+            // 
+            // picSlider_Prog_Stop_Up
+            // 
+            picSlider_Prog_Stop_Up.Image = (Image)resources.GetObject("picSlider_Prog_Stop_Up.Image");
+            picSlider_Prog_Stop_Up.Location = new Point(136, 1072);
+            picSlider_Prog_Stop_Up.Name = "picSlider_Prog_Stop_Up";
+            picSlider_Prog_Stop_Up.Size = new Size(24, 24);
+            picSlider_Prog_Stop_Up.TabIndex = 778;
+            picSlider_Prog_Stop_Up.TabStop = false;
+            // 
+            // picSlider_Prog_Stop_Up_First
+            // 
+            picSlider_Prog_Stop_Up_First.Image = (Image)resources.GetObject("picSlider_Prog_Stop_Up_First.Image");
+            picSlider_Prog_Stop_Up_First.Location = new Point(168, 1072);
+            picSlider_Prog_Stop_Up_First.Name = "picSlider_Prog_Stop_Up_First";
+            picSlider_Prog_Stop_Up_First.Size = new Size(24, 24);
+            picSlider_Prog_Stop_Up_First.TabIndex = 779;
+            picSlider_Prog_Stop_Up_First.TabStop = false;
+            // 
+            // picSlider_Student_Pause_Down
+            // 
+            picSlider_Student_Pause_Down.Image = (Image)resources.GetObject("picSlider_Student_Pause_Down.Image");
+            picSlider_Student_Pause_Down.Location = new Point(200, 1072);
+            picSlider_Student_Pause_Down.Name = "picSlider_Student_Pause_Down";
+            picSlider_Student_Pause_Down.Size = new Size(24, 24);
+            picSlider_Student_Pause_Down.TabIndex = 780;
+            picSlider_Student_Pause_Down.TabStop = false;
+            // 
+            // picSlider_Student_Pause_Down_First
+            // 
+            picSlider_Student_Pause_Down_First.Image = (Image)resources.GetObject("picSlider_Student_Pause_Down_First.Image");
+            picSlider_Student_Pause_Down_First.Location = new Point(232, 1072);
+            picSlider_Student_Pause_Down_First.Name = "picSlider_Student_Pause_Down_First";
+            picSlider_Student_Pause_Down_First.Size = new Size(24, 24);
+            picSlider_Student_Pause_Down_First.TabIndex = 781;
+            picSlider_Student_Pause_Down_First.TabStop = false;
+            // 
+            // picSlider_Student_Pause_Up
+            // 
+            picSlider_Student_Pause_Up.Image = (Image)resources.GetObject("picSlider_Student_Pause_Up.Image");
+            picSlider_Student_Pause_Up.Location = new Point(264, 1072);
+            picSlider_Student_Pause_Up.Name = "picSlider_Student_Pause_Up";
+            picSlider_Student_Pause_Up.Size = new Size(24, 24);
+            picSlider_Student_Pause_Up.TabIndex = 782;
+            picSlider_Student_Pause_Up.TabStop = false;
+            // 
+            // picSlider_Student_Pause_Up_First
+            // 
+            picSlider_Student_Pause_Up_First.Image = (Image)resources.GetObject("picSlider_Student_Pause_Up_First.Image");
+            picSlider_Student_Pause_Up_First.Location = new Point(296, 1072);
+            picSlider_Student_Pause_Up_First.Name = "picSlider_Student_Pause_Up_First";
+            picSlider_Student_Pause_Up_First.Size = new Size(24, 24);
+            picSlider_Student_Pause_Up_First.TabIndex = 783;
+            picSlider_Student_Pause_Up_First.TabStop = false;
+            // 
+            // picSlider_Student_Play_Down
+            // 
+            picSlider_Student_Play_Down.Image = (Image)resources.GetObject("picSlider_Student_Play_Down.Image");
+            picSlider_Student_Play_Down.Location = new Point(328, 1072);
+            picSlider_Student_Play_Down.Name = "picSlider_Student_Play_Down";
+            picSlider_Student_Play_Down.Size = new Size(24, 24);
+            picSlider_Student_Play_Down.TabIndex = 784;
+            picSlider_Student_Play_Down.TabStop = false;
+            // 
+            // picSlider_Student_Play_Down_First
+            // 
+            picSlider_Student_Play_Down_First.Image = (Image)resources.GetObject("picSlider_Student_Play_Down_First.Image");
+            picSlider_Student_Play_Down_First.Location = new Point(360, 1072);
+            picSlider_Student_Play_Down_First.Name = "picSlider_Student_Play_Down_First";
+            picSlider_Student_Play_Down_First.Size = new Size(24, 24);
+            picSlider_Student_Play_Down_First.TabIndex = 785;
+            picSlider_Student_Play_Down_First.TabStop = false;
+            // 
+            // picSlider_Student_Play_Up
+            // 
+            picSlider_Student_Play_Up.Image = (Image)resources.GetObject("picSlider_Student_Play_Up.Image");
+            picSlider_Student_Play_Up.Location = new Point(392, 1072);
+            picSlider_Student_Play_Up.Name = "picSlider_Student_Play_Up";
+            picSlider_Student_Play_Up.Size = new Size(24, 24);
+            picSlider_Student_Play_Up.TabIndex = 786;
+            picSlider_Student_Play_Up.TabStop = false;
+            // 
+            // picSlider_Student_Play_Up_First
+            // 
+            picSlider_Student_Play_Up_First.Image = (Image)resources.GetObject("picSlider_Student_Play_Up_First.Image");
+            picSlider_Student_Play_Up_First.Location = new Point(424, 1072);
+            picSlider_Student_Play_Up_First.Name = "picSlider_Student_Play_Up_First";
+            picSlider_Student_Play_Up_First.Size = new Size(24, 24);
+            picSlider_Student_Play_Up_First.TabIndex = 787;
+            picSlider_Student_Play_Up_First.TabStop = false;
+            // 
+            // picSlider_Student_Rec_Down
+            // 
+            picSlider_Student_Rec_Down.Image = (Image)resources.GetObject("picSlider_Student_Rec_Down.Image");
+            picSlider_Student_Rec_Down.Location = new Point(456, 1072);
+            picSlider_Student_Rec_Down.Name = "picSlider_Student_Rec_Down";
+            picSlider_Student_Rec_Down.Size = new Size(24, 24);
+            picSlider_Student_Rec_Down.TabIndex = 788;
+            picSlider_Student_Rec_Down.TabStop = false;
+            // 
+            // picSlider_Student_Rec_Down_First
+            // 
+            picSlider_Student_Rec_Down_First.Image = (Image)resources.GetObject("picSlider_Student_Rec_Down_First.Image");
+            picSlider_Student_Rec_Down_First.Location = new Point(488, 1072);
+            picSlider_Student_Rec_Down_First.Name = "picSlider_Student_Rec_Down_First";
+            picSlider_Student_Rec_Down_First.Size = new Size(24, 24);
+            picSlider_Student_Rec_Down_First.TabIndex = 789;
+            picSlider_Student_Rec_Down_First.TabStop = false;
+            // 
+            // picSlider_Student_Rec_Up
+            // 
+            picSlider_Student_Rec_Up.Image = (Image)resources.GetObject("picSlider_Student_Rec_Up.Image");
+            picSlider_Student_Rec_Up.Location = new Point(520, 1072);
+            picSlider_Student_Rec_Up.Name = "picSlider_Student_Rec_Up";
+            picSlider_Student_Rec_Up.Size = new Size(24, 24);
+            picSlider_Student_Rec_Up.TabIndex = 790;
+            picSlider_Student_Rec_Up.TabStop = false;
+            // 
+            // picSlider_Student_Rec_Up_First
+            // 
+            picSlider_Student_Rec_Up_First.Image = (Image)resources.GetObject("picSlider_Student_Rec_Up_First.Image");
+            picSlider_Student_Rec_Up_First.Location = new Point(552, 1072);
+            picSlider_Student_Rec_Up_First.Name = "picSlider_Student_Rec_Up_First";
+            picSlider_Student_Rec_Up_First.Size = new Size(24, 24);
+            picSlider_Student_Rec_Up_First.TabIndex = 791;
+            picSlider_Student_Rec_Up_First.TabStop = false;
+            // 
+            // picSlider_Student_Stop_Down
+            // 
+            picSlider_Student_Stop_Down.Image = (Image)resources.GetObject("picSlider_Student_Stop_Down.Image");
+            picSlider_Student_Stop_Down.Location = new Point(584, 1072);
+            picSlider_Student_Stop_Down.Name = "picSlider_Student_Stop_Down";
+            picSlider_Student_Stop_Down.Size = new Size(24, 24);
+            picSlider_Student_Stop_Down.TabIndex = 792;
+            picSlider_Student_Stop_Down.TabStop = false;
+            // 
+            // picSlider_Student_Stop_Down_First
+            // 
+            picSlider_Student_Stop_Down_First.Image = (Image)resources.GetObject("picSlider_Student_Stop_Down_First.Image");
+            picSlider_Student_Stop_Down_First.Location = new Point(616, 1072);
+            picSlider_Student_Stop_Down_First.Name = "picSlider_Student_Stop_Down_First";
+            picSlider_Student_Stop_Down_First.Size = new Size(24, 24);
+            picSlider_Student_Stop_Down_First.TabIndex = 793;
+            picSlider_Student_Stop_Down_First.TabStop = false;
+            // 
+            // picSlider_Student_Stop_Up
+            // 
+            picSlider_Student_Stop_Up.Image = (Image)resources.GetObject("picSlider_Student_Stop_Up.Image");
+            picSlider_Student_Stop_Up.Location = new Point(648, 1072);
+            picSlider_Student_Stop_Up.Name = "picSlider_Student_Stop_Up";
+            picSlider_Student_Stop_Up.Size = new Size(24, 24);
+            picSlider_Student_Stop_Up.TabIndex = 794;
+            picSlider_Student_Stop_Up.TabStop = false;
+            // 
+            // picSlider_Student_Stop_Up_First
+            // 
+            picSlider_Student_Stop_Up_First.Image = (Image)resources.GetObject("picSlider_Student_Stop_Up_First.Image");
+            picSlider_Student_Stop_Up_First.Location = new Point(680, 1072);
+            picSlider_Student_Stop_Up_First.Name = "picSlider_Student_Stop_Up_First";
+            picSlider_Student_Stop_Up_First.Size = new Size(24, 24);
+            picSlider_Student_Stop_Up_First.TabIndex = 795;
+            picSlider_Student_Stop_Up_First.TabStop = false;
+            // 
+            // picSpeak
+            // 
+            picSpeak.Image = (Image)resources.GetObject("picSpeak.Image");
+            picSpeak.Location = new Point(712, 1072);
+            picSpeak.Name = "picSpeak";
+            picSpeak.Size = new Size(24, 24);
+            picSpeak.TabIndex = 796;
+            picSpeak.TabStop = false;
+            // 
+            // picSpeak_Disabled
+            // 
+            picSpeak_Disabled.Image = (Image)resources.GetObject("picSpeak_Disabled.Image");
+            picSpeak_Disabled.Location = new Point(744, 1072);
+            picSpeak_Disabled.Name = "picSpeak_Disabled";
+            picSpeak_Disabled.Size = new Size(24, 24);
+            picSpeak_Disabled.TabIndex = 797;
+            picSpeak_Disabled.TabStop = false;
+            // 
+            // picSpeak_Disabled_F
+            // 
+            picSpeak_Disabled_F.Image = (Image)resources.GetObject("picSpeak_Disabled_F.Image");
+            picSpeak_Disabled_F.Location = new Point(776, 1072);
+            picSpeak_Disabled_F.Name = "picSpeak_Disabled_F";
+            picSpeak_Disabled_F.Size = new Size(24, 24);
+            picSpeak_Disabled_F.TabIndex = 798;
+            picSpeak_Disabled_F.TabStop = false;
+            // 
+            // picSpeak_Disabled_Mo
+            // 
+            picSpeak_Disabled_Mo.Image = (Image)resources.GetObject("picSpeak_Disabled_Mo.Image");
+            picSpeak_Disabled_Mo.Location = new Point(808, 1072);
+            picSpeak_Disabled_Mo.Name = "picSpeak_Disabled_Mo";
+            picSpeak_Disabled_Mo.Size = new Size(24, 24);
+            picSpeak_Disabled_Mo.TabIndex = 799;
+            picSpeak_Disabled_Mo.TabStop = false;
+            // 
+            // picSpeak_Disabled_Mo_F
+            // 
+            picSpeak_Disabled_Mo_F.Image = (Image)resources.GetObject("picSpeak_Disabled_Mo_F.Image");
+            picSpeak_Disabled_Mo_F.Location = new Point(840, 1072);
+            picSpeak_Disabled_Mo_F.Name = "picSpeak_Disabled_Mo_F";
+            picSpeak_Disabled_Mo_F.Size = new Size(24, 24);
+            picSpeak_Disabled_Mo_F.TabIndex = 800;
+            picSpeak_Disabled_Mo_F.TabStop = false;
+            // 
+            // picSpeak_F
+            // 
+            picSpeak_F.Image = (Image)resources.GetObject("picSpeak_F.Image");
+            picSpeak_F.Location = new Point(872, 1072);
+            picSpeak_F.Name = "picSpeak_F";
+            picSpeak_F.Size = new Size(24, 24);
+            picSpeak_F.TabIndex = 801;
+            picSpeak_F.TabStop = false;
+            // 
+            // picSpeak_Mo
+            // 
+            picSpeak_Mo.Image = (Image)resources.GetObject("picSpeak_Mo.Image");
+            picSpeak_Mo.Location = new Point(904, 1072);
+            picSpeak_Mo.Name = "picSpeak_Mo";
+            picSpeak_Mo.Size = new Size(24, 24);
+            picSpeak_Mo.TabIndex = 802;
+            picSpeak_Mo.TabStop = false;
+            // 
+            // picSpeak_Mo_F
+            // 
+            picSpeak_Mo_F.Image = (Image)resources.GetObject("picSpeak_Mo_F.Image");
+            picSpeak_Mo_F.Location = new Point(936, 1072);
+            picSpeak_Mo_F.Name = "picSpeak_Mo_F";
+            picSpeak_Mo_F.Size = new Size(24, 24);
+            picSpeak_Mo_F.TabIndex = 803;
+            picSpeak_Mo_F.TabStop = false;
+            // 
+            // picSpeak_Student_Record
+            // 
+            picSpeak_Student_Record.Image = (Image)resources.GetObject("picSpeak_Student_Record.Image");
+            picSpeak_Student_Record.Location = new Point(968, 1072);
+            picSpeak_Student_Record.Name = "picSpeak_Student_Record";
+            picSpeak_Student_Record.Size = new Size(24, 24);
+            picSpeak_Student_Record.TabIndex = 804;
+            picSpeak_Student_Record.TabStop = false;
+            // 
+            // picSpeak_Student_Record_F
+            // 
+            picSpeak_Student_Record_F.Image = (Image)resources.GetObject("picSpeak_Student_Record_F.Image");
+            picSpeak_Student_Record_F.Location = new Point(1000, 1072);
+            picSpeak_Student_Record_F.Name = "picSpeak_Student_Record_F";
+            picSpeak_Student_Record_F.Size = new Size(24, 24);
+            picSpeak_Student_Record_F.TabIndex = 805;
+            picSpeak_Student_Record_F.TabStop = false;
+            // 
+            // picSpeak_Student_Record_Mo
+            // 
+            picSpeak_Student_Record_Mo.Image = (Image)resources.GetObject("picSpeak_Student_Record_Mo.Image");
+            picSpeak_Student_Record_Mo.Location = new Point(1032, 1072);
+            picSpeak_Student_Record_Mo.Name = "picSpeak_Student_Record_Mo";
+            picSpeak_Student_Record_Mo.Size = new Size(24, 24);
+            picSpeak_Student_Record_Mo.TabIndex = 806;
+            picSpeak_Student_Record_Mo.TabStop = false;
+            // 
+            // picSpeak_Student_Record_Mo_F
+            // 
+            picSpeak_Student_Record_Mo_F.Image = (Image)resources.GetObject("picSpeak_Student_Record_Mo_F.Image");
+            picSpeak_Student_Record_Mo_F.Location = new Point(1064, 1072);
+            picSpeak_Student_Record_Mo_F.Name = "picSpeak_Student_Record_Mo_F";
+            picSpeak_Student_Record_Mo_F.Size = new Size(24, 24);
+            picSpeak_Student_Record_Mo_F.TabIndex = 807;
+            picSpeak_Student_Record_Mo_F.TabStop = false;
+            // 
+            // picVoiceMixbar64_Slider
+            // 
+            picVoiceMixbar64_Slider.Image = (Image)resources.GetObject("picVoiceMixbar64_Slider.Image");
+            picVoiceMixbar64_Slider.Location = new Point(1096, 1072);
+            picVoiceMixbar64_Slider.Name = "picVoiceMixbar64_Slider";
+            picVoiceMixbar64_Slider.Size = new Size(24, 24);
+            picVoiceMixbar64_Slider.TabIndex = 808;
+            picVoiceMixbar64_Slider.TabStop = false;
+            // 
+            // picVoiceMixbar64_Slider_over
+            // 
+            picVoiceMixbar64_Slider_over.Image = (Image)resources.GetObject("picVoiceMixbar64_Slider_over.Image");
+            picVoiceMixbar64_Slider_over.Location = new Point(1128, 1072);
+            picVoiceMixbar64_Slider_over.Name = "picVoiceMixbar64_Slider_over";
+            picVoiceMixbar64_Slider_over.Size = new Size(24, 24);
+            picVoiceMixbar64_Slider_over.TabIndex = 809;
+            picVoiceMixbar64_Slider_over.TabStop = false;
+            // 
+            // picVoiceMixbar64_Slider_pressed
+            // 
+            picVoiceMixbar64_Slider_pressed.Image = (Image)resources.GetObject("picVoiceMixbar64_Slider_pressed.Image");
+            picVoiceMixbar64_Slider_pressed.Location = new Point(1160, 1072);
+            picVoiceMixbar64_Slider_pressed.Name = "picVoiceMixbar64_Slider_pressed";
+            picVoiceMixbar64_Slider_pressed.Size = new Size(24, 24);
+            picVoiceMixbar64_Slider_pressed.TabIndex = 810;
+            picVoiceMixbar64_Slider_pressed.TabStop = false;
+            // 
+            // picattach
+            // 
+            picattach.Image = (Image)resources.GetObject("picattach.Image");
+            picattach.Location = new Point(1192, 1072);
+            picattach.Name = "picattach";
+            picattach.Size = new Size(24, 24);
+            picattach.TabIndex = 811;
+            picattach.TabStop = false;
+            // 
+            // picattach_newfile
+            // 
+            picattach_newfile.Image = (Image)resources.GetObject("picattach_newfile.Image");
+            picattach_newfile.Location = new Point(1224, 1072);
+            picattach_newfile.Name = "picattach_newfile";
+            picattach_newfile.Size = new Size(24, 24);
+            picattach_newfile.TabIndex = 812;
+            picattach_newfile.TabStop = false;
+            // 
+            // picattach_over
+            // 
+            picattach_over.Image = (Image)resources.GetObject("picattach_over.Image");
+            picattach_over.Location = new Point(1256, 1072);
+            picattach_over.Name = "picattach_over";
+            picattach_over.Size = new Size(24, 24);
+            picattach_over.TabIndex = 813;
+            picattach_over.TabStop = false;
+            // 
+            // picattach_pressed
+            // 
+            picattach_pressed.Image = (Image)resources.GetObject("picattach_pressed.Image");
+            picattach_pressed.Location = new Point(1288, 1072);
+            picattach_pressed.Name = "picattach_pressed";
+            picattach_pressed.Size = new Size(24, 24);
+            picattach_pressed.TabIndex = 814;
+            picattach_pressed.TabStop = false;
+            // 
+            // picaudio1
+            // 
+            picaudio1.Image = (Image)resources.GetObject("picaudio1.Image");
+            picaudio1.Location = new Point(1320, 1072);
+            picaudio1.Name = "picaudio1";
+            picaudio1.Size = new Size(24, 24);
+            picaudio1.TabIndex = 815;
+            picaudio1.TabStop = false;
+            // 
+            // picaudio1_disable
+            // 
+            picaudio1_disable.Image = (Image)resources.GetObject("picaudio1_disable.Image");
+            picaudio1_disable.Location = new Point(1352, 1072);
+            picaudio1_disable.Name = "picaudio1_disable";
+            picaudio1_disable.Size = new Size(24, 24);
+            picaudio1_disable.TabIndex = 816;
+            picaudio1_disable.TabStop = false;
+            // 
+            // picaudio1_off
+            // 
+            picaudio1_off.Image = (Image)resources.GetObject("picaudio1_off.Image");
+            picaudio1_off.Location = new Point(1384, 1072);
+            picaudio1_off.Name = "picaudio1_off";
+            picaudio1_off.Size = new Size(24, 24);
+            picaudio1_off.TabIndex = 817;
+            picaudio1_off.TabStop = false;
+            // 
+            // picaudio1_on
+            // 
+            picaudio1_on.Image = (Image)resources.GetObject("picaudio1_on.Image");
+            picaudio1_on.Location = new Point(1416, 1072);
+            picaudio1_on.Name = "picaudio1_on";
+            picaudio1_on.Size = new Size(24, 24);
+            picaudio1_on.TabIndex = 818;
+            picaudio1_on.TabStop = false;
+            // 
+            // picaudio2
+            // 
+            picaudio2.Image = (Image)resources.GetObject("picaudio2.Image");
+            picaudio2.Location = new Point(1448, 1072);
+            picaudio2.Name = "picaudio2";
+            picaudio2.Size = new Size(24, 24);
+            picaudio2.TabIndex = 819;
+            picaudio2.TabStop = false;
+            // 
+            // picaudio2_disable
+            // 
+            picaudio2_disable.Image = (Image)resources.GetObject("picaudio2_disable.Image");
+            picaudio2_disable.Location = new Point(8, 1104);
+            picaudio2_disable.Name = "picaudio2_disable";
+            picaudio2_disable.Size = new Size(24, 24);
+            picaudio2_disable.TabIndex = 820;
+            picaudio2_disable.TabStop = false;
+            // 
+            // picaudio2_off
+            // 
+            picaudio2_off.Image = (Image)resources.GetObject("picaudio2_off.Image");
+            picaudio2_off.Location = new Point(40, 1104);
+            picaudio2_off.Name = "picaudio2_off";
+            picaudio2_off.Size = new Size(24, 24);
+            picaudio2_off.TabIndex = 821;
+            picaudio2_off.TabStop = false;
+            // 
+            // picaudio2_on
+            // 
+            picaudio2_on.Image = (Image)resources.GetObject("picaudio2_on.Image");
+            picaudio2_on.Location = new Point(72, 1104);
+            picaudio2_on.Name = "picaudio2_on";
+            picaudio2_on.Size = new Size(24, 24);
+            picaudio2_on.TabIndex = 822;
+            picaudio2_on.TabStop = false;
+            // 
+            // picaudio3
+            // 
+            picaudio3.Image = (Image)resources.GetObject("picaudio3.Image");
+            picaudio3.Location = new Point(104, 1104);
+            picaudio3.Name = "picaudio3";
+            picaudio3.Size = new Size(24, 24);
+            picaudio3.TabIndex = 823;
+            picaudio3.TabStop = false;
+            // 
+            // picaudio3_disable
+            // 
+            picaudio3_disable.Image = (Image)resources.GetObject("picaudio3_disable.Image");
+            picaudio3_disable.Location = new Point(136, 1104);
+            picaudio3_disable.Name = "picaudio3_disable";
+            picaudio3_disable.Size = new Size(24, 24);
+            picaudio3_disable.TabIndex = 824;
+            picaudio3_disable.TabStop = false;
+            // 
+            // picaudio3_off
+            // 
+            picaudio3_off.Image = (Image)resources.GetObject("picaudio3_off.Image");
+            picaudio3_off.Location = new Point(168, 1104);
+            picaudio3_off.Name = "picaudio3_off";
+            picaudio3_off.Size = new Size(24, 24);
+            picaudio3_off.TabIndex = 825;
+            picaudio3_off.TabStop = false;
+            // 
+            // picaudio3_on
+            // 
+            picaudio3_on.Image = (Image)resources.GetObject("picaudio3_on.Image");
+            picaudio3_on.Location = new Point(200, 1104);
+            picaudio3_on.Name = "picaudio3_on";
+            picaudio3_on.Size = new Size(24, 24);
+            picaudio3_on.TabIndex = 826;
+            picaudio3_on.TabStop = false;
+            // 
+            // picclose
+            // 
+            picclose.Image = (Image)resources.GetObject("picclose.Image");
+            picclose.Location = new Point(232, 1104);
+            picclose.Name = "picclose";
+            picclose.Size = new Size(24, 24);
+            picclose.TabIndex = 827;
+            picclose.TabStop = false;
+            // 
+            // picclose_disable
+            // 
+            picclose_disable.Image = (Image)resources.GetObject("picclose_disable.Image");
+            picclose_disable.Location = new Point(264, 1104);
+            picclose_disable.Name = "picclose_disable";
+            picclose_disable.Size = new Size(24, 24);
+            picclose_disable.TabIndex = 828;
+            picclose_disable.TabStop = false;
+            // 
+            // picclose_on
+            // 
+            picclose_on.Image = (Image)resources.GetObject("picclose_on.Image");
+            picclose_on.Location = new Point(296, 1104);
+            picclose_on.Name = "picclose_on";
+            picclose_on.Size = new Size(24, 24);
+            picclose_on.TabIndex = 829;
+            picclose_on.TabStop = false;
+            // 
+            // picclose_pb
+            // 
+            picclose_pb.Image = (Image)resources.GetObject("picclose_pb.Image");
+            picclose_pb.Location = new Point(328, 1104);
+            picclose_pb.Name = "picclose_pb";
+            picclose_pb.Size = new Size(24, 24);
+            picclose_pb.TabIndex = 830;
+            picclose_pb.TabStop = false;
+            // 
+            // pichot_norm
+            // 
+            pichot_norm.Image = (Image)resources.GetObject("pichot_norm.Image");
+            pichot_norm.Location = new Point(360, 1104);
+            pichot_norm.Name = "pichot_norm";
+            pichot_norm.Size = new Size(24, 24);
+            pichot_norm.TabIndex = 831;
+            pichot_norm.TabStop = false;
+            // 
+            // pichot_norm_on
+            // 
+            pichot_norm_on.Image = (Image)resources.GetObject("pichot_norm_on.Image");
+            pichot_norm_on.Location = new Point(392, 1104);
+            pichot_norm_on.Name = "pichot_norm_on";
+            pichot_norm_on.Size = new Size(24, 24);
+            pichot_norm_on.TabIndex = 832;
+            pichot_norm_on.TabStop = false;
+            // 
+            // pichot_norm_pb
+            // 
+            pichot_norm_pb.Image = (Image)resources.GetObject("pichot_norm_pb.Image");
+            pichot_norm_pb.Location = new Point(424, 1104);
+            pichot_norm_pb.Name = "pichot_norm_pb";
+            pichot_norm_pb.Size = new Size(24, 24);
+            pichot_norm_pb.TabIndex = 833;
+            pichot_norm_pb.TabStop = false;
+            // 
+            // pichot_norm_pb_d
+            // 
+            pichot_norm_pb_d.Image = (Image)resources.GetObject("pichot_norm_pb_d.Image");
+            pichot_norm_pb_d.Location = new Point(456, 1104);
+            pichot_norm_pb_d.Name = "pichot_norm_pb_d";
+            pichot_norm_pb_d.Size = new Size(24, 24);
+            pichot_norm_pb_d.TabIndex = 834;
+            pichot_norm_pb_d.TabStop = false;
+            // 
+            // pickey_opened
+            // 
+            pickey_opened.Image = (Image)resources.GetObject("pickey_opened.Image");
+            pickey_opened.Location = new Point(488, 1104);
+            pickey_opened.Name = "pickey_opened";
+            pickey_opened.Size = new Size(24, 24);
+            pickey_opened.TabIndex = 835;
+            pickey_opened.TabStop = false;
+            // 
+            // piclogossissa_app_off_w
+            // 
+            piclogossissa_app_off_w.Image = (Image)resources.GetObject("piclogossissa_app_off_w.Image");
+            piclogossissa_app_off_w.Location = new Point(520, 1104);
+            piclogossissa_app_off_w.Name = "piclogossissa_app_off_w";
+            piclogossissa_app_off_w.Size = new Size(24, 24);
+            piclogossissa_app_off_w.TabIndex = 836;
+            piclogossissa_app_off_w.TabStop = false;
+            // 
+            // piclogossissa_app_onpb_w
+            // 
+            piclogossissa_app_onpb_w.Image = (Image)resources.GetObject("piclogossissa_app_onpb_w.Image");
+            piclogossissa_app_onpb_w.Location = new Point(552, 1104);
+            piclogossissa_app_onpb_w.Name = "piclogossissa_app_onpb_w";
+            piclogossissa_app_onpb_w.Size = new Size(24, 24);
+            piclogossissa_app_onpb_w.TabIndex = 837;
+            piclogossissa_app_onpb_w.TabStop = false;
+            // 
+            // piclogossissa_app_w
+            // 
+            piclogossissa_app_w.Image = (Image)resources.GetObject("piclogossissa_app_w.Image");
+            piclogossissa_app_w.Location = new Point(584, 1104);
+            piclogossissa_app_w.Name = "piclogossissa_app_w";
+            piclogossissa_app_w.Size = new Size(24, 24);
+            piclogossissa_app_w.TabIndex = 838;
+            piclogossissa_app_w.TabStop = false;
+            // 
+            // piclooking_norm
+            // 
+            piclooking_norm.Image = (Image)resources.GetObject("piclooking_norm.Image");
+            piclooking_norm.Location = new Point(616, 1104);
+            piclooking_norm.Name = "piclooking_norm";
+            piclooking_norm.Size = new Size(24, 24);
+            piclooking_norm.TabIndex = 839;
+            piclooking_norm.TabStop = false;
+            // 
+            // piclooking_norm_on
+            // 
+            piclooking_norm_on.Image = (Image)resources.GetObject("piclooking_norm_on.Image");
+            piclooking_norm_on.Location = new Point(648, 1104);
+            piclooking_norm_on.Name = "piclooking_norm_on";
+            piclooking_norm_on.Size = new Size(24, 24);
+            piclooking_norm_on.TabIndex = 840;
+            piclooking_norm_on.TabStop = false;
+            // 
+            // piclooking_norm_pb
+            // 
+            piclooking_norm_pb.Image = (Image)resources.GetObject("piclooking_norm_pb.Image");
+            piclooking_norm_pb.Location = new Point(680, 1104);
+            piclooking_norm_pb.Name = "piclooking_norm_pb";
+            piclooking_norm_pb.Size = new Size(24, 24);
+            piclooking_norm_pb.TabIndex = 841;
+            piclooking_norm_pb.TabStop = false;
+            // 
+            // piclooking_norm_pb_d
+            // 
+            piclooking_norm_pb_d.Image = (Image)resources.GetObject("piclooking_norm_pb_d.Image");
+            piclooking_norm_pb_d.Location = new Point(712, 1104);
+            piclooking_norm_pb_d.Name = "piclooking_norm_pb_d";
+            piclooking_norm_pb_d.Size = new Size(24, 24);
+            piclooking_norm_pb_d.TabIndex = 842;
+            piclooking_norm_pb_d.TabStop = false;
+            // 
+            // picmagnifier1
+            // 
+            picmagnifier1.Image = (Image)resources.GetObject("picmagnifier1.Image");
+            picmagnifier1.Location = new Point(744, 1104);
+            picmagnifier1.Name = "picmagnifier1";
+            picmagnifier1.Size = new Size(24, 24);
+            picmagnifier1.TabIndex = 843;
+            picmagnifier1.TabStop = false;
+            // 
+            // picmagnifier1_disabled
+            // 
+            picmagnifier1_disabled.Image = (Image)resources.GetObject("picmagnifier1_disabled.Image");
+            picmagnifier1_disabled.Location = new Point(776, 1104);
+            picmagnifier1_disabled.Name = "picmagnifier1_disabled";
+            picmagnifier1_disabled.Size = new Size(24, 24);
+            picmagnifier1_disabled.TabIndex = 844;
+            picmagnifier1_disabled.TabStop = false;
+            // 
+            // picmagnifier1_on
+            // 
+            picmagnifier1_on.Image = (Image)resources.GetObject("picmagnifier1_on.Image");
+            picmagnifier1_on.Location = new Point(808, 1104);
+            picmagnifier1_on.Name = "picmagnifier1_on";
+            picmagnifier1_on.Size = new Size(24, 24);
+            picmagnifier1_on.TabIndex = 845;
+            picmagnifier1_on.TabStop = false;
+            // 
+            // picmagnifier1_pb
+            // 
+            picmagnifier1_pb.Image = (Image)resources.GetObject("picmagnifier1_pb.Image");
+            picmagnifier1_pb.Location = new Point(840, 1104);
+            picmagnifier1_pb.Name = "picmagnifier1_pb";
+            picmagnifier1_pb.Size = new Size(24, 24);
+            picmagnifier1_pb.TabIndex = 846;
+            picmagnifier1_pb.TabStop = false;
+            // 
+            // picmic_speak
+            // 
+            picmic_speak.Image = (Image)resources.GetObject("picmic_speak.Image");
+            picmic_speak.Location = new Point(872, 1104);
+            picmic_speak.Name = "picmic_speak";
+            picmic_speak.Size = new Size(24, 24);
+            picmic_speak.TabIndex = 847;
+            picmic_speak.TabStop = false;
+            // 
+            // picmic_talk
+            // 
+            picmic_talk.Image = (Image)resources.GetObject("picmic_talk.Image");
+            picmic_talk.Location = new Point(904, 1104);
+            picmic_talk.Name = "picmic_talk";
+            picmic_talk.Size = new Size(24, 24);
+            picmic_talk.TabIndex = 848;
+            picmic_talk.TabStop = false;
+            // 
+            // picmic_talk_speak
+            // 
+            picmic_talk_speak.Image = (Image)resources.GetObject("picmic_talk_speak.Image");
+            picmic_talk_speak.Location = new Point(936, 1104);
+            picmic_talk_speak.Name = "picmic_talk_speak";
+            picmic_talk_speak.Size = new Size(24, 24);
+            picmic_talk_speak.TabIndex = 849;
+            picmic_talk_speak.TabStop = false;
+            // 
+            // picnetwork_bad
+            // 
+            picnetwork_bad.Image = (Image)resources.GetObject("picnetwork_bad.Image");
+            picnetwork_bad.Location = new Point(968, 1104);
+            picnetwork_bad.Name = "picnetwork_bad";
+            picnetwork_bad.Size = new Size(24, 24);
+            picnetwork_bad.TabIndex = 850;
+            picnetwork_bad.TabStop = false;
+            // 
+            // picout_disable_pb
+            // 
+            picout_disable_pb.Image = (Image)resources.GetObject("picout_disable_pb.Image");
+            picout_disable_pb.Location = new Point(1000, 1104);
+            picout_disable_pb.Name = "picout_disable_pb";
+            picout_disable_pb.Size = new Size(24, 24);
+            picout_disable_pb.TabIndex = 851;
+            picout_disable_pb.TabStop = false;
+            // 
+            // picout_on_pb
+            // 
+            picout_on_pb.Image = (Image)resources.GetObject("picout_on_pb.Image");
+            picout_on_pb.Location = new Point(1032, 1104);
+            picout_on_pb.Name = "picout_on_pb";
+            picout_on_pb.Size = new Size(24, 24);
+            picout_on_pb.TabIndex = 852;
+            picout_on_pb.TabStop = false;
+            // 
+            // picout_pb
+            // 
+            picout_pb.Image = (Image)resources.GetObject("picout_pb.Image");
+            picout_pb.Location = new Point(1064, 1104);
+            picout_pb.Name = "picout_pb";
+            picout_pb.Size = new Size(24, 24);
+            picout_pb.TabIndex = 853;
+            picout_pb.TabStop = false;
+            // 
+            // picout_pressed_pb
+            // 
+            picout_pressed_pb.Image = (Image)resources.GetObject("picout_pressed_pb.Image");
+            picout_pressed_pb.Location = new Point(1096, 1104);
+            picout_pressed_pb.Name = "picout_pressed_pb";
+            picout_pressed_pb.Size = new Size(24, 24);
+            picout_pressed_pb.TabIndex = 854;
+            picout_pressed_pb.TabStop = false;
+            // 
+            // picrec_disabled_button
+            // 
+            picrec_disabled_button.Image = (Image)resources.GetObject("picrec_disabled_button.Image");
+            picrec_disabled_button.Location = new Point(1128, 1104);
+            picrec_disabled_button.Name = "picrec_disabled_button";
+            picrec_disabled_button.Size = new Size(24, 24);
+            picrec_disabled_button.TabIndex = 855;
+            picrec_disabled_button.TabStop = false;
+            // 
+            // picrec_norm_button
+            // 
+            picrec_norm_button.Image = (Image)resources.GetObject("picrec_norm_button.Image");
+            picrec_norm_button.Location = new Point(1160, 1104);
+            picrec_norm_button.Name = "picrec_norm_button";
+            picrec_norm_button.Size = new Size(24, 24);
+            picrec_norm_button.TabIndex = 856;
+            picrec_norm_button.TabStop = false;
+            // 
+            // picrec_norm_over_button
+            // 
+            picrec_norm_over_button.Image = (Image)resources.GetObject("picrec_norm_over_button.Image");
+            picrec_norm_over_button.Location = new Point(1192, 1104);
+            picrec_norm_over_button.Name = "picrec_norm_over_button";
+            picrec_norm_over_button.Size = new Size(24, 24);
+            picrec_norm_over_button.TabIndex = 857;
+            picrec_norm_over_button.TabStop = false;
+            // 
+            // picrec_norm_pb_button
+            // 
+            picrec_norm_pb_button.Image = (Image)resources.GetObject("picrec_norm_pb_button.Image");
+            picrec_norm_pb_button.Location = new Point(1224, 1104);
+            picrec_norm_pb_button.Name = "picrec_norm_pb_button";
+            picrec_norm_pb_button.Size = new Size(24, 24);
+            picrec_norm_pb_button.TabIndex = 858;
+            picrec_norm_pb_button.TabStop = false;
+            // 
+            // picrec_paus_button
+            // 
+            picrec_paus_button.Image = (Image)resources.GetObject("picrec_paus_button.Image");
+            picrec_paus_button.Location = new Point(1256, 1104);
+            picrec_paus_button.Name = "picrec_paus_button";
+            picrec_paus_button.Size = new Size(24, 24);
+            picrec_paus_button.TabIndex = 859;
+            picrec_paus_button.TabStop = false;
+            // 
+            // picrec_paus_disabled_button
+            // 
+            picrec_paus_disabled_button.Image = (Image)resources.GetObject("picrec_paus_disabled_button.Image");
+            picrec_paus_disabled_button.Location = new Point(1288, 1104);
+            picrec_paus_disabled_button.Name = "picrec_paus_disabled_button";
+            picrec_paus_disabled_button.Size = new Size(24, 24);
+            picrec_paus_disabled_button.TabIndex = 860;
+            picrec_paus_disabled_button.TabStop = false;
+            // 
+            // picrec_paus_over_button
+            // 
+            picrec_paus_over_button.Image = (Image)resources.GetObject("picrec_paus_over_button.Image");
+            picrec_paus_over_button.Location = new Point(1320, 1104);
+            picrec_paus_over_button.Name = "picrec_paus_over_button";
+            picrec_paus_over_button.Size = new Size(24, 24);
+            picrec_paus_over_button.TabIndex = 861;
+            picrec_paus_over_button.TabStop = false;
+            // 
+            // picrec_paus_pb_button
+            // 
+            picrec_paus_pb_button.Image = (Image)resources.GetObject("picrec_paus_pb_button.Image");
+            picrec_paus_pb_button.Location = new Point(1352, 1104);
+            picrec_paus_pb_button.Name = "picrec_paus_pb_button";
+            picrec_paus_pb_button.Size = new Size(24, 24);
+            picrec_paus_pb_button.TabIndex = 862;
+            picrec_paus_pb_button.TabStop = false;
+            // 
+            // picrec_start_button
+            // 
+            picrec_start_button.Image = (Image)resources.GetObject("picrec_start_button.Image");
+            picrec_start_button.Location = new Point(1384, 1104);
+            picrec_start_button.Name = "picrec_start_button";
+            picrec_start_button.Size = new Size(24, 24);
+            picrec_start_button.TabIndex = 863;
+            picrec_start_button.TabStop = false;
+            // 
+            // picrec_start_disabled_button
+            // 
+            picrec_start_disabled_button.Image = (Image)resources.GetObject("picrec_start_disabled_button.Image");
+            picrec_start_disabled_button.Location = new Point(1416, 1104);
+            picrec_start_disabled_button.Name = "picrec_start_disabled_button";
+            picrec_start_disabled_button.Size = new Size(24, 24);
+            picrec_start_disabled_button.TabIndex = 864;
+            picrec_start_disabled_button.TabStop = false;
+            // 
+            // picrec_start_over_button
+            // 
+            picrec_start_over_button.Image = (Image)resources.GetObject("picrec_start_over_button.Image");
+            picrec_start_over_button.Location = new Point(1448, 1104);
+            picrec_start_over_button.Name = "picrec_start_over_button";
+            picrec_start_over_button.Size = new Size(24, 24);
+            picrec_start_over_button.TabIndex = 865;
+            picrec_start_over_button.TabStop = false;
+            // 
+            // picrec_start_pb_button
+            // 
+            picrec_start_pb_button.Image = (Image)resources.GetObject("picrec_start_pb_button.Image");
+            picrec_start_pb_button.Location = new Point(8, 1136);
+            picrec_start_pb_button.Name = "picrec_start_pb_button";
+            picrec_start_pb_button.Size = new Size(24, 24);
+            picrec_start_pb_button.TabIndex = 866;
+            picrec_start_pb_button.TabStop = false;
+            // 
+            // picrec_stop_button
+            // 
+            picrec_stop_button.Image = (Image)resources.GetObject("picrec_stop_button.Image");
+            picrec_stop_button.Location = new Point(40, 1136);
+            picrec_stop_button.Name = "picrec_stop_button";
+            picrec_stop_button.Size = new Size(24, 24);
+            picrec_stop_button.TabIndex = 867;
+            picrec_stop_button.TabStop = false;
+            // 
+            // picrec_stop_disabled_button
+            // 
+            picrec_stop_disabled_button.Image = (Image)resources.GetObject("picrec_stop_disabled_button.Image");
+            picrec_stop_disabled_button.Location = new Point(72, 1136);
+            picrec_stop_disabled_button.Name = "picrec_stop_disabled_button";
+            picrec_stop_disabled_button.Size = new Size(24, 24);
+            picrec_stop_disabled_button.TabIndex = 868;
+            picrec_stop_disabled_button.TabStop = false;
+            // 
+            // picrec_stop_over_button
+            // 
+            picrec_stop_over_button.Image = (Image)resources.GetObject("picrec_stop_over_button.Image");
+            picrec_stop_over_button.Location = new Point(104, 1136);
+            picrec_stop_over_button.Name = "picrec_stop_over_button";
+            picrec_stop_over_button.Size = new Size(24, 24);
+            picrec_stop_over_button.TabIndex = 869;
+            picrec_stop_over_button.TabStop = false;
+            // 
+            // picrec_stop_pb_button
+            // 
+            picrec_stop_pb_button.Image = (Image)resources.GetObject("picrec_stop_pb_button.Image");
+            picrec_stop_pb_button.Location = new Point(136, 1136);
+            picrec_stop_pb_button.Name = "picrec_stop_pb_button";
+            picrec_stop_pb_button.Size = new Size(24, 24);
+            picrec_stop_pb_button.TabIndex = 870;
+            picrec_stop_pb_button.TabStop = false;
+            // 
+            // picset_pb
+            // 
+            picset_pb.Image = (Image)resources.GetObject("picset_pb.Image");
+            picset_pb.Location = new Point(168, 1136);
+            picset_pb.Name = "picset_pb";
+            picset_pb.Size = new Size(24, 24);
+            picset_pb.TabIndex = 871;
+            picset_pb.TabStop = false;
+            // 
+            // picset_pb_dis
+            // 
+            picset_pb_dis.Image = (Image)resources.GetObject("picset_pb_dis.Image");
+            picset_pb_dis.Location = new Point(200, 1136);
+            picset_pb_dis.Name = "picset_pb_dis";
+            picset_pb_dis.Size = new Size(24, 24);
+            picset_pb_dis.TabIndex = 872;
+            picset_pb_dis.TabStop = false;
+            // 
+            // picset_pb_onn_pb
+            // 
+            picset_pb_onn_pb.Image = (Image)resources.GetObject("picset_pb_onn_pb.Image");
+            picset_pb_onn_pb.Location = new Point(232, 1136);
+            picset_pb_onn_pb.Name = "picset_pb_onn_pb";
+            picset_pb_onn_pb.Size = new Size(24, 24);
+            picset_pb_onn_pb.TabIndex = 873;
+            picset_pb_onn_pb.TabStop = false;
+            // 
+            // picset_pb_onn_pb_pb
+            // 
+            picset_pb_onn_pb_pb.Image = (Image)resources.GetObject("picset_pb_onn_pb_pb.Image");
+            picset_pb_onn_pb_pb.Location = new Point(264, 1136);
+            picset_pb_onn_pb_pb.Name = "picset_pb_onn_pb_pb";
+            picset_pb_onn_pb_pb.Size = new Size(24, 24);
+            picset_pb_onn_pb_pb.TabIndex = 874;
+            picset_pb_onn_pb_pb.TabStop = false;
+            // 
+            // picset_pb_onn_pp
+            // 
+            picset_pb_onn_pp.Image = (Image)resources.GetObject("picset_pb_onn_pp.Image");
+            picset_pb_onn_pp.Location = new Point(296, 1136);
+            picset_pb_onn_pp.Name = "picset_pb_onn_pp";
+            picset_pb_onn_pp.Size = new Size(24, 24);
+            picset_pb_onn_pp.TabIndex = 875;
+            picset_pb_onn_pp.TabStop = false;
+            // 
+            // picset_pb_onn_pp_dis
+            // 
+            picset_pb_onn_pp_dis.Image = (Image)resources.GetObject("picset_pb_onn_pp_dis.Image");
+            picset_pb_onn_pp_dis.Location = new Point(328, 1136);
+            picset_pb_onn_pp_dis.Name = "picset_pb_onn_pp_dis";
+            picset_pb_onn_pp_dis.Size = new Size(24, 24);
+            picset_pb_onn_pp_dis.TabIndex = 876;
+            picset_pb_onn_pp_dis.TabStop = false;
+            // 
+            // picset_pb_onn_pp_pp
+            // 
+            picset_pb_onn_pp_pp.Image = (Image)resources.GetObject("picset_pb_onn_pp_pp.Image");
+            picset_pb_onn_pp_pp.Location = new Point(360, 1136);
+            picset_pb_onn_pp_pp.Name = "picset_pb_onn_pp_pp";
+            picset_pb_onn_pp_pp.Size = new Size(24, 24);
+            picset_pb_onn_pp_pp.TabIndex = 877;
+            picset_pb_onn_pp_pp.TabStop = false;
+            // 
+            // picset_pb_onp
+            // 
+            picset_pb_onp.Image = (Image)resources.GetObject("picset_pb_onp.Image");
+            picset_pb_onp.Location = new Point(392, 1136);
+            picset_pb_onp.Name = "picset_pb_onp";
+            picset_pb_onp.Size = new Size(24, 24);
+            picset_pb_onp.TabIndex = 878;
+            picset_pb_onp.TabStop = false;
+            // 
+            // picslides
+            // 
+            picslides.Image = (Image)resources.GetObject("picslides.Image");
+            picslides.Location = new Point(424, 1136);
+            picslides.Name = "picslides";
+            picslides.Size = new Size(24, 24);
+            picslides.TabIndex = 879;
+            picslides.TabStop = false;
+            // 
+            // picslides_d
+            // 
+            picslides_d.Image = (Image)resources.GetObject("picslides_d.Image");
+            picslides_d.Location = new Point(456, 1136);
+            picslides_d.Name = "picslides_d";
+            picslides_d.Size = new Size(24, 24);
+            picslides_d.TabIndex = 880;
+            picslides_d.TabStop = false;
+            // 
+            // picslides_hover
+            // 
+            picslides_hover.Image = (Image)resources.GetObject("picslides_hover.Image");
+            picslides_hover.Location = new Point(488, 1136);
+            picslides_hover.Name = "picslides_hover";
+            picslides_hover.Size = new Size(24, 24);
+            picslides_hover.TabIndex = 881;
+            picslides_hover.TabStop = false;
+            // 
+            // picslides_mouse
+            // 
+            picslides_mouse.Image = (Image)resources.GetObject("picslides_mouse.Image");
+            picslides_mouse.Location = new Point(520, 1136);
+            picslides_mouse.Name = "picslides_mouse";
+            picslides_mouse.Size = new Size(24, 24);
+            picslides_mouse.TabIndex = 882;
+            picslides_mouse.TabStop = false;
+            // 
+            // picslides_on
+            // 
+            picslides_on.Image = (Image)resources.GetObject("picslides_on.Image");
+            picslides_on.Location = new Point(552, 1136);
+            picslides_on.Name = "picslides_on";
+            picslides_on.Size = new Size(24, 24);
+            picslides_on.TabIndex = 883;
+            picslides_on.TabStop = false;
+            // 
+            // picslides_on_hover
+            // 
+            picslides_on_hover.Image = (Image)resources.GetObject("picslides_on_hover.Image");
+            picslides_on_hover.Location = new Point(584, 1136);
+            picslides_on_hover.Name = "picslides_on_hover";
+            picslides_on_hover.Size = new Size(24, 24);
+            picslides_on_hover.TabIndex = 884;
+            picslides_on_hover.TabStop = false;
+            // 
+            // picslides_on_html
+            // 
+            picslides_on_html.Image = (Image)resources.GetObject("picslides_on_html.Image");
+            picslides_on_html.Location = new Point(616, 1136);
+            picslides_on_html.Name = "picslides_on_html";
+            picslides_on_html.Size = new Size(24, 24);
+            picslides_on_html.TabIndex = 885;
+            picslides_on_html.TabStop = false;
+            // 
+            // picslides_pressed
+            // 
+            picslides_pressed.Image = (Image)resources.GetObject("picslides_pressed.Image");
+            picslides_pressed.Location = new Point(648, 1136);
+            picslides_pressed.Name = "picslides_pressed";
+            picslides_pressed.Size = new Size(24, 24);
+            picslides_pressed.TabIndex = 886;
+            picslides_pressed.TabStop = false;
+            // 
+            // pictool_repeat
+            // 
+            pictool_repeat.Image = (Image)resources.GetObject("pictool_repeat.Image");
+            pictool_repeat.Location = new Point(680, 1136);
+            pictool_repeat.Name = "pictool_repeat";
+            pictool_repeat.Size = new Size(24, 24);
+            pictool_repeat.TabIndex = 887;
+            pictool_repeat.TabStop = false;
+            // 
+            // pictool_repeatd
+            // 
+            pictool_repeatd.Image = (Image)resources.GetObject("pictool_repeatd.Image");
+            pictool_repeatd.Location = new Point(712, 1136);
+            pictool_repeatd.Name = "pictool_repeatd";
+            pictool_repeatd.Size = new Size(24, 24);
+            pictool_repeatd.TabIndex = 888;
+            pictool_repeatd.TabStop = false;
+            // 
+            // pictool_repeatonn
+            // 
+            pictool_repeatonn.Image = (Image)resources.GetObject("pictool_repeatonn.Image");
+            pictool_repeatonn.Location = new Point(744, 1136);
+            pictool_repeatonn.Name = "pictool_repeatonn";
+            pictool_repeatonn.Size = new Size(24, 24);
+            pictool_repeatonn.TabIndex = 889;
+            pictool_repeatonn.TabStop = false;
+            // 
+            // pictool_repeatonpb
+            // 
+            pictool_repeatonpb.Image = (Image)resources.GetObject("pictool_repeatonpb.Image");
+            pictool_repeatonpb.Location = new Point(776, 1136);
+            pictool_repeatonpb.Name = "pictool_repeatonpb";
+            pictool_repeatonpb.Size = new Size(24, 24);
+            pictool_repeatonpb.TabIndex = 890;
+            pictool_repeatonpb.TabStop = false;
+            // 
+            // pictool_repeatonpb_d
+            // 
+            pictool_repeatonpb_d.Image = (Image)resources.GetObject("pictool_repeatonpb_d.Image");
+            pictool_repeatonpb_d.Location = new Point(808, 1136);
+            pictool_repeatonpb_d.Name = "pictool_repeatonpb_d";
+            pictool_repeatonpb_d.Size = new Size(24, 24);
+            pictool_repeatonpb_d.TabIndex = 891;
+            pictool_repeatonpb_d.TabStop = false;
+            // 
+            // pictool_repeatonpb_onn
+            // 
+            pictool_repeatonpb_onn.Image = (Image)resources.GetObject("pictool_repeatonpb_onn.Image");
+            pictool_repeatonpb_onn.Location = new Point(840, 1136);
+            pictool_repeatonpb_onn.Name = "pictool_repeatonpb_onn";
+            pictool_repeatonpb_onn.Size = new Size(24, 24);
+            pictool_repeatonpb_onn.TabIndex = 892;
+            pictool_repeatonpb_onn.TabStop = false;
+            // 
+            // pictool_repeatonpb_p
+            // 
+            pictool_repeatonpb_p.Image = (Image)resources.GetObject("pictool_repeatonpb_p.Image");
+            pictool_repeatonpb_p.Location = new Point(872, 1136);
+            pictool_repeatonpb_p.Name = "pictool_repeatonpb_p";
+            pictool_repeatonpb_p.Size = new Size(24, 24);
+            pictool_repeatonpb_p.TabIndex = 893;
+            pictool_repeatonpb_p.TabStop = false;
+            // 
+            // pictool_repeatp
+            // 
+            pictool_repeatp.Image = (Image)resources.GetObject("pictool_repeatp.Image");
+            pictool_repeatp.Location = new Point(904, 1136);
+            pictool_repeatp.Name = "pictool_repeatp";
+            pictool_repeatp.Size = new Size(24, 24);
+            pictool_repeatp.TabIndex = 894;
+            pictool_repeatp.TabStop = false;
+            // 
+            // picwind_microbg
+            // 
+            picwind_microbg.Image = (Image)resources.GetObject("picwind_microbg.Image");
+            picwind_microbg.Location = new Point(936, 1136);
+            picwind_microbg.Name = "picwind_microbg";
+            picwind_microbg.Size = new Size(24, 24);
+            picwind_microbg.TabIndex = 895;
+            picwind_microbg.TabStop = false;
+            // 
+            // picwind_microbg_disable
+            // 
+            picwind_microbg_disable.Image = (Image)resources.GetObject("picwind_microbg_disable.Image");
+            picwind_microbg_disable.Location = new Point(968, 1136);
+            picwind_microbg_disable.Name = "picwind_microbg_disable";
+            picwind_microbg_disable.Size = new Size(24, 24);
+            picwind_microbg_disable.TabIndex = 896;
+            picwind_microbg_disable.TabStop = false;
+            // 
+            // picwind_microbg_nof
+            // 
+            picwind_microbg_nof.Image = (Image)resources.GetObject("picwind_microbg_nof.Image");
+            picwind_microbg_nof.Location = new Point(1000, 1136);
+            picwind_microbg_nof.Name = "picwind_microbg_nof";
+            picwind_microbg_nof.Size = new Size(24, 24);
+            picwind_microbg_nof.TabIndex = 897;
+            picwind_microbg_nof.TabStop = false;
+            // 
+            // picwind_microbg_on
+            // 
+            picwind_microbg_on.Image = (Image)resources.GetObject("picwind_microbg_on.Image");
+            picwind_microbg_on.Location = new Point(1032, 1136);
+            picwind_microbg_on.Name = "picwind_microbg_on";
+            picwind_microbg_on.Size = new Size(24, 24);
+            picwind_microbg_on.TabIndex = 898;
+            picwind_microbg_on.TabStop = false;
+            // 
+            // picwind_microbg_on_disable
+            // 
+            picwind_microbg_on_disable.Image = (Image)resources.GetObject("picwind_microbg_on_disable.Image");
+            picwind_microbg_on_disable.Location = new Point(1064, 1136);
+            picwind_microbg_on_disable.Name = "picwind_microbg_on_disable";
+            picwind_microbg_on_disable.Size = new Size(24, 24);
+            picwind_microbg_on_disable.TabIndex = 899;
+            picwind_microbg_on_disable.TabStop = false;
+            // 
+            // picwind_microbg_on_over
+            // 
+            picwind_microbg_on_over.Image = (Image)resources.GetObject("picwind_microbg_on_over.Image");
+            picwind_microbg_on_over.Location = new Point(1096, 1136);
+            picwind_microbg_on_over.Name = "picwind_microbg_on_over";
+            picwind_microbg_on_over.Size = new Size(24, 24);
+            picwind_microbg_on_over.TabIndex = 900;
+            picwind_microbg_on_over.TabStop = false;
+            // 
+            // picwind_microbg_on_pressed
+            // 
+            picwind_microbg_on_pressed.Image = (Image)resources.GetObject("picwind_microbg_on_pressed.Image");
+            picwind_microbg_on_pressed.Location = new Point(1128, 1136);
+            picwind_microbg_on_pressed.Name = "picwind_microbg_on_pressed";
+            picwind_microbg_on_pressed.Size = new Size(24, 24);
+            picwind_microbg_on_pressed.TabIndex = 901;
+            picwind_microbg_on_pressed.TabStop = false;
+            // 
+            // picwind_microbg_over
+            // 
+            picwind_microbg_over.Image = (Image)resources.GetObject("picwind_microbg_over.Image");
+            picwind_microbg_over.Location = new Point(1160, 1136);
+            picwind_microbg_over.Name = "picwind_microbg_over";
+            picwind_microbg_over.Size = new Size(24, 24);
+            picwind_microbg_over.TabIndex = 902;
+            picwind_microbg_over.TabStop = false;
+            // 
+            // picwind_microbg_pressed
+            // 
+            picwind_microbg_pressed.Image = (Image)resources.GetObject("picwind_microbg_pressed.Image");
+            picwind_microbg_pressed.Location = new Point(1192, 1136);
+            picwind_microbg_pressed.Name = "picwind_microbg_pressed";
+            picwind_microbg_pressed.Size = new Size(24, 24);
+            picwind_microbg_pressed.TabIndex = 903;
+            picwind_microbg_pressed.TabStop = false;
+            // 
+            // picwind_next
+            // 
+            picwind_next.Image = (Image)resources.GetObject("picwind_next.Image");
+            picwind_next.Location = new Point(1224, 1136);
+            picwind_next.Name = "picwind_next";
+            picwind_next.Size = new Size(24, 24);
+            picwind_next.TabIndex = 904;
+            picwind_next.TabStop = false;
+            // 
+            // picwind_next_disable
+            // 
+            picwind_next_disable.Image = (Image)resources.GetObject("picwind_next_disable.Image");
+            picwind_next_disable.Location = new Point(1256, 1136);
+            picwind_next_disable.Name = "picwind_next_disable";
+            picwind_next_disable.Size = new Size(24, 24);
+            picwind_next_disable.TabIndex = 905;
+            picwind_next_disable.TabStop = false;
+            // 
+            // picwind_next_on
+            // 
+            picwind_next_on.Image = (Image)resources.GetObject("picwind_next_on.Image");
+            picwind_next_on.Location = new Point(1288, 1136);
+            picwind_next_on.Name = "picwind_next_on";
+            picwind_next_on.Size = new Size(24, 24);
+            picwind_next_on.TabIndex = 906;
+            picwind_next_on.TabStop = false;
+            // 
+            // picwind_next_on_over
+            // 
+            picwind_next_on_over.Image = (Image)resources.GetObject("picwind_next_on_over.Image");
+            picwind_next_on_over.Location = new Point(1320, 1136);
+            picwind_next_on_over.Name = "picwind_next_on_over";
+            picwind_next_on_over.Size = new Size(24, 24);
+            picwind_next_on_over.TabIndex = 907;
+            picwind_next_on_over.TabStop = false;
+            // 
+            // picwind_next_on_pressed
+            // 
+            picwind_next_on_pressed.Image = (Image)resources.GetObject("picwind_next_on_pressed.Image");
+            picwind_next_on_pressed.Location = new Point(1352, 1136);
+            picwind_next_on_pressed.Name = "picwind_next_on_pressed";
+            picwind_next_on_pressed.Size = new Size(24, 24);
+            picwind_next_on_pressed.TabIndex = 908;
+            picwind_next_on_pressed.TabStop = false;
+            // 
+            // picwind_next_over
+            // 
+            picwind_next_over.Image = (Image)resources.GetObject("picwind_next_over.Image");
+            picwind_next_over.Location = new Point(1384, 1136);
+            picwind_next_over.Name = "picwind_next_over";
+            picwind_next_over.Size = new Size(24, 24);
+            picwind_next_over.TabIndex = 909;
+            picwind_next_over.TabStop = false;
+            // 
+            // picwind_next_pressed
+            // 
+            picwind_next_pressed.Image = (Image)resources.GetObject("picwind_next_pressed.Image");
+            picwind_next_pressed.Location = new Point(1416, 1136);
+            picwind_next_pressed.Name = "picwind_next_pressed";
+            picwind_next_pressed.Size = new Size(24, 24);
+            picwind_next_pressed.TabIndex = 910;
+            picwind_next_pressed.TabStop = false;
+            // 
+            // picwind_puff2_ff
+            // 
+            picwind_puff2_ff.Image = (Image)resources.GetObject("picwind_puff2_ff.Image");
+            picwind_puff2_ff.Location = new Point(1448, 1136);
+            picwind_puff2_ff.Name = "picwind_puff2_ff";
+            picwind_puff2_ff.Size = new Size(24, 24);
+            picwind_puff2_ff.TabIndex = 911;
+            picwind_puff2_ff.TabStop = false;
+            // 
+            // picwind_puff2_ff_disable
+            // 
+            picwind_puff2_ff_disable.Image = (Image)resources.GetObject("picwind_puff2_ff_disable.Image");
+            picwind_puff2_ff_disable.Location = new Point(8, 1168);
+            picwind_puff2_ff_disable.Name = "picwind_puff2_ff_disable";
+            picwind_puff2_ff_disable.Size = new Size(24, 24);
+            picwind_puff2_ff_disable.TabIndex = 912;
+            picwind_puff2_ff_disable.TabStop = false;
+            // 
+            // picwind_puff2_ff_over
+            // 
+            picwind_puff2_ff_over.Image = (Image)resources.GetObject("picwind_puff2_ff_over.Image");
+            picwind_puff2_ff_over.Location = new Point(40, 1168);
+            picwind_puff2_ff_over.Name = "picwind_puff2_ff_over";
+            picwind_puff2_ff_over.Size = new Size(24, 24);
+            picwind_puff2_ff_over.TabIndex = 913;
+            picwind_puff2_ff_over.TabStop = false;
+            // 
+            // picwind_puff2_ff_pressed
+            // 
+            picwind_puff2_ff_pressed.Image = (Image)resources.GetObject("picwind_puff2_ff_pressed.Image");
+            picwind_puff2_ff_pressed.Location = new Point(72, 1168);
+            picwind_puff2_ff_pressed.Name = "picwind_puff2_ff_pressed";
+            picwind_puff2_ff_pressed.Size = new Size(24, 24);
+            picwind_puff2_ff_pressed.TabIndex = 914;
+            picwind_puff2_ff_pressed.TabStop = false;
+            // 
+            // picwind_puff2_pause
+            // 
+            picwind_puff2_pause.Image = (Image)resources.GetObject("picwind_puff2_pause.Image");
+            picwind_puff2_pause.Location = new Point(104, 1168);
+            picwind_puff2_pause.Name = "picwind_puff2_pause";
+            picwind_puff2_pause.Size = new Size(24, 24);
+            picwind_puff2_pause.TabIndex = 915;
+            picwind_puff2_pause.TabStop = false;
+            // 
+            // picwind_puff2_play
+            // 
+            picwind_puff2_play.Image = (Image)resources.GetObject("picwind_puff2_play.Image");
+            picwind_puff2_play.Location = new Point(136, 1168);
+            picwind_puff2_play.Name = "picwind_puff2_play";
+            picwind_puff2_play.Size = new Size(24, 24);
+            picwind_puff2_play.TabIndex = 916;
+            picwind_puff2_play.TabStop = false;
+            // 
+            // picwind_puff2_play_over
+            // 
+            picwind_puff2_play_over.Image = (Image)resources.GetObject("picwind_puff2_play_over.Image");
+            picwind_puff2_play_over.Location = new Point(168, 1168);
+            picwind_puff2_play_over.Name = "picwind_puff2_play_over";
+            picwind_puff2_play_over.Size = new Size(24, 24);
+            picwind_puff2_play_over.TabIndex = 917;
+            picwind_puff2_play_over.TabStop = false;
+            // 
+            // picwind_puff2_rew
+            // 
+            picwind_puff2_rew.Image = (Image)resources.GetObject("picwind_puff2_rew.Image");
+            picwind_puff2_rew.Location = new Point(200, 1168);
+            picwind_puff2_rew.Name = "picwind_puff2_rew";
+            picwind_puff2_rew.Size = new Size(24, 24);
+            picwind_puff2_rew.TabIndex = 918;
+            picwind_puff2_rew.TabStop = false;
+            // 
+            // picwind_puff2_rew_disable
+            // 
+            picwind_puff2_rew_disable.Image = (Image)resources.GetObject("picwind_puff2_rew_disable.Image");
+            picwind_puff2_rew_disable.Location = new Point(232, 1168);
+            picwind_puff2_rew_disable.Name = "picwind_puff2_rew_disable";
+            picwind_puff2_rew_disable.Size = new Size(24, 24);
+            picwind_puff2_rew_disable.TabIndex = 919;
+            picwind_puff2_rew_disable.TabStop = false;
+            // 
+            // picwind_puff2_rew_over
+            // 
+            picwind_puff2_rew_over.Image = (Image)resources.GetObject("picwind_puff2_rew_over.Image");
+            picwind_puff2_rew_over.Location = new Point(264, 1168);
+            picwind_puff2_rew_over.Name = "picwind_puff2_rew_over";
+            picwind_puff2_rew_over.Size = new Size(24, 24);
+            picwind_puff2_rew_over.TabIndex = 920;
+            picwind_puff2_rew_over.TabStop = false;
+            // 
+            // picwind_puff2_rew_pressed
+            // 
+            picwind_puff2_rew_pressed.Image = (Image)resources.GetObject("picwind_puff2_rew_pressed.Image");
+            picwind_puff2_rew_pressed.Location = new Point(296, 1168);
+            picwind_puff2_rew_pressed.Name = "picwind_puff2_rew_pressed";
+            picwind_puff2_rew_pressed.Size = new Size(24, 24);
+            picwind_puff2_rew_pressed.TabIndex = 921;
+            picwind_puff2_rew_pressed.TabStop = false;
+            // 
+            // picwind_puff2_stop
+            // 
+            picwind_puff2_stop.Image = (Image)resources.GetObject("picwind_puff2_stop.Image");
+            picwind_puff2_stop.Location = new Point(328, 1168);
+            picwind_puff2_stop.Name = "picwind_puff2_stop";
+            picwind_puff2_stop.Size = new Size(24, 24);
+            picwind_puff2_stop.TabIndex = 922;
+            picwind_puff2_stop.TabStop = false;
+            // 
+            // picwind_time_c
+            // 
+            picwind_time_c.Image = (Image)resources.GetObject("picwind_time_c.Image");
+            picwind_time_c.Location = new Point(360, 1168);
+            picwind_time_c.Name = "picwind_time_c";
+            picwind_time_c.Size = new Size(24, 24);
+            picwind_time_c.TabIndex = 923;
+            picwind_time_c.TabStop = false;
+            // 
+            // picwind_time_cd
+            // 
+            picwind_time_cd.Image = (Image)resources.GetObject("picwind_time_cd.Image");
+            picwind_time_cd.Location = new Point(392, 1168);
+            picwind_time_cd.Name = "picwind_time_cd";
+            picwind_time_cd.Size = new Size(24, 24);
+            picwind_time_cd.TabIndex = 924;
+            picwind_time_cd.TabStop = false;
+            // 
+            // picwind_time_he
+            // 
+            picwind_time_he.Image = (Image)resources.GetObject("picwind_time_he.Image");
+            picwind_time_he.Location = new Point(424, 1168);
+            picwind_time_he.Name = "picwind_time_he";
+            picwind_time_he.Size = new Size(24, 24);
+            picwind_time_he.TabIndex = 925;
+            picwind_time_he.TabStop = false;
+            // 
+            // picwind_time_hed
+            // 
+            picwind_time_hed.Image = (Image)resources.GetObject("picwind_time_hed.Image");
+            picwind_time_hed.Location = new Point(456, 1168);
+            picwind_time_hed.Name = "picwind_time_hed";
+            picwind_time_hed.Size = new Size(24, 24);
+            picwind_time_hed.TabIndex = 926;
+            picwind_time_hed.TabStop = false;
+            // 
+            // picwind_time_l
+            // 
+            picwind_time_l.Image = (Image)resources.GetObject("picwind_time_l.Image");
+            picwind_time_l.Location = new Point(488, 1168);
+            picwind_time_l.Name = "picwind_time_l";
+            picwind_time_l.Size = new Size(24, 24);
+            picwind_time_l.TabIndex = 927;
+            picwind_time_l.TabStop = false;
+            // 
+            // picwind_time_ld
+            // 
+            picwind_time_ld.Image = (Image)resources.GetObject("picwind_time_ld.Image");
+            picwind_time_ld.Location = new Point(520, 1168);
+            picwind_time_ld.Name = "picwind_time_ld";
+            picwind_time_ld.Size = new Size(24, 24);
+            picwind_time_ld.TabIndex = 928;
+            picwind_time_ld.TabStop = false;
+            // 
+            // picwind_time_r
+            // 
+            picwind_time_r.Image = (Image)resources.GetObject("picwind_time_r.Image");
+            picwind_time_r.Location = new Point(552, 1168);
+            picwind_time_r.Name = "picwind_time_r";
+            picwind_time_r.Size = new Size(24, 24);
+            picwind_time_r.TabIndex = 929;
+            picwind_time_r.TabStop = false;
+            // 
+            // picwind_time_rd
+            // 
+            picwind_time_rd.Image = (Image)resources.GetObject("picwind_time_rd.Image");
+            picwind_time_rd.Location = new Point(584, 1168);
+            picwind_time_rd.Name = "picwind_time_rd";
+            picwind_time_rd.Size = new Size(24, 24);
+            picwind_time_rd.TabIndex = 930;
+            picwind_time_rd.TabStop = false;
+            // 
             // BitmapBmpControl
             // 
             Controls.Add(pictureBox30);
@@ -3724,6 +5957,209 @@ namespace BitmapBmpLibraryControl
             Controls.Add(pictureBox31);
             Controls.Add(picAboutLogo);
             Controls.Add(pictureBox32);
+            Controls.Add(picBookmarkRecord);
+            Controls.Add(picBookmarkRecord_Disabled);
+            Controls.Add(picBookmarkRecord_Disabled_F);
+            Controls.Add(picBookmarkRecord_Disabled_Mo);
+            Controls.Add(picBookmarkRecord_Disabled_Mo_F);
+            Controls.Add(picBookmarkRecord_F);
+            Controls.Add(picBookmarkRecord_Mo);
+            Controls.Add(picBookmarkRecord_Mo_F);
+            Controls.Add(picBookmarkRecord_Student2);
+            Controls.Add(picBookmarkRecord_Student2_F);
+            Controls.Add(picBookmarkRecord_Student2_Mo);
+            Controls.Add(picBookmarkRecord_Student2_Mo_F);
+            Controls.Add(picButtonControl_VistaStandard_L);
+            Controls.Add(picDVD_Player);
+            Controls.Add(picDVD_Player_F);
+            Controls.Add(picDVD_Player_Mo);
+            Controls.Add(picDVD_Player_Mo_F);
+            Controls.Add(picPopupMediumButtonTextureMedium1);
+            Controls.Add(picPopupMediumButtonTextureMedium2);
+            Controls.Add(picPopupMediumButtonTextureMedium3);
+            Controls.Add(picPopupMediumButtonTextureMedium4);
+            Controls.Add(picPopupMediumButtonTextureWide1);
+            Controls.Add(picPopupMediumButtonTextureWide2);
+            Controls.Add(picPopupMediumButtonTextureWide3);
+            Controls.Add(picPopupMediumButtonTextureWide4);
+            Controls.Add(picPopupSmallButtonTextureMedium1);
+            Controls.Add(picPopupSmallButtonTextureMedium2);
+            Controls.Add(picPopupSmallButtonTextureMedium3);
+            Controls.Add(picPopupSmallButtonTextureMedium4);
+            Controls.Add(picPopupSmallButtonTextureWide1);
+            Controls.Add(picPopupSmallButtonTextureWide2);
+            Controls.Add(picPopupSmallButtonTextureWide3);
+            Controls.Add(picPopupSmallButtonTextureWide4);
+            Controls.Add(picRedRoundableGreenMicIconEnumVar);
+            Controls.Add(picRedRoundableRedMicIconEnumVar);
+            Controls.Add(picRedRoundableRedMicOffIconEnumVar);
+            Controls.Add(picSlider_Prog_Pause_Down);
+            Controls.Add(picSlider_Prog_Pause_Down_First);
+            Controls.Add(picSlider_Prog_Pause_Up);
+            Controls.Add(picSlider_Prog_Pause_Up_First);
+            Controls.Add(picSlider_Prog_Play_Down);
+            Controls.Add(picSlider_Prog_Play_Down_First);
+            Controls.Add(picSlider_Prog_Play_Up);
+            Controls.Add(picSlider_Prog_Play_Up_First);
+            Controls.Add(picSlider_Prog_Rec_Down);
+            Controls.Add(picSlider_Prog_Rec_Down_First);
+            Controls.Add(picSlider_Prog_Rec_Up);
+            Controls.Add(picSlider_Prog_Rec_Up_First);
+            Controls.Add(picSlider_Prog_Stop_Down);
+            Controls.Add(picSlider_Prog_Stop_Down_First);
+            Controls.Add(picSlider_Prog_Stop_Up);
+            Controls.Add(picSlider_Prog_Stop_Up_First);
+            Controls.Add(picSlider_Student_Pause_Down);
+            Controls.Add(picSlider_Student_Pause_Down_First);
+            Controls.Add(picSlider_Student_Pause_Up);
+            Controls.Add(picSlider_Student_Pause_Up_First);
+            Controls.Add(picSlider_Student_Play_Down);
+            Controls.Add(picSlider_Student_Play_Down_First);
+            Controls.Add(picSlider_Student_Play_Up);
+            Controls.Add(picSlider_Student_Play_Up_First);
+            Controls.Add(picSlider_Student_Rec_Down);
+            Controls.Add(picSlider_Student_Rec_Down_First);
+            Controls.Add(picSlider_Student_Rec_Up);
+            Controls.Add(picSlider_Student_Rec_Up_First);
+            Controls.Add(picSlider_Student_Stop_Down);
+            Controls.Add(picSlider_Student_Stop_Down_First);
+            Controls.Add(picSlider_Student_Stop_Up);
+            Controls.Add(picSlider_Student_Stop_Up_First);
+            Controls.Add(picSpeak);
+            Controls.Add(picSpeak_Disabled);
+            Controls.Add(picSpeak_Disabled_F);
+            Controls.Add(picSpeak_Disabled_Mo);
+            Controls.Add(picSpeak_Disabled_Mo_F);
+            Controls.Add(picSpeak_F);
+            Controls.Add(picSpeak_Mo);
+            Controls.Add(picSpeak_Mo_F);
+            Controls.Add(picSpeak_Student_Record);
+            Controls.Add(picSpeak_Student_Record_F);
+            Controls.Add(picSpeak_Student_Record_Mo);
+            Controls.Add(picSpeak_Student_Record_Mo_F);
+            Controls.Add(picVoiceMixbar64_Slider);
+            Controls.Add(picVoiceMixbar64_Slider_over);
+            Controls.Add(picVoiceMixbar64_Slider_pressed);
+            Controls.Add(picattach);
+            Controls.Add(picattach_newfile);
+            Controls.Add(picattach_over);
+            Controls.Add(picattach_pressed);
+            Controls.Add(picaudio1);
+            Controls.Add(picaudio1_disable);
+            Controls.Add(picaudio1_off);
+            Controls.Add(picaudio1_on);
+            Controls.Add(picaudio2);
+            Controls.Add(picaudio2_disable);
+            Controls.Add(picaudio2_off);
+            Controls.Add(picaudio2_on);
+            Controls.Add(picaudio3);
+            Controls.Add(picaudio3_disable);
+            Controls.Add(picaudio3_off);
+            Controls.Add(picaudio3_on);
+            Controls.Add(picclose);
+            Controls.Add(picclose_disable);
+            Controls.Add(picclose_on);
+            Controls.Add(picclose_pb);
+            Controls.Add(pichot_norm);
+            Controls.Add(pichot_norm_on);
+            Controls.Add(pichot_norm_pb);
+            Controls.Add(pichot_norm_pb_d);
+            Controls.Add(pickey_opened);
+            Controls.Add(piclogossissa_app_off_w);
+            Controls.Add(piclogossissa_app_onpb_w);
+            Controls.Add(piclogossissa_app_w);
+            Controls.Add(piclooking_norm);
+            Controls.Add(piclooking_norm_on);
+            Controls.Add(piclooking_norm_pb);
+            Controls.Add(piclooking_norm_pb_d);
+            Controls.Add(picmagnifier1);
+            Controls.Add(picmagnifier1_disabled);
+            Controls.Add(picmagnifier1_on);
+            Controls.Add(picmagnifier1_pb);
+            Controls.Add(picmic_speak);
+            Controls.Add(picmic_talk);
+            Controls.Add(picmic_talk_speak);
+            Controls.Add(picnetwork_bad);
+            Controls.Add(picout_disable_pb);
+            Controls.Add(picout_on_pb);
+            Controls.Add(picout_pb);
+            Controls.Add(picout_pressed_pb);
+            Controls.Add(picrec_disabled_button);
+            Controls.Add(picrec_norm_button);
+            Controls.Add(picrec_norm_over_button);
+            Controls.Add(picrec_norm_pb_button);
+            Controls.Add(picrec_paus_button);
+            Controls.Add(picrec_paus_disabled_button);
+            Controls.Add(picrec_paus_over_button);
+            Controls.Add(picrec_paus_pb_button);
+            Controls.Add(picrec_start_button);
+            Controls.Add(picrec_start_disabled_button);
+            Controls.Add(picrec_start_over_button);
+            Controls.Add(picrec_start_pb_button);
+            Controls.Add(picrec_stop_button);
+            Controls.Add(picrec_stop_disabled_button);
+            Controls.Add(picrec_stop_over_button);
+            Controls.Add(picrec_stop_pb_button);
+            Controls.Add(picset_pb);
+            Controls.Add(picset_pb_dis);
+            Controls.Add(picset_pb_onn_pb);
+            Controls.Add(picset_pb_onn_pb_pb);
+            Controls.Add(picset_pb_onn_pp);
+            Controls.Add(picset_pb_onn_pp_dis);
+            Controls.Add(picset_pb_onn_pp_pp);
+            Controls.Add(picset_pb_onp);
+            Controls.Add(picslides);
+            Controls.Add(picslides_d);
+            Controls.Add(picslides_hover);
+            Controls.Add(picslides_mouse);
+            Controls.Add(picslides_on);
+            Controls.Add(picslides_on_hover);
+            Controls.Add(picslides_on_html);
+            Controls.Add(picslides_pressed);
+            Controls.Add(pictool_repeat);
+            Controls.Add(pictool_repeatd);
+            Controls.Add(pictool_repeatonn);
+            Controls.Add(pictool_repeatonpb);
+            Controls.Add(pictool_repeatonpb_d);
+            Controls.Add(pictool_repeatonpb_onn);
+            Controls.Add(pictool_repeatonpb_p);
+            Controls.Add(pictool_repeatp);
+            Controls.Add(picwind_microbg);
+            Controls.Add(picwind_microbg_disable);
+            Controls.Add(picwind_microbg_nof);
+            Controls.Add(picwind_microbg_on);
+            Controls.Add(picwind_microbg_on_disable);
+            Controls.Add(picwind_microbg_on_over);
+            Controls.Add(picwind_microbg_on_pressed);
+            Controls.Add(picwind_microbg_over);
+            Controls.Add(picwind_microbg_pressed);
+            Controls.Add(picwind_next);
+            Controls.Add(picwind_next_disable);
+            Controls.Add(picwind_next_on);
+            Controls.Add(picwind_next_on_over);
+            Controls.Add(picwind_next_on_pressed);
+            Controls.Add(picwind_next_over);
+            Controls.Add(picwind_next_pressed);
+            Controls.Add(picwind_puff2_ff);
+            Controls.Add(picwind_puff2_ff_disable);
+            Controls.Add(picwind_puff2_ff_over);
+            Controls.Add(picwind_puff2_ff_pressed);
+            Controls.Add(picwind_puff2_pause);
+            Controls.Add(picwind_puff2_play);
+            Controls.Add(picwind_puff2_play_over);
+            Controls.Add(picwind_puff2_rew);
+            Controls.Add(picwind_puff2_rew_disable);
+            Controls.Add(picwind_puff2_rew_over);
+            Controls.Add(picwind_puff2_rew_pressed);
+            Controls.Add(picwind_puff2_stop);
+            Controls.Add(picwind_time_c);
+            Controls.Add(picwind_time_cd);
+            Controls.Add(picwind_time_he);
+            Controls.Add(picwind_time_hed);
+            Controls.Add(picwind_time_l);
+            Controls.Add(picwind_time_ld);
+            Controls.Add(picwind_time_r);
+            Controls.Add(picwind_time_rd);
             Controls.Add(picSplashLogo);
             Controls.Add(pictureBox154);
             Controls.Add(pictureBox153);
@@ -3866,7 +6302,7 @@ namespace BitmapBmpLibraryControl
             Controls.Add(picModelStudentGray);
             Controls.Add(picIntercomGray);
             Name = "BitmapBmpControl";
-            Size = new Size(1500, 1036);
+            Size = new Size(1500, 1200);
             ((System.ComponentModel.ISupportInitialize)(picRightArrowP)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(picBMLeftArrowP)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(picRightArrowH)).EndInit();
@@ -4187,6 +6623,209 @@ namespace BitmapBmpLibraryControl
             ((System.ComponentModel.ISupportInitialize)(pictureBox30)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(pictureBox31)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(pictureBox32)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picBookmarkRecord)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picBookmarkRecord_Disabled)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picBookmarkRecord_Disabled_F)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picBookmarkRecord_Disabled_Mo)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picBookmarkRecord_Disabled_Mo_F)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picBookmarkRecord_F)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picBookmarkRecord_Mo)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picBookmarkRecord_Mo_F)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picBookmarkRecord_Student2)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picBookmarkRecord_Student2_F)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picBookmarkRecord_Student2_Mo)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picBookmarkRecord_Student2_Mo_F)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picButtonControl_VistaStandard_L)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picDVD_Player)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picDVD_Player_F)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picDVD_Player_Mo)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picDVD_Player_Mo_F)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picPopupMediumButtonTextureMedium1)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picPopupMediumButtonTextureMedium2)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picPopupMediumButtonTextureMedium3)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picPopupMediumButtonTextureMedium4)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picPopupMediumButtonTextureWide1)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picPopupMediumButtonTextureWide2)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picPopupMediumButtonTextureWide3)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picPopupMediumButtonTextureWide4)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picPopupSmallButtonTextureMedium1)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picPopupSmallButtonTextureMedium2)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picPopupSmallButtonTextureMedium3)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picPopupSmallButtonTextureMedium4)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picPopupSmallButtonTextureWide1)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picPopupSmallButtonTextureWide2)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picPopupSmallButtonTextureWide3)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picPopupSmallButtonTextureWide4)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picRedRoundableGreenMicIconEnumVar)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picRedRoundableRedMicIconEnumVar)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picRedRoundableRedMicOffIconEnumVar)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Prog_Pause_Down)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Prog_Pause_Down_First)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Prog_Pause_Up)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Prog_Pause_Up_First)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Prog_Play_Down)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Prog_Play_Down_First)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Prog_Play_Up)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Prog_Play_Up_First)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Prog_Rec_Down)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Prog_Rec_Down_First)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Prog_Rec_Up)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Prog_Rec_Up_First)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Prog_Stop_Down)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Prog_Stop_Down_First)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Prog_Stop_Up)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Prog_Stop_Up_First)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Student_Pause_Down)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Student_Pause_Down_First)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Student_Pause_Up)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Student_Pause_Up_First)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Student_Play_Down)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Student_Play_Down_First)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Student_Play_Up)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Student_Play_Up_First)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Student_Rec_Down)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Student_Rec_Down_First)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Student_Rec_Up)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Student_Rec_Up_First)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Student_Stop_Down)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Student_Stop_Down_First)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Student_Stop_Up)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picSlider_Student_Stop_Up_First)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picSpeak)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picSpeak_Disabled)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picSpeak_Disabled_F)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picSpeak_Disabled_Mo)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picSpeak_Disabled_Mo_F)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picSpeak_F)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picSpeak_Mo)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picSpeak_Mo_F)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picSpeak_Student_Record)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picSpeak_Student_Record_F)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picSpeak_Student_Record_Mo)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picSpeak_Student_Record_Mo_F)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picVoiceMixbar64_Slider)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picVoiceMixbar64_Slider_over)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picVoiceMixbar64_Slider_pressed)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picattach)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picattach_newfile)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picattach_over)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picattach_pressed)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picaudio1)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picaudio1_disable)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picaudio1_off)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picaudio1_on)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picaudio2)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picaudio2_disable)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picaudio2_off)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picaudio2_on)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picaudio3)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picaudio3_disable)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picaudio3_off)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picaudio3_on)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picclose)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picclose_disable)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picclose_on)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picclose_pb)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(pichot_norm)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(pichot_norm_on)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(pichot_norm_pb)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(pichot_norm_pb_d)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(pickey_opened)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(piclogossissa_app_off_w)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(piclogossissa_app_onpb_w)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(piclogossissa_app_w)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(piclooking_norm)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(piclooking_norm_on)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(piclooking_norm_pb)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(piclooking_norm_pb_d)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picmagnifier1)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picmagnifier1_disabled)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picmagnifier1_on)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picmagnifier1_pb)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picmic_speak)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picmic_talk)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picmic_talk_speak)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picnetwork_bad)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picout_disable_pb)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picout_on_pb)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picout_pb)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picout_pressed_pb)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picrec_disabled_button)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picrec_norm_button)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picrec_norm_over_button)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picrec_norm_pb_button)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picrec_paus_button)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picrec_paus_disabled_button)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picrec_paus_over_button)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picrec_paus_pb_button)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picrec_start_button)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picrec_start_disabled_button)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picrec_start_over_button)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picrec_start_pb_button)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picrec_stop_button)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picrec_stop_disabled_button)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picrec_stop_over_button)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picrec_stop_pb_button)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picset_pb)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picset_pb_dis)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picset_pb_onn_pb)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picset_pb_onn_pb_pb)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picset_pb_onn_pp)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picset_pb_onn_pp_dis)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picset_pb_onn_pp_pp)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picset_pb_onp)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picslides)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picslides_d)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picslides_hover)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picslides_mouse)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picslides_on)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picslides_on_hover)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picslides_on_html)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picslides_pressed)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(pictool_repeat)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(pictool_repeatd)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(pictool_repeatonn)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(pictool_repeatonpb)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(pictool_repeatonpb_d)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(pictool_repeatonpb_onn)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(pictool_repeatonpb_p)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(pictool_repeatp)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_microbg)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_microbg_disable)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_microbg_nof)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_microbg_on)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_microbg_on_disable)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_microbg_on_over)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_microbg_on_pressed)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_microbg_over)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_microbg_pressed)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_next)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_next_disable)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_next_on)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_next_on_over)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_next_on_pressed)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_next_over)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_next_pressed)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_puff2_ff)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_puff2_ff_disable)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_puff2_ff_over)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_puff2_ff_pressed)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_puff2_pause)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_puff2_play)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_puff2_play_over)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_puff2_rew)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_puff2_rew_disable)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_puff2_rew_over)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_puff2_rew_pressed)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_puff2_stop)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_time_c)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_time_cd)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_time_he)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_time_hed)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_time_l)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_time_ld)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_time_r)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(picwind_time_rd)).EndInit();
             ResumeLayout(false);
             PerformLayout();
         }

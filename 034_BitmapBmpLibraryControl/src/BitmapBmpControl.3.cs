@@ -14,6 +14,12 @@ namespace BitmapBmpLibraryControl
             Primary,	
             BellavexVoiceAssist,	
             CyreTec,	
+            // The student application picks one of these by its product id. GetImage has no
+            // case of its own for them, so they get the same pictures as Default.
+            StudyStudentTutor,
+            StudyStudentClassroom,
+            StudyStudentSolo,
+            StudyStudentNone,
         }	
     }
 }

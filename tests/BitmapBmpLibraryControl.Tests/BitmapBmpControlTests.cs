@@ -18,6 +18,10 @@ public class BitmapBmpControlTests
                 // IvonaLogo has no case in GetImage.
                 Assert.Equal(new List<BitmapLibrary> { BitmapLibrary.IvonaLogo }, missing);
                 Assert.Null(library.GetImage(BitmapLibrary.BitmapLast));
+                // The names added for the student application are each a picture of their own.
+                var added = Enum.GetValues(typeof(BitmapLibrary)).Cast<BitmapLibrary>()
+                    .Where(b => b > BitmapLibrary.IvonaLogo && b != BitmapLibrary.BitmapLast).ToList();
+                Assert.Equal(added.Count, added.Select(library.GetImage).Distinct().Count());
             }
         }
     }
