@@ -45,7 +45,7 @@ namespace RoundTableLogic
 			m_DontUpdateChatEnabled = new List<int>();
 
 			m_STM = a_STM;
-			m_STM.WhoAmI(out m_Me);
+			m_STM.WhoAmI(ref m_Me);
 
 			m_Conferences = new ConferenceList();
 			m_Conferences.OnConferenceChanged += new ConferenceChanged(this.Conferences_OnConferenceChanged);

@@ -609,7 +609,7 @@ namespace StudentApplication
         /// <summary>
         /// file list event hander
         /// </summary>
-        private void cApi_ConnectivityEventsFileListReceived(FileListReceivedEventArgs e)
+        private void cApi_ConnectivityEventsFileListReceived(STM.Events.FileListReceivedEventArgs e)
         {
             Logger.LoggerClient.Log.LogInformation("Student_main", "Student: FileListReceived");
 
@@ -633,7 +633,7 @@ namespace StudentApplication
             playerUI.SetCommand(PlayerControl.CommandType.ListEnd);
         }
 
-        private void cApi_ConnectivityEventsFileFolderUpdated(FolderUpdatedEventArgs e)
+        private void cApi_ConnectivityEventsFileFolderUpdated(STM.Events.FolderUpdatedEventArgs e)
         {
             // The session file list is requested again only when the updated folder is the current
             // session folder, compared with trailing backslashes removed.
@@ -648,7 +648,7 @@ namespace StudentApplication
         /// <summary>
         /// File share list event hander
         /// </summary>
-        private void cApi_ConnectivityEventsFileShareListReceived(ShareListReceivedEventArgs e)
+        private void cApi_ConnectivityEventsFileShareListReceived(STM.Events.ShareListReceivedEventArgs e)
         {
             Logger.LoggerClient.Log.LogInformation("Student_main", "Student: FileShareListReceived");
         }

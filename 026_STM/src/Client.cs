@@ -6,7 +6,6 @@ using RawPacket;
 using STM.Enums;
 using STM.Events;
 using STM.Objects;
-using STM.User;
 
 namespace STM
 {
@@ -39,7 +38,7 @@ namespace STM
 				GC.KeepAlive(this);
 				return;
 			}
-			Utils.Communication.StateManager = new global::STM.User.User(a_pUser.Domain, a_pUser.WsId, UserType.SERVICE_PROVIDER, a_pUser.Info);
+			Utils.Communication.StateManager = new global::STM.User(a_pUser.Domain, a_pUser.WsId, UserType.SERVICE_PROVIDER, a_pUser.Info);
 			SendLogin(a_UserType);
 		}
 
@@ -302,7 +301,7 @@ namespace STM
 		private void UpdateClassRoomUser()
 		{
 			ClassRoom classRoom = m_pReceivedPacket[0] as ClassRoom;
-			IUser user = m_pReceivedPacket[1] as global::STM.User.User;
+			IUser user = m_pReceivedPacket[1] as global::STM.User;
 			if (classRoom != null && user != null)
 			{
 				user = Utils.SetUserState(user);
@@ -366,7 +365,7 @@ namespace STM
 		{
 			ClassRoom classRoom = m_pReceivedPacket[0] as ClassRoom;
 			ISession session = m_pReceivedPacket[1] as Session;
-			IUser user = m_pReceivedPacket[2] as global::STM.User.User;
+			IUser user = m_pReceivedPacket[2] as global::STM.User;
 			if (classRoom != null && session != null && user != null)
 			{
 				user = Utils.SetUserState(user);
@@ -399,7 +398,7 @@ namespace STM
 		private void UpdateUserState()
 		{
 			ClassRoom classRoom = m_pReceivedPacket[0] as ClassRoom;
-			IUser user = m_pReceivedPacket[1] as global::STM.User.User;
+			IUser user = m_pReceivedPacket[1] as global::STM.User;
 			IStateList states = m_pReceivedPacket[2] as StateList;
 			IItem item = m_pReceivedPacket[3] as IItem;
 			IItem item2 = Utils.Database.GetItem(classRoom, item);
@@ -533,7 +532,7 @@ namespace STM
 
 		private void RelayUserCreated()
 		{
-			global::STM.User.User user = m_pReceivedPacket[0] as global::STM.User.User;
+			global::STM.User user = m_pReceivedPacket[0] as global::STM.User;
 			if (user == null)
 			{
 				Logger.LoggerClient.Log.LogError("STM", new string[1] { "Error at RelayUserCreated: pUser == nullptr" });

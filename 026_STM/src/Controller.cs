@@ -5,7 +5,6 @@ using RawPacket;
 using STM.Enums;
 using STM.Objects;
 using STM.Service;
-using STM.User;
 
 namespace STM
 {

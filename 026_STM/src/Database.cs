@@ -691,7 +691,7 @@ namespace STM
 						session = newSession;
 						// On the server, a new service session gets the part of the classroom's
 						// states that sessions inherit.
-						if (Utils.Communication.IAmServer == true && newSession.SessionType == Enums.ClassroomType.SERVICE)
+						if (Utils.Communication.IAmServer == true && newSession.SessionType == Enums.SessionType.SERVICE)
 						{
 							stateSessionInherited = StateModify.GetSessionInherited(clroom.States);
 							StateModify.SetOperation(stateSessionInherited, Enums.StateOperation.ADD, true);
@@ -1053,7 +1053,7 @@ namespace STM
 							{
 								continue;
 							}
-							if (realSession.SessionType == Enums.ClassroomType.SERVICE)
+							if (realSession.SessionType == Enums.SessionType.SERVICE)
 							{
 								if (this.ModifySessionState(crFrom, realSession, inheritedPart, false))
 								{

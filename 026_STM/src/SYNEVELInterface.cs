@@ -1378,7 +1378,7 @@ namespace STM
                 return 0;
             }
 
-            Utils.Events.RaiseFileFileListReceived(new FileListReceivedEventArgs(classRoom, user, a_Path, a_Files, a_IsShare));
+            Utils.Events.RaiseFileFileListReceived(new global::STM.Events.FileListReceivedEventArgs(classRoom, user, a_Path, a_Files, a_IsShare));
             GC.KeepAlive(this);
             return 0;
         }
@@ -1405,7 +1405,7 @@ namespace STM
                 shares[i].AccessRights = a_Shares[i].AccessRights;
             }
 
-            Utils.Events.RaiseFileShareListReceived(new ShareListReceivedEventArgs(pClassroom, pUser, shares));
+            Utils.Events.RaiseFileShareListReceived(new global::STM.Events.ShareListReceivedEventArgs(pClassroom, pUser, shares));
             GC.KeepAlive(this);
             return 0;
         }
@@ -1425,11 +1425,11 @@ namespace STM
 
             if (a_Transfer.Type == FileTransferType.Send)
             {
-                Utils.Events.RaiseFileStartSend(new FileStartEventArgs(classRoom, item, new StartTransferEventArgs((object)a_Transfer)));
+                Utils.Events.RaiseFileStartSend(new FileStartEventArgs(classRoom, item, new StartTransferEventArgs(a_Transfer)));
             }
             else
             {
-                Utils.Events.RaiseFileStartReceive(new FileStartEventArgs(classRoom, item, new StartTransferEventArgs((object)a_Transfer)));
+                Utils.Events.RaiseFileStartReceive(new FileStartEventArgs(classRoom, item, new StartTransferEventArgs(a_Transfer)));
             }
             GC.KeepAlive(this);
             return 0;
@@ -1469,7 +1469,7 @@ namespace STM
                 return 0;
             }
 
-            Utils.Events.RaiseFolderUpdated(new FolderUpdatedEventArgs(classRoom, user, a_Path, a_IsShare));
+            Utils.Events.RaiseFolderUpdated(new global::STM.Events.FolderUpdatedEventArgs(classRoom, user, a_Path, a_IsShare));
             GC.KeepAlive(this);
             return 0;
         }

@@ -1,0 +1,118 @@
+using System;
+
+using NCommon;
+using STM.Enums;
+using STM.Events;
+using STM.Objects;
+
+namespace STM.OperationInterfaces
+{
+	// What an application asks of the state manager. Each call builds a packet for the state
+	// manager (or for the users named) and returns at once; results come back as events.
+
+	public interface ICommonOperations
+	{
+		ICommonEvents Events { get; }
+
+		/// <summary>This client's own properties.</summary>
+		ISTMUserPropertyBag UserPropertyBag { get; }
+
+		bool GetClassRoomList(IPropertyBag a_pClassRoomFilter, IPropertyBag a_pUserFilter);
+		bool GetSessionUserList(IClassRoom a_pClassRoom, ISession a_pSession, IPropertyBag a_pUserFilter);
+		bool JoinClassRoom(string a_strClassRoom, IPropertyBag a_pUserProperties);
+		bool LeaveClassRoom(IClassRoom a_pClassRoom);
+		bool CreateSession(IClassRoom a_pClassRoom, string a_strSession, SessionType a_Type);
+		bool DeleteSession(IClassRoom a_pClassRoom, ISession a_pSession);
+		bool AddUserToSession(IClassRoom a_pClassRoom, ISession a_pSession, IUser a_pUser);
+		bool RemoveUserFromSession(IClassRoom a_pClassRoom, ISession a_pSession, IUser a_pUser);
+		bool SendObject(IClassRoom a_pClassRoom, IItem a_pDestination, object a_pObject, string a_Id);
+		bool SendObject(IClassRoom a_pClassRoom, IItem a_pDestination, object a_pObject, bool a_bRemoveMeFromDest);
+		bool SendObject(IClassRoom a_pClassRoom, IItem a_pDestination, object a_pObject);
+		bool SetState(IClassRoom a_pClassRoom, IItem a_pDestination, IPropertyBag a_pProperties);
+		bool RemoveState(IClassRoom a_pClassRoom, IItem a_pDestination, IStateList a_pStateList);
+		bool RemoveState(IClassRoom a_pClassRoom, IItem a_pDestination, IPropertyBag a_pProperties);
+	}
+
+	public interface IAudioOperations
+	{
+		IAudioEvents Events { get; }
+
+		/// <summary>How often, in milliseconds, audio level events are raised.</summary>
+		int AudioLevelInterval { set; }
+		bool IsPhoneSystemEnabled { get; }
+		void StartAudio(IClassRoom a_pClassRoom, ISession a_pSession, IPropertyBag a_Properties);
+		bool SetProperties(IClassRoom a_pClassRoom, IItem a_pSource, IItem a_pDestination, IPropertyBag a_pProperties, UtilPropertySetType a_SetType);
+	}
+
+	public interface IScreenOperations
+	{
+		IScreenEvents Events { get; }
+		void StartScreenRecord(string filename);
+		void SaveScreenRecord(string filename);
+		void CancelScreenRecord();
+	}
+
+	public interface IPlayerOperations
+	{
+		IPlayerEvents Events { get; }
+		void EventCall(TEventCall a_EventCall, ref TError a_Error, uint props);
+		UInt32 GetPropertyContainer();
+		void SetPropertyInt(TProperty a_Type, long a_iValue, uint props);
+		void GetBookmarkPosition(int bookmark, ref long position);
+		void EnablePauseBookmark(long start, long end);
+		void DisablePauseBookmarks();
+	}
+
+	public interface IMixerOperations
+	{
+		IMixerEvents Events { get; }
+	}
+
+	public interface IFileOperations
+	{
+		IFileEvents Events { get; }
+	}
+
+	public interface IWorkstationOperations
+	{
+		IWorkstationEvents Events { get; }
+		bool LockKeyboard();
+		bool UnlockKeyboard();
+		bool LockMouse();
+		bool UnlockMouse();
+	}
+
+	public interface IBrowserOperations
+	{
+		bool CloseMasterBrowser(IClassRoom a_pClassRoom, IItem a_pDestination, IUser a_pToUser);
+	}
+
+	public interface IUpdateOperations
+	{
+		IUpdateEvents Events { get; }
+	}
+
+	public interface IWhiteboardOperations
+	{
+	}
+
+	public interface IStreamerOperations
+	{
+	}
+
+	public interface IWebcamOperations
+	{
+	}
+
+	public interface IRelayOperations
+	{
+	}
+
+	public interface IMarkerOperations
+	{
+	}
+
+	public interface IPollQueryOperations
+	{
+	}
+}
