@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 
 namespace SYNEVELCommon
 {
@@ -7,9 +8,11 @@ namespace SYNEVELCommon
 	/// </summary>
 	public class ProductCodes
 	{
-		public const string STUDY_1200 = "SW-0001";
-		public const string STUDY_700 = "SW-0002";
-		public const string STUDY_500 = "SW-0003";
+		// The classroom licences that the licence server lends carry the program's major version,
+		// as the server's trial and demo licences do: "S12" + "05" for version 5.
+		public static readonly string STUDY_1200 = "S12" + MajorVersion();
+		public static readonly string STUDY_700 = "S07" + MajorVersion();
+		public static readonly string STUDY_500 = "S05" + MajorVersion();
 		public const string STUDY_PRIMARY = "SW-0004";
 		public const string SINCLAIR_VOICENET = "SW-0005";
 		public const string CONTENT_SOLO = "SW-0006";
@@ -23,5 +26,11 @@ namespace SYNEVELCommon
 		public const string LITE_RECORDER_7 = "SW-0014";
 		public const string LITE_RECORDER_MP3 = "SW-0015";
 		public const string PRIMARY_SOLO = "SW-0016";
+
+		private static string MajorVersion()
+		{
+			Assembly program = Assembly.GetEntryAssembly() ?? typeof(ProductCodes).Assembly;
+			return program.GetName().Version.Major.ToString("00");
+		}
 	}
 }

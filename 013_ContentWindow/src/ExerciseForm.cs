@@ -14,7 +14,7 @@ using SHDocVw;
 using mshtml;
 using System.Diagnostics;
 
-using Logger.LoggerClient;
+using static Logger.LoggerClient;
 
 namespace ContentWindow
 {
@@ -285,7 +285,7 @@ namespace ContentWindow
             return "";
         }
 
-        // file must be a valid xml file - sanakocontent
+        // file must be a valid xml file - PridelioContent, as SaveXmlToFile writes it, or sanakocontent
         private bool IsValidPridelioContent(string file)
         {
             Log.LogInformation("Exerciseform", "IsValidPridelioContent() Starting to read from file: " + file);
@@ -294,12 +294,13 @@ namespace ContentWindow
             // With no resolver, external DTDs and entities are not fetched while reading.
             xmlReader.XmlResolver = null;
 
-            // Scans to the first element named sanakocontent, in any case. Reaching the end
-            // returns false. Malformed XML throws from Read.
+            // Scans to the first element named PridelioContent or sanakocontent, in any case.
+            // Reaching the end returns false. Malformed XML throws from Read.
             while (xmlReader.Read())
             {
                 if (xmlReader.NodeType == XmlNodeType.Element
-                    && xmlReader.Name.ToLowerInvariant().Equals("sanakocontent"))
+                    && (xmlReader.Name.ToLowerInvariant().Equals("prideliocontent")
+                        || xmlReader.Name.ToLowerInvariant().Equals("sanakocontent")))
                 {
                     xmlReader.Close();
                     Log.LogInformation("Exerciseform", "IsValidPridelioContent() File read completed file: " + file);
@@ -855,7 +856,7 @@ namespace ContentWindow
 
             file = fileXml;
             // Holds decoded HTML, not Base64. It stays empty for a path not ending in .xml, and it
-            // is null when the file has no sanakocontent element.
+            // is null when the file has neither a PridelioContent nor a sanakocontent element.
             string exerciseContentInBase64 = "";
 
             if (fileXml.ToLowerInvariant().EndsWith(".xml"))

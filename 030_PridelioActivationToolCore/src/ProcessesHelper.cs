@@ -41,7 +41,7 @@ namespace Pridelio.ActivationTool.Core
             {
                 CreateDirectoriesAndCheckAccessRights();
                 List<int> installationIds = new List<int>();
-                List<ServiceHelper.LicenseInfo> licenseInfos = serviceHelper.GetAllLicenses(clientMachineIdHelper.GetCMID(), swids);
+                ServiceHelper.LicenseInfo[] licenseInfos = serviceHelper.GetAllLicenses(clientMachineIdHelper.GetCMID(), swids);
                 foreach (ServiceHelper.LicenseInfo licenseInfo in licenseInfos)
                 {
                     //что бы при ошибки парсинга лицензии - возвращать installationId того что не прошел этап парсинга

@@ -77,8 +77,9 @@ namespace Pridelio.Licensing
                             split = split[1].Split('/');
                             if (split.Length == 2)
                             {
-                                result.TotalLicenseCount = int.Parse(split[0]);
-                                result.AvailableLicenseCount = int.Parse(split[1]);
+                                // The server sends "SWID=free/total".
+                                result.AvailableLicenseCount = int.Parse(split[0]);
+                                result.TotalLicenseCount = int.Parse(split[1]);
                                 SWIDs.Add(result);
                             }
                         }

@@ -50,9 +50,9 @@ namespace ClassroomServer
 			m_Listener.Start();
 			m_Finder = new UdpClient(new IPEndPoint(address, Settings.Port));
 
-			// The server extensions, each on the channel of its name. "License" gets 036's
-			// Pridelio.Licensing.ServerExtension when the licensing part is in the build.
+			// The server extensions, each on the channel of its name.
 			m_Hosted.Add(new Update.UpdateServer(Extension("Update")));
+			m_Hosted.Add(new Pridelio.Licensing.ServerExtension(Extension("License")));
 
 			new Thread(Accept) { IsBackground = true, Name = "accept" }.Start();
 			new Thread(AnswerFinder) { IsBackground = true, Name = "finder" }.Start();

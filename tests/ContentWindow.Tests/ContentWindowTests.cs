@@ -1,0 +1,104 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using System.Xml.Linq;
+using ContentWindow;
+using ContentWindow2;
+using DockHelper;
+using Xunit;
+
+public class ContentWindowTests : IDisposable
+{
+    readonly string folder = Path.Combine(Path.GetTempPath(), "ContentWindowTests_" + Guid.NewGuid().ToString("N"));
+    readonly Form parent = new Form { StartPosition = FormStartPosition.Manual, Bounds = new Rectangle(700, 100, 300, 200) };
+
+    static ContentWindowTests()
+    {
+        // Mono's WebBrowser takes its page engine from this setting (stubs/mono-webkit).
+        Environment.SetEnvironmentVariable("MONO_BROWSER_ENGINE", "webkit");
+    }
+
+    public ContentWindowTests()
+    {
+        Directory.CreateDirectory(folder);
+        parent.Show();
+    }
+
+    public void Dispose()
+    {
+        parent.Dispose();
+        Directory.Delete(folder, true);
+    }
+
+    /// <summary>Shows the form docked left of the parent, opens content and waits until the page is in.</summary>
+    void Open(Form form, Action<IStudyContentWindow> open)
+    {
+        bool loaded = false;
+        ((IStudyContentWindow)form).DocumentCompleted += delegate { loaded = true; };
+        form.Show();
+        open((IStudyContentWindow)form);
+        for (int i = 0; i < 200 && !loaded; i++)
+        {
+            Application.DoEvents();
+            Thread.Sleep(25);
+        }
+        Assert.True(loaded);
+        Assert.Equal(new Point(parent.Left, parent.Top), new Point(form.Right, form.Top));
+    }
+
+    [Fact]
+    public void AnExerciseFormLoadsAContentFileAndSavesItBack()
+    {
+        string page = "<html><head><title>Unit 1</title></head><body><p>Which word is a verb?</p></body></html>";
+        string file = Path.Combine(folder, "exercise.xml");
+        File.WriteAllText(file, "<PridelioContent><Html>" + Convert.ToBase64String(Encoding.UTF8.GetBytes(page)) + "</Html><Images /></PridelioContent>");
+
+        using (var form = new ExerciseForm(false, parent, FormDockHelper.DockLocation.Left))
+        {
+            string saved = null;
+            form.m_SaveRequest += f => saved = f;
+            Open(form, window => window.OpenContent(file));
+
+            form.Save();
+            Assert.Equal(file, saved);
+            Assert.Equal(page, Encoding.UTF8.GetString(Convert.FromBase64String(XDocument.Load(file).Root.Element("Html").Value)));
+        }
+    }
+
+    [Fact]
+    public void AnExerciseFormWithNoContentSavesNothing()
+    {
+        using (var form = new ExerciseForm(false, parent, FormDockHelper.DockLocation.Left))
+        {
+            string saved = null;
+            form.m_SaveRequest += f => saved = f;
+            Open(form, window => window.OpenContent(null));
+
+            form.Save();
+            Assert.Null(saved);
+        }
+    }
+
+    [Fact]
+    public void ADynamicContentFormOpensAnExerciseFolderAndSavesTheAnswersInIt()
+    {
+        File.WriteAllText(Path.Combine(folder, "Exercises.json"), "{\"exercises\":[]}");
+        using (var form = new DynamicContentForm(folder + "\\Exercises.json", "Student", "8.0", null, false, parent, FormDockHelper.DockLocation.Left))
+        {
+            Open(form, window => window.OpenContent(folder));
+            WebBrowser browser = form.Controls.OfType<WebBrowser>().Single();
+            Assert.EndsWith("?path=" + new Uri(folder + "/").AbsoluteUri, browser.Url.AbsoluteUri);
+
+            // The exercise page saves through window.external; names leading out of the folder are refused.
+            var page = (JavaScriptObject)browser.ObjectForScripting;
+            page.SaveAnswerFile("answers.xml", "<Answers><Answer id=\"1\">run</Answer></Answers>");
+            page.SaveAnswerFile("..\\" + Path.GetFileName(folder) + ".xml", "<Answers />");
+            Assert.Equal("<Answers><Answer id=\"1\">run</Answer></Answers>", File.ReadAllText(Path.Combine(folder, "answers.xml")));
+            Assert.False(File.Exists(folder + ".xml"));
+        }
+    }
+}
