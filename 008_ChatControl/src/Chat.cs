@@ -805,6 +805,9 @@ namespace ChatControl
 
 		private void RequestMicButton_EventButton(object sender, ButtonControl.MyEventArgs e)
 		{
+			// The button reports the press and the click; one click is one request.
+			if (e.Event != ButtonControl.EventTypeButton.Clicked)
+				return;
 			if (m_MyParticipant == null)
 				return;
 
@@ -998,6 +1001,8 @@ namespace ChatControl
 
 		private void charMapButton_EventButton(object sender, ButtonControl.MyEventArgs e)
 		{
+			if (e.Event != ButtonControl.EventTypeButton.Clicked)
+				return;
 			ProcessStartInfo startInfo = new ProcessStartInfo();
 			startInfo.UseShellExecute = true;
 			startInfo.WorkingDirectory = Environment.CurrentDirectory;
