@@ -345,6 +345,7 @@ namespace SliderControl
 				SetProperty(PropertySetSlider.Visible);
 				SetProperty(PropertySetSlider.Transparent);  
                 Visible = true;              	
+                OnMyEvent(new MyEventArgs(EventTypeSlider.InitialDraw));
 			}
 
 			System.Drawing.Image [] ima = new System.Drawing.Image[4]{image1, image2, image3, image4};
@@ -374,10 +375,12 @@ namespace SliderControl
             switch ( property )
             {
                 case PropertySetSlider.Visible:
+                case PropertySetSlider.UnSetVisible:
 		            pictureBox1.Visible = true;
                     break;
 
 	            case PropertySetSlider.Invisible:
+	            case PropertySetSlider.SetVisible:
                     pictureBox1.Visible = false;
                     break;
 
@@ -398,7 +401,9 @@ namespace SliderControl
                     break;
 
                 case PropertySetSlider.SlaveModeOff:
+                case PropertySetSlider.MousePositionChanged:
                     slave = false;
+                    this.Invalidate();
                     break;
             }
         }
@@ -462,6 +467,10 @@ namespace SliderControl
                     Position.X = pictureBox1.Location.X;
                     Position.Y = pictureBox1.Location.Y;
                     break;
+                case PropertySetSlider.SetPosition:
+                    SetProperty(PropertySetSlider.SliderLocation, x, pictureBox1.Location.Y);
+                    deltaX = y;
+                    break;
                 case PropertySetSlider.Visible:
                 case PropertySetSlider.Invisible:
                 case PropertySetSlider.Transparent:
@@ -483,6 +492,7 @@ namespace SliderControl
 				SetProperty(PropertySetSlider.Size, y, GetProperty(PropertyGetSlider.Height));
                 SetProperty((PropertySetSlider)(Type == TypeSlider.Horizontal ? PropertySetSlider.XLimits : PropertySetSlider.YLimits), 0, z);
 				SetProperty(PropertySetSlider.SliderLocation, posX, pictureBox1.Location.Y);
+				OnMyEvent(new MyEventArgs(EventTypeSlider.Redraw));
 			}
 		}
 
@@ -530,6 +540,9 @@ namespace SliderControl
 
                 case PropertyGetSlider.SliderLocationY:
                     return pictureBox1.Location.Y;
+
+                case PropertyGetSlider.DeltaX:
+                    return deltaX;
             }
             return 0;
         }

@@ -20,6 +20,23 @@ namespace SliderControl
         SliderMovingAreaDoubleClick = 8,
         RightMouseUp = 9,
         TimerMove = 10,
+        /// <summary>
+        /// Raised once, when Initialize has set the slider's geometry for the first time.
+        /// </summary>
+        InitialDraw = 11,
+        /// <summary>
+        /// Raised after LocationSizeLimits (Position) has moved and resized the slider.
+        /// </summary>
+        Redraw = 12,
+        // The names the player display (005) uses for the events above.
+        LeftMouseDown = MouseDown,
+        PositionChanged = MouseUp,
+        LeftRightMouseUp = RightMouseUp,
+        ValueChanged = MouseMoved,
+        /// <summary>
+        /// A click on the track area outside the knob; CurrentValue is the value clicked.
+        /// </summary>
+        Click = SliderMovingAreaMouseUp,
     }
 
     public enum TypeSlider
@@ -56,7 +73,39 @@ namespace SliderControl
         /// <summary>
         /// Must be set before AnimateTimer is enabled, or animation stays off.
         /// </summary>
-        AnimationImageUE = 14
+        AnimationImageUE = 14,
+        /// <summary>
+        /// Hides the knob while a partner slider is dragged (the knob is then drawn at the drag
+        /// offset in slave mode), and so also hides a marker for good.
+        /// </summary>
+        SetVisible = 15,
+        /// <summary>
+        /// Shows the knob again; the opposite of SetVisible.
+        /// </summary>
+        UnSetVisible = 16,
+        /// <summary>
+        /// Takes x as the knob position and y as the drag offset of a partner slider.
+        /// </summary>
+        SetPosition = 17,
+        /// <summary>
+        /// Ends the partner drag that LeftMouseDown began.
+        /// </summary>
+        MousePositionChanged = 18,
+        /// <summary>
+        /// Starts following a partner's drag: the knob is drawn at its DeltaValue offset.
+        /// </summary>
+        LeftMouseDown = SlaveModeOn,
+        /// <summary>
+        /// A marker that moves on its own, never following a partner.
+        /// </summary>
+        SetMarkerFree = SlaveModeOff,
+        // The names the player display (005) uses for the properties above.
+        SetValue = SliderPositionX,
+        Position = LocationSizeLimits,
+        /// <summary>
+        /// The image that alternates with the knob image while AnimateTimer is on.
+        /// </summary>
+        Value = AnimationImageUE
     }
 
 	public enum PropertyGetSlider
@@ -79,6 +128,18 @@ namespace SliderControl
         /// <summary>
         /// Measured from the point pressed on the track area, centred by half the knob width.
         /// </summary>
-        MouseDownPositionX = 15 // returns position from 0...100000 
+        MouseDownPositionX = 15, // returns position from 0...100000 
+        /// <summary>
+        /// The current drag offset of the knob in pixels.
+        /// </summary>
+        DeltaX = 16,
+        // The names the player display (005) uses for the properties above.
+        Value = SliderPositionX,
+        CurrentValue = MouseDownPositionX,
+        PositionX = SliderLocationX,
+        Position = SliderLocationX,
+        Left = EdgeLeft,
+        X = EdgeRight,
+        Offset = LowLimit
 	}
 }

@@ -1,6 +1,6 @@
 using System;
 
-namespace BasicDisplayControl
+namespace PlayerControl.BasicDisplayControl
 {
 
 

@@ -2,7 +2,7 @@ using System;
 using System.Resources;
 using System.Windows.Forms;
 
-namespace BasicDisplayControl
+namespace PlayerControl.BasicDisplayControl
 {
 	/// <summary>
 	/// Names the property a basic-display command reads or sets; these values are passed inside
@@ -26,6 +26,8 @@ namespace BasicDisplayControl
 		SpeakTime,
 		SpeakTimeVisible,
 		SpeakTimeInVisible,
+		Enable,
+		Disabled,
 	}
 
 	/// <summary>
@@ -45,6 +47,8 @@ namespace BasicDisplayControl
 		PersonalActivityLabel,
 		PersonalActivityStateLabel,
 		SpeakTimeLabel,
+		WaveFormMode,
+		WaveFormViewer,
 	}
 
 	/// <summary>
@@ -62,9 +66,4 @@ namespace BasicDisplayControl
 		CurrentPositionUpperRightMouseUp,
 	}
 
-	/// <summary>
-	/// Delegate for events of the basic display
-	/// </summary>
-	public delegate void DisplayBasicEventHandler(object sender, MyEventArgs e);
-
-} // namespace BasicDisplayControl
+} // namespace PlayerControl.BasicDisplayControl

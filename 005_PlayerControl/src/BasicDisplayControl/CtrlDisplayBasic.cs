@@ -2,7 +2,7 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-namespace BasicDisplayControl
+namespace PlayerControl.BasicDisplayControl
 {
 	/// <summary>
 	/// Zusammenfassung für CtrlDisplayBasic.

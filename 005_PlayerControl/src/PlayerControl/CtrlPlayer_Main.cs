@@ -1,9 +1,8 @@
 using System;
 using System.Resources;
 using System.Windows.Forms;
-using BasicDisplayControl;
+using PlayerControl.BasicDisplayControl;
 using GraphDisplayControl;
-using NTicket;
 
 namespace PlayerControl
 {
@@ -100,7 +99,155 @@ namespace PlayerControl
         ModeAuxRec,
         ModeMicRec,
         ModeRecMode,
-        ModeTTS
+        ModeTTS,
+        // Controls and images Student (019) names that have no counterpart above.
+        RecordPauseBtn,
+        SeekSlider,
+        RecentPointSlider,
+        PositionValue,
+        RecentPointValue,
+        FileButtonCD,
+        SpeakStudent,
+        RecordStudent1,
+        RecordStudent2,
+        StateMachine,
+        ButtonSpeakSave,
+        ButtonSpeakReplay,
+        jumpForwardButton,
+        jumpBackButton,
+        rewindBackButton,
+        rewindForwardButton,
+        specialButton,
+        presentationModeButton,
+        closeButton,
+        outButton,
+        recordStartButton,
+        recordStopButton,
+        recordPlaybackButton,
+        StatusLabelLigth,
+        StatusLabelDark,
+        lockSettingsButton,
+        attachedFilesButton,
+        moduleProgressIndicator,
+        minModuleIndicator,
+        kelaAudio1,
+        kelaAudio2,
+        kelaAudio3,
+        screenMagnifyButton,
+        munificentsmilenormImage,
+        hotHereButton,
+        badNetwork,
+        // The names Student (019) uses for the controls above.
+        PlayBtn = ButtonPlay,
+        PlayButton = ButtonPlay,
+        puffMainButton = ButtonPlay,
+        PauseBtn = ButtonPausePlay,
+        pauseButton = ButtonPausePlay,
+        StopBtn = ButtonStop,
+        StopButton = ButtonStop,
+        stopButton = ButtonStop,
+        RecordBtn = ButtonRecord,
+        recordButton = ButtonRecord,
+        RecordSpeakBtn = ButtonSpeak,
+        Speak = ButtonSpeak,
+        speakButton = ButtonSpeak,
+        microphone = ButtonSpeak,
+        ButtonMicrophone = ButtonSpeak,
+        RecordButtonToggle = ButtonSpeak,
+        RecordSpeakPauseBtn = ButtonPauseSpeak,
+        SpeakStopBtn = ButtonStopSpeak,
+        RecordSpeakBtnMarkTeacher = ButtonSpeakMarkToSpeak,
+        BackwardsBtn = ButtonRecap,
+        RecapButtonToggle = ButtonRecap,
+        RepeatBtn = ButtonRepeat,
+        RepeatButton = ButtonRepeat,
+        repeatButton = ButtonRepeat,
+        MarkToSpeakBtn = ButtonMarkToSpeak,
+        RepeatButtonMts = ButtonMarkToSpeak,
+        SetBookmarkButton = BookmarkButtonSet,
+        ClearBookmarkButton = BookmarkButtonClear,
+        LeftBookmarkButton = BookmarkButtonArrowLeft,
+        RightBookmarkButton = BookmarkButtonArrowRight,
+        SeekStartButton = DisplaySliderTabulatorLeft,
+        TrackBarStart = DisplaySliderTabulatorLeft,
+        SeekEndButton = DisplaySliderTabulatorRight,
+        TrackBarEnd = DisplaySliderTabulatorRight,
+        /// <summary>
+        /// The upper position marker shows the program track; its images tell the track's state.
+        /// </summary>
+        Program = DisplaySliderCurrentPositionUpper,
+        ProgramTrackButton = DisplaySliderCurrentPositionUpper,
+        TrackBarCurrent = DisplaySliderCurrentPositionUpper,
+        currentPositionSideToneSlider = DisplaySliderCurrentPositionUpper,
+        /// <summary>
+        /// The lower position marker shows the student track; its images tell the track's state.
+        /// </summary>
+        Student = DisplaySliderCurrentPositionLower,
+        StudentTrackButton = DisplaySliderCurrentPositionLower,
+        TrackBarCurrentFake = DisplaySliderCurrentPositionLower,
+        currentPositionMicSliderGreen = DisplaySliderCurrentPositionLower,
+        CurrentTimeLabel = LabelCurrentTime,
+        PositionSlider = CurrentPositionSlider,
+        BalanceSlider = SliderBalance,
+        LFFileList = LessonFilesFilesArea,
+        MyFilesRadioButton = LessonFilesMyFilesButton,
+        MyFilesButton = LessonFilesMyFilesButton,
+        OthersFilesRadioButton = LessonFilesSessionFilesButton,
+        SessionFilesButton = LessonFilesSessionFilesButton,
+        Sessions = LessonFilesSessionFilesButton,
+        CallFileListButton = LessonFilesSessionFilesButton,
+        HandoutRadioButton = LessonFilesHandoutButton,
+        HandoutButton = LessonFilesHandoutButton,
+        MyFiles = LessonFilesMyFilesText,
+        SessionFiles = LessonFilesSessionFilesText,
+        TutorFilesText = LessonFilesSessionFilesText,
+        Handout = LessonFilesHandoutText,
+        MyFilesTooltip = LessonFilesMyFilesTooltip,
+        SessionFilesTooltip = LessonFilesSessionFilesTooltip,
+        HandoutTooltip = LessonFilesHandoutTooltip,
+        Delete = LessonFilesHandoutReplaceFile,
+        SaveAs = LessonFilesHandoutSaveAs,
+        NoDownload = LessonFilesSaveFailed,
+        HandoutSave = LessonFilesHandoutSaveDescription,
+        filename = CurrentFileName,
+        length = CurrentFileLength,
+        FileButtonNew = ButtonNewFile,
+        New = ButtonNewFile,
+        FileButtonOpen = ButtonOpenFile,
+        Open = ButtonOpenFile,
+        FileButtonSave = ButtonSaveFile,
+        Save = ButtonSaveFile,
+        FileButtonDVD = ButtonDisc,
+        CD = ButtonDisc,
+        PlayAudioCD = ButtonDisc,
+        FileButtonDVDMenu = ButtonMenu,
+        DvdMenu = ButtonMenu,
+        FileButtonPreviousTrack = ButtonPreviousTrack,
+        DvdElementSeek = ButtonPreviousTrack,
+        FileButtonNextTrack = ButtonNextTrack,
+        DvdElementSkip = ButtonNextTrack,
+        ModeButton = ButtonMode,
+        MenuItemAudioGraph = ModeAudioGraph,
+        FeaturesLineGraph = ModeAudioGraph,
+        MenuItemInstructions = ModeInstructions,
+        FeaturesInstruction = ModeInstructions,
+        MenuItemSubtitles = ModeSubtitles,
+        FeaturesSubtitles = ModeSubtitles,
+        MenuItemCDPlayer = ModeCDPlayer,
+        MenuItemTTS = ModeTTS,
+        FeaturesTTS = ModeTTS,
+        MenuItemChangeMode = ModeRecMode,
+        MenuItemRecordMic = ModeMicRec,
+        ButtonRecordingMic = ModeMicRec,
+        MenuItemRecordLine = ModeAuxRec,
+        ButtonRecordingLine = ModeAuxRec,
+        MenuItemRecordTTS = ModeWWWRec,
+        ButtonRecordingVirtual = ModeWWWRec,
+        MenuItemSpeak = MarkToSpeakText,
+        MenuItemProgram = PlayProgramText,
+        MenuItemListen = PlayStudentText,
+        MenuItemRecord = RecordStudentText,
+        DvdMenuItemRoot = MenuItemRootMenu
 	}
 
 	/// <summary>
@@ -113,7 +260,15 @@ namespace PlayerControl
 		SetBookmark,
 		RemoveBookmark,
 		NameBookmark,
-		Last,
+		// The names Student (019) uses for the events above.
+		Set = SetBookmark,
+		Remove = RemoveBookmark,
+		Select = Clicked,
+		/// <summary>
+		/// A bookmark clicked with Alt held: the host asks for its name.
+		/// </summary>
+		IconClickedWithAlt = NameBookmark,
+		Last = NameBookmark + 1,
 	}
 
 	/// <summary>
@@ -132,7 +287,24 @@ namespace PlayerControl
 		FileDelete,
 		CreateShare,
 		RequestFileFromShare,
-		Last,
+		/// <summary>
+		/// A lesson-file list tab was chosen.
+		/// </summary>
+		ItemSelected,
+		/// <summary>
+		/// A slider drag starts, moves (Parameter is the position) and ends.
+		/// </summary>
+		FromToStart,
+		FromToCursor,
+		FromToEnd,
+		// The names Student (019) uses for the events above.
+		ButtonPressed = Clicked,
+		FilesSelectedForOpen = FileSelectedToOpen,
+		CopyFilesSelected = FileCopy,
+		ButtonFileDelete = FileDelete,
+		FilesSelectedForShare = CreateShare,
+		FilesSelectedForReceive = RequestFileFromShare,
+		Last = FromToEnd + 1,
 	}
 
 	/// <summary>
@@ -234,7 +406,82 @@ namespace PlayerControl
 		/// </summary>
 		LockVoiceInsert = 63,
 		BookmarkModifyStatus,
-		SeekEnabled
+		SeekEnabled,
+		// Commands Student (019) sends that have no counterpart above.
+		ActivePlay,
+		ActiveStop,
+		ActiveRecord,
+		ActiveRepeat,
+		ActiveCallFileListForm,
+		HideCallFileListForm,
+		ActiveFileStrings,
+		ShowFileStrings,
+		AddSessionFilesTabToFile,
+		DisableSessionFilesTab,
+		SessionFilesHide,
+		LocalFilesShow,
+		OpenFilesDirectory,
+		ListStart,
+		ListEnd,
+		RefreshHandouts,
+		AudioGraphCurrentPositionText,
+		AudioGraphShowing,
+		FrmInstructionForm,
+		FrmSubtitleForm,
+		InstructionsShow,
+		PositionValue,
+		SetCaption,
+		Play,
+		Pause,
+		Stop,
+		Speak,
+		Record,
+		Recap,
+		New,
+		Open,
+		Save,
+		CdOpen,
+		EnableTalk,
+		DisableTalk,
+		DisableSoundMenu,
+		Close,
+		RecordFrontProgramTrack,
+		UnloadProgram,
+		UnloadStudent,
+		AudioRecord,
+		VideoRecord,
+		Vocabtrainer,
+		Whiteboard,
+		Primary50DocumentMode,
+		SetDynamicWaveFormMode,
+		SetPlayLoop,
+		SetSeedButton,
+		SetSpeed,
+		SwitchView,
+		showAnnotationFile,
+		SystemCommandEnabled_DialogueCounter,
+		SystemCommandEnabled_PlayPause,
+		SystemCommandEnabled_StartStop,
+		TextToSpeechStop,
+		TextToSpeechVolumeChange,
+		// The names Student (019) uses for the commands above.
+		AddBookmark = SetBookmark,
+		DeleteBookmark = ClearBookmark,
+		CurrentPosition = SetCurrentPosition,
+		AudioGraphCurrentPosition = SetCurrentPositionGraph,
+		StartPosition = SetStartPosition,
+		EndPosition = SetEndPosition,
+		ChangeTime = CurrentTime,
+		VolumeBarCommandBalance = SetBalanceValue,
+		RemoveAllFilesFromList = LessonFilesClearFileArea,
+		UpdateFileList = LessonFilesRefresh,
+		DeleteFile = DeleteSelectedMyFile,
+		ActivateCD = AudioCDPlayModeOn,
+		DeActivateCD = AudioCDPlayModeOff,
+		ActivateDVD = VideoDvdPlayModeOn,
+		DeActivateDVD = VideoDvdPlayModeOff,
+		ActivateTimeSeek = SeekEnabled,
+		LockVITrackButtons = LockVoiceInsert
 	}
 
 	public enum EventTypeBalance
@@ -247,7 +494,10 @@ namespace PlayerControl
 	{
 		None,
 		Standard,
-		AudioGraph
+		AudioGraph,
+		Text,
+		positionbarHidden,
+		graphs = AudioGraph
 	}
 
 	/// <summary>
@@ -298,6 +548,46 @@ namespace PlayerControl
 		ButtonStopSpeakClick,
 		ButtonPlayClick,
         ModeTTSVisible,
+		// Properties Student (019) uses that have no counterpart above.
+		MaxFontColor,
+		MinFontColor,
+		BalanceEnabled,
+		TalkEnabled,
+		SaveEnabled,
+		ModeMarkToSpeak,
+		ButtonSaveTTSVisible,
+		ButtonNameBookmarkVisible,
+		AudioDevicesStatus,
+		LineinStatus,
+		LoopbackStatus,
+		PlayerControlStop,
+		PlayerControlPausePlay,
+		PlayerControlVoiceInsert,
+		SpeechRecordToggle_Hooked,
+		MuteWhileRecording,
+		SystemTypeProperty,
+		noFocusImage,
+		// The names Student (019) uses for the properties above.
+		ActiveBackgroundColor = BackgroundActiveColor,
+		ColorActiveTextBackground = BackgroundActiveColor,
+		InActiveBackgroundColor = BackgroundInactiveColor,
+		ColorInActiveTextBackground = BackgroundInactiveColor,
+		ColorActiveText = TextActiveColor,
+		ColorInActiveText = TextInactiveColor,
+		BookmarkPosition = BookmarkValue,
+		CurrentBookmarkTitle = BookmarkName,
+		FileOrPath = LessonFilesFile,
+		Item = LessonFilesFile,
+		LFFileListDirectory = LessonFilesType,
+		ListFileType = LessonFilesType,
+		Playlist = LessonFilesType,
+		SelectedFile = LessonFilesSelectedFile,
+		PlayerWidth = DisplayWidth,
+		RecapEnabled = RecapEnable,
+		ModeSubtitlesVisible = ModeSubtitleVisible,
+		btnPanTooltipText = TooltipBalance,
+		PlayerControlStartPlay = ButtonPlayClick,
+		PlayerControlSpeak = ButtonSpeakClick,
 	}
 
 	/// <summary>
@@ -359,7 +649,20 @@ namespace PlayerControl
 		MyFiles,
 		SessionFiles,
 		ErrorMessage,
-		HandoutFiles
+		HandoutFiles,
+		// The names Student (019) uses for the lists above.
+		MyFile = MyFiles,
+		SessionFile = SessionFiles,
+		/// <summary>
+		/// Other people's files: the session files.
+		/// </summary>
+		OtherDirectory = SessionFiles,
+		Handout = HandoutFiles,
+		HandoutDirectory = HandoutFiles,
+		/// <summary>
+		/// The list that shows why a folder cannot be listed.
+		/// </summary>
+		LocalFiles = ErrorMessage
 	}
 
 	/// <summary>
@@ -382,7 +685,22 @@ namespace PlayerControl
 		EnableHandoutFiles,
 		HideHandoutFiles,
 		ShowHandoutFiles,
-		RefreshMyFiles
+		RefreshMyFiles,
+		/// <summary>
+		/// Show or hide the whole lesson-files area.
+		/// </summary>
+		Show,
+		Hide,
+		/// <summary>
+		/// Allow or forbid saving handouts to a folder (double click).
+		/// </summary>
+		ShowSave,
+		HideSave,
+		/// <summary>
+		/// Show or hide the Save As item of the handouts context menu.
+		/// </summary>
+		ShowSaveAs,
+		HideSaveAs
 	}
 
 	public enum EventTypeLessonFile
@@ -397,6 +715,26 @@ namespace PlayerControl
 		HandoutFiles,
 		HandoutCreateShare,
 		HandoutRequestFile
+	}
+
+	/// <summary>
+	/// Commands the tutor sends about collecting the student's files.
+	/// </summary>
+	public enum CollectCommandType
+	{
+		None,
+		TUTOR_START_COLLECTING
+	}
+
+	/// <summary>
+	/// Collect progress the student reports to the tutor.
+	/// </summary>
+	public enum CollectStatusType
+	{
+		None,
+		STUDENT_START_COLLECTING,
+		STUDENT_COLLECT_SAVING,
+		STUDENT_SAVING_ONLY_PLAYER
 	}
 
 	#endregion

@@ -47,6 +47,7 @@ namespace PlayerControl
 		private string lastFolder = string.Empty;
 		private string desc = "Save To Folder";
 		private MenuItem mnuHandoutsFileSaveAs;
+		private bool m_bSaveAllowed = true;
 
 		private ContextMenu cntxtMenu = new System.Windows.Forms.ContextMenu();
 
@@ -533,6 +534,24 @@ namespace PlayerControl
 					case LFCommandType.RefreshMyFiles:
 						lstFileArea.Refresh();
 						break;
+					case LFCommandType.Show:
+						Visible = true;
+						break;
+					case LFCommandType.Hide:
+						Visible = false;
+						break;
+					case LFCommandType.ShowSave:
+						m_bSaveAllowed = true;
+						break;
+					case LFCommandType.HideSave:
+						m_bSaveAllowed = false;
+						break;
+					case LFCommandType.ShowSaveAs:
+						mnuHandoutsFileSaveAs.Visible = true;
+						break;
+					case LFCommandType.HideSaveAs:
+						mnuHandoutsFileSaveAs.Visible = false;
+						break;
 				}
 			}
 		}
@@ -754,7 +773,8 @@ namespace PlayerControl
 					break;
 
 				case LFFileListDirectory.HandoutFiles:
-					HandoutFile_SaveTo();
+					if (m_bSaveAllowed)
+						HandoutFile_SaveTo();
 					break;
 			}
 		}
