@@ -1,16 +1,22 @@
 #!/usr/bin/env bash
-# Builds the solution and runs every test assembly under tests/ with the xunit console runner
+# Builds the solution and runs the test assemblies of its tests/ projects with the xunit console runner
 # under Mono and Xvfb. Ends non-zero when the build or a test fails.
 set -u
 cd "$(dirname "$0")"
+# One X server for the whole run (programs and forms under test need a display).
+if [ -z "${DISPLAY:-}" ]; then
+  exec xvfb-run -a "$0" "$@"
+fi
 export MONO_IOMAP=all
 dotnet build LanguageLab.sln -nologo -v q -clp:ErrorsOnly || { echo "build failed"; exit 1; }
 packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
 runner="$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 passed=0 failed=0 status=0
-for dll in tests/*/bin/Debug/*.Tests.dll; do
-  [ -f "$dll" ] || continue
-  out=$(xvfb-run -a mono "$runner" "$dll" -noshadow -parallel none 2>&1)
+# The test projects of the solution; a test assembly that hangs is stopped after 10 minutes.
+for project in $(grep -o 'tests[\\/][^"]*\.Tests\.csproj' LanguageLab.sln | tr '\\' /); do
+  name=$(basename "$project" .csproj)
+  dll="$(dirname "$project")/bin/Debug/$name.dll"
+  out=$(timeout 600 mono "$runner" "$dll" -noshadow -parallel none 2>&1)
   code=$?
   echo "$out"
   summary=$(echo "$out" | grep -Eo 'Total: [0-9]+, Errors: [0-9]+, Failed: [0-9]+, Skipped: [0-9]+' | tail -1)

@@ -10,6 +10,8 @@ namespace VisualPlayer
 		#region private fields
 		private TAnnotationCallType type;
 		private IPlayerAnnotation annotation;
+		// Video files are opened by default.
+		private bool openVideoFiles = true;
 		#endregion
 		/// <summary>
 		/// Arguments are stored as given with no null check, so Annotation may be null.
@@ -34,6 +36,14 @@ namespace VisualPlayer
 		{
 			get { return annotation; }
 			set { annotation = value; }
+		}
+		/// <summary>
+		/// Whether video files are to be opened: true (the default) opens them.
+		/// </summary>
+		public bool ShowVideo
+		{
+			get { return openVideoFiles; }
+			set { openVideoFiles = value; }
 		}
 		#endregion
 	}

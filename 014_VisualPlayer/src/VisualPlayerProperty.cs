@@ -20,6 +20,12 @@ namespace VisualPlayer
         TeaserText = 9,
         Html = 10,
         HtmlHeight = 11,
-        HtmlCloseText = 12
+        HtmlCloseText = 12,
+
+        // The names the application sets the three window titles by: the video window, the
+        // subtitle (screen caption) window and the image window.
+        TitleVideo = TitleText,
+        TitleSlideShow = SubtitleTitleText,
+        TitleImage = Image
     }
 }

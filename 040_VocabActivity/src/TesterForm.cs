@@ -4,7 +4,7 @@ using System.Diagnostics;
 using System.Drawing;
 using System.Windows.Forms;
 using VocabActivity.Common;
-using VocabActivity.Common.Texts;
+using static VocabActivity.Common.Texts;
 
 namespace VocabActivity
 {

@@ -26,6 +26,7 @@ namespace VisualPlayer.Class
         HelpLabelBackgroundColor,
         TextBlueForegroundColor,
         TextBlackForegroundColor,
+        TextGreenForegroundColor,
         ActiveTextBackgroundColor,
         InactiveTextBackgroundColor,
         ButtonYellowBackgroundColor,
@@ -56,7 +57,14 @@ namespace VisualPlayer.Class
         /// GetPropertyInt returns 0 for it.
         /// </summary>
         PleaseWaitBorderColor,
-        PleaseWaitBorderWidth
+        PleaseWaitBorderWidth,
+        PopupExtraSpaceBottom,
+
+        // Colours of the main window
+        MainTitleBackgroundColor,
+        MainBackgroundColor,
+        MainPlayerBackgroundColor,
+        MainBorderColor
     }
 
     /// <summary>
@@ -137,6 +145,14 @@ namespace VisualPlayer.Class
         private Color ButtonYellowBackgroundColor = Color.FromArgb(245, 224, 147);
 
         private Color PLEASE_WAIT_BORDER_COLOUR = Color.FromArgb(121, 121, 121);
+
+        private Color TextGreenForegroundColor = Color.FromArgb(3, 170, 109);
+
+        // Main window: title bar, background, player area and border
+        private Color WindowTitleBackgroundColor = Color.FromArgb(255, 255, 255);
+        private Color WindowMainBackgroundColor = Color.FromArgb(243, 245, 246);
+        private Color PlayerBackgroundColor = Color.FromArgb(246, 248, 249);
+        private Color MainBorderColor = Color.FromArgb(246, 248, 249);
         
         #endregion
 
@@ -231,6 +247,31 @@ namespace VisualPlayer.Class
                         return this.ButtonYellowBackgroundColor;
                     }
 
+                case StyleGuideType.TextGreenForegroundColor:
+                    {
+                        return this.TextGreenForegroundColor;
+                    }
+
+                case StyleGuideType.MainTitleBackgroundColor:
+                    {
+                        return this.WindowTitleBackgroundColor;
+                    }
+
+                case StyleGuideType.MainBackgroundColor:
+                    {
+                        return this.WindowMainBackgroundColor;
+                    }
+
+                case StyleGuideType.MainPlayerBackgroundColor:
+                    {
+                        return this.PlayerBackgroundColor;
+                    }
+
+                case StyleGuideType.MainBorderColor:
+                    {
+                        return this.MainBorderColor;
+                    }
+
                 // Reached by all integer entries.
                 default:
                     {
@@ -301,6 +342,12 @@ namespace VisualPlayer.Class
 
                 case StyleGuideType.PopupButtonAreaHeight:
                     {
+                        return PopupButtonAreaHeight;
+                    }
+
+                case StyleGuideType.PopupExtraSpaceBottom:
+                    {
+                        // The extra room under a popup is one button area high.
                         return PopupButtonAreaHeight;
                     }
 

@@ -242,7 +242,7 @@ namespace VisualPlayer.Control
                             // the size changes.
                             this.textRichTextBox.SelectionStart = 0;
                             this.textRichTextBox.SelectionLength = 1;
-                            System.Drawing.Font currentFont = this.textRichTextBox.SelectionFont;
+                            System.Drawing.Font currentFont = this.selectionFont();
                             this.textRichTextBox.SelectAll();
                             this.textRichTextBox.SelectionBackColor = System.Drawing.Color.Black;
                             // GraphicsUnit.Pixel makes useDefaultFont a pixel size, so 32 gives a
@@ -253,7 +253,8 @@ namespace VisualPlayer.Control
                         }
                         else
                         {
-                            this.textRichTextBox.Rtf = (string)item;
+                            // A null text clears the box.
+                            this.textRichTextBox.Rtf = (string)item ?? "";
                         }
                         
                         break;
@@ -272,7 +273,7 @@ namespace VisualPlayer.Control
 
                             this.textRichTextBox.SelectionStart = 0;
                             this.textRichTextBox.SelectionLength = 1;
-                            System.Drawing.Font currentFont = this.textRichTextBox.SelectionFont;
+                            System.Drawing.Font currentFont = this.selectionFont();
                             this.textRichTextBox.SelectAll();
                             this.textRichTextBox.SelectionBackColor = System.Drawing.Color.Black;
                             this.textRichTextBox.SelectionFont = new System.Drawing.Font(currentFont.FontFamily.Name, this.useDefaultFont, currentFont.Style, System.Drawing.GraphicsUnit.Pixel);
@@ -283,12 +284,20 @@ namespace VisualPlayer.Control
                         {
                             // Reloading the stored RTF undoes the colours and size the override
                             // applied.
-                            this.textRichTextBox.Rtf = this.lastrtf;
+                            this.textRichTextBox.Rtf = this.lastrtf ?? "";
                         }
                         
                         break;
                     }
             }
+        }
+
+        /// <summary>
+        /// The font of the first character; an empty box has none and gives the box's own font.
+        /// </summary>
+        private System.Drawing.Font selectionFont()
+        {
+            return this.textRichTextBox.TextLength > 0 ? this.textRichTextBox.SelectionFont : this.textRichTextBox.Font;
         }
 
         /// <summary>
