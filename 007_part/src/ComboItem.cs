@@ -31,6 +31,22 @@ public sealed class ComboItem
         return _index;
     }
 
+    /// <summary> 
+    /// Gets the drive letter (the symbol)
+    /// </summary>
+    public char GetDriveLetter()
+    {
+        return _symbol;
+    }
+
+    /// <summary> 
+    /// Gets the ripper's drive number (the index)
+    /// </summary>
+    public int GetDriveNumber()
+    {
+        return _index;
+    }
+
     /// <summary>
     /// List controls show an item through ToString, so only the symbol appears; the index stays
     /// hidden.

@@ -26,6 +26,7 @@ partial class FilePage
         InitializeComponent();
         labelSaveToPath.Text = System.Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "\\";
         ttMain.SetToolTip(this.labelSaveToPath, labelSaveToPath.Text);
+        InitializeCaptureOptions();
     }
 
     /// <summary> 
@@ -134,6 +135,7 @@ partial class FilePage
         {
             this.labelSaveToPath.Text = sfd.FileName;
             ttMain.SetToolTip(this.labelSaveToPath, labelSaveToPath.Text);
+            DefaultLocation.Save(System.IO.Path.GetDirectoryName(sfd.FileName));
         }
         else
         {

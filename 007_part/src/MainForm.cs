@@ -63,10 +63,7 @@ public sealed class MainForm : Form, IPlayerApi, IPropertyContainer<TProperty>, 
         properties = new PropertyContainer<TProperty>();
 
         // get my executable file icon
-        IntPtr[] large = new IntPtr[1];
-        IntPtr[] small = new IntPtr[1];
-        ExtractIconEx(Resources.ApplicationName, 11, small, large, 1);
-        Icon = Icon.FromHandle(large[0]);
+        Icon = Resources.ApplicationIcon;
 
         // create panels
         selectionPanel = new SelectionPanel();
@@ -82,8 +79,9 @@ public sealed class MainForm : Form, IPlayerApi, IPropertyContainer<TProperty>, 
 
         // parse arguments
         String[] args = Environment.GetCommandLineArgs();
-        // The expected arguments are the executable, a base directory, a culture name and,
-        // optionally, a fourth flag. Any other count stops the tool.
+        // The expected arguments are the executable, the application type whose mixer settings
+        // are read (Student passes STUDY_STUDENT), a culture name and, optionally, a fourth flag.
+        // Any other count stops the tool.
         if (args.Length > 4 || args.Length < 3)
         {
             MessageBox.Show(localization.GetString(Resources.StringArgumentError, Resources.StringError), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -477,8 +475,9 @@ public sealed class MainForm : Form, IPlayerApi, IPropertyContainer<TProperty>, 
 
         if (Karaoke)
         {
-            String mic = mixer.GetAssociatedDevice(StudyAudioDevice.kVoice).FullName;
-            tester.StartRecord(file, mic, true);
+            // The tester records one device, without a second one to mix: the karaoke device is
+            // recorded as the VoIP one is, into the file that StartFileWrite names below.
+            tester.StartRecord(file);
         }
         else
         {

@@ -116,9 +116,10 @@ public sealed class SelectionPanel : UserControl
 		VolumeSelectionGroupBox.Text = Loc.GetString("logical_drive_device", "Logical Drive Device");
 		VolumeChoiceLabel.Text = Loc.GetString("logical_drive_description", VolumeChoiceLabel.Text);
 		VolumeChoiceDescriptionLabel.Text = Loc.GetString("logical_drive_choice_text", "Select Drive Letter");
-		EjectDriveNeverRadioButton.Text = Loc.GetString("logical_drive_eject_never", "Never Eject");
-		EjectDriveIfSuccessfulRadioButton.Text = Loc.GetString("logical_drive_eject_if_successful", "Eject if Successful");
-		EjectDriveAlwaysRadioButton.Text = Loc.GetString("logical_drive_eject_always", "Always Eject");
+		// The three slots are the sources of SelectedMode: the CD, the karaoke and the VoIP device.
+		EjectDriveNeverRadioButton.Text = Loc.GetString("logical_drive_source_cd", "Audio CD");
+		EjectDriveIfSuccessfulRadioButton.Text = Loc.GetString("logical_drive_source_karaoke", "Karaoke capture");
+		EjectDriveAlwaysRadioButton.Text = Loc.GetString("logical_drive_source_voip", "VoIP capture");
 		// Runs after the texts are set, so the combo box sits 10 pixels right of the Never button
 		// at its localized width.
 		DriveLetterComboBox.Location = new System.Drawing.Point(EjectDriveNeverRadioButton.Right + 10, DriveLetterComboBox.Top);
