@@ -1,14 +1,12 @@
 using System.Drawing;
 using System.Windows.Forms;
-using STMCommon;
-using SYNEVELCommon.Phone;
 
 namespace PhoneControl
 {
     /// <summary>
-    /// Members are 0 to 6 in order; reordering alters serialized commands.
+    /// Members are 0 to 10 in order; reordering alters serialized commands.
     /// </summary>
-    public enum PhoneCommand { MakeCall, HangUp, HoldCall, AnswerCall, UnHoldCall, ShowFullCallScreen, ShowNormalCallScreen }
+    public enum PhoneCommand { MakeCall, HangUp, HoldCall, AnswerCall, UnHoldCall, ShowFullCallScreen, ShowNormalCallScreen, CallMe, CallingYou, OurSessionIs, Decline }
 
     public class STMStates
     {
