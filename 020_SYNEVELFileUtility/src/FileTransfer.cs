@@ -159,7 +159,7 @@ namespace SYNEVEL.FileUtility {
 			m_Tag = null;
 			m_EndTimer = null;
 			m_UseMulticast = true;
-			m_Port = 6131;
+			m_Port = Settings.MulticastPort;
 			m_Received = new ArrayList();
 			m_RemoteEnd = null;
 			m_Tracker = null;
@@ -737,11 +737,11 @@ namespace SYNEVEL.FileUtility {
 			if ((m_IP == null)) {
 				throw new System.Exception("No IP set!");
 			}
-			m_RemoteEnd = Networking.ParseEndPoint(this.IP, 6131);
+			m_RemoteEnd = Networking.ParseEndPoint(this.IP, Port);
 			string tagString = "ip: " + IP;
 			if ((Type == FileTransferType.Send)) {
 				if (UseMulticast) {
-					UdpClient sendClient = this.GetUdpClient(this.IP, 6131, false, true);
+					UdpClient sendClient = this.GetUdpClient(this.IP, Port, false, true);
 					m_UdpClient = sendClient;
 					m_Socket = sendClient.Client;
 				} else {
@@ -753,7 +753,7 @@ namespace SYNEVEL.FileUtility {
 			if (Type == FileTransferType.Receive){
 				if (UseMulticast) {
 					this.DataBufferThread = true;
-					UdpClient client = this.GetUdpClient(this.IP, 6131, true, true);
+					UdpClient client = this.GetUdpClient(this.IP, Port, true, true);
 					m_UdpClient = client;
 					m_Socket = client.Client;
 					this.ReceivingThread = true;
@@ -1049,7 +1049,7 @@ namespace SYNEVEL.FileUtility {
 
 			if ((this.m_Type == FileTransferType.Receive)) {
 				if ((this.SaveTo == null)) {
-					if (Filename.IndexOf("\\") != -1) {
+					if (Filename.IndexOfAny(new char[] { '\\', Path.DirectorySeparatorChar }) != -1) {
 						LoggerClient.Log.LogInformation("File", "FILE: " + "Filename for stream (1): " + Filename);
 						LoggerClient.Log.LogInformation("File", "FILE: " + "Checking Hash...");
 						FileTransferStatus PrevStatus = this.Status;
@@ -1663,6 +1663,79 @@ namespace SYNEVEL.FileUtility {
 		}
 
 
+
+
+
+		/// <summary>
+		/// Reads the data packets off the multicast socket or the TCP link and queues them for the
+		/// data buffer thread, until the transfer closes or the link ends.
+		/// </summary>
+		private void ReceivingThreadProc()
+		{
+			Socket socket = m_Socket;
+			DataPacket packet;
+			int count;
+			int offset;
+
+			if (Tag != null) {
+				LoggerClient.Log.LogInformation("File", "FILE: " + Tag + " " + ("Receiving thread started: " + "file: " + Misc.GetFileName(Filename)));
+			} else {
+				LoggerClient.Log.LogInformation("File", "FILE: " + ("Receiving thread started: " + "file: " + Misc.GetFileName(Filename)));
+			}
+
+			m_Data = new byte[(DataPacket.HeaderSize + m_PacketSize) * 16];
+			m_Read = 0;
+			try {
+				// Wakes up twice a second to see whether the transfer is still open.
+				socket.ReceiveTimeout = 500;
+				while (m_ReceivingThreadRunning) {
+					try {
+						count = socket.Receive(m_Data, m_Read, m_Data.Length - m_Read, SocketFlags.None);
+					} catch (SocketException ex) when (ex.SocketErrorCode == SocketError.TimedOut || ex.SocketErrorCode == SocketError.WouldBlock) {
+						continue;
+					}
+
+					if (UseMulticast) {
+						// One datagram is one packet.
+						packet = DataPacket.Read(m_Data, 0, count);
+						if (packet != null) {
+							AddReceivedPacket(packet);
+						}
+						continue;
+					}
+
+					if (count == 0) {
+						// The sender closed the link.
+						break;
+					}
+					m_Read = m_Read + count;
+					offset = 0;
+					while ((packet = DataPacket.Read(m_Data, offset, m_Read - offset)) != null) {
+						AddReceivedPacket(packet);
+						offset = offset + DataPacket.HeaderSize + packet.Length;
+					}
+					// Keeps the start of a packet not read whole for the next read.
+					Buffer.BlockCopy(m_Data, offset, m_Data, 0, m_Read - offset);
+					m_Read = m_Read - offset;
+				}
+			} catch (System.Exception ex) {
+				// Closing the transfer closes a multicast socket under this thread; that is no error.
+				if (m_ReceivingThreadRunning) {
+					LoggerClient.Log.LogInformation("File", "FILE: " + ex);
+					this.Error = FileTransferError.SocketReadFailed;
+					this.Abort(null, true);
+				}
+			} finally {
+				if (!UseMulticast) {
+					socket.Close();
+				}
+				if (Tag != null) {
+					LoggerClient.Log.LogInformation("File", "FILE: " + Tag + " " + ("Receiving thread closed: " + "file: " + Misc.GetFileName(Filename)));
+				} else {
+					LoggerClient.Log.LogInformation("File", "FILE: " + ("Receiving thread closed: " + "file: " + Misc.GetFileName(Filename)));
+				}
+			}
+		}
 
 
 

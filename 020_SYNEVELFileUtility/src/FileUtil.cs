@@ -161,6 +161,43 @@ namespace SYNEVEL.FileUtility
 		}
 		#endregion
 
+		#region private void StartListen(ref int a_Port)
+		/// <summary>
+		/// Starts listening for the receivers' TCP connections, unless already listening, and
+		/// gives the port listened on; a_Port is left as it is when listening fails.
+		/// </summary>
+		private void StartListen (ref int a_Port)
+		{
+			lock (m_Monitor)
+			{
+				if (m_ListenerThreadRunning == false)
+				{
+					try
+					{
+						m_Listener = new TcpListener (IPAddress.Parse (Settings.Address), Settings.Port);
+						m_Listener.Start ();
+						m_ListenPort = ((IPEndPoint)m_Listener.LocalEndpoint).Port;
+					}
+					catch (Exception exc)
+					{
+						Logger.LoggerClient.Log.LogInformation("File", "FILE: " +
+							String.Format ("Could not listen on {0}:{1}: {2}", Settings.Address, Settings.Port, exc));
+						m_Listener = null;
+						return;
+					}
+
+					m_ListenerThreadRunning = true;
+					m_ListenerThread = new Thread (ListenerThreadProc);
+					m_ListenerThread.IsBackground = true;
+					m_ListenerThread.Name = "File listener thread";
+					m_ListenerThread.Start ();
+				}
+
+				a_Port = m_ListenPort;
+			}
+		}
+		#endregion
+
 		#region private void StopListen()
 		/// <summary>
 		/// Stops listening for connections.
@@ -1037,7 +1074,7 @@ namespace SYNEVEL.FileUtility
 							}
 							else
 							{
-								port = 6131;
+								port = Settings.MulticastPort;
 							}
 
 							prop = packet.GetType (RawPacket.PROPERTY_USE_MULTICAST);
@@ -1284,6 +1321,187 @@ namespace SYNEVEL.FileUtility
 			else
 			{
 				throw new System.ArgumentNullException ();
+			}
+		}
+		#endregion
+
+		///<summary>
+		///Send a file. The receivers answer the New packet; the sending thread collects them and
+		///sends the file over TCP to a single receiver, else by multicast to a_IP.
+		///</summary>
+		/// <param name="a_Classroom">Classroom to send to.</param>
+		/// <param name="a_Dest">ID to send to.</param>
+		/// <param name="a_RemotePath">Receivers' share to save into, or null to let them choose.</param>
+		/// <param name="a_File">Full path of the file.</param>
+		/// <param name="a_IP">Multicast group of the data.</param>
+		/// <param name="a_Tag">The application's tag, carried to the receivers.</param>
+		#region public void Send(object a_Classroom,object a_Dest,string a_RemotePath,string a_File,string a_IP,object a_Tag)
+		public void Send (object a_Classroom, object a_Dest, string a_RemotePath, string a_File, string a_IP, object a_Tag)
+		{
+			FileTransfer transfer = null;
+			RawPacket packet;
+			Exception exception = null;
+			int id;
+
+			try
+			{
+				lock (m_Monitor)
+				{
+					id = NextId ();
+				}
+
+				transfer = FileTransfer.InitSending (this, a_Classroom, a_Dest, a_File, id);
+				transfer.IP = a_IP;
+				transfer.Tag = a_Tag;
+				transfer.OpenFile ();
+				transfer.Hash = Misc.GetSHA1Hash (a_File);
+				// Receivers that answer while the transfer is in this phase are the ones it sends to.
+				transfer.Phase = FileTransferPhase.CollectClients;
+				AddTransfer (transfer);
+
+				packet = new RawPacket ();
+				packet.Add (new RawPacket.Property (RawPacket.PACKET_PROPERTY_CMD, (int)PacketCommands.New));
+				packet.Add (new RawPacket.Property (RawPacket.PACKET_PROPERTY_TYPE, FileTransferType.Send));
+				packet.Add (new RawPacket.Property (RawPacket.PACKET_PROPERTY_SOURCE_ID, transfer.MyId));
+				packet.Add (new RawPacket.Property (RawPacket.PACKET_PROPERTY_FILENAME, Misc.GetFileName (a_File)));
+				packet.Add (new RawPacket.Property (RawPacket.PACKET_PROPERTY_DATA_LENGTH, transfer.Length));
+				packet.Add (new RawPacket.Property (RawPacket.PACKET_PROPERTY_HASH, transfer.Hash));
+				if (a_RemotePath != null)
+				{
+					packet.Add (new RawPacket.Property (RawPacket.PACKET_PROPERTY_PATH, a_RemotePath));
+				}
+				AddTag (packet, a_Tag);
+
+				SendPacket (a_Classroom, a_Dest, packet);
+
+				raise_eventStartTransfer (new StartTransferEventArgs (transfer));
+
+				// Starts the sending thread.
+				transfer.Continue (false);
+			}
+			catch (Exception exc)
+			{
+				exception = exc;
+				Logger.LoggerClient.Log.LogInformation("File", "FILE: " +
+					String.Format ("Send of {0} failed: {1}", a_File, exception));
+				if (transfer != null)
+				{
+					RemoveTransfer (transfer);
+				}
+			}
+		}
+		#endregion
+
+		///<summary>
+		///Get a file from a share of a_Dest, which sends it back as a transfer of its own.
+		///</summary>
+		/// <param name="a_Classroom">Classroom to ask in.</param>
+		/// <param name="a_Dest">ID to get the file from.</param>
+		/// <param name="a_RemotePath">Name of the share.</param>
+		/// <param name="a_File">File name in the share.</param>
+		/// <param name="a_IP">Multicast group of the data.</param>
+		/// <param name="a_Tag">The application's tag, carried back with the file.</param>
+		#region public void Get(object a_Classroom,object a_Dest,string a_RemotePath,string a_File,string a_IP,object a_Tag)
+		public void Get (object a_Classroom, object a_Dest, string a_RemotePath, string a_File, string a_IP, object a_Tag)
+		{
+			RawPacket packet = new RawPacket ();
+			packet.Add (new RawPacket.Property (RawPacket.PACKET_PROPERTY_CMD, (int)PacketCommands.New));
+			packet.Add (new RawPacket.Property (RawPacket.PACKET_PROPERTY_TYPE, FileTransferType.Receive));
+			packet.Add (new RawPacket.Property (RawPacket.PACKET_PROPERTY_PATH, a_RemotePath));
+			packet.Add (new RawPacket.Property (RawPacket.PACKET_PROPERTY_FILENAME, a_File));
+			if (a_IP != null)
+			{
+				packet.Add (new RawPacket.Property (RawPacket.PACKET_PROPERTY_TRANSFER_METHOD, a_IP));
+			}
+			AddTag (packet, a_Tag);
+
+			SendPacket (a_Classroom, a_Dest, packet);
+		}
+		#endregion
+
+		/// <summary>
+		/// Tells a_Dest that the transfer of a_Filename failed.
+		/// </summary>
+		#region private void SendError(object a_Classroom,object a_Dest,string a_Filename,FileTransferType a_Type,object a_Tag,FileTransferError a_Error)
+		private void SendError (object a_Classroom, object a_Dest, string a_Filename, FileTransferType a_Type, object a_Tag,
+			FileTransferError a_Error)
+		{
+			Logger.LoggerClient.Log.LogInformation("File", "FILE: " +
+				String.Format ("Sending error: file: {0}, error: {1}", a_Filename, a_Error));
+
+			RawPacket packet = new RawPacket ();
+			packet.Add (new RawPacket.Property (RawPacket.PACKET_PROPERTY_CMD, (int)PacketCommands.Error));
+			packet.Add (new RawPacket.Property (RawPacket.PACKET_PROPERTY_TYPE, a_Type));
+			packet.Add (new RawPacket.Property (RawPacket.PACKET_PROPERTY_FILENAME, a_Filename));
+			packet.Add (new RawPacket.Property (RawPacket.PACKET_PROPERTY_ERROR, a_Error));
+			AddTag (packet, a_Tag);
+
+			SendPacket (a_Classroom, a_Dest, packet);
+		}
+		#endregion
+
+		/// <summary>
+		/// Sends a_SendTo the files of the share a_Path; a path that names no share gets no files.
+		/// </summary>
+		#region private void ListShareFiles(object a_Classroom,object a_Dest,string a_Path,object a_SendTo)
+		private unsafe void ListShareFiles (object a_Classroom, object a_Dest, string a_Path, object a_SendTo)
+		{
+			ShareItem item = null;
+			FileInfo[] files = null;
+			Exception exception = null;
+
+			if (a_Path != null)
+			{
+				item = GetLocalShare (a_Classroom, a_Dest, a_Path);
+			}
+
+			if (item != null)
+			{
+				try
+				{
+					files = FileList.Get (item.Path);
+				}
+				catch (Exception exc)
+				{
+					exception = exc;
+					Logger.LoggerClient.Log.LogInformation("File", "FILE: " + exception);
+				}
+			}
+
+			RawPacket packet = new RawPacket ();
+			packet.Add (new RawPacket.Property (RawPacket.PACKET_PROPERTY_CMD, (int)PacketCommands.ShareFileList));
+			packet.Add (new RawPacket.Property (RawPacket.PACKET_PROPERTY_TYPE, FileTransferType.Send));
+			packet.Add (new RawPacket.Property (RawPacket.PACKET_PROPERTY_PATH, a_Path));
+			packet.Add (new RawPacket.Property (RawPacket.PROPERTY_EMPTY, item != null));
+			if (files != null)
+			{
+				int len;
+				byte[] data = Misc.Serialize (files, &len);
+				packet.Add (new RawPacket.Property (RawPacket.PACKET_PROPERTY_DATA, data, 0, len));
+			}
+
+			m_Owner.SendData (a_Classroom, a_SendTo, packet.Data, Misc.PacketClass);
+		}
+		#endregion
+
+		/// <summary>
+		/// Adds the tag to a packet: serialized, or as it came when this side could not read it.
+		/// </summary>
+		#region private void AddTag(RawPacket a_Packet,object a_Tag)
+		private unsafe void AddTag (RawPacket a_Packet, object a_Tag)
+		{
+			RawPacket.Property prop = a_Tag as RawPacket.Property;
+
+			if (prop != null)
+			{
+				a_Packet.Add (new RawPacket.Property (RawPacket.PACKET_PROPERTY_TAG,
+					prop.OriginalData, prop.DataIndex, prop.DataLength));
+			}
+			else if (a_Tag != null)
+			{
+				int len;
+				byte[] data = Misc.Serialize (a_Tag, &len);
+				a_Packet.Add (new RawPacket.Property (RawPacket.PACKET_PROPERTY_TAG, data, 0, len));
 			}
 		}
 		#endregion
@@ -1613,17 +1831,8 @@ namespace SYNEVEL.FileUtility
 			{
 				a_Transfer.UseMulticast = false;
 
-				IPHostEntry entry = Dns.GetHostEntry (System.Net.Dns.GetHostName ());
-				for (int i = 0; i < entry.AddressList.Length; i++)
-				{
-					IPAddress addr = entry.AddressList[i];
-
-					if (addr.AddressFamily == AddressFamily.InterNetwork)
-					{
-						ipaddr = addr.ToString ();
-						break;
-					}
-				}
+				// The address the receiver connects to is a setting, the one listened on.
+				ipaddr = Settings.Address;
 
 				a_Transfer.HandshakeString = Convert.ToString (m_HandshakeCounter++);
 

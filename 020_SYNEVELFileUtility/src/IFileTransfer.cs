@@ -22,7 +22,12 @@ namespace SYNEVEL.FileUtility
 		Completed,
 		Waiting_Complete,
 		Repairing,
-		Checking_Hash
+		Checking_Hash,
+		/// <summary>
+		/// The names the application (019) gives a transfer that ended without error.
+		/// </summary>
+		Done = Completed,
+		Passed = Completed
 	};
 
 	/// <summary>
@@ -44,7 +49,11 @@ namespace SYNEVEL.FileUtility
 		TransferCorrupted,
 		SocketReadFailed,
         AllReceiversAborted,
-        SocketOpenFailed
+        SocketOpenFailed,
+        /// <summary>
+        /// The name FileUtil gives OK.
+        /// </summary>
+        NoError = OK
 	};
 
 

@@ -19,7 +19,7 @@ namespace SYNEVEL.FileUtility
 		
 		public static string GetFileName(string a_File)
 		{
-			int slashpos = a_File.LastIndexOf("\\", a_File.Length);
+			int slashpos = a_File.LastIndexOfAny(new char[] { '\\', Path.DirectorySeparatorChar });
 			if (slashpos != -1)
 				return a_File.Substring(slashpos + 1);
 			else

@@ -15,6 +15,33 @@ class PerformanceTimer : IDisposable
     /// </summary>
     private long m_iFrequency;
 
+    public unsafe PerformanceTimer()
+    {
+        long frequency = 0;
+        GlobalFunctions.QueryPerformanceFrequency(&frequency);
+        m_iFrequency = frequency;
+    }
+
+    /// <summary>
+    /// Starts measuring from now.
+    /// </summary>
+    public unsafe void Start()
+    {
+        long counter = 0;
+        GlobalFunctions.QueryPerformanceCounter(&counter);
+        m_iStart = counter;
+    }
+
+    /// <summary>
+    /// The time since Start, in the given units, while the timer keeps running.
+    /// </summary>
+    public unsafe double SplitTime(TimeFormat a_TimeFormat)
+    {
+        long counter = 0;
+        GlobalFunctions.QueryPerformanceCounter(&counter);
+        m_iStop = counter;
+        return Duration(a_TimeFormat);
+    }
 
     protected virtual void Dispose(bool A_0)
     {

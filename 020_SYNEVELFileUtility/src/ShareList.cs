@@ -82,7 +82,7 @@ namespace SYNEVEL.FileUtility {
 
     /// <summary>
     /// Searches the given array, not this list; a null array returns null and the path must match
-    /// exactly, including the trailing backslash CheckPath adds.
+    /// exactly, including the trailing separator CheckPath adds.
     /// </summary>
     public ShareItem GetShareByPath(ShareItem[] a_Shares, string a_Path) {
       if (a_Shares == null)
@@ -135,12 +135,13 @@ namespace SYNEVEL.FileUtility {
 
     #region Static
     /// <summary>
-    /// Strips every trailing backslash and space, then adds exactly one backslash, so "C:\Data \\"
-    /// and "C:\Data" both become "C:\Data\". A null path throws.
+    /// Strips every trailing separator ('\\' or this system's) and space, then adds exactly one
+    /// separator of this system, so on Windows "C:\Data \\" and "C:\Data" both become "C:\Data\".
+    /// A null path throws.
     /// </summary>
     public static string CheckPath(string a_Path) {
       string path;
-      path = a_Path.TrimEnd(new char[] {'\\', ' '}) + "\\";
+      path = a_Path.TrimEnd(new char[] {'\\', Path.DirectorySeparatorChar, ' '}) + Path.DirectorySeparatorChar;
 
       return path;
     }
