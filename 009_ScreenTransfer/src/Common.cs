@@ -136,6 +136,14 @@ namespace ScreenTransfer
         [DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl)]
         public static extern unsafe int memcmp(void* b1, void* b2, int count);
 
+        // Index of each stream in ScreenDataReceiver: data (negative master sequences) and key
+        // (the others).
+        public enum StreamItems
+        {
+            Data = 0,
+            Key = 1,
+        }
+
         public enum Properties
         {
             BlockSize = 0,

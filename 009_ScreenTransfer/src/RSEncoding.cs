@@ -547,7 +547,7 @@ namespace ScreenTransfer
             return UnsafeDecode(lData);
         }
 
-        public byte[] Decode(List<Packet> aPackets)
+        public unsafe byte[] Decode(List<Packet> aPackets)
         {
             int lNum, lNumData, lNumParity, lPacketBlockCount = 0;
             List<Packet> lData, lParity;
