@@ -552,9 +552,9 @@ namespace SYNEVEL
 		/////////////////////////
 		private void EnableUpdateClient()
 		{
-			System.Reflection.AssemblyName cAssemblyName = new System.Reflection.AssemblyName(System.Reflection.Assembly.GetEntryAssembly().FullName);
+			System.Reflection.AssemblyName cAssemblyName = new System.Reflection.AssemblyName((System.Reflection.Assembly.GetEntryAssembly() ?? typeof(SYNEVELMultimediaClient).Assembly).FullName);
 
-			m_UpdateClient = new Update.UpdateClient(m_pClient.GetExtensionInterface("Update"), cAssemblyName.Version.ToString(), Environment.GetEnvironmentVariable("TMP"));
+			m_UpdateClient = new Update.UpdateClient(m_pClient.GetExtensionInterface("Update"), cAssemblyName.Version.ToString(), Environment.GetEnvironmentVariable("TMP") ?? System.IO.Path.GetTempPath());
 			m_UpdateClient.eUpdateReceiveError += new Update.UpdateClient.UpdateReceiveError(UpdateErrorHandler);
 			m_UpdateClient.eUpdateReceiveStarted += new Update.UpdateClient.UpdateReceiveStart(UpdateStartedHandler);
 			m_UpdateClient.eUpdateReceiveFinished += new Update.UpdateClient.UpdateReceiveFinished(UpdateFinishedHandler);
@@ -942,6 +942,9 @@ namespace SYNEVEL
 		/////////////////////////
 		public virtual int SetThumbServerProperty(SYNEVELCommon.SYNEVELClientAddress a_To, SYNEVELCommon.SYNEVELProperty a_Property)
 		{
+			if (m_cThumbCap == null)
+				return 2;
+
 			if (!a_Property.m_Name.Equals(SYNEVELCommon.SYNEVELCommonDefs.SYNEVEL_SCREEN_SNAPS_WIDTH) &&
 				!a_Property.m_Name.Equals(SYNEVELCommon.SYNEVELCommonDefs.SYNEVEL_SCREEN_SNAPS_HEIGHT))
 			{
@@ -1119,18 +1122,27 @@ namespace SYNEVEL
 
 		public virtual int StartThumbnailSend(object a_Class, object a_User)
 		{
+			if (m_cThumbCap == null)
+				return 2;
+
 			m_cThumbCap.Start(a_Class, a_User);
 			return 0;
 		}
 
 		public virtual int StopThumbnailSend()
 		{
+			if (m_cThumbCap == null)
+				return 2;
+
 			m_cThumbCap.Stop();
 			return 0;
 		}
 
 		public virtual int GetSingleSnapshot(object a_pClassroom, object a_pUser, uint a_iWidth, uint a_iHeight)
 		{
+			if (m_cThumbCap == null)
+				return 2;
+
 			m_cThumbCap.GetSnapshot(a_pClassroom, a_pUser, (int)a_iWidth, (int)a_iHeight);
 			return 0;
 		}
@@ -1244,6 +1256,9 @@ namespace SYNEVEL
 
 		public virtual int GetApplicationList(ref SYNEVELCommon.SYNEVELApplicationList a_List)
 		{
+			if (m_cWorkstationUtil == null)
+				return 2;
+
 			m_cWorkstationUtil.GetApplicationList(ref a_List);
 			return 0;
 		}
@@ -1565,7 +1580,7 @@ namespace SYNEVEL
 				return 0;
 
 			m_cWhiteboardClients.TryGetValue(cKey, out cClient);
-			cClient.SetProperty(a_pClassRoom, a_pSession, eProperty, a_PropertyValue);
+			cClient.SetProperty(a_pClassRoom, a_pSession, (Whiteboard.Client.Property)eProperty, a_PropertyValue);
 			return 0;
 		}
 
@@ -1582,7 +1597,7 @@ namespace SYNEVEL
 				return 0;
 
 			m_cWhiteboardClients.TryGetValue(cKey, out cClient);
-			a_PropertyValue = cClient.GetProperty(a_pClassRoom, a_pSession, eProperty, a_PropertyValue);
+			a_PropertyValue = cClient.GetProperty(a_pClassRoom, a_pSession, (Whiteboard.Client.Property)eProperty, a_PropertyValue);
 			return 0;
 		}
 
@@ -1863,9 +1878,8 @@ namespace SYNEVEL
 		}
 
 		/// <summary>
-		/// When m_bPlayerEventsDirectly is set, the handler runs on the player's thread and can
-		/// write back through ref. Otherwise it is queued to a worker thread with a copy of the
-		/// annotation.
+		/// When m_bPlayerEventsDirectly is set, the handler runs on the player's thread. Otherwise
+		/// it is queued to a worker thread.
 		/// </summary>
 		private void PlayerAnnotationCallback(NCommon.TAnnotationCallType aAnnotationCallType, ref NCommon.TAnnotation aAnnotation)
 		{
@@ -1874,7 +1888,7 @@ namespace SYNEVEL
 			{
 				if (m_bPlayerEventsDirectly)
 				{
-					handler(aAnnotationCallType, ref aAnnotation);
+					handler(aAnnotationCallType, aAnnotation);
 				}
 				else
 				{
