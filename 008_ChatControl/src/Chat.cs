@@ -763,6 +763,11 @@ namespace ChatControl
 				case ChatCommandType.FocusToInput:
 					inputTextBox.Focus();
 					break;
+				case ChatCommandType.RESET_PANEL:
+					ClearChatParticipants();
+					ClearChatWindow();
+					inputTextBox.Text = "";
+					break;
 			}
 		}
 

@@ -44,14 +44,34 @@ namespace ChatControl
         SetRequestMicIcon = 8,
         SetConference = 9,
         SetMyUser = 10,
-        SetMuteMicIcon = 11
+        SetMuteMicIcon = 11,
+        // The names the student window (019) gives the same commands.
+        EnableChat = Enable,
+        DisableChat = Disable,
+        SetChatMode = ChatMode,
+        OpenTab = ChatMode,
+        OpenChatWindow = FocusToInput,
+        SetSpeakerIcon = SetMicIcon,
+        SetRequestIcon = SetRequestMicIcon,
+        SetRequestOnIcon = SetLED_ON_Icon,
+        SetRequestOffIcon = SetLED_OFF_Icon,
+        SetUser = SetMyUser,
+        // Commands of the student window this control has no piece for (flashing, a local text
+        // colour, a separate mode view): they are accepted and change nothing.
+        Flash_stop = 12,
+        SetEditTextLocalColor = 13,
+        VisibleChatMode = 14,
+        /// <summary>Empties the participants, the messages and the input.</summary>
+        RESET_PANEL = 15
     }
 
     public enum ChatMode 
     {
         None = 0,
         NormalChat = 1,
-        RoundTable = 2
+        RoundTable = 2,
+        Chat = NormalChat,
+        Roundtable = RoundTable
     }
    
     public enum ChatProperty
@@ -59,6 +79,8 @@ namespace ChatControl
         None = 0,
         Text = 1,
         LinkClicked = 2,  
+        InputText = Text,
+        Link = LinkClicked
     }
 
     /// <summary>
@@ -90,6 +112,29 @@ namespace ChatControl
         TextUnMuteMicText = 20,
         TextParticipantRemoveMicText = 21,
         TextMe = 22,
+        // The names the student window (019) gives the same pieces.
+        Label_RoomList = LabelRooms,
+        Label_NameList = LabelParticipants,
+        Chat_SpeakerLabel = LabelChairman,
+        Input = LabelInput,
+        Output = LabelOutput,
+        SendButton = ButtonSend,
+        ParticipantTalking = DefaultUserName,
+        MicMuteText = TextMuteMicText,
+        MicUnMuteText = TextUnMuteMicText,
+        Chairman_MicMuteText = TextMuteMicTitle,
+        MicAssignText = TextParticipantGiveMicText,
+        Participant_MicMuteText = TextParticipantGiveMicTitle,
+        MicRemoveText = TextParticipantRemoveMicText,
+        RoomList = ComboBoxRooms,
+        NameList = ListBoxParticipants,
+        InputBox = TextBoxInput,
+        OutputBox = ListBoxOutput,
+        Mic = ButtonRequestMic,
+        // Pieces of the student window's chat this control does not have: the chair's name in
+        // the room list and a close button.
+        Room_Chair = 23,
+        closeButton = 24,
     }
 
     public enum EventTypeChat
@@ -100,6 +145,10 @@ namespace ChatControl
         LinkClicked = 3,
         AskForFloorRequested = 4,
         AskForFloorRequestCancelled = 5,
+        ChatOk = SendButtonClicked,
+        Link = LinkClicked,
+        FloorButtonPressed = AskForFloorRequested,
+        FloorButtonReleased = AskForFloorRequestCancelled,
     }
 
     /// <summary>

@@ -1,10 +1,7 @@
 using System.Windows.Forms;
 using GUICommon;
-using GUIControls;
-using ContentWindows;
 
 using RegistryReader;
-using StudentApplication.SupportClasses;
 
 namespace StudentApplication
 {

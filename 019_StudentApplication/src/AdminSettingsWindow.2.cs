@@ -1,11 +1,8 @@
 using System;
 using System.Windows.Forms;
-using ContentWindows;
 using RegistryReader;
 using GUICommon;
-using GUIControls;
 using Microsoft.Win32;
-using StudentApplication.SupportClasses;
 
 namespace StudentApplication
 {
@@ -30,22 +27,6 @@ namespace StudentApplication
         /// ExportRegistry asks to write the current settings out of the registry.
         /// </summary>
         ExportRegistry
-    }
-
-    /// <summary>
-    /// Admin Settings Window event structure
-    /// </summary>
-    public class AdminSettingsWindowEventArgs : System.EventArgs
-    {
-        /// <summary>
-        /// Event Type
-        /// </summary>
-        public AdminSettingsWindowEventType EventType;
-
-        /// <summary>
-        /// Event data
-        /// </summary>
-        public object Data;
     }
 
     /// <summary>

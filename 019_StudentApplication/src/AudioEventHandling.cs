@@ -1,8 +1,6 @@
 using System;
 using RegistryReader;
 using GUICommon;
-using GUIControls;
-using ContentWindows;
 
 namespace StudentApplication
 {
@@ -21,28 +19,6 @@ namespace StudentApplication
         /// Raised when saving a program track with no content fails.
         /// </summary>
         EmptyProgramTrackSaveFail
-    }
-
-    /// <summary>
-    /// Event structure for UserInterfaceAudio events
-    /// </summary>
-    public class UserInterfaceAudioEventArgs : System.EventArgs
-    {
-        /// <summary>
-        /// UserInterfaceAudio event type
-        /// </summary>
-        public AudioEventType EventType;
-
-        /// <summary>
-        /// Defaults to 0. The meaning depends on EventType.
-        /// </summary>
-        public int index = 0;
-
-        /// <summary>
-        /// Level value for AudioLevel and RecordLevel. It defaults to 0.
-        /// </summary>
-        public int level = 0;
-
     }
 
     /// <summary>

@@ -1,9 +1,7 @@
 using System;
 using System.Windows.Forms;
-using ContentWindows;
 using RegistryReader;
 using GUICommon;
-using GUIControls;
 
 namespace StudentApplication
 {
@@ -40,22 +38,6 @@ namespace StudentApplication
         /// </summary>
         ApplyButtonClicked,
         CancelButtonClicked
-    }
-
-    /// <summary>
-    /// Event structure for BookmarkNameWindow events
-    /// </summary>
-    public class BookmarkNameWindowEventArgs : System.EventArgs
-    {
-        /// <summary>
-        /// BookmarkNameWindow event type
-        /// </summary>
-        public BookmarkNameWindowEventType EventType;
-
-        /// <summary>
-        /// Event specific generic data - not used
-        /// </summary>
-        public object Data;
     }
 
     /// <summary>

@@ -2,8 +2,6 @@ using System;
 using System.Windows.Forms;
 using RegistryReader;
 using GUICommon;
-using GUIControls;
-using ContentWindows;
 
 namespace StudentApplication
 {
@@ -45,17 +43,6 @@ namespace StudentApplication
         FollowLeft,
         FollowCenter,
         FollowRight
-    }
-
-    /// <summary>
-    /// Event structure for ButtonArea events
-    /// </summary>
-    public class ButtonAreaEventArgs : System.EventArgs
-    {
-        /// <summary>
-        /// ButtonArea Event type
-        /// </summary>
-        public ButtonareaEventType EventType;
     }
 
     /// <summary>

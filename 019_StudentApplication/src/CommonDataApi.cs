@@ -3,7 +3,6 @@ using System.Runtime.Remoting;
 using System.Windows.Forms;
 using STM;
 using STM.OperationInterfaces;
-using STM.Interfaces;
 using STM.Objects;
 using NCommon;
 using STM.Enums;

@@ -1,5 +1,4 @@
 using System;
-using STMStudentPlayer;
 
 namespace StudentApplication
 {
@@ -24,17 +23,6 @@ namespace StudentApplication
         /// Event object - Userobject received
         /// </summary>
         UserObjectReceived
-    }
-
-    /// <summary>
-    /// Event structure for StateManager events
-    /// </summary>
-    public class StateManagerCommonEventArgs : System.EventArgs
-    {
-        /// <summary>
-        /// Common event generic data
-        /// </summary>
-        public object Data;
     }
 
     /// <summary>

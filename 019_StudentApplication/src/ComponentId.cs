@@ -1,4 +1,3 @@
-using STMStudentPlayer;
 
 namespace StudentApplication
 {

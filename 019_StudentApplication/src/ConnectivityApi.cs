@@ -5,13 +5,9 @@ using System.Drawing;
 using System.Diagnostics;
 using System.Threading;
 using System.Windows.Forms;
-using CallCenterCommon;
-using CommonDataApi;
 using DockHelper;
 using GUICommon.Enums;
-using GUIMessages;
-using GUIMsg;
-using Logger.LoggerClient;
+using static Logger.LoggerClient;
 using MixerControl;
 using NCommon;
 using STM;
@@ -19,9 +15,8 @@ using STM.Enums;
 using STM.Events;
 using STM.OperationInterfaces;
 using STM.Objects;
-using Localization;
-using STM.Constants.ProductManagement;
 using Logger;
+using GUIMessages;
 
 namespace StudentApplication
 {
@@ -141,7 +136,7 @@ namespace StudentApplication
                                   { new MediaEventCallData(TProperty.EPropertyPosition, TEventCall.EEventCallSeek),
                                     new MediaEventCallData(TProperty.EPropertyDvdPosition, TEventCall.EEventCallDvdSeek),
                                     new MediaEventCallData(0, TEventCall.EEventCallSeek)},
-                                  { new MediaEventCallData(TProperty.EPropertyDuration, TEventCall.EEventCallGetPosition),
+                                  { new MediaEventCallData(TProperty.EPropertyPosition, TEventCall.EEventCallGetPosition),
                                     new MediaEventCallData(TProperty.EPropertyDvdPosition, TEventCall.EEventCallGetPosition),
                                     new MediaEventCallData(0, TEventCall.EEventCallGetPosition)},
                                   { new MediaEventCallData(0, TEventCall.EEventCallGetPosition),
@@ -2283,7 +2278,7 @@ namespace StudentApplication
         Object createBookmarkAnnotation(int index, long downValue, string name)
         {
             LoggerClient.Log.LogInformation(logIdPrefix + "_action", " ConnectivityApi createBookmarkAnnotation-->");
-            CPlayerAnnotation annotation = new CPlayerAnnotation();
+            CAnnotation annotation = new CAnnotation();
             annotation.iType = NCommon.TAnnotationType.EAnnBookmark;
             annotation.iStartPos = downValue;
             annotation.iPeriod = 0;
@@ -2392,7 +2387,7 @@ namespace StudentApplication
         Object addHtmlAnnotation(Object a_File)
         {
             this.errorValue = 0;
-            CPlayerAnnotation annotation = new CPlayerAnnotation();
+            CAnnotation annotation = new CAnnotation();
             annotation.iType = NCommon.TAnnotationType.EAnnHtml;
             annotation.iStartPos = 0;
             annotation.iPeriod = 0;
@@ -2406,7 +2401,7 @@ namespace StudentApplication
         Object addTextAnnotation(Object a_Rtf, Object isClosable)
         {
             this.errorValue = 0;
-            CPlayerAnnotation annotation = new CPlayerAnnotation();
+            CAnnotation annotation = new CAnnotation();
             annotation.iType = NCommon.TAnnotationType.EAnnText;
             annotation.iStartPos = 0;
             annotation.iPeriod = 0;
@@ -2552,7 +2547,7 @@ namespace StudentApplication
         /// Filters a list that is already loaded. allAnnotations must not be null, or the foreach
         /// throws.
         /// </summary>
-        internal List<IPlayerAnnotation> GetAnnotationsOfType(List<IPlayerAnnotation> allAnnotations, TAnnotationType[] annotationType)
+        internal List<IPlayerAnnotation> GetAnnotationsOfType(List<IPlayerAnnotation> allAnnotations, params TAnnotationType[] annotationType)
         {
             List<IPlayerAnnotation> annotations = new List<IPlayerAnnotation>();
             List<TAnnotationType> annoTypes = new List<TAnnotationType>(annotationType);
@@ -3166,7 +3161,7 @@ namespace StudentApplication
             CONNECTION.SetScreenControlProperty(sender, property, propertyValue);
         }
 
-        public void SetAPExamIDProperty(UserProperty property, string propertyValue)
+        public void SetAPExamIDProperty(CommonDataApi.UserProperty property, string propertyValue)
         {
             if (CONNECTION == null)
                 return;
@@ -3302,21 +3297,21 @@ namespace StudentApplication
             }
         }
 
-        void StateManager_EventsStateManager(object sender, STM.Events.StmEventArgs e)
+        void StateManager_EventsStateManager(object sender, StmEventArgs e)
         {
         }
 
-        void StateManager_EventsCommon(object sender, STM.Events.StateManagerCommonEventArgs e)
+        void StateManager_EventsCommon(object sender, StateManagerCommonEventArgs e)
         {
         }
 
-        void StateManager_NotifyEvent(object sender, STM.Events.UserInterfaceNotifyEventArgs e)
+        void StateManager_NotifyEvent(object sender, UserInterfaceNotifyEventArgs e)
         {
             if (ConnnectivityEventsUserInterface != null)
                 ConnnectivityEventsUserInterface(sender, e);
         }
 
-        void myStateManager_UserMessageEvent(object sender, STM.Events.UserInterfaceMessageEventArgs e)
+        void myStateManager_UserMessageEvent(object sender, UserInterfaceMessageEventArgs e)
         {
             if (this.ConnnectivityEventsUserMessage != null)
                 ConnnectivityEventsUserMessage(sender, e);
@@ -3338,7 +3333,7 @@ namespace StudentApplication
             }
         }
 
-        void CONNECTION_EventsAudio(object sender, STM.Events.UserInterfaceAudioEventArgs e)
+        void CONNECTION_EventsAudio(object sender, UserInterfaceAudioEventArgs e)
         {
             if ( ConnnectivityEventsAudio != null )
             {

@@ -8,19 +8,14 @@ using System.Threading;
 using System.Xml.XPath;
 using System.ServiceModel;
 using System.Collections.Generic;
-using STMCommon.Utilities;
 using StudentApplication.Class;
-using Exceptions;
 using Logger;
 using Subtitle;
-using ComponentStateMachine;
 using VisualPlayer;
-using HelperClient;
 using System.Linq;
 using StudentApplication.Forms;
 using Microsoft.VisualBasic;
 using System.Resources;
-using BitmapsBmpLibrary.BitmapHandler;
 using DRM;
 using System.Media;
 
@@ -290,7 +285,7 @@ namespace StudentApplication
             // redraw, not on every paint.
             if (sM.NeedRedraw)
             {
-                Image image = GetBrandData(BitmapsStudy.BrandPropertyType.PropertyTypeMainBackground + sM.SelectBackgroundImage());
+                Image image = GetBrandData(Brand.BrandPropertyType.PropertyTypeMainBackground + sM.SelectBackgroundImage());
 
                 // The client area is sized from the chosen background image, so layout must come
                 // before the region is computed from Size.
@@ -482,7 +477,7 @@ namespace StudentApplication
 
             volumebar1.Location = new Point(sM.ComponentQuery(ComponentId.VolumebarId, PropertyId.LocationX), sM.ComponentQuery(ComponentId.VolumebarId, PropertyId.LocationY));
             StatusAreaWindow1.Location = new Point(sM.ComponentQuery(ComponentId.StatusareaId, PropertyId.LocationX), sM.ComponentQuery(ComponentId.StatusareaId, PropertyId.LocationY));
-            StatusAreaWindow1.BackgroundImage = GetBrandData(BitmapsStudy.BrandPropertyType.PropertyTypeStatusAreaBackground);
+            StatusAreaWindow1.BackgroundImage = GetBrandData(Brand.BrandPropertyType.PropertyTypeStatusAreaBackground);
 
             // This loop walks only state values 0 to 3 of MainStateUI. Any state outside that
             // range is never shown or hidden here.
@@ -494,9 +489,9 @@ namespace StudentApplication
                     switch (mainWindowState)
                     {
                         case MainStateUI.Player:
-                            playerUI.SetButtonBackground(GetBrandData(BitmapsStudy.BrandPropertyType.PropertyTypeNavigateAreaBackground));
-                            playerUI.SetMainBackground(GetBrandData(BitmapsStudy.BrandPropertyType.PropertyTypePlayerBackground));
-                            ((Control)playerUI.lessonFiles).BackgroundImage = GetBrandData(BitmapsStudy.BrandPropertyType.PropertyTypeCaptionBackground);
+                            playerUI.SetButtonBackground(GetBrandData(Brand.BrandPropertyType.PropertyTypeNavigateAreaBackground));
+                            playerUI.SetMainBackground(GetBrandData(Brand.BrandPropertyType.PropertyTypePlayerBackground));
+                            ((Control)playerUI.lessonFiles).BackgroundImage = GetBrandData(Brand.BrandPropertyType.PropertyTypeCaptionBackground);
 
                             playerUI.Show(new Point(sM.ComponentQuery(ComponentId.PlayerId, PropertyId.LocationX), sM.ComponentQuery(ComponentId.PlayerId, PropertyId.LocationY)));
                             break;

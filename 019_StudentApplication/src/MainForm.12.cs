@@ -7,20 +7,13 @@ using DockHelper;
 using Subtitle;
 using PlayerControl;
 using VisualPlayer;
-using Win32Sec;
-using ScreenTransfer;
-using GUICustomMsg;
 using RegistryReader;
 using STM;
-using MediaDrv;
 using GUICommon;
 using GUICommon.Enums;
 using Pridelio.Licensing;
-using STMCommon;
 using System.Management;
 using System.ComponentModel;
-using FileConst;
-using Pridelio.SPL_FolderShare.Common;
 using System.Text;
 using System.Resources;
 using System.Globalization;
@@ -37,6 +30,7 @@ using ButtonControl;
 using System.Data;
 using System.Data.Odbc;
 using DRM;
+using LicenseHelper = DRM.LicenseHelper;
 using SYNEVELCommon;
 
 
@@ -408,7 +402,7 @@ namespace StudentApplication
 
         private void CApi_eKeyboardDriverError()
         {
-            _ = cApi.SetStmProperty(StateManagerApi.StmProperty.UserPlayerErrorErrorText, "Keyboard blocker driver not installed / PC not restarted after installation!");
+            cApi.SetStmProperty(StateManagerApi.StmProperty.UserPlayerErrorErrorText, "Keyboard blocker driver not installed / PC not restarted after installation!");
         }
 
         /// <summary>
@@ -421,7 +415,7 @@ namespace StudentApplication
 
         public void SelectRecordingDeviceFailHandler2(string device)
         {
-            _ = errorFound(ErrorType.SelectRecordingDevice, null);
+            errorFound(ErrorType.SelectRecordingDevice, null);
             LoggerClient.Log.LogError(logIdPrefix + "_error", "Failed to select recording device");
         }
 
@@ -622,7 +616,7 @@ namespace StudentApplication
 
             if (server == null || server.Length == 0)
             {
-                _ = queryWindowShow(QueryWindowType.ServerName);
+                queryWindowShow(QueryWindowType.ServerName);
             }
             else
             {
@@ -735,7 +729,7 @@ namespace StudentApplication
             // A registry open failure is reported, but startup continues with this config.
             if (config.Open() != OpenReturnValue.Ok)
             {
-                _ = errorFound(ErrorType.RegistryEntryLocalMachine, null);
+                errorFound(ErrorType.RegistryEntryLocalMachine, null);
             }
             config.CallbackEvent += config_CallbackEvent;
 

@@ -3,66 +3,33 @@ using System.Windows.Forms;
 using System.Runtime;
 using System.Drawing;
 using System.ServiceModel;
-using Constants_Settings;
 using GUICommon;
-using STMClient;
-using GUI.Student.Forms;
-using GUIBitmaps.Student;
 using BitmapsStudy;
-using GlobalResources;
-using TalkBackInterpreting;
-using ctrlPlayer;
-using GUIVoipCall;
+using Brand;
 using TTSSettings;
 
-using StudentClientTalkBackAdapter = TalkBackInterpreting.StudentClientTalkBackAdapter;
 
-using PccTextMessageLib;
 using ButtonToggleControl;
-using Localization;
 using System.Collections.Concurrent;
 
-using SYNEVEL;
 
 using ButtonControl;
-using GUI;
 using BitmapBmpLibraryControl;
-using ctrlChat;
-using PhoneControl;
 using Subtitle;
 using SubtitleEditor;
 
 using STM;
-using STMEnum;
-using SystemTray;
-using CommonStudent;
-using PccLicenseHelper;
-using Common = STM.Common;
 using NCommon;
-using MCCConnector;
 using MixerControl;
-using Server;
-using Player.Roundabout;
-using PccBackupHandler;
 using PollQuery;
-using SimiliLanguage;
-using StudentApplication.Updater;
-using Win32Security;
 using StudentApplication.Properties;
-using SDICommunication;
 
 
-using StudentApplication.TTSActivity;
-using StudentApplication.HtmlDialog;
 
 using System.Management;
 
-using Student.Service;
 using StudentApplication.Forms;
-using StudentApplication.ScreenShare;
 
-using StudentCommonRemote;
-using StudentApplication.SessionHistory;
 
 namespace StudentApplication
 {

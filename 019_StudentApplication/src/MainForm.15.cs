@@ -13,29 +13,14 @@ using Microsoft.VisualBasic;
 using System.IO;
 using System.Security.AccessControl;
 
-using STMCommon;
-using SM = StreamManager;
 
-using SCM = StudentCommunication;
 using PlayerControl;
 using GUICommon;
-using SarLibrary;
 using RegistryReader;
 using StudentApplication.Class;
 using StudentApplication.Forms;
-using STMCommon.Logging;
-using GUICustomMessages;
-using UIPollQuery;
-using DockHelperCS;
-using VideoContentWindow;
-using VideoContentWindow2;
 using Subtitle;
-using Microsoft.Win32.StsRegistry;
-using Logger.LoggingUtils;
-using Logger.LoggerClient;
-using LicHelper;
-using HelperClient;
-using DRM.RSA;
+using Logger;
 
 using File = System.IO.File;
 

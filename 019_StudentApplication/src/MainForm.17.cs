@@ -8,9 +8,6 @@ using System.Resources;
 using System.Data;
 
 using BitmapBmpLibraryControl;
-using WaitEventWindowLib;
-using DoYouWantToSaveWindowLib;
-using QueryWindowLib;
 
 using StudentApplication.Class;
 using StudentApplication.Forms;
@@ -19,7 +16,6 @@ using System.Threading;
 using System.Diagnostics;
 using System.Runtime.Remoting.Messaging;
 using Microsoft.Win32;
-using GUIMsg;
 using Brand;
 
 using SYNEVELCommon;
@@ -488,8 +484,8 @@ namespace StudentApplication
 
         private void initBellavexVoiceNet()
         {
-            notifyIcon1.Text = getBellavexAgentRecorderNotifyIconText();
-            SetTitleWindowText("Product", getBellavexAgentRecorderName(), false);
+            notifyIcon1.Text = getSinclairAgentRecorderNotifyIconText();
+            SetTitleWindowText("Product", getSinclairAgentRecorderName(), false);
             string temp = (string)Convert.ToString(myDataReader.Get(DataReader.ReaderDataType.InstallVersion, null));
             string title = Brand.Brand.ApplicationName + " " + getProductName() + " " + temp + (uiData.Postfix == null ? null : " " + uiData.Postfix);
             notifyIcon1.Text = title;

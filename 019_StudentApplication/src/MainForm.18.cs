@@ -10,42 +10,25 @@ using System.Windows.Forms;
 using System.Resources;
 using System.Text;
 using System.ServiceModel;
-using Stm.Stm1280.RoundAbout;
-using Stm.Stm1280.SpeechRecorder;
-using Stm.Stm1280.Data;
 using Subtitle;
 
 using NCommon;
-using GUIMsg;
-using GUICustomMsg;
 using PlayerControl;
-using INISettings;
-using MediaDrive;
-using LISA.STM;
-using STMCommon;
 using ButtonControl;
 using SliderControl;
 using ButtonToggleControl;
 
 
 using MixerControl;
-using ScreenTransfer;
-using PhoneControl;
 using SubtitleEditor;
 using InterpretingControl;
 
 using Logger;
 using Brand;
-using Licensing;
 using GUICommon;
 using StudentApplication.Forms;
-using HelperClient;
 using StudentApplication.Class;
-using Stm1280.TextToSpeech;
 using Microsoft.Win32;
-using Pridelio.Speech.UI.CookieCutter;
-using Debug;
-using CommonControlProcess;
 
 #endregion
 
@@ -440,7 +423,7 @@ namespace StudentApplication
         }
 
 
-        private System.Drawing.Image GetBrandData(BitmapsStudy.BrandPropertyType index)
+        private System.Drawing.Image GetBrandData(Brand.BrandPropertyType index)
         {
             return myBrand.GetObject(index);
         }

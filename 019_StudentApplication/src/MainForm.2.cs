@@ -11,30 +11,13 @@ namespace StudentApplication
 	using System.Threading.Tasks;
 	using System.Windows.Forms;
 	using Microsoft.Win32;
-	using Crypt;
-	using Cross;
 	using Brand;
 	using BitmapsStudy;
-	using NetLib;
-	using Helper;
-	using Control;
-	using StudDef;
-	using Utility;
-	using Player;
 	using NCommon;
-	using AudioLib;
-	using STMCommon;
-	using GUI.Forms;
 	using StudentApplication.Class;
 	using StudentApplication.Forms;
-	using StudentApplication.Delegates;
-	using SettingsHelper;
-	using ContentWindow.Client;
-	using SilverlightContentHelper;
-	using GUI.ServerConnectivityChecker;
-	using WMP_PLAYER_CONTROLLER;
 	using PlayerControl;
-	using global::Logger.LoggerClient;
+	using Logger;
 
     public partial class MainForm : LockNotificationForm, Subtitle.PlayerInterface
     {
@@ -312,12 +295,12 @@ namespace StudentApplication
                         {
 	                        // The tray icon text is built as: application name, product name,
 	                        // install version, then the postfix, separated by spaces.
-	                        notifyIcon1.Text = Brand.Brand.ApplicationName + " " + getProductName() + " " + installversion + " " + uiData.Postfix;
+	                        notifyIcon1.Text = global::Brand.Brand.ApplicationName + " " + getProductName() + " " + installversion + " " + uiData.Postfix;
 	                        SetTitleWindowText("Product", uiData.BrandName + uiData.Postfix, false);
                         }
                         else if (uiData.ShowLicHolder && initialProgramIdentity == (int)ProductVisibleName.Study)
                         {
-	                        notifyIcon1.Text = Brand.Brand.ApplicationName + " " + getProductName() + " " + installversion + " " + uiData.Postfix;
+	                        notifyIcon1.Text = global::Brand.Brand.ApplicationName + " " + getProductName() + " " + installversion + " " + uiData.Postfix;
 	                        // nameLabel sometimes has clipped texts due to being too long. We show here the complete string as tooltip.
 	                        string caption = "";
 	                        // Captions longer than 26 characters are cut to 22 characters plus
@@ -353,7 +336,7 @@ namespace StudentApplication
 				//Volume Level Timer Setup
                 mVolumeLevelTimer.Interval = 50;
                 mVolumeLevelTimer.Tick += new EventHandler(mVolumeLevelTimer_Tick);
-                if ((int)readRegistry(Brand.Brand.RegistryFullPath, Registry.LocalMachine, "UseVolumeBar", 0) != 0)
+                if ((int)readRegistry(global::Brand.Brand.RegistryFullPath, Registry.LocalMachine, "UseVolumeBar", 0) != 0)
                 {
                     mVolumeLevelTimer.Start();
                 }

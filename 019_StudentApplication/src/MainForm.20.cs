@@ -11,20 +11,12 @@ namespace StudentApplication
     using ButtonControl;
     using SYNEVEL.FileUtility;
     using SYNEVELCommon;
-    using DRM.Common;
-    using File;
     using global::ButtonToggleControl;
     using GUICommon;
-    using LicHelper;
-    using Localization;
     using PlayerControl;
     using STM;
     using STM.Events;
-    using STMCommon;
     using StudentApplication.Class;
-    using StudentApplication.Utilities;
-    using Win32Security;
-    using Events = STMCommon.Events;
 
     public partial class MainForm : Forms.LockNotificationForm, Subtitle.PlayerInterface
     {
@@ -103,7 +95,7 @@ namespace StudentApplication
                         Location = playerUI.Location,
                         Size = playerUI.Size,
                         Visible = true,
-                        BackgroundImage = new Bitmap(GetBrandData(BitmapsStudy.BrandPropertyType.BackgroundImage))
+                        BackgroundImage = new Bitmap(GetBrandData(Brand.BrandPropertyType.BackgroundImage))
                     };
                 }
 
@@ -940,7 +932,7 @@ namespace StudentApplication
                         // one records an exception text first and then the exception state, and
                         // other end states report nothing.
                         cApi.SetStmProperty(StateManagerApi.StmProperty.LogFilesCollectState,
-                                            (int)StateManagerApi.LogCollectState.Collected);
+                                            (int)LogCollectState.Collected);
                         break;
                     }
                 // Edge condition that the transfer has been aborted or in any way is considered an error
@@ -948,7 +940,7 @@ namespace StudentApplication
                     {
                         cApi.SetStmProperty(StateManagerApi.StmProperty.LogFilesCollectException, "Transfer aborted");
                         cApi.SetStmProperty(StateManagerApi.StmProperty.LogFilesCollectState,
-                                            (int)StateManagerApi.LogCollectState.Exception);
+                                            (int)LogCollectState.Exception);
                         break;
                     }
                 default:

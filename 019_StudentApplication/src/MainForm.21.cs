@@ -7,20 +7,11 @@ using System.Threading;
 using System.Text;
 using System.Runtime.InteropServices;
 
-using Win32Security;
 using GUICommon;
-using STMCommon;
 using Subtitle;
 using NCommon;
-using ctrlChat;
-using ScreenTransfer;
-using ctrlPlayer;
-using DRM.Common;
-using GUIMsg;
-using LicHelper;
 using SYNEVEL.FileUtility;
 using StudentApplication.Forms;
-using StudentApplication.Common;
 using StudentApplication.Class;
 using System.Linq;
 
@@ -39,15 +30,6 @@ namespace StudentApplication
 			DVD = 1
 		}
 
-		private enum menuItemType : int
-		{
-			none = 0,
-			newF = 1,
-			openF = 2,
-			saveF = 3,
-			exit = 4
-		}
-
 		private enum openFileDialogType : int
 		{
 			none = 0,
@@ -59,7 +41,9 @@ namespace StudentApplication
 			Speak = 0,
 			Record,
 			CD,
-			DVD
+			DVD,
+			CD_Enabled,
+			CD_Disabled
 		}
 
 		private enum bitmapStatus : int
@@ -125,7 +109,11 @@ namespace StudentApplication
 			play = 0,
 			speak,
 			record,
-			playSpeak
+			playSpeak,
+			// The names the update interval is chosen by.
+			Playback = play,
+			SpeakRecord = speak,
+			Record = record
 		}
 
 		private enum waitPopupType : int
@@ -142,7 +130,12 @@ namespace StudentApplication
 			Compressing = 0,
 			Sending, 
 			SendingComplete,
-			Exception
+			Exception,
+			// The names the log collect steps set: zipping, zipped and sent on, transferred, failed.
+			Collecting = Compressing,
+			Complete = Sending,
+			Collected = SendingComplete,
+			Failed = Exception
 		}
 
 		private enum SoundSettingCommand : int
@@ -156,44 +149,17 @@ namespace StudentApplication
 			MaybeIvona = -1,
 			Ivona = 0,
 			Ceres = 1,
-			Nuance = 2
+			Nuance = 2,
+			/// <summary>A voice set up without a vtype value.</summary>
+			KIVox = 3
 		}
 
 		private enum speakButtonUpdateType : int
 		{
 			Bitmaps = 0,
-			Texts
-		}
-
-		private enum PopUpWindowTypes : int
-		{
-			MessgeToTutor = 0,
-			MessgeFromTutor,
-			PersonalData,
-			Settings,
-			BookmarkName,
-			VideoWindow,
-			ImageWindow,
-			WaitSavingPopup,
-			WaitOpeningPopup,
-			/// <summary>
-			/// Values 9, 14 and 15 have no member. Last equals WaitSubtitleLoadPopup (22), so a
-			/// member added after it needs Last raised as well.
-			/// </summary>
-			GroupMembers = 10,
-			DoYouWantToSave,
-			DoYouWantToClearStudentTracks,
-			WmaProfileSelection,
-			AdminSettings,
-			OpenStreamWindow = 16,
-			TutorSelectionWindow,
-			ServerQueryWindow,
-			ServerChangeWindow,
-			HomeworkReturnWindow,
-			LiteServerQueryWindow,
-			WaitSubtitleLoadPopup,
-
-			Last = 22
+			Texts,
+			/// <summary>Images only, as Bitmaps.</summary>
+			None = Bitmaps
 		}
 
 		private enum CurrentFileUtilUser
@@ -216,6 +182,8 @@ namespace StudentApplication
 			Player,
 			Pronounce,
 			ScreenRecording,
+			/// <summary>The player recording handed back to the tutor, as Player.</summary>
+			Return = Player,
 		}
 
 		private enum CollectState
@@ -226,20 +194,17 @@ namespace StudentApplication
 			Collected = 3,
 			Error = 4,
 			Waiting = 5,
-			NothingToCollect = 6
+			NothingToCollect = 6,
+			// The names the save-done step reports the collect by.
+			PropertyTransferring = Copying,
+			Sent = Collected,
+			CopyFailed = Error
 		}
 
 		private enum MNProperty : int
 		{
 			None = 0,
 			AboutDialogModuleNames
-		}
-
-		private enum PNProperty : int
-		{
-			None = 0,
-			AboutDialogProgramNameText,
-			NotifyIconText
 		}
 
 		#endregion // Enums
@@ -250,8 +215,6 @@ namespace StudentApplication
 		/// Action delegate
 		/// </summary>
 		public delegate void FunctionCallback(object parameter1);
-		public delegate void FunctionNoParametersCallback();
-		private delegate void actionApplicationExit_Delegate();
 		private delegate void MessageCloseDelegate();
 
 		public delegate void EventCallback(object sender, PlayerCallbackEventArgs e);
@@ -292,8 +255,6 @@ namespace StudentApplication
 
 		public delegate void StmUserMessageCallback(object sender, UserInterfaceMessageEventArgs e);
 	
-		private delegate void SetBookmarkCallback(object obj);
-	
 		private delegate void PlayerSetStartPositionCallback(object obj);
 
 		private delegate void SetAudioCompactDiskPropertyCallback(object obj);
@@ -320,7 +281,6 @@ namespace StudentApplication
 		public delegate void ShowScreenTransferWindowCallback();
 		public delegate void RemoveScreenTransferWindowCallback();
 		public delegate void TestCallback(object sender, TestingWindowEventArgs e);
-		public delegate void FloatingLicenseCallback(STM.Events.LicenseReply e);
 
 		private delegate void delegateCloseandDisposeExercise(bool save);
 		private delegate void openRoundtableChat(object a_Conference);
@@ -331,8 +291,6 @@ namespace StudentApplication
 
 		private delegate void delegateshowWaitPopup(waitPopupType type);
 		private delegate void delegateUpdateSoundDeviceWithSaveNotification();
-		private delegate void EndCopyingUpdatePackage_Delegate();
-		private delegate void StartCopyingUpdatePackage_Delegate();
 		private delegate bool homeworkFileCopy(HomeworkFile source, string destination);
 
 		private delegate void StartupFileCallback();

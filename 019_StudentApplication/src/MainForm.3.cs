@@ -1,21 +1,13 @@
 #region Using directives
 
-using STMProductRegistration;
-using ConnectivityApi;
 using ContentWindow;
 using SYNEVELCommon;
 using GUICommon;
 using GUICommon.Enums;
-using GUICustomMsg;
-using GUIMsg;
-using Localization;
 using Logger;
-using LocalPlayerFullSupport;
-using MixerControl.Logic;
 using NCommon;
 using Roundabout.Configuration;
 using RoundTableLogic;
-using RoundTableLogic.Logic;
 using StudentApplication.Class;
 using StudentApplication.Forms;
 using Subtitle;
@@ -27,10 +19,10 @@ using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 using Timer = System.Windows.Forms.Timer;
+using MixerControl;
 using System.Text;
 using System.Security.Principal;
 using System.Collections.Generic;
-using STMFilePathHelper;
 
 #endregion
 

@@ -6,25 +6,17 @@ using System.ServiceModel;
 using System.IO;
 using System.Management;
 using StudentApplication.Forms;
-using STMCommon.Dialogs.Forms;
-using GUIMsg;
-using GUIMsg.GUIMessageClient;
 using NCommon;
 
 using VisualPlayer;
 using System.Resources;
 using static VisualPlayer.CVisualPlayer;
 using GUICommon;
-using CustomMsg = GUIMsg.GUICustomMsgClient.CustomMessage;
-using StateManagerApi;
 using StudentApplication.Class;
 using StudentApplication.Properties;
-using StudentApplication.ControlForms;
-using StudentApplication.Interfaces;
-using STMCommon;
+using static StudentApplication.StateManagerApi;
 
 // For pop-up message logging
-using CustomMsgLog = GUIMsg.GUICustomMsgClient.CustomMessage;
 
 namespace StudentApplication
 {
@@ -108,7 +100,7 @@ namespace StudentApplication
                             // When no annotations are being added, the request for the next data
                             // ends the batch and raises OnAnnotationsUpdated. Otherwise one more
                             // annotation is added, and addAnnotationsCallback continues the chain.
-                            if (cApi.addingAnnotations == AddingState.NotAdding)
+                            if (cApi.addingAnnotations == ConnectivityApi.AddingAnnotationsState.No)
                             {
                                 OnAnnotationsUpdated?.Invoke();
                                 break;
@@ -207,7 +199,7 @@ namespace StudentApplication
                             this.getOpenedFileName();
 
                             // Update UI States  
-                            this.playerUI.SetCommand(StudentApplication.ControlForms.PlayerControl.CommandType.RecordFrontProgramTrack);               // 'set an annotation' command can be issued
+                            this.playerUI.SetCommand(PlayerControl.CommandType.RecordFrontProgramTrack);               // 'set an annotation' command can be issued
                             OpeningPopupRemove();
                             this.BringToFront();
                             this.InitializeVisualPlayerFromTimeline();
@@ -306,7 +298,7 @@ namespace StudentApplication
                                 {
                                     AudioCD.Tracks = (long)cApi.GetAudioCompactDiskProperty(ConnectivityApi.AudioCompactDiscPropertyType.NumberOfTracks);
                                 }
-                                this.playerUI.SetCommand(StudentApplication.ControlForms.PlayerControl.CommandType.CdOpen, AudioCD.Enabled);
+                                this.playerUI.SetCommand(PlayerControl.CommandType.CdOpen, AudioCD.Enabled);
                                 updateButton(MainForm.discButton.AudioCD, MainForm.speakButtonUpdateType.Bitmaps);
                                 loadEnabledDisabledTexts();
                             }
@@ -327,7 +319,7 @@ namespace StudentApplication
                         case TEventCallback.EEventCallbackPlaying:
                         case TEventCallback.EEventCallbackAnnotationsPlaying:
                             setPlayerBitmap(PlayerControl.ControlType.ProgramTrackButton, MainForm.bitmapStatus.Playing);
-                            this.playerUI.SetCommand(StudentApplication.ControlForms.PlayerControl.CommandType.Play, true);
+                            this.playerUI.SetCommand(PlayerControl.CommandType.Play, true);
                             break;
                         case TEventCallback.EEventCallbackPaused:
                         case TEventCallback.EEventCallbackAnnotationsPaused:
@@ -336,9 +328,10 @@ namespace StudentApplication
                         case TEventCallback.EEventCallbackStopped:
                         case TEventCallback.EEventCallbackAnnotationsStopped:
                             setPlayerBitmap(PlayerControl.ControlType.ProgramTrackButton, MainForm.bitmapStatus.Stopped);
-                            this.playerUI.SetCommand(StudentApplication.ControlForms.PlayerControl.CommandType.Pause, false);
-                            this.playerUI.SetCommand(StudentApplication.ControlForms.PlayerControl.CommandType.Stop, true);
-                            this.playerUI.SetCommand(StudentApplication.ControlForms.PlayerControl.CommandType.Play, false);
+                            this.playerUI.SetCommand(PlayerControl.CommandType.Pause, false);
+                            this.playerUI.SetCommand(PlayerControl.CommandType.Stop, true);
+                            // The play button comes up; Play with a value would disable it.
+                            this.playerUI.SetCommand(PlayerControl.CommandType.Pause);
                             break;
                         case TEventCallback.EEventCallbackCollecting:
                             // While a CD track is collected, the current file name comes from the
@@ -528,7 +521,7 @@ namespace StudentApplication
                 frmInstructionsShow.Dispose();
                 frmInstructionsShow = null;
             }
-            this.playerUI.SetCommand(StudentApplication.ControlForms.PlayerControl.CommandType.InstructionsShow, false);
+            this.playerUI.SetCommand(PlayerControl.CommandType.InstructionsShow, false);
         }
 
         /// <summary>
@@ -543,7 +536,7 @@ namespace StudentApplication
                 frmInstructions.Dispose();
                 frmInstructions = null;
             }
-            this.playerUI.SetCommand(StudentApplication.ControlForms.PlayerControl.CommandType.InstructionsShow, false);
+            this.playerUI.SetCommand(PlayerControl.CommandType.InstructionsShow, false);
         }
     }
 }

@@ -6,7 +6,6 @@ using System.Globalization;
 using System.Linq;
 using System.Security.Principal;
 using System.Security.AccessControl;
-using Win32Security;
 using System.Resources;
 using System.Web;
 using Microsoft.Win32;
@@ -15,13 +14,7 @@ using System.Diagnostics;
 using System.Net.NetworkInformation;
 using System.Text;
 
-using Pridelio.GUI.GraphDataAbstractionLayer.Enums;
-using Pridelio.GUI.GraphDataAbstractionLayer;
-using Pridelio.GUI.View;
-using Pridelio.Log;
 using Pridelio.Licensing.ServerClientCommon;
-using Pridelio.DRM.Common;
-using STMCommon;
 
 // additional namespaces
 using uiClasses =  StudentApplication.Class;
@@ -30,10 +23,7 @@ using MixerControl;
 using StudentApplication.Class;
 using GUICommon;
 using GUICommon.Enums;
-using StudentApplication.ReplayLog;
 using StudentApplication.Forms;
-using GUICommon.Enums.LanguageProgress;
-using GUICommon.CloudServices;
 using String = System.String;
 using MessageBox = System.Windows.Forms.MessageBox;
 

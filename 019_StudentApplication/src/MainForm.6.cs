@@ -15,53 +15,28 @@ using ButtonControl;
 using BitmapBmpLibraryControl;
 using ButtonToggleControl;
 using SYNEVELCommon;
-using CommonDataApi;
-using ConnectivityApi;
 using StudentApplication.Class;
 using NCommon;
 using GUICommon;
 using GUICommon.Enums;
-using GUIMessages;
-using GUIMsg;
 using DockHelper;
 using VisualPlayer;
-using ctrlPlayer;
-using GUICustomMessage;
 using InterpretingControl;
 using MixerControl;
 using Roundabout;
-using PridelioReceiver;
 using StudentApplication.Forms;
-using StudentApplication.Receivers;
 using Subtitle;
 using VocabActivity;
 using ChatControl;
-using STMCommon;
-using ScreenCapturing;
-using ScreenCapturing.Config;
 using Pronounce;
 using PollQuery;
-using StateManagerApi;
 using Logger;
-using HelperClient;
-using VideoContinueMode = InterpretingControl.VideoContinueMode;
-using HTMLEditor;
-using File.HTMLEditor;
-using Subtitles;
-using File.PDF;
-using File.File.ImageViewer;
-using File.Document;
-using PPTEditor;
+using GUIMessages;
+using GUICustomMessage;
 using RoundTableLogic;
-using Pridelio.Speech.Client;
-using Characters;
-using XRay;
-using File.Txt;
-using References;
-using File.ContentScript;
-using File.File;
-using StudentApplication.Common;
-using StudentApplication.GUI.Student.TutorQuery;
+using static StudentApplication.StateManagerApi;
+using static StudentApplication.CommonDataApi;
+using static StudentApplication.ConnectivityApi;
 
 namespace StudentApplication
 {
@@ -73,7 +48,7 @@ namespace StudentApplication
         /// runs before each sleep, so a timeout of 2500 gives checks at 2500, 1500 and 500 ms left,
         /// about three seconds in all. A timeout of 0 or less returns 0 without looking.
         /// </summary>
-        private static int WaitForFile(string saveFolder, string fileExt, int timeout)
+        private int WaitForFile(string saveFolder, string fileExt, int timeout)
         {
             while (timeout > 0)
             {
@@ -667,7 +642,7 @@ namespace StudentApplication
                         m_LogShareName = (string)cstMessage.Data["ShareName"];
                         try
                         {
-                            cApi.SetStmProperty(StmProperty.LogFilesCollectState, (int)LogFilesCollectState.Collecting);
+                            cApi.SetStmProperty(StmProperty.LogFilesCollectState, (int)LogCollectState.Collecting);
                             // The log file name comes from the tutor message, so the resolved zip
                             // path must stay inside the temporary folder. GetFullPath collapses
                             // ".." parts before the prefix test, so a name like "..\x.zip"
@@ -693,7 +668,7 @@ namespace StudentApplication
                         catch (System.Exception ex)
                         {
                             cApi.SetStmProperty(StmProperty.LogFilesCollectException, ex.ToString());
-                            cApi.SetStmProperty(StmProperty.LogFilesCollectState, (int)LogFilesCollectState.Failed);
+                            cApi.SetStmProperty(StmProperty.LogFilesCollectState, (int)LogCollectState.Failed);
                             currentFileUtilUser = CurrentFileUtilUser.None;
                             // This break leaves the whole CustomMessage case, so a failed log
                             // collect also skips the classroom change check further down for this
@@ -909,7 +884,7 @@ namespace StudentApplication
                 }
                 else
                 {
-                    cApi.SetStmProperty(StmProperty.LogFilesCollectState, (int)LogFilesCollectState.Complete);
+                    cApi.SetStmProperty(StmProperty.LogFilesCollectState, (int)LogCollectState.Complete);
                     cApi.SendFileToTutorShare(filename, m_LogShareName);
                 }
             }

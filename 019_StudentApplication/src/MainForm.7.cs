@@ -8,33 +8,21 @@ using System.Management;
 using System.Text;
 using System.Windows.Forms;
 using StudentApplication.Forms;
-using ControlAreaEventType = StudentApplication.ButtonAreaControl.ButtonAreaEventType;
 using System.DirectoryServices;
 using Microsoft.Win32;
-using Localization;
 
-using TfmgStreaming;
-using TfmgStreamingLib;
 using NCommon;
 using STM.Objects;
-using AudioApi;
-using RecordingStorage.Objects;
 using SYNEVELCommon;
 using GUICommon;
-using GUICommon.API;
 using DayLog;
 using SYNEVEL.FileUtility;
-using APIResult = GUICommon.API.DataResult;
 
 using VocabActivity;
 using PollQuery;
 
-using CommonDataApi;
-using ReadWriteExternalConfiguration;
 using System.Security.Principal;
-using HelperClient;
 using System.ServiceModel;
-using STM.API;
 
 namespace StudentApplication
 {

@@ -1,9 +1,9 @@
 using System;
 using System.IO;
 using System.Threading;
-
-using GUIMsg;
-
+// The volume bar, message window and button area commands are the student window's own.
+using GUIMsg = StudentApplication;
+using ButtonArea = StudentApplication;
 
 namespace StudentApplication
 {
@@ -125,7 +125,7 @@ namespace StudentApplication
 		/// </summary>
 		/// <param name="target"></param>
 		/// <param name="dev"></param>
-		private void EnableDisableDriver(GUIMessages.UserInterfaceEvent target , string dev )
+		private void EnableDisableDriver(UserInterfaceEvent target , string dev )
 		{
 			// Nothing can be sent before the connectivity API exists, so the request is dropped.
 			if ( this.cApi == null )
@@ -140,7 +140,7 @@ namespace StudentApplication
 		/// PDT Request lock unlock mouse and Keyboard or screen GUI via CaptureThread
 		/// </summary>
 		/// <param name="target"></param>
-		private void LockMouseKeyboardOrScreen(GUIMessages.UserInterfaceEvent target)
+		private void LockMouseKeyboardOrScreen(UserInterfaceEvent target)
 		{
 			if ( this.cApi != null )
 				this.cApi.SetLockProperty( target );
@@ -876,7 +876,7 @@ namespace StudentApplication
 
 					// A Return collect with an empty file name reports Sent right away, so the
 					// teacher is not left waiting on nothing.
-					if ((m_CollectType == StudentApplication.Class.CollectTypeNew.Return)
+					if ((m_CollectType == CollectType.Return)
 						&& (m_PreviousPlayerError == NCommon.TError.slFolderFileNameIsEmpty))
 					{
 						string errorTxt = "savingDoneAction: nothing to collect, skipping remaining operations...";
@@ -884,7 +884,7 @@ namespace StudentApplication
 						Logger.LoggerClient.Log.LogError(logIdPrefix + "_error", errorTxt);
 						Logger.LoggerClient.Log.LogError("Student_main", errorTxt);
 
-						this.cApi.SetStmProperty(StateManagerApi.StmProperty.PlayerCollectStatus, (int)StudentApplication.Class.CollectFileStateType.Sent);
+						this.cApi.SetStmProperty(StateManagerApi.StmProperty.PlayerCollectStatus, (int)CollectState.Sent);
 						uiData.SavingEndAction = StudentApplication.Class.UserInterfaceData.SaveEndActionType.None;
 						break;
 					}
@@ -903,7 +903,7 @@ namespace StudentApplication
 					m_FileCollectPathName = collectFileInfo.ToString();
 
 					//just so that the state is properly ended immediately, e.g. in case copy of  "saved" ACAA file fails
-					this.cApi.SetStmProperty(StateManagerApi.StmProperty.PlayerCollectStatus, (int)StudentApplication.Class.CollectFileStateType.PropertyTransferring);
+					this.cApi.SetStmProperty(StateManagerApi.StmProperty.PlayerCollectStatus, (int)CollectState.PropertyTransferring);
 					uiData.SavingEndAction = StudentApplication.Class.UserInterfaceData.SaveEndActionType.None;
 
 					if (this.isStmFilePath(collectFileInfo.ToString()))
@@ -932,7 +932,7 @@ namespace StudentApplication
 						else
 						{
 							Logger.LoggerClient.Log.LogError("Student_main", "Copy fails, source file " + m_FileTransferTempSave + " does not exist");
-							this.cApi.SetStmProperty(StateManagerApi.StmProperty.PlayerCollectStatus, (int)StudentApplication.Class.CollectFileStateType.CopyFailed);
+							this.cApi.SetStmProperty(StateManagerApi.StmProperty.PlayerCollectStatus, (int)CollectState.CopyFailed);
 
 						}
 					}

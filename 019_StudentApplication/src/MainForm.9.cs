@@ -12,18 +12,12 @@ using System.ServiceModel;
 using System.Runtime.InteropServices;
 
 using NCommon;
-using HelperClient;
-using Logger.LoggerClient;
+using Logger;
+using StudentApplication.Class;
 using RegistryReader;
 using STM;
-using STMCommon;
-using Win32Security;
-using DRMCommon.Core;
-using Roundabout.TutorPlayer.PlayerData;
-using BusinessClassLogicLayer.LocalizableTexts;
 using ButtonControl;
 using PlayerControl;
-using Roundabout.TutorPlayer;
 
 namespace StudentApplication
 {
@@ -728,7 +722,7 @@ namespace StudentApplication
         /// Records one error for the next errorTimer tick; a second report of the same type before
         /// that tick overwrites the earlier message.
         /// </summary>
-        private void errorFound(StudentApplication.Class.ErrorType et, string message)
+        private void errorFound(StudentApplication.Class.ErrorType et, string message = null)
         {
             // The int cast of et is used as an index into errorTable and errorMessage, so every
             // ErrorType value must fit their length.

@@ -4,19 +4,12 @@ using System.Diagnostics;
 using System.Resources;
 using System.Windows.Forms;
 
-using ScreenTransfer;
 using StudentApplication.Class;
 using Logger;
-using Logger.LoggerClient;
+using Log = Logger.LoggerClient.Log;
 using NCommon;
-using GUIMsg;
-using STMCommon;
-using StudentApplication.StateMachines.ComponentStateMachines;
-using StudentApplication.StateMachines.ComponentStateMachines.Enums;
-using StudentApplication.StateMachines.BaseStateMachines;
 using StudentApplication;
 using GUICommon.Enums;
-using NCommon.Extensions;
 
 namespace StudentApplication
 {

@@ -12,20 +12,14 @@ using System.Threading;
 using System.Windows.Forms;
 using System.Web;
 using Brand;
-using GUIMessages;
-using GUIMessagingClientNetTcp;
-using HelperClient;
 using Logger;
-using LicHelper;
+using Message = GUIMessages.Message;
 using RegistryReader;
-using ResourceMng;
 using Pridelio.Speech;
 using StudentApplication.Class;
 using StudentApplication.Forms;
-using StudentApplication.COBrowser;
 using Subtitle;
 using System.Collections.Generic;
-using Brand.CustomMessages;
 
 namespace StudentApplication
 {

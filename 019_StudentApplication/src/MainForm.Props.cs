@@ -4,20 +4,15 @@ using System.Resources;
 using System.Windows.Forms;
 
 using Brand;
-using LicHelper;
 using Logger;
-using Logger.LoggerClient;
+using Log = Logger.LoggerClient.Log;
 using Microsoft.Win32;
-using listServer;
 using NCommon;
 using GUICommon.Enums;
-using STMCommon;
 using Subtitle;
-using Win32Security;
 using StudentApplication.Class;
 using StudentApplication.Forms;
 using StudentApplication;
-using EnvironmentVarParser;
 
 namespace StudentApplication
 {

@@ -11,11 +11,8 @@ using System.Threading;
 using Microsoft.Win32;
 using NCommon;
 using GUICommon;
-using STMCommon;
 using System.Windows.Forms;
-using Studio.Controls;
 using DayLog;
-using Tracer;
 using Logger;
 #if __MonoCS__
 using Mono.Unix.Native;

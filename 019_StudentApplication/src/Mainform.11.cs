@@ -8,33 +8,23 @@ using System.Windows.Forms;
 using System.ServiceModel;
 
 using StudentApplication.Properties;
-using BmpLbControl;
 using System.DirectoryServices;
-using GUIMsg;
 using ButtonControl;
 using ButtonControl.Base;
-using GUICommon.FilePlayer;
 using GUICommon;
 using System.Diagnostics;
 using System.Threading;
 
-using Localization;
 using NCommon;
-using ConnectivityApi;
 
 using Subtitle;
-using ctrlChat;
-using ctrlChat.Class;
 
 
-using PhoneControl;    
 using InterpretingControl;
-using Pridelio.Speech.Engine;
 using StudentApplication.Forms;
 
 using VisualPlayer;
-using StudentBrand;
-using StudentApplication.Common;
+using static StudentApplication.ConnectivityApi;
 
 namespace StudentApplication
 {	

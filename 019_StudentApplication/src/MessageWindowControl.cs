@@ -3,11 +3,8 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-using StudentApplication.Common;
-using BitmapBase = BmpLibData.BitmapBase;
 using GUICommon;
 using BitmapBmpLibraryControl;
-using BitmapResourceNames = STMCommon.BitmapResourceNames;
 
 namespace StudentApplication
 {

@@ -5,7 +5,7 @@ using System.Text.RegularExpressions;
 using Logger;
 
 using BitmapBmpLibraryControl;
-using GUIMessages;
+using Message = GUIMessages.Message;
 
 
 namespace StudentApplication

@@ -80,6 +80,8 @@ namespace StudentApplication
       Finally   = 2,
       Start     = 3,
       End       = 4,
+      OutputIsReady = 5,
+      ExitProcess = End,
     }
 
     // Event proxy...

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using BitmapBmpLibraryControl;
 
 using Logger;
-using GuiMsg = GUIMessages;
 
 namespace StudentApplication
 {

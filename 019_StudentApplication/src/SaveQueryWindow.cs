@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using Logger;
-using GUIMsg;
 
 namespace StudentApplication
 {

@@ -9,7 +9,6 @@ using STM.Objects;
 using STM.Enums;
 using STM.Events;
 using ScreenTransfer;
-using GUIUserInterface;
 using MixerControl;
 using PollQuery;
 using RoundTableLogic;
@@ -48,7 +47,7 @@ namespace StudentApplication
             {
                 // Created only once, so a second connect reuses the existing poll client instead
                 // of building another one.
-                myPoll = new Client(
+                myPoll = new PollQuery.Client(
                     stateManager,
                     new Point(-1000, -1000) //The pollquery control will by this way always be offscreen
                     );

@@ -1,5 +1,5 @@
 #region Using directives
-using Logger.LoggerClient;
+using static Logger.LoggerClient;
 using STM;
 using STM.Events;
 using STM.Objects;
@@ -8,8 +8,6 @@ using System;
 using System.IO;
 using System.Threading;
 using System.Windows.Forms;
-using HelperClient;
-using Pridelio.Communication;
 using STM.Helper.Client;
 
 #endregion

@@ -5,9 +5,7 @@ using STM.Enums;
 using STM.Events;
 using STM.OperationInterfaces;
 using STM.Objects;
-using STM.Helper.Mixer;
 
-using TorreVia.CommonDataApiInformation;
 
 
 

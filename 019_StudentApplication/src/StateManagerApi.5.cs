@@ -4,40 +4,18 @@ using System.Threading;
 
 using Logger;
 
-using Tactile_Utils;
 
-using License;
-using LicenseClient;
-using ScreenTransfer;
-using PlayerActivation;
 
 using STM;
-using STM.Commands;
 using STM.Events;
-using STM.Events.Classroom;
-using STM.Events.Connection;
-using STM.Events.STMData;
-using STM.Events.STMError;
-using STM.Events.Session;
-using STM.Events.User;
-using STM.Events.User.Mixer;
-using STM.Events.User.Player;
-using STM.Events.License;
 
-using STMCommon;
-using STMCommon.Devices.Keyboard;
 
-using LicenseInfo = License.LicenseInfo;
-using LicenseEvents = STM.Events.License.LicenseEvents;
 using Log = Logger.LoggerClient.Log;
-using ExternalApps;
 using System.Runtime.CompilerServices;
 
 using DRM;
 using System.Windows.Forms;
 
-using Pridelio.Speech.VisualPlayer;
-using Pridelio.TextToSpeech.Settings;
 
 namespace StudentApplication
 {
@@ -168,7 +146,9 @@ namespace StudentApplication
             none,
             okLeaveClassRoom,
             failLeaveClassRoom,
-            failPrecondition
+            failPrecondition,
+            success = okLeaveClassRoom,
+            failOther = failLeaveClassRoom
         }
         private enum sessionType { MainSession, DiscussionGroup }
 

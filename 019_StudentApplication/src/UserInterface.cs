@@ -116,7 +116,9 @@ namespace StudentApplication
         PronounceClientFeature,
         PronounceLicenseName,
         PronounceLicenseHolder,
-        ActivityTimerValue
+        ActivityTimerValue,
+        SetSearchQuery,
+        SetSearchResult
     }
 
     /// <summary>
@@ -208,7 +210,10 @@ namespace StudentApplication
         HideMessageButton,
         ShowMessageButton,
         ChatButtonText,
-        PlayerButtonText
+        PlayerButtonText,
+        // The help request is shown on the call button.
+        PushOnHelpButton = DownCallButton,
+        PushOffHelpButton = UpCallButton
     }
 
     public enum ControlAreaProperty
@@ -235,44 +240,4 @@ namespace StudentApplication
         ButtonareaFollowLeftY
     }
 
-    /// <summary>
-    /// This enum has no None member. Its default value is PopupMainBackgroundColor, so an unset
-    /// field silently selects that colour.
-    /// </summary>
-    public enum StyleGuideType
-    {
-        PopupMainBackgroundColor,
-        PopupSeparatorAreaBackgroundColor,
-        PopupButtonAreaBackgroundColor,
-        SubtitlePanelColor,
-        ListBoxBackgroundColor,
-        FileLabelBackgroundColor,
-        ToolsLabelBackgroundColor,
-        HelpLabelBackgroundColor,
-        TextBlueForegroundColor,
-        TextBlackForegroundColor,
-        TextGreenForegroundColor,
-        ActiveTextBackgroundColor,
-        InactiveTextBackgroundColor,
-        ButtonYellowBackgroundColor,
-        PopupSeparatorAreaHeight,
-        PopupButtonAreaHeight,
-        PopupMarginTop,
-        PopupMarginBottom,
-        PopupMarginRight,
-        PopupMarginLeft,
-        PopupMarginControl,
-        SubtitleMarginTop,
-        SubtitleMarginBottom,
-        SubtitleMarginRight,
-        SubtitleMarginLeft,
-        SubtitleMarginBetween,
-        PleaseWaitBorderColor,
-        PleaseWaitBorderWidth,
-        PopupExtraSpaceBottom,
-        MainTitleBackgroundColor,
-        MainBackgroundColor,
-        MainPlayerBackgroundColor,
-        MainBorderColor
-    }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using Meltavel.PresentControl;
 
 namespace StudentApplication
 {
@@ -19,7 +18,7 @@ namespace StudentApplication
 		/// The window is centered on the given rectangle using its final size. With width 0 it
 		/// centers on the point itself: x 100 gives 100 - 150 = -50.
 		/// </summary>
-		public WaitEventWindow(int locationX, int locationY, int width, int height, Meltavel.StyleGuide.StyleGuide styleGuide, BitmapBmpLibraryControl.BitmapBmpControl bmpLibrary)
+		public WaitEventWindow(int locationX, int locationY, int width, int height, StyleGuide styleGuide, BitmapBmpLibraryControl.BitmapBmpControl bmpLibrary)
 		{
 			//
 			// Required for Windows Form Designer support

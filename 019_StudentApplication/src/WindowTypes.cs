@@ -96,7 +96,17 @@ namespace StudentApplication
         None = 0,
         Cancel = 1,
         Apply = 2,
-        Help = 4
+        Help = 4,
+        // The button sets the windows ask for by name.
+        ApplyCancel = Apply | Cancel,
+        ApplyAndCancel = ApplyCancel,
+        CancelApplyButton = ApplyCancel,
+        Visible_OK_Cancel = ApplyCancel,
+        ApplyWord = ApplyCancel,
+        Send = ApplyCancel,
+        Reply = ApplyCancel,
+        OkCancelHelp = Apply | Cancel | Help,
+        Ok_Cancel_Help = OkCancelHelp
     }
 
     /// <summary>
@@ -214,7 +224,12 @@ namespace StudentApplication
         OpenFile,
         OpenStream,
         NewOFile,
-        NewStream
+        NewStream,
+        // The names the open test raises them by.
+        FileOpen = OpenFile,
+        StreamOpen = OpenStream,
+        FileNext = NewOFile,
+        StreamNext = NewStream
     }
 
     public enum TestWindowTestType

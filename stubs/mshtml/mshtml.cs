@@ -1,5 +1,5 @@
 // Stands in for the mshtml COM interop assembly (IE's HTML document object model): the members ContentWindow
-// calls. On Windows HtmlDocument.DomDocument and HtmlElement.DomElement hand out these interfaces; Mono's
+// and Student call. On Windows HtmlDocument.DomDocument and HtmlElement.DomElement hand out these interfaces; Mono's
 // WinForms throws NotSupportedException there, so nothing implements them here.
 namespace mshtml
 {
@@ -13,5 +13,11 @@ namespace mshtml
     {
         /// <summary>The image's address as the page resolved it.</summary>
         string src { get; set; }
+    }
+
+    public interface HTMLAnchorElement
+    {
+        /// <summary>The link's address as the page resolved it.</summary>
+        string href { get; set; }
     }
 }

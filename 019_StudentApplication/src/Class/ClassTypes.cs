@@ -54,7 +54,30 @@ namespace StudentApplication.Class
         /// Count is 1026 (STMError is 1025 and Count follows it). Because of the jump to 1000 it is
         /// not the number of members and cannot size an array indexed by member count.
         /// </summary>
-        Count
+        Count,
+
+        // The names the error box (MainForm.errorTimer_Tick) reads for the kinds above.
+        FatalError = FatalErrorLimit,
+        MissingRegistryEntry = RegistryEntryLocalMachine,
+        WindowCreate = ScreenTransferWindowCreate,
+        WindowShow = ScreenTransferWindowShow,
+        PlayerSpeak = PlayerStartSpeak,
+        PlayerRecord = PlayerStartRecording,
+        PlayerNear = PlayerSetPosition,
+        PlayerMiddle = PlayerSetStartPosition,
+        PlayerFar = PlayerSetEndPosition,
+        PlayerBookmark = CreateBookmarkAnnotation,
+        PlayerBookmarkDelete = DeleteBookmarkAnnotation,
+        MultipleApplication = StartBrowserByLink,
+        WizardAudio = AudioWizard,
+        WizardMicSelection = SelectRecordingDevice,
+
+        // Kinds the error box shows without a text of its own; nothing reports them, and they
+        // stand beyond Count, outside the error table.
+        FileMissingFromFileExplorer = Count + 1,
+        NoFileList,
+        NoReadAccess,
+        Unknown
     }
 
     /// <summary>
@@ -78,6 +101,26 @@ namespace StudentApplication.Class
         MyFilesOpen,
         SessionFilesOpen,
         TutorOpened
+    }
+
+    /// <summary>
+    /// The system features a tutor's user interface lock switches; each indexes
+    /// UserInterfaceData.FeatureMapTable for its bit in FeatureSystem.
+    /// </summary>
+    public enum FeatureTypes
+    {
+        MinimizeMaximize = 0,
+        Close,
+        Tools,
+        ReadWriteControl,
+        DiscussionChatMenu,
+        CallSessionLeaderMenu,
+        Roundtable,
+        Verifier,
+        Pagination,
+        OpenWindow,
+        OpenFolder,
+        CreateCollect
     }
 
     public enum LiteConnectionMode

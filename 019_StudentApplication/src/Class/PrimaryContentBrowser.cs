@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using System.Net;
-using Logger.LoggerClient;
+using Logger;
 using System.Xml;
 using System.Drawing;
 using mshtml;
@@ -171,12 +171,12 @@ namespace StudentApplication.Class
             }
             catch (InvalidCastException )
             {
-                Log.LogError("Student_main", "Document_Click Invalid Cast exception");
+                LoggerClient.Log.LogError("Student_main", "Document_Click Invalid Cast exception");
                 return;
             }
             if (!IsSupportedFile(lAnchor.href))
             {
-                Log.LogInformation("Student_main", "Document_Click Navigate to " + lAnchor.href);
+                LoggerClient.Log.LogInformation("Student_main", "Document_Click Navigate to " + lAnchor.href);
                 try
                 {
                     Uri lTmpUri = new Uri(lAnchor.href);
@@ -192,7 +192,7 @@ namespace StudentApplication.Class
         {
             if (!Directory.Exists(aFolder))
             {
-                Log.LogError("Student_main", "Error displaying local content Primary Content Folder doesn't exist. (" + aFolder + ")");
+                LoggerClient.Log.LogError("Student_main", "Error displaying local content Primary Content Folder doesn't exist. (" + aFolder + ")");
                 return "";
             }
             string lHtml = "";
@@ -216,7 +216,7 @@ namespace StudentApplication.Class
                 }
                 catch (UnauthorizedAccessException eUA)
                 {
-                    Log.LogError("Student_main", "GenerateWebpage UnauthorizedAccessException " + eUA.ToString());
+                    LoggerClient.Log.LogError("Student_main", "GenerateWebpage UnauthorizedAccessException " + eUA.ToString());
                 }
             }
             if (aFolder == mRootContentLocation)
@@ -235,8 +235,8 @@ namespace StudentApplication.Class
 
                 while (lReader.Read())
                 {
-                    Log.LogInformation("Student_main", "NodeType " + lReader.NodeType.ToString());
-                    Log.LogInformation("Student_main", "Node " + lReader.Name);
+                    LoggerClient.Log.LogInformation("Student_main", "NodeType " + lReader.NodeType.ToString());
+                    LoggerClient.Log.LogInformation("Student_main", "Node " + lReader.Name);
                     if (lReader.NodeType == XmlNodeType.Element && lReader.Name.ToLowerInvariant().Equals("meta"))
                     {
                         lReader.MoveToFirstAttribute();
@@ -255,7 +255,7 @@ namespace StudentApplication.Class
             }
             catch (Exception eE)
             {
-                Log.LogError("Student_main", "Primary Content Metadata read failure: " + eE.ToString());
+                LoggerClient.Log.LogError("Student_main", "Primary Content Metadata read failure: " + eE.ToString());
                 return null;
             }
             finally

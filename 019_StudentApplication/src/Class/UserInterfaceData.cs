@@ -33,7 +33,47 @@ namespace StudentApplication.Class
             /// SIP/SIMPLE softphone mode
             /// </summary>
             STS = 3,
+            /// <summary>
+            /// No chat mode
+            /// </summary>
+            Off = 4,
         };
+
+        /// <summary>
+        /// Bits of the tutor's user interface lock ("UserInterface/LockMode"): a set bit locks
+        /// that part of the window.
+        /// </summary>
+        [Flags]
+        public enum GUIControlType
+        {
+            None = 0,
+            MinimizeMaximize = 1 << 0,
+            File = 1 << 1,
+            Buttons = 1 << 2,
+            MinMaxClose = 1 << 3,
+            PaintWindow = 1 << 4,
+            ChatMode = 1 << 5,
+            StudentMessage = 1 << 6,
+            PlayerOpen = 1 << 7,
+            Mute = 1 << 8,
+            SideTone = 1 << 9,
+            VolumeBar = 1 << 10,
+            PlayerTabs = 1 << 11,
+            ReadWrite = 1 << 12,
+            OpenFiles = 1 << 13,
+            SaveFiles = 1 << 14,
+            Collect = 1 << 15,
+            FileStrings = 1 << 16,
+            WaveForm = 1 << 17,
+            Tools = 1 << 18,
+            VerifierLogo = 1 << 19,
+            SeedTime = 1 << 20,
+            SeedText = 1 << 21,
+            Repeat = 1 << 22,
+            LoopTimes = 1 << 23,
+            Dynamic = 1 << 24,
+            Pagination = 1 << 25
+        }
 
         #region Private Members
 

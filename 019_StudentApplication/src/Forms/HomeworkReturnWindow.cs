@@ -6,7 +6,6 @@ namespace StudentApplication.Forms
   using System.Drawing;
   using System.Threading;
   using System.Windows.Forms;
-  using HelperClient;
 
   /// <summary>
   /// Window listing homework files. A background thread hands queued files to homeworkNewFile

@@ -54,6 +54,13 @@ namespace Pronounce
 
     }
 
+    /// <summary>
+    /// The client's channel to the service: the contract and the channel's own state.
+    /// </summary>
+    interface IPronounceSvcChannel : IPronounceSvc, IClientChannel
+    {
+    }
+
     [ObfuscationAttribute(Exclude = true)]
     public interface IPronounceCallback
     {

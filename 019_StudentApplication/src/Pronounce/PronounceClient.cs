@@ -10,7 +10,7 @@ namespace Pronounce
     [CallbackBehavior(UseSynchronizationContext = false)]
     class PronounceClient : IPronounceCallback
     {
-        private IPronounceSvc clientChannel;
+        private IPronounceSvcChannel clientChannel;
         private string myHost;
         private ChannelType myChannelType;
 
@@ -137,7 +137,7 @@ namespace Pronounce
 
             Console.WriteLine("binding " + stopWatch.ElapsedMilliseconds);
 
-            System.ServiceModel.DuplexChannelFactory<IPronounceSvc> factory = new DuplexChannelFactory<IPronounceSvc>(this, binding,endpointAddress);
+            System.ServiceModel.DuplexChannelFactory<IPronounceSvcChannel> factory = new DuplexChannelFactory<IPronounceSvcChannel>(this, binding,endpointAddress);
             this.clientChannel = factory.CreateChannel();
             clientChannel.OperationTimeout = new TimeSpan(0,0,3);
 
