@@ -170,9 +170,27 @@ namespace STM
 
       [method: System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
       public virtual  event STMLoginStatusChanged eventLoginStatusChanged;
+      [System.Runtime.CompilerServices.SpecialName]
+      protected virtual  void raise_eventLoginStatusChanged(STM.Enums.LoginStatus value0)
+      {
+         STMLoginStatusChanged eventLoginStatusChangedLocal = eventLoginStatusChanged;
+         if (eventLoginStatusChangedLocal != null)
+         {
+            eventLoginStatusChangedLocal(value0);
+         }
+      }
 
       [method: System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
       public virtual  event STMUserLoginStatusChanged eventUserLoginStatusChanged;
+      [System.Runtime.CompilerServices.SpecialName]
+      protected virtual  void raise_eventUserLoginStatusChanged(IClassRoom value0, IUser value1, STM.Enums.LoginStatus value2)
+      {
+         STMUserLoginStatusChanged eventUserLoginStatusChangedLocal = eventUserLoginStatusChanged;
+         if (eventUserLoginStatusChangedLocal != null)
+         {
+            eventUserLoginStatusChangedLocal(value0, value1, value2);
+         }
+      }
 
       [method: System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
       public virtual  event STMConnected eventConnected;
@@ -622,9 +640,27 @@ namespace STM
 
       [method: System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
       public virtual  event STMPlayerAnnotationCallback eventPlayerAnnotationCallback;
+      [System.Runtime.CompilerServices.SpecialName]
+      protected virtual  void raise_eventPlayerAnnotationCallback(TAnnotationCallType value0, ref IPlayerAnnotation value1)
+      {
+         STMPlayerAnnotationCallback eventPlayerAnnotationCallbackLocal = eventPlayerAnnotationCallback;
+         if (eventPlayerAnnotationCallbackLocal != null)
+         {
+            eventPlayerAnnotationCallbackLocal(value0, ref value1);
+         }
+      }
 
       [method: System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
       public virtual  event STMPlayerEventCallback eventPlayerEventCallback;
+      [System.Runtime.CompilerServices.SpecialName]
+      protected virtual  void raise_eventPlayerEventCallback(TEventCallback value0)
+      {
+         STMPlayerEventCallback eventPlayerEventCallbackLocal = eventPlayerEventCallback;
+         if (eventPlayerEventCallbackLocal != null)
+         {
+            eventPlayerEventCallbackLocal(value0);
+         }
+      }
 
       [method: System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
       public virtual  event STMPlayerAboutToOpenFile eventPlayerAboutToOpenFile;

@@ -2,7 +2,7 @@ using System;
 using System.Runtime.InteropServices;
 using System.Timers;
 using NCommon;
-using RawPacket;
+using static RawPacket;
 using STM.Enums;
 using STM.Events;
 using STM.Objects;
@@ -321,7 +321,7 @@ namespace STM
 		private void UpdateClassRoomSession()
 		{
 			ClassRoom classRoom = m_pReceivedPacket[0] as ClassRoom;
-			ISession session = m_pReceivedPacket[1] as Session;
+			Session session = m_pReceivedPacket[1] as Session;
 			if (classRoom != null && session != null)
 			{
 				session = Utils.SetSessionState(session);
@@ -438,6 +438,40 @@ namespace STM
 				}
 				GC.KeepAlive(this);
 			}
+		}
+
+		/// <summary>
+		/// A player command sent to this user: an event call for the local player, or player
+		/// properties to set.
+		/// </summary>
+		private void ProcessPlayerCommand()
+		{
+			TError error = default(TError);
+			switch (m_pReceivedPacket.Command)
+			{
+			case PacketCommand.EVENTCALL:
+				if (m_pReceivedPacket[0] is TEventCall)
+				{
+					Utils.Camelot.Player.SYNEVELPlayerEventCall((TEventCall)m_pReceivedPacket[0], ref error);
+				}
+				break;
+			case PacketCommand.PROPERTIES:
+				SetPlayerProperty(m_pReceivedPacket[0] as IPropertyBag, error);
+				break;
+			}
+			GC.KeepAlive(this);
+		}
+
+		/// <summary>
+		/// A mixer command sent to this user: the device to record from.
+		/// </summary>
+		private void ProcessMixerCommand()
+		{
+			if (m_pReceivedPacket.Command == PacketCommand.RECORDING && m_pReceivedPacket[0] is int)
+			{
+				Utils.Camelot.Mixer.SYNEVELSelectMixerDevice((int)m_pReceivedPacket[0]);
+			}
+			GC.KeepAlive(this);
 		}
 
 		private void ProcessStreamerCommand()

@@ -2,9 +2,8 @@ using System;
 using System.Collections;
 using SYNEVEL;
 using SYNEVELCommon;
-using LICHELPERLib;
 using Logger;
-using RawPacket;
+using static RawPacket;
 using STM;
 using STM.Enums;
 using STM.Objects;
@@ -844,6 +843,34 @@ namespace STM
             pAddressBag.CCMAdd(a_Address);
             // A single address is wrapped in a bag so that one overload handles both cases.
             ModifyAddressTable(pAddressBag, a_Value);
+        }
+
+        /// <summary>
+        /// Counts the addresses of the bag in the table up (or down, with a negative value); an
+        /// address whose count reaches zero leaves the table. Group entries are not counted.
+        /// </summary>
+        private void ModifyAddressTable(SYNEVELAddressBag a_Addresses, int a_Value)
+        {
+            foreach (object pEntry in a_Addresses)
+            {
+                SYNEVELClientAddress pAddress = pEntry as SYNEVELClientAddress;
+                if (pAddress == null)
+                {
+                    continue;
+                }
+
+                object pKey = pAddress.GetHashCode();
+                int iCount = (m_pAddressTable.ContainsKey(pKey) ? (int)m_pAddressTable[pKey] : 0) + a_Value;
+                if (iCount > 0)
+                {
+                    m_pAddressTable[pKey] = iCount;
+                }
+                else
+                {
+                    m_pAddressTable.Remove(pKey);
+                }
+            }
+            GC.KeepAlive(this);
         }
 
         private bool AddressTableContains(SYNEVELClientAddress a_Address)

@@ -1,10 +1,9 @@
 using System;
 using System.Diagnostics;
 using System.Runtime.InteropServices;
-using RawPacket;
+using static RawPacket;
 using STM.Enums;
 using STM.Objects;
-using STM.Service;
 
 namespace STM
 {

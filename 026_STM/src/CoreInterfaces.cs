@@ -37,6 +37,7 @@ namespace STM
 		bool SendSessionStateUpdate(IClassRoom a_pClassRoom, ISession a_pSession, IStateList a_pStateList, IItem a_pRequester);
 		bool SendUserStateUpdate(IClassRoom a_pClassRoom, IUser a_pUser, IStateList a_pStateList, IItem a_pRequester);
 		bool SendClassRoomUpdateToUser(IClassRoom a_pClassRoom, IUser a_pUser, StateOperation a_StateOperation);
+		bool SendClassRoomSessionUpdateToUser(IClassRoom a_pClassRoom, ISession a_pSession, IUser a_pUser, StateOperation a_StateOperation);
 	}
 
 	/// <summary>The classrooms, sessions, users and states this client (or the server) knows.</summary>
@@ -70,6 +71,12 @@ namespace STM
 
 		IClassRoomList ClassRoomListInterface { get; }
 		IClassRoom GetClassRoomInterface(string a_strName);
+
+		/// <summary>The users logged in (on the state manager).</summary>
+		IUserList UserListInterface { get; }
+
+		/// <summary>Applies a state change later, in order, on the database's queue thread.</summary>
+		bool QueueOperation(QueueItem a_pQueueItem);
 	}
 
 	/// <summary>The client side of the login to the state manager.</summary>

@@ -2295,6 +2295,62 @@ namespace STM
 			}
 		}
 
+		/// <summary>
+		/// How deep the Modify*State calls of the current thread are nested (1 for a change from
+		/// outside, more for the changes it passes on).
+		/// </summary>
+		private int Level
+		{
+			get
+			{
+				object level = m_pLevels[Thread.CurrentThread.ManagedThreadId];
+				return level == null ? 0 : (int)level;
+			}
+		}
+
+		private void IncreaseLevel()
+		{
+			lock (m_pLevels)
+			{
+				m_pLevels[Thread.CurrentThread.ManagedThreadId] = Level + 1;
+			}
+		}
+
+		private void DecreaseLevel()
+		{
+			lock (m_pLevels)
+			{
+				int iLevel = Level - 1;
+				if (iLevel <= 0)
+				{
+					m_pLevels.Remove(Thread.CurrentThread.ManagedThreadId);
+				}
+				else
+				{
+					m_pLevels[Thread.CurrentThread.ManagedThreadId] = iLevel;
+				}
+			}
+		}
+
+		/// <summary>
+		/// Stops the queue and utility threads and the activity check.
+		/// </summary>
+		private void Destroy()
+		{
+			Logger.LoggerClient.Log.LogInformation("STM", new string[] { "LOG_EXIT" });
+			m_pActivityCheckTimer.Enabled = false;
+			m_pActivityCheckTimer.Dispose();
+			m_bQuit = true;
+			m_pProcessQueue.Set();
+			AutoResetEvent pCommence = m_pCommenceUtilityProcessing;
+			if (pCommence != null)
+			{
+				pCommence.Set();
+			}
+			m_pServiceLogic.Dispose();
+			Utils.RemoveResource(this);
+		}
+
 		protected virtual void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]bool disposing)
 		{
 			// Destroy runs only on an explicit Dispose.

@@ -47,6 +47,7 @@ namespace STM
         public static string _MulticastIP = "%MCASTIP%";
 
         public static string _Root = "#ROOT#";
+        public static string _SessionStr = "s"; // first field of a session's string form (Session.ToString)
         public static string __STM = "STM";
         public static string _Audio  = "Audio";
         public static string _Screen = "Screen";

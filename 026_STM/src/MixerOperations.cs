@@ -79,11 +79,10 @@ namespace STM
 
 		public virtual void GetSelectedMixerDevice(ref int a_Device)
 		{
-			// The boxed zero goes in by value and is unboxed afterwards; the cast to int throws if
-			// the object ends up holding another type.
-			object device = 0;
-			Utils.Camelot.Mixer.SYNEVELGetSelectedMixerDevice( device );
-			a_Device = (int)device;
+			// Read into a local and then copied, as the other getters do.
+			int device = 0;
+			Utils.Camelot.Mixer.SYNEVELGetSelectedMixerDevice( ref device );
+			a_Device = device;
 		}
 
 		public virtual void GetDeviceName(int a_Device, ref string a_Name)

@@ -208,6 +208,24 @@ namespace STM
             StateModify.ProcessOperations(a_ClassRoom, this, this.States);
         }
 
+        /// <summary>
+        /// A copy of this user for someone with the given update rules: with all its states when
+        /// the rules show other users' states, else with the states visible to all only.
+        /// </summary>
+        public virtual IUser GetAsCopyWithStates(IUserUpdates a_pUpdateInfo)
+        {
+            User user = (User) this.Clone();
+            StateList states = a_pUpdateInfo.UserStates ? StateModify.GetCopyAll(this.States, false) : StateModify.GetOnlyVisible(this.States);
+            if (states != null)
+            {
+                StateModify.SetOperation(states, StateOperation.NONE, false);
+            }
+            user.States = states;
+            user.FromDatabase = false;
+            GC.KeepAlive(this);
+            return user;
+        }
+
         #region ICloneable メンバ
 
         public virtual object Clone()
@@ -248,6 +266,8 @@ namespace STM
                 this.m_Type = value;
                 switch (value)
                 {
+                    // The state manager itself keeps every state of every user.
+                    case UserType.MASTER:
                     case UserType.UT_ALL:
                         this.m_pUpdates = new AllUpdateInfo();
                         break;
@@ -627,6 +647,25 @@ namespace STM
             return list;
         }
 
+        /// <summary>
+        /// The users whose rules show other users' states as the given rules do (a_bMatching) or
+        /// the other way round.
+        /// </summary>
+        public virtual IUserList GetListWithState(IUserUpdates a_pUpdateInfo, bool a_bMatching)
+        {
+            UserList list = new UserList();
+            User user = null;
+            for (int i = 0; i < this.Count; i++)
+            {
+                if (this.GetUser(i, ref user) && (user.UpdateInfo.UserStates == a_pUpdateInfo.UserStates) == a_bMatching)
+                {
+                    list.AddUser(user);
+                }
+            }
+            GC.KeepAlive(this);
+            return list;
+        }
+
         public virtual IUserList Subtract(IUserList a_List)
         {
             if (a_List == null)
@@ -770,6 +809,25 @@ namespace STM
         public Session GetSessionContentsHided()
         {
             return new Session(this.SessionId, this.SessionType);
+        }
+
+        /// <summary>
+        /// The session as it is sent to a user with the given update rules: its states, and its
+        /// users with the states those rules let through (a_pOwnUser, when given, with all of its
+        /// own).
+        /// </summary>
+        public Session GetData(IUserUpdates a_pUpdateInfo, IUser a_pOwnUser)
+        {
+            Session session = new Session(this.SessionId, this.SessionType);
+            session.States = StateModify.GetCopyAll(this.States, false);
+            User user = null;
+            for (int i = 0; i < this.m_pUserList.Count; i++)
+            {
+                this.m_pUserList.GetUser(i, ref user);
+                session.m_pUserList.AddUser(user.GetAsCopyWithStates(user.Equals(a_pOwnUser) ? new AllUpdateInfo() : a_pUpdateInfo) as User);
+            }
+            GC.KeepAlive(this);
+            return session;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]

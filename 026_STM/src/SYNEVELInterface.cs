@@ -12,7 +12,7 @@ using SYNEVELCommon;
 using SYNEVEL;
 using SYNEVEL.FileUtility;
 
-using RawPacket;
+using static RawPacket;
 using NCommon;
 
 using ScreenTransfer;
@@ -357,51 +357,51 @@ namespace STM
             Logger.LoggerClient.Log.LogInformation("STM", "Hooking events...");
             //--- Logger - End
 
-            Utils.m_pSYNEVEL.m_eConnected = new SYNEVEL.SYNEVELConnected(SYNEVELConnected);
-            Utils.m_pSYNEVEL.m_eDisConnected = new SYNEVEL.SYNEVELOnDisConnected(SYNEVELDisconnected);
-            Utils.m_pSYNEVEL.m_eConnectionProblem = new SYNEVEL.SYNEVELOnConnectionProblem(SYNEVELOnConnectionProblem);
-            Utils.m_pSYNEVEL.m_eConnectionStatusChanged = new SYNEVEL.SYNEVELConnectionStatusChanged(SYNEVELConnectionStatusChanged);
-            Utils.m_pSYNEVEL.m_eDataReceived = new SYNEVEL.SYNEVELOnDataReceived(SYNEVELDataReceived);
-            Utils.m_pSYNEVEL.m_eError = new SYNEVEL.SYNEVELOnError(SYNEVELError);
-            Utils.m_pSYNEVEL.m_eSendObject = new SYNEVEL.SYNEVELOnSendObject(SYNEVELSendObject);
-            Utils.m_pSYNEVEL.m_eMemberChanged = new SYNEVEL.SYNEVELOnMembersChanged(SYNEVELMemberChanged);
-            Utils.m_pSYNEVEL.m_eAudioLevel = new SYNEVEL.SYNEVELOnAudioLevel(SYNEVELAudioLevelChanged);
-            Utils.m_pSYNEVEL.m_eScreenTransferStop = new SYNEVEL.SYNEVELOnScreenTransferStop(SYNEVELScreenTransferStop);
-            Utils.m_pSYNEVEL.m_eScreenTransferStart = new SYNEVEL.SYNEVELOnScreenTransferStart(SYNEVELScreenTransferStart);
-            Utils.m_pSYNEVEL.m_eThumbnailReceive = new SYNEVEL.SYNEVELOnThumbnailReceiveStart(SYNEVELThumbnailReceiveStart);
-            Utils.m_pSYNEVEL.m_eThumbnailStop = new SYNEVEL.SYNEVELOnThumbnailReceiveStop(SYNEVELThumbnailReceiveStop);
-            Utils.m_pSYNEVEL.m_eThumbnailReceived = new SYNEVEL.SYNEVELOnThumbnailReceived(SYNEVELThumbnailReceived);
-			Utils.m_pSYNEVEL.m_eSnapsReceived = new SYNEVEL.SYNEVELOnSnapsReceived(SYNEVELSnapsReceived);
-            Utils.m_pSYNEVEL.m_eScreenRecordingStarted = new SYNEVEL.SYNEVELOnScreenRecordingStarted(SYNEVELScreenRecordStart);
-            Utils.m_pSYNEVEL.m_eScreenRecordingEnded = new SYNEVEL.SYNEVELOnScreenRecordingEnded(SYNEVELScreenRecordStop);
-            Utils.m_pSYNEVEL.m_ePlayerAnnotationCallback = new SYNEVEL.SYNEVELOnPlayerAnnotationCallback(SYNEVELPlayerAnnotationCallback);
-            Utils.m_pSYNEVEL.m_ePlayerEventCallback = new SYNEVEL.SYNEVELOnPlayerEventCallback(SYNEVELPlayerEventCallback);
-            Utils.m_pSYNEVEL.m_ePlayerTimelineInfo = new SYNEVEL.SYNEVELOnPlayerTimelineInfo(SYNEVELPlayerTimelineInfo);
+            Utils.m_pSYNEVEL.m_eConnected += new SYNEVEL.SYNEVELConnected(SYNEVELConnected);
+            Utils.m_pSYNEVEL.m_eDisConnected += new SYNEVEL.SYNEVELOnDisConnected(SYNEVELDisconnected);
+            Utils.m_pSYNEVEL.m_eConnectionProblem += new SYNEVEL.SYNEVELOnConnectionProblem(SYNEVELOnConnectionProblem);
+            Utils.m_pSYNEVEL.m_eConnectionStatusChanged += new SYNEVEL.SYNEVELConnectionStatusChanged(SYNEVELConnectionStatusChanged);
+            Utils.m_pSYNEVEL.m_eDataReceived += new SYNEVEL.SYNEVELOnDataReceived(SYNEVELDataReceived);
+            Utils.m_pSYNEVEL.m_eError += new SYNEVEL.SYNEVELOnError(SYNEVELError);
+            Utils.m_pSYNEVEL.m_eSendObject += new SYNEVEL.SYNEVELOnSendObject(SYNEVELSendObject);
+            Utils.m_pSYNEVEL.m_eMemberChanged += new SYNEVEL.SYNEVELOnMembersChanged(SYNEVELMemberChanged);
+            Utils.m_pSYNEVEL.m_eAudioLevel += new SYNEVEL.SYNEVELOnAudioLevel(SYNEVELAudioLevelChanged);
+            Utils.m_pSYNEVEL.m_eScreenTransferStop += new SYNEVEL.SYNEVELOnScreenTransferStop(SYNEVELScreenTransferStop);
+            Utils.m_pSYNEVEL.m_eScreenTransferStart += new SYNEVEL.SYNEVELOnScreenTransferStart(SYNEVELScreenTransferStart);
+            Utils.m_pSYNEVEL.m_eThumbnailReceive += new SYNEVEL.SYNEVELOnThumbnailReceiveStart(SYNEVELThumbnailReceiveStart);
+            Utils.m_pSYNEVEL.m_eThumbnailStop += new SYNEVEL.SYNEVELOnThumbnailReceiveStop(SYNEVELThumbnailReceiveStop);
+            Utils.m_pSYNEVEL.m_eThumbnailReceived += new SYNEVEL.SYNEVELOnThumbnailReceived(SYNEVELThumbnailReceived);
+			Utils.m_pSYNEVEL.m_eSnapsReceived += new SYNEVEL.SYNEVELOnSnapsReceived(SYNEVELSnapsReceived);
+            Utils.m_pSYNEVEL.m_eScreenRecordingStarted += new SYNEVEL.SYNEVELOnScreenRecordingStarted(SYNEVELScreenRecordStart);
+            Utils.m_pSYNEVEL.m_eScreenRecordingEnded += new SYNEVEL.SYNEVELOnScreenRecordingEnded(SYNEVELScreenRecordStop);
+            Utils.m_pSYNEVEL.m_ePlayerAnnotationCallback += new SYNEVEL.SYNEVELOnPlayerAnnotationCallback(SYNEVELPlayerAnnotationCallback);
+            Utils.m_pSYNEVEL.m_ePlayerEventCallback += new SYNEVEL.SYNEVELOnPlayerEventCallback(SYNEVELPlayerEventCallback);
+            Utils.m_pSYNEVEL.m_ePlayerTimelineInfo += new SYNEVEL.SYNEVELOnPlayerTimelineInfo(SYNEVELPlayerTimelineInfo);
 
-            Utils.m_pSYNEVEL.m_eMixerVolumeChanged = new SYNEVEL.SYNEVELOnMixerVolumeChanged(SYNEVELMixerVolumeChanged);
-            Utils.m_pSYNEVEL.m_eMixerSidetoneChanged = new SYNEVEL.SYNEVELOnMixerSidetoneChanged(SYNEVELMixerSidetoneChanged);
-            Utils.m_pSYNEVEL.m_eMixerAudioDeviceEventOccured = new SYNEVEL.SYNEVELOnMixerAudioDeviceEventOccured(SYNEVELMixerAudioDeviceEventOccured);
+            Utils.m_pSYNEVEL.m_eMixerVolumeChanged += new SYNEVEL.SYNEVELOnMixerVolumeChanged(SYNEVELMixerVolumeChanged);
+            Utils.m_pSYNEVEL.m_eMixerSidetoneChanged += new SYNEVEL.SYNEVELOnMixerSidetoneChanged(SYNEVELMixerSidetoneChanged);
+            Utils.m_pSYNEVEL.m_eMixerAudioDeviceEventOccured += new SYNEVEL.SYNEVELOnMixerAudioDeviceEventOccured(SYNEVELMixerAudioDeviceEventOccured);
 
-            Utils.m_pSYNEVEL.m_eFileUtilFolderShare = new SYNEVEL.SYNEVELOnFileUtilFolderShare(SYNEVELFileUtilFolderShare);
-            Utils.m_pSYNEVEL.m_eFileUtilFileListReceived = new SYNEVEL.SYNEVELOnFileUtilFileListReceived(SYNEVELFileUtilFileListReceived);
-            Utils.m_pSYNEVEL.m_eFileUtilShareListReceived = new SYNEVEL.SYNEVELOnFileUtilShareListReceived(SYNEVELFileUtilShareListReceived);
-            Utils.m_pSYNEVEL.m_eFileUtilStartTransfer = new SYNEVEL.SYNEVELOnFileUtilStartTransfer(SYNEVELFileUtilStartTransfer);
-            Utils.m_pSYNEVEL.m_eFileUtilFolderUpdated = new SYNEVEL.SYNEVELOnFileUtilFolderUpdated(SYNEVELFileUtilFolderUpdated);
+            Utils.m_pSYNEVEL.m_eFileUtilFolderShare += new SYNEVEL.SYNEVELOnFileUtilFolderShare(SYNEVELFileUtilFolderShare);
+            Utils.m_pSYNEVEL.m_eFileUtilFileListReceived += new SYNEVEL.SYNEVELOnFileUtilFileListReceived(SYNEVELFileUtilFileListReceived);
+            Utils.m_pSYNEVEL.m_eFileUtilShareListReceived += new SYNEVEL.SYNEVELOnFileUtilShareListReceived(SYNEVELFileUtilShareListReceived);
+            Utils.m_pSYNEVEL.m_eFileUtilStartTransfer += new SYNEVEL.SYNEVELOnFileUtilStartTransfer(SYNEVELFileUtilStartTransfer);
+            Utils.m_pSYNEVEL.m_eFileUtilFolderUpdated += new SYNEVEL.SYNEVELOnFileUtilFolderUpdated(SYNEVELFileUtilFolderUpdated);
 
-            Utils.m_pSYNEVEL.m_eApplicationBlocked = new SYNEVEL.SYNEVELOnApplicationBlocked(SYNEVELApplicationBlocked);
-            Utils.m_pSYNEVEL.m_eApplicationClosed = new SYNEVEL.SYNEVELOnApplicationClosed(SYNEVELApplicationClosed);
-            Utils.m_pSYNEVEL.m_eDocumentClosed = new SYNEVEL.SYNEVELOnDocumentClosed(SYNEVELDocumentClosed);
-            Utils.m_pSYNEVEL.m_eMarkerClosed = new SYNEVEL.SYNEVELOnMarkerClosed(SYNEVELMarkerClosed);
-            Utils.m_pSYNEVEL.m_eWhiteboardClosed = new SYNEVEL.SYNEVELOnWhiteboardClosed(SYNEVELWhiteboardClosed);
-            Utils.m_pSYNEVEL.m_eLicenseEvent = new SYNEVEL.LicenseEventHandler(SYNEVELLicenseEvent);
-            Utils.m_pSYNEVEL.m_eApplicationListArrived = new SYNEVEL.SYNEVELOnApplicationListArrived(SYNEVELApplicationListArrived);
-            Utils.m_pSYNEVEL.m_eLockWindowCreating = new SYNEVEL.SYNEVELOnLockWindowCreating(SYNEVELLockWindowCreating);
+            Utils.m_pSYNEVEL.m_eApplicationBlocked += new SYNEVEL.SYNEVELOnApplicationBlocked(SYNEVELApplicationBlocked);
+            Utils.m_pSYNEVEL.m_eApplicationClosed += new SYNEVEL.SYNEVELOnApplicationClosed(SYNEVELApplicationClosed);
+            Utils.m_pSYNEVEL.m_eDocumentClosed += new SYNEVEL.SYNEVELOnDocumentClosed(SYNEVELDocumentClosed);
+            Utils.m_pSYNEVEL.m_eMarkerClosed += new SYNEVEL.SYNEVELOnMarkerClosed(SYNEVELMarkerClosed);
+            Utils.m_pSYNEVEL.m_eWhiteboardClosed += new SYNEVEL.SYNEVELOnWhiteboardClosed(SYNEVELWhiteboardClosed);
+            Utils.m_pSYNEVEL.m_eLicenseEvent += new SYNEVEL.LicenseEventHandler(SYNEVELLicenseEvent);
+            Utils.m_pSYNEVEL.m_eApplicationListArrived += new SYNEVEL.SYNEVELOnApplicationListArrived(SYNEVELApplicationListArrived);
+            Utils.m_pSYNEVEL.m_eLockWindowCreating += new SYNEVEL.SYNEVELOnLockWindowCreating(SYNEVELLockWindowCreating);
 
-            Utils.m_pSYNEVEL.m_eUpdateTransferStarted = new SYNEVEL.DelegateUpdateFileTransferStarted(SYNEVELUpdateTransferStarted);
-            Utils.m_pSYNEVEL.m_eUpdateTransferFinished = new SYNEVEL.DelegateUpdateFileTransferFinished(SYNEVELUpdateTransferFinished);
-            Utils.m_pSYNEVEL.m_eUpdateTransferError = new SYNEVEL.DelegateUpdateFileTransferError(SYNEVELUpdateTransferError);
+            Utils.m_pSYNEVEL.m_eUpdateTransferStarted += new SYNEVEL.DelegateUpdateFileTransferStarted(SYNEVELUpdateTransferStarted);
+            Utils.m_pSYNEVEL.m_eUpdateTransferFinished += new SYNEVEL.DelegateUpdateFileTransferFinished(SYNEVELUpdateTransferFinished);
+            Utils.m_pSYNEVEL.m_eUpdateTransferError += new SYNEVEL.DelegateUpdateFileTransferError(SYNEVELUpdateTransferError);
 
-            Utils.m_pSYNEVEL.m_eKeyboardDriverError = new SYNEVEL.DelegateKeyboardBlockerDriverError(SYNEVELKeyboardDriverError);
+            Utils.m_pSYNEVEL.m_eKeyboardDriverError += new SYNEVEL.DelegateKeyboardBlockerDriverError(SYNEVELKeyboardDriverError);
             return true;
         }
 
@@ -443,7 +443,7 @@ namespace STM
         /// <summary>
         /// Send data to the specified client
         /// </summary>
-        public virtual int SendData(object a_pClassRoom, object a_pTo, object a_pData, SYNEVELCommon.PacketClass a_PacketClass)
+        public virtual int SendData(object a_pClassRoom, object a_pTo, object a_pData, Enums.PacketClass a_PacketClass)
         {
             return 0;
         }

@@ -85,6 +85,22 @@ namespace STM
             return false;
         }
 
+        /// <summary>
+        /// applies the player event call of a player state (none when there is no such state or
+        /// it is removed)
+        /// </summary>
+        /// <param name="a_pEvent"></param>
+        /// <returns></returns>
+        private bool ApplyEventCall(IStateList a_pEvent)
+        {
+            if (a_pEvent == null || a_pEvent.Operation == StateOperation.SO_EXIT || a_pEvent.Value == null)
+                return false;
+
+            TError kError = default(TError);
+            Utils.Camelot.Player.SYNEVELPlayerEventCall((TEventCall)Convert.ToInt32(a_pEvent.Value), ref kError);
+            return false;
+        }
+
         protected virtual void Dispose(bool a_bDisposing)
         {
         }

@@ -44,14 +44,27 @@ public sealed class BackgroundProgram : IDisposable
         throw new TimeoutException("no line with \"" + text + "\"");
     }
 
-    /// <summary>A TCP port on the loopback address that nothing listens on now.</summary>
+    /// <summary>A port on the loopback address that nothing uses now, for TCP (members) and UDP (the Finder).</summary>
     public static int FreePort()
     {
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
-        return port;
+        while (true)
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            try
+            {
+                using (new UdpClient(new IPEndPoint(IPAddress.Loopback, port)))
+                    return port;
+            }
+            catch (SocketException)
+            {
+            }
+            finally
+            {
+                listener.Stop();
+            }
+        }
     }
 
     public void Dispose()

@@ -1,0 +1,236 @@
+// Stand-in for the tutor application, which the commit does not hold. Usage:
+//   Tutor [server] [classroom]
+// It connects through the project's STM (026) to the classroom server of that name (default: the
+// machine's name), logs in as the tutor, joins the classroom (default "Classroom") and prints what
+// happens there, one line each. Users are named by their workstation id. Commands, one a line:
+//   set <path> <value>        set a property of the tutor, visible to all
+//   watch <path>              print the changes of that property of any user ('*' matches a name)
+//   send <id>|classroom <text> send a text to a user or to the classroom
+//   session <name>            create a session
+//   add <session> <id>        put a user into a session
+//   users <session>           ask for the users of a session
+//   quit                      log out and end (so does the end of the input)
+using System;
+using System.Text;
+using STM;
+using STM.Enums;
+using STM.Objects;
+
+namespace Tutor
+{
+	internal static class Program
+	{
+		private static StateManager s_pStateManager;
+		private static string s_strClassRoom;
+
+		private static int Main(string[] args)
+		{
+			string strServer = args.Length > 0 ? args[0] : Environment.MachineName;
+			s_strClassRoom = args.Length > 1 ? args[1] : "Classroom";
+
+			s_pStateManager = new StateManager();
+			s_pStateManager.Initialize(null);
+			HookEvents(s_pStateManager.Interface);
+			if (!s_pStateManager.Interface.Connect(UserType.Tutor, strServer, ""))
+			{
+				Print("cannot connect to " + strServer);
+				s_pStateManager.Shutdown();
+				return 1;
+			}
+
+			string strLine;
+			while ((strLine = Console.ReadLine()) != null)
+			{
+				strLine = strLine.Trim();
+				if (strLine == "quit")
+				{
+					break;
+				}
+				if (strLine.Length > 0)
+				{
+					try
+					{
+						Command(strLine.Split(new char[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries));
+					}
+					catch (Exception e)
+					{
+						Print("error: " + e.Message);
+					}
+				}
+			}
+
+			s_pStateManager.Shutdown();
+			Print("bye");
+			return 0;
+		}
+
+		private static void HookEvents(IStateManager a_pStateManager)
+		{
+			a_pStateManager.Events.eventConnected += delegate (IUser me, bool reconnected) { Print("connected as " + Name(me)); };
+			a_pStateManager.Events.eventDisconnected += delegate { Print("disconnected"); };
+			a_pStateManager.Events.eventUncombatibleVersion += delegate { Print("refused: another STM version"); };
+			a_pStateManager.Events.eventLoginStatusChanged += delegate (LoginStatus status)
+			{
+				Print("login " + status);
+				if (status == LoginStatus.LOGGED_IN)
+				{
+					PropertyBag pBag = new PropertyBag();
+					pBag.SetProperty("Name", "Tutor");
+					s_pStateManager.CommonOperations.JoinClassRoom(s_strClassRoom, pBag);
+				}
+			};
+			a_pStateManager.Events.eventClassRoomUserChanged += delegate (IClassRoom classRoom, IUser user, StateOperation operation)
+			{
+				if (IsMe(user))
+				{
+					Print((operation == StateOperation.ADD ? "joined " : "left ") + classRoom.Name);
+				}
+				else
+				{
+					Print("user " + Name(user) + (operation == StateOperation.ADD ? " joined" : " left"));
+				}
+			};
+			a_pStateManager.Events.eventClassRoomSessionChanged += delegate (IClassRoom classRoom, ISession session, StateOperation operation)
+			{
+				Print("session " + session.SessionId + " " + Op(operation));
+			};
+			a_pStateManager.Events.eventSessionUserChanged += delegate (IClassRoom classRoom, ISession session, IUser user, StateOperation operation)
+			{
+				Print("session " + session.SessionId + " user " + Name(user) + " " + Op(operation));
+			};
+			a_pStateManager.Events.eventSessionUserListReceived += delegate (IClassRoom classRoom, ISession session, IUserList users)
+			{
+				StringBuilder text = new StringBuilder();
+				for (int i = 0; i < users.Count; i++)
+				{
+					text.Append(i == 0 ? "" : " ").Append(Name(users.GetUserInterface(i)));
+				}
+				Print("session " + session.SessionId + " users: " + text);
+			};
+			s_pStateManager.CommonOperations.Events.eventUserObjectReceived += delegate (IUser from, IClassRoom classRoom, object data)
+			{
+				Print("object from " + Name(from) + ": " + data);
+			};
+			s_pStateManager.CommonOperations.Events.eventClassRoomObjectReceived += delegate (IUser from, IClassRoom classRoom, object data)
+			{
+				Print("classroom object from " + Name(from) + ": " + data);
+			};
+			s_pStateManager.CommonOperations.Events.eventSessionObjectReceived += delegate (IUser from, IClassRoom classRoom, ISession session, object data)
+			{
+				Print("session " + session.SessionId + " object from " + Name(from) + ": " + data);
+			};
+		}
+
+		private static void Command(string[] a_pWords)
+		{
+			IClassRoom pClassRoom = s_pStateManager.ClassRoomListInterface.GetClassRoomInterface(s_strClassRoom);
+			if (pClassRoom == null)
+			{
+				Print("not in " + s_strClassRoom);
+				return;
+			}
+			IUser me = null;
+			s_pStateManager.WhoAmI(ref me);
+
+			switch (a_pWords[0])
+			{
+			case "set":
+			{
+				PropertyBag pBag = new PropertyBag();
+				pBag.SetProperty(a_pWords[1], a_pWords.Length > 2 ? a_pWords[2] : "");
+				pBag.Inherit = true;
+				pBag.VisibleToAll = true;
+				s_pStateManager.CommonOperations.SetState(pClassRoom, me, pBag);
+				break;
+			}
+			case "watch":
+				s_pStateManager.Events.HookProperty(a_pWords[1], new STM.Events.STMUserPropertyChanged(PropertyChanged));
+				break;
+			case "send":
+			{
+				IItem pDestination = a_pWords[1] == "classroom" ? (IItem)pClassRoom : User(pClassRoom, a_pWords[1]);
+				s_pStateManager.CommonOperations.SendObject(pClassRoom, pDestination, a_pWords.Length > 2 ? a_pWords[2] : "");
+				break;
+			}
+			case "session":
+				s_pStateManager.CommonOperations.CreateSession(pClassRoom, a_pWords[1], SessionType.Session);
+				break;
+			case "add":
+				s_pStateManager.CommonOperations.AddUserToSession(pClassRoom, Session(pClassRoom, a_pWords[1]), User(pClassRoom, a_pWords[2]));
+				break;
+			case "users":
+				s_pStateManager.CommonOperations.GetSessionUserList(pClassRoom, Session(pClassRoom, a_pWords[1]), null);
+				break;
+			default:
+				Print("unknown command " + a_pWords[0]);
+				break;
+			}
+		}
+
+		private static void PropertyChanged(IClassRoom a_pClassRoom, IUser a_pUser, string a_strName, IStateList a_pState, StateOperation a_Operation)
+		{
+			Print("property " + Name(a_pUser) + " " + a_strName + " = " + a_pState.Value + " (" + Op(a_Operation) + ")");
+		}
+
+		private static IUser User(IClassRoom a_pClassRoom, string a_strId)
+		{
+			for (int i = 0; i < a_pClassRoom.UserListInterface.Count; i++)
+			{
+				IUser user = a_pClassRoom.UserListInterface.GetUserInterface(i);
+				if (Name(user) == a_strId)
+				{
+					return user;
+				}
+			}
+			throw new ArgumentException("no user " + a_strId + " in " + a_pClassRoom.Name);
+		}
+
+		private static ISession Session(IClassRoom a_pClassRoom, string a_strName)
+		{
+			ISession session = a_pClassRoom.SessionListInterface.GetSessionInterface(a_strName);
+			if (session == null)
+			{
+				throw new ArgumentException("no session " + a_strName + " in " + a_pClassRoom.Name);
+			}
+			return session;
+		}
+
+		private static bool IsMe(IUser a_pUser)
+		{
+			IUser me = null;
+			s_pStateManager.WhoAmI(ref me);
+			return a_pUser.Equals(me);
+		}
+
+		/// <summary>
+		/// An operation as a word (several names of the enum share one value).
+		/// </summary>
+		private static string Op(StateOperation a_Operation)
+		{
+			switch (a_Operation)
+			{
+			case StateOperation.ADD:
+				return "added";
+			case StateOperation.DELETE:
+				return "removed";
+			case StateOperation.UPDATE:
+				return "updated";
+			default:
+				return a_Operation.ToString();
+			}
+		}
+
+		private static string Name(IUser a_pUser)
+		{
+			return a_pUser == null ? "?" : a_pUser.WsId.ToString();
+		}
+
+		private static void Print(string a_strText)
+		{
+			lock (typeof(Program))
+			{
+				Console.WriteLine(a_strText);
+			}
+		}
+	}
+}

@@ -1,0 +1,166 @@
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using Microsoft.Win32;
+using STM;
+using STM.Enums;
+using STM.Events;
+using STM.Objects;
+using SYNEVELCommon;
+using Xunit;
+
+/// <summary>
+/// A classroom server of its own (with its state manager) on a free loopback port, found by its
+/// name, and the tutor stand-in logged in as the tutor of the classroom. HKEY_LOCAL_MACHINE of
+/// these programs is a folder of the tests, with the installer's Study key.
+/// </summary>
+sealed class Classroom : IDisposable
+{
+    public const string Name = "Class1";
+    public readonly string Server = "Room" + Guid.NewGuid().ToString("N").Substring(0, 8);
+    readonly BackgroundProgram server;
+    public readonly TutorConsole Tutor;
+    public readonly int TutorId;
+
+    static bool machine;
+
+    /// <summary>HKEY_LOCAL_MACHINE of the programs started from here, before anything reads it.</summary>
+    public static void UseTestMachine()
+    {
+        if (machine)
+            return;
+        machine = true;
+        Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Path.GetTempPath(), "STM.Tests-" + Guid.NewGuid().ToString("N")));
+        Registry.LocalMachine.CreateSubKey(SYNEVELCommonDefs.GetStudyRegistryRoot()).Close();
+    }
+
+    public Classroom()
+    {
+        UseTestMachine();
+        Environment.SetEnvironmentVariable("ROUNDABOUT_PORT", BackgroundProgram.FreePort().ToString());
+        server = new BackgroundProgram("ClassroomServer", Server);
+        server.WaitForLine("state manager running");
+        Tutor = new TutorConsole(Server, Name);
+        TutorId = int.Parse(Tutor.WaitFor("connected as ").Substring("connected as ".Length));
+        Tutor.WaitFor("joined " + Name);
+    }
+
+    public void Dispose()
+    {
+        Tutor.Dispose();
+        server.Dispose();
+    }
+}
+
+/// <summary>The tutor stand-in (./start.sh Tutor server classroom), typed commands on its input.</summary>
+sealed class TutorConsole : IDisposable
+{
+    readonly Process process;
+    readonly BlockingCollection<string> lines = new BlockingCollection<string>();
+
+    public TutorConsole(string server, string classroom)
+    {
+        process = Process.Start(new ProcessStartInfo("bash", "start.sh Tutor " + server + " " + classroom)
+        {
+            WorkingDirectory = Programs.Root,
+            UseShellExecute = false,
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true,
+            RedirectStandardError = true,
+        });
+        process.OutputDataReceived += (s, e) => { if (e.Data != null) lines.Add(e.Data); };
+        process.ErrorDataReceived += (s, e) => { if (e.Data != null) lines.Add(e.Data); };
+        process.BeginOutputReadLine();
+        process.BeginErrorReadLine();
+    }
+
+    public void Type(string command)
+    {
+        process.StandardInput.WriteLine(command);
+        process.StandardInput.Flush();
+    }
+
+    public string WaitFor(string text) => Lines.WaitFor(lines, text);
+
+    /// <summary>Ends the program at once: its connection drops without a logout.</summary>
+    public void Kill()
+    {
+        process.Kill();
+        process.WaitForExit(10000);
+    }
+
+    public void Dispose()
+    {
+        if (!process.HasExited)
+        {
+            Type("quit");
+            if (!process.WaitForExit(15000))
+                process.Kill();
+        }
+    }
+}
+
+/// <summary>
+/// The student's STM, created and connected as Student (019) does, joining the classroom when
+/// logged in; what happens is kept as lines like the tutor's.
+/// </summary>
+sealed class Student : IDisposable
+{
+    public readonly StateManager Stm = new StateManager();
+    public readonly BlockingCollection<LicenseReply> Licences = new BlockingCollection<LicenseReply>();
+    readonly BlockingCollection<string> lines = new BlockingCollection<string>();
+
+    public Student(string server)
+    {
+        Stm.Initialize(null);
+        IStateManagerEvents events = Stm.Interface.Events;
+        events.eventUncombatibleVersion += () => lines.Add("refused: another STM version");
+        events.eventLoginStatusChanged += status =>
+        {
+            lines.Add("login " + status);
+            if (status == LoginStatus.LOGGED_IN)
+            {
+                var bag = new PropertyBag();
+                bag.SetProperty("Name", "Anna");
+                Stm.CommonOperations.JoinClassRoom(Classroom.Name, bag);
+            }
+        };
+        events.eventConnected += (me, reconnected) => Id = me.WsId;
+        events.eventClassRoomUserChanged += (c, user, op) => lines.Add((user.WsId == Id ? "me " : "user " + user.WsId + " ") + (op == StateOperation.ADD ? "joined " : "left ") + c.Name);
+        events.eventSessionUserChanged += (c, session, user, op) => lines.Add("session " + session.SessionId + " user " + user.WsId + (op == StateOperation.ADD ? " added" : " removed"));
+        events.HookProperty("Tutor/Message", new STMUserPropertyChanged((c, user, path, state, op) => lines.Add("property " + user.WsId + " " + path + " = " + state.Value)));
+        Stm.CommonOperations.Events.eventUserObjectReceived += (from, c, data) => lines.Add("object from " + from.WsId + ": " + data);
+        Stm.CommonOperations.Events.eventLicense += reply => Licences.Add(reply);
+        Stm.Interface.Connect(UserType.LCControlManager, server, "");
+    }
+
+    public int Id { get; private set; }
+
+    public IClassRoom ClassRoom => Stm.ClassRoomListInterface.GetClassRoomInterface(Classroom.Name);
+
+    public IUser User(int id)
+    {
+        IUserList users = ClassRoom.UserListInterface;
+        return Enumerable.Range(0, users.Count).Select(users.GetUserInterface).Single(u => u.WsId == id);
+    }
+
+    public string WaitFor(string text) => Lines.WaitFor(lines, text);
+
+    public void Dispose() => Stm.Shutdown();
+}
+
+static class Lines
+{
+    /// <summary>Waits for the next line that contains the text and returns it.</summary>
+    public static string WaitFor(BlockingCollection<string> lines, string text)
+    {
+        var watch = Stopwatch.StartNew();
+        string line;
+        while (lines.TryTake(out line, Math.Max(0, 30000 - (int)watch.ElapsedMilliseconds)))
+            if (line.Contains(text))
+                return line;
+        throw new TimeoutException("no line with \"" + text + "\"");
+    }
+}
