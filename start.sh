@@ -8,6 +8,8 @@ shift
 exe="$root/bin/$name.exe"
 [ -f "$exe" ] || { echo "no program $name in $root/bin (build with ./test.sh or dotnet build LanguageLab.sln)" >&2; exit 127; }
 export MONO_IOMAP=all
+# Windows always sets TMP, and the programs read it (Student's transfer folder).
+export TMP=${TMP:-${TMPDIR:-/tmp}}
 # The page engine of WinForms' WebBrowser under Mono: the stand-in in stubs/mono-webkit.
 export MONO_BROWSER_ENGINE=webkit
 display=()
@@ -15,9 +17,12 @@ if [ -z "${DISPLAY:-}" ] && command -v xvfb-run >/dev/null; then
   display=(xvfb-run -a)
 fi
 # Student gets the classroom server (a stand-in, stubs/ClassroomServer) in the background, in a
-# process group of its own, for as long as it runs.
+# process group of its own, for as long as it runs; it is named after Student's default setting
+# ServerName, "localhost".
 if [ "$name" = Student ]; then
-  setsid "${display[@]}" mono "$root/bin/ClassroomServer.exe" & server=$!
+  # Both under one display: two xvfb-run -a started at once can pick the same server number.
+  [ ${#display[@]} -gt 0 ] && exec "${display[@]}" "$0" "$name" "$@"
+  setsid "${display[@]}" mono "$root/bin/ClassroomServer.exe" localhost & server=$!
   trap 'kill -- -$server 2>/dev/null' EXIT
   "${display[@]}" mono "$exe" "$@"
   exit

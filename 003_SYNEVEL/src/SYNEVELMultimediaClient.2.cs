@@ -46,15 +46,16 @@ namespace SYNEVEL
 		/////////////////////////
 
 		/// <summary>
-		/// Looks for the classroom server named a_strAddress followed by the domain postfix with
-		/// the Roundabout finder, and joins it once found (CrossroadFinderThreadProc). Returns 0
-		/// when the search has started.
+		/// Looks for the classroom server named a_strAddress with the Roundabout finder, and joins
+		/// it once found (CrossroadFinderThreadProc). The domain postfix is the caller's log-on
+		/// postfix (Student's application type and instance), not part of the server's name.
+		/// Returns 0 when the search has started.
 		/// </summary>
 		public virtual int Connect(string a_strAddress, string a_strDomainPostfix, STM.Enums.AddressType a_AddressType)
 		{
 			DisConnect();
 
-			m_ConnectAddress = a_strAddress + a_strDomainPostfix;
+			m_ConnectAddress = a_strAddress;
 			Logger.LoggerClient.Log.LogInformation("SYNEVEL", "Connect: " + m_ConnectAddress);
 
 			if (m_pClient == null)

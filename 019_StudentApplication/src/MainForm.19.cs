@@ -728,6 +728,13 @@ namespace StudentApplication
 					break;
 				}
 
+				case PlatformID.Unix:
+				{
+					// Mono's platform on Linux: Student runs on it as on a supported Windows
+					retVal = true;
+					break;
+				}
+
 				case PlatformID.WinCE:
 				{
 					// Student does not support Windows CE versions

@@ -79,8 +79,12 @@ namespace StudentApplication
 						menuaction_saveas(readMyFilesDirectorySetting());
 					break;
 				case FileChangeActionType.CloseButton:
-				case FileChangeActionType.ExitMenuitem:
 					closeButton_EventContinue();
+					break;
+				case FileChangeActionType.ExitMenuitem:
+					// The Exit items (File menu and tray) end the program: their exit is approved.
+					exitApproved = true;
+					actionApplicationExit();
 					break;
 				default:
 					break;

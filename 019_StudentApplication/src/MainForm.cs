@@ -105,7 +105,7 @@ namespace StudentApplication
 						main_parameter.ShowUI = true;
 						break;
 					default:
-						if(argnro>0)
+						if(main_parameter.ArgumentFile.Length>0)
 							main_parameter.ArgumentFile.Append(" ");
 						main_parameter.ArgumentFile.Append(args[argnro]);
 						break;

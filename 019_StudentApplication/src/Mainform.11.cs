@@ -777,6 +777,7 @@ private void SoundDeviceWizard_Exited(object sender, System.EventArgs e)
             // 
             // notifyIcon1
             // 
+            this.notifyIcon1.ContextMenu = this.notifyIconContextMenu;
             this.notifyIcon1.Text = "Microsoft Campus Manager - Student";
             this.notifyIcon1.Visible = true;
             this.notifyIcon1.DoubleClick += new System.EventHandler(this.notifyIcon1_DoubleClick);

@@ -93,14 +93,15 @@ namespace StudentApplication {
                         }
                     }
 
-                    // Each argument is followed by one space, so "a" and "b" give "a b ". The
-                    // whole string is then tested as a single path.
+                    // Each argument is followed by one space and the last one is dropped, as
+                    // Windows drops it from a path, so "a" and "b" give "a b". The whole string is
+                    // then tested as a single path.
                     foreach (var param in e.CommandLine) {
                         stringBuilder.Append(param);
                         stringBuilder.Append(" ");
                     }
 
-                    string commandLine = stringBuilder.ToString();
+                    string commandLine = stringBuilder.ToString().TrimEnd();
 
                     Logger.LoggerClient.Log.LogInformation("StudentApplicationBase", new string[] { "Command line: " + commandLine });
 

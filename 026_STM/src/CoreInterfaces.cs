@@ -77,6 +77,9 @@ namespace STM
 
 		/// <summary>Applies a state change later, in order, on the database's queue thread.</summary>
 		bool QueueOperation(QueueItem a_pQueueItem);
+
+		/// <summary>True while state changes wait in the queue (or it is busy).</summary>
+		bool QueuedOperationsExist();
 	}
 
 	/// <summary>The client side of the login to the state manager.</summary>

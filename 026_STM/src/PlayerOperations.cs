@@ -134,6 +134,14 @@ namespace STM
         }
 
         /// <summary>
+        /// The content keys for the file set in the container. The player engine (010) opens no
+        /// protected content, so no key is asked for and they go no further.
+        /// </summary>
+        public virtual void SetContentKeys(string[] keys, uint props)
+        {
+        }
+
+        /// <summary>
         /// Reads into a local that starts at 0, then copies it into the caller's ref.
         /// </summary>
         public virtual void GetBookmarkPosition(int bookmark, ref long position)

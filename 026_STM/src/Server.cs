@@ -290,6 +290,13 @@ namespace STM
 				return;
 			}
 
+			// The user's other requests are served after its state changes still queued, in the
+			// order the user sent them (a user's states before its joining a session, say).
+			while (Utils.Database.QueuedOperationsExist())
+			{
+				System.Threading.Thread.Sleep(1);
+			}
+
 			Utils.Database.StartRequestedModification(packet.Sender);
 			try
 			{
@@ -337,6 +344,10 @@ namespace STM
 					}
 					break;
 				case PacketCommand.SESSION_USER:
+					if (packet.Operation == StateOperation.ADD)
+					{
+						SendSessionToNewMember(packet.FromClassRoom, packet[0] as ISession, packet[1] as IUser);
+					}
 					Utils.Database.ModifySessionUser(packet.FromClassRoom, packet[0] as ISession, packet[1] as IUser,
 						packet.Operation == StateOperation.ADD ? StateOperation.ADD : StateOperation.DELETE, true, packet[2] is bool && (bool)packet[2]);
 					break;
@@ -406,6 +417,22 @@ namespace STM
 			for (int i = 0; i < classRoom.SessionListInterface.Count; i++)
 			{
 				Utils.Communication.SendClassRoomSessionUpdateToUser(classRoom, classRoom.SessionListInterface.GetSessionInterface(i), user, StateOperation.NEW);
+			}
+		}
+
+		/// <summary>
+		/// A user about to join a session first gets the session as it is, its states and members,
+		/// as a user joining the classroom gets each session; then the session's users (the new
+		/// one too) get the new member.
+		/// </summary>
+		private void SendSessionToNewMember(IClassRoom a_pClassRoom, ISession a_pSession, IUser a_pUser)
+		{
+			ClassRoom classRoom = Utils.Database.GetItem(a_pClassRoom, a_pClassRoom);
+			Session session = classRoom == null || a_pSession == null ? null : Utils.Database.GetItem(classRoom, a_pSession);
+			User user = session == null || a_pUser == null ? null : Utils.Database.GetItem(classRoom, a_pUser);
+			if (user != null && !session.UserListInterface.Contains(user))
+			{
+				Utils.Communication.SendClassRoomSessionUpdateToUser(classRoom, session, user, StateOperation.NEW);
 			}
 		}
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 using NCommon;
 using STM.Enums;
@@ -31,6 +32,9 @@ namespace STM.OperationInterfaces
 		bool SetState(IClassRoom a_pClassRoom, IItem a_pDestination, IPropertyBag a_pProperties);
 		bool RemoveState(IClassRoom a_pClassRoom, IItem a_pDestination, IStateList a_pStateList);
 		bool RemoveState(IClassRoom a_pClassRoom, IItem a_pDestination, IPropertyBag a_pProperties);
+		/// <summary>Asks for a classroom licence of the product; the answer comes as Events.eventLicense.</summary>
+		bool GetLicense(string a_ProductId);
+		bool ReleaseLicense(string a_ProductId);
 	}
 
 	public interface IAudioOperations
@@ -58,6 +62,15 @@ namespace STM.OperationInterfaces
 		void EventCall(TEventCall a_EventCall, ref TError a_Error, uint props);
 		UInt32 GetPropertyContainer();
 		void SetPropertyInt(TProperty a_Type, long a_iValue, uint props);
+		void GetPropertyInt(TProperty a_Type, ref long a_iValue, uint props);
+		void GetPropertyString(TProperty a_Type, ref string a_strValue, uint props);
+		void SetPropertyString(TProperty a_Type, string a_strValue, uint props);
+		void SetPropertyAnnotation(TProperty a_Type, IPlayerAnnotation a_Annotation, uint props);
+		List<IPlayerAnnotation> GetAnnotations();
+		void GetGraphData(ref TGraphData a_GraphData);
+		void GetStudentTrackGraphData(ref TGraphData a_GraphData);
+		/// <summary>The keys of the contents the user may open, handed on with the file set in the container.</summary>
+		void SetContentKeys(string[] keys, uint props);
 		void GetBookmarkPosition(int bookmark, ref long position);
 		void EnablePauseBookmark(long start, long end);
 		void DisablePauseBookmarks();
@@ -66,11 +79,27 @@ namespace STM.OperationInterfaces
 	public interface IMixerOperations
 	{
 		IMixerEvents Events { get; }
+		void SetApplicationType(string appType);
+		void SetMixerDeviceVolume(int a_Device, float a_Volume);
+		void GetMixerDeviceVolume(int a_Device, ref float a_Volume);
+		void SelectMixerDevice(int a_Device);
+		void SetSidetoneMute(bool mute);
+		bool GetSidetoneMute();
+		void GetDeviceName(int a_Device, ref string a_Name);
+		void UnMute();
+		string ExportDeviceAssociations();
+		void ImportDeviceAssociations(string associations);
 	}
 
 	public interface IFileOperations
 	{
 		IFileEvents Events { get; }
+		void ListShareFiles(IClassRoom a_Classroom, IItem a_Dest, string a_Name);
+		void ListenFolder(IClassRoom a_Classroom, IItem a_Dest, string a_RemotePath);
+		void RemoveListenFolder(IClassRoom a_Classroom, IItem a_Dest, string a_RemotePath);
+		void Get(IClassRoom a_Classroom, IItem a_Dest, string a_File, string a_RemotePath, object a_Tag);
+		void Send(IClassRoom a_Classroom, IItem a_Dest, string a_File, string a_RemotePath, object a_Tag, IPropertyBag a_Properties);
+		void Share(IClassRoom a_Classroom, IItem a_Dest, string a_Path, string a_Name, int a_AccessRights);
 	}
 
 	public interface IWorkstationOperations
@@ -94,6 +123,8 @@ namespace STM.OperationInterfaces
 
 	public interface IWhiteboardOperations
 	{
+		void Join(IClassRoom a_pClassRoom, IItem a_pDestination);
+		void SetProperty(IClassRoom a_pClassRoom, IItem a_pDestination, IPropertyBag a_pProperties);
 	}
 
 	public interface IStreamerOperations

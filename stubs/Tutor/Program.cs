@@ -2,19 +2,32 @@
 //   Tutor [server] [classroom]
 // It connects through the project's STM (026) to the classroom server of that name (default: the
 // machine's name), logs in as the tutor, joins the classroom (default "Classroom") and prints what
-// happens there, one line each. Users are named by their workstation id. Commands, one a line:
+// happens there, one line each. Users are named by their workstation id; on joining, it names itself
+// the classroom's tutor and lists the users already there ("user <id> present"). Commands, one a line:
 //   set <path> <value>        set a property of the tutor, visible to all
 //   watch <path>              print the changes of that property of any user ('*' matches a name)
 //   send <id>|classroom <text> send a text to a user or to the classroom
 //   session <name>            create a session
 //   add <session> <id>        put a user into a session
 //   users <session>           ask for the users of a session
+//   table <name> <id> ...     open a round table (012) of the tutor and these users
+//   floor <name> <id>         give that user the floor at the round table
+//   chat <name> <text>        say a chat line at the round table
+//   vocab <file> <id>|classroom  start the vocabulary test (040) saved in the file
+//   results                   print what the vocabulary test's results form shows
+//   poll <id>|classroom <question>|<choice A>|<choice B>...  put a poll (016) to a user or the classroom
 //   quit                      log out and end (so does the end of the input)
 using System;
+using System.Collections;
+using System.Linq;
 using System.Text;
+using System.Windows.Forms;
+using RoundTableLogic;
 using STM;
 using STM.Enums;
 using STM.Objects;
+using VocabActivity;
+using VocabActivity.Common;
 
 namespace Tutor
 {
@@ -22,6 +35,12 @@ namespace Tutor
 	{
 		private static StateManager s_pStateManager;
 		private static string s_strClassRoom;
+
+		/// <summary>The round tables the tutor opens (012, as their creator).</summary>
+		private static RoundTable s_pRoundTable;
+
+		/// <summary>The teacher side of the vocabulary tests (040).</summary>
+		private static VocabTeacherSide s_pVocab;
 
 		private static int Main(string[] args)
 		{
@@ -59,6 +78,10 @@ namespace Tutor
 				}
 			}
 
+			if (s_pVocab != null)
+			{
+				s_pVocab.Close();
+			}
 			s_pStateManager.Shutdown();
 			Print("bye");
 			return 0;
@@ -84,6 +107,23 @@ namespace Tutor
 				if (IsMe(user))
 				{
 					Print((operation == StateOperation.ADD ? "joined " : "left ") + classRoom.Name);
+					if (operation == StateOperation.ADD)
+					{
+						// As the tutor application does, the classroom names its tutor (its state
+						// "tutor"), by which the students find theirs; then the users already there.
+						PropertyBag pBag = new PropertyBag();
+						pBag.SetProperty("tutor", user);
+						pBag.Inherit = true;
+						pBag.VisibleToAll = true;
+						s_pStateManager.CommonOperations.SetState(classRoom, classRoom, pBag);
+						for (int i = 0; i < classRoom.UserListInterface.Count; i++)
+						{
+							if (!IsMe(classRoom.UserListInterface.GetUserInterface(i)))
+							{
+								Print("user " + Name(classRoom.UserListInterface.GetUserInterface(i)) + " present");
+							}
+						}
+					}
 				}
 				else
 				{
@@ -161,9 +201,140 @@ namespace Tutor
 			case "users":
 				s_pStateManager.CommonOperations.GetSessionUserList(pClassRoom, Session(pClassRoom, a_pWords[1]), null);
 				break;
+			case "table":
+				OpenRoundTable(pClassRoom, me, a_pWords[1], a_pWords.Length > 2 ? a_pWords[2] : "");
+				break;
+			case "floor":
+			{
+				Conference pConference = Table(a_pWords[1]);
+				pConference.SetActiveSpeaker(pConference.Participants.Get(User(pClassRoom, a_pWords[2])), true);
+				break;
+			}
+			case "chat":
+				Table(a_pWords[1]).SendMessage(a_pWords.Length > 2 ? a_pWords[2] : "");
+				break;
+			case "vocab":
+			{
+				if (s_pVocab == null)
+				{
+					s_pVocab = new VocabTeacherSide(s_pStateManager.Interface);
+				}
+				IItem pItem = a_pWords[2] == "classroom" ? (IItem)pClassRoom : User(pClassRoom, a_pWords[2]);
+				s_pVocab.Start(pClassRoom, pItem, Storing.Load(a_pWords[1]));
+				break;
+			}
+			case "results":
+				PrintResults();
+				break;
+			case "poll":
+			{
+				// The poll data as the tutor's poll view (016 frmTutorView) hands it on: "Q" the
+				// question, each choice under its letter.
+				string[] pParts = a_pWords[2].Split('|');
+				SortedList pPoll = new SortedList();
+				pPoll.Add("Q", pParts[0]);
+				for (int i = 1; i < pParts.Length; i++)
+				{
+					pPoll.Add(((char)('A' + i - 1)).ToString(), pParts[i]);
+				}
+				PropertyBag pBag = new PropertyBag();
+				pBag.SetProperty(PollQuery.Constants.PN_POLLQUERY, pPoll);
+				pBag.Inherit = true;
+				pBag.VisibleToAll = true;
+				IItem pItem = a_pWords[1] == "classroom" ? (IItem)pClassRoom : User(pClassRoom, a_pWords[1]);
+				s_pStateManager.CommonOperations.SetState(pClassRoom, pItem, pBag);
+				break;
+			}
 			default:
 				Print("unknown command " + a_pWords[0]);
 				break;
+			}
+		}
+
+		/// <summary>
+		/// A round table of the tutor (its master) and the users given, which the round table logic
+		/// opens as a session of the classroom; what happens at it is printed.
+		/// </summary>
+		private static void OpenRoundTable(IClassRoom a_pClassRoom, IUser a_pMe, string a_strName, string a_strIds)
+		{
+			if (s_pRoundTable == null)
+			{
+				s_pRoundTable = new RoundTable(s_pStateManager.Interface, true);
+			}
+			Conference pConference = new Conference(a_pClassRoom, a_strName);
+			pConference.OnParticipantAudioModeChanged += delegate (object sender, ParticipantAudioModeChangedEventArgs e)
+			{
+				Print("table " + a_strName + " user " + Name(e.Participant.User) + " " + Mode(e.AudioMode));
+			};
+			pConference.OnChatMessageReceived += delegate (object sender, ChatMessageEventArgs e)
+			{
+				Print("table " + a_strName + " chat from " + Name(e.Participant.User) + ": " + e.Message);
+			};
+			// The participants are taken up (their states set, their joining the session) once
+			// the round table's session is there.
+			pConference.Participants.Add(new Participant(a_pMe));
+			foreach (string strId in a_strIds.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
+			{
+				pConference.Participants.Add(new Participant(User(a_pClassRoom, strId)));
+			}
+			s_pRoundTable.Conferences.Add(pConference);
+		}
+
+		private static Conference Table(string a_strName)
+		{
+			int i = s_pRoundTable == null ? -1 : s_pRoundTable.Conferences.IndexOf(new Conference(a_strName));
+			if (i == -1)
+			{
+				throw new ArgumentException("no round table " + a_strName);
+			}
+			return s_pRoundTable.Conferences[i];
+		}
+
+		/// <summary>
+		/// What the open results form of a vocabulary test shows: its count line and a row per
+		/// student (name, score, answers). The form opens with the first result; this waits for it
+		/// up to 10 seconds and reads it on the form's own thread.
+		/// </summary>
+		private static void PrintResults()
+		{
+			ResultsForm pForm = null;
+			for (int i = 0; i < 100 && pForm == null; i++, System.Threading.Thread.Sleep(100))
+			{
+				pForm = Application.OpenForms.Cast<Form>().ToArray().OfType<ResultsForm>().FirstOrDefault();
+			}
+			if (pForm == null)
+			{
+				Print("no results");
+				return;
+			}
+			pForm.Invoke((MethodInvoker)delegate
+			{
+				StringBuilder text = new StringBuilder("results " + pForm.Controls.Find("labelCount", true)[0].Text + ":");
+				foreach (DataGridViewRow pRow in ((DataGridView)pForm.Controls.Find("listResults", true)[0]).Rows)
+				{
+					text.Append(" |");
+					foreach (DataGridViewCell pCell in pRow.Cells)
+					{
+						text.Append(" ").Append(pCell.Value);
+					}
+				}
+				Print(text.ToString());
+			});
+		}
+
+		/// <summary>
+		/// A round table audio mode by the round table's own names (the chat control's share their values).
+		/// </summary>
+		private static string Mode(AudioModes a_Mode)
+		{
+			switch (a_Mode)
+			{
+			case AudioModes.Silent:
+				return "Silent";
+			case AudioModes.Speaking:
+				return "Speaking";
+			default:
+				return a_Mode.ToString();
 			}
 		}
 

@@ -104,7 +104,8 @@ sealed class TutorConsole : IDisposable
 
 /// <summary>
 /// The student's STM, created and connected as Student (019) does, joining the classroom when
-/// logged in; what happens is kept as lines like the tutor's.
+/// logged in; what happens is kept as lines like the tutor's. One STM runs per application
+/// domain: a second student runs in a domain of its own (OwnDomain).
 /// </summary>
 sealed class Student : IDisposable
 {
@@ -123,7 +124,7 @@ sealed class Student : IDisposable
             if (status == LoginStatus.LOGGED_IN)
             {
                 var bag = new PropertyBag();
-                bag.SetProperty("Name", "Anna");
+                bag.SetProperty("name", "Anna");
                 Stm.CommonOperations.JoinClassRoom(Classroom.Name, bag);
             }
         };
@@ -148,7 +149,27 @@ sealed class Student : IDisposable
 
     public string WaitFor(string text) => Lines.WaitFor(lines, text);
 
+    /// <summary>Keeps a line of what a part on this student's STM reports.</summary>
+    public void Note(string line) => lines.Add(line);
+
     public void Dispose() => Stm.Shutdown();
+}
+
+/// <summary>An application domain of the test's own, for one more STM user; unloaded at the end.</summary>
+sealed class OwnDomain : IDisposable
+{
+    readonly AppDomain domain;
+
+    public OwnDomain(string name)
+    {
+        domain = AppDomain.CreateDomain(name, null, AppDomain.CurrentDomain.SetupInformation);
+    }
+
+    /// <summary>A T made in the domain (a MarshalByRefObject: calls reach it there).</summary>
+    public T Create<T>(params object[] args) =>
+        (T)domain.CreateInstanceAndUnwrap(typeof(T).Assembly.FullName, typeof(T).FullName, false, 0, null, args, null, null);
+
+    public void Dispose() => AppDomain.Unload(domain);
 }
 
 static class Lines

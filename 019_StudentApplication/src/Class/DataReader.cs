@@ -337,7 +337,8 @@ namespace StudentApplication.Class
                 {
                     // Only the XML read is guarded. A failure there is logged as a warning and
                     // lookup continues in the registry, while an exception from the memory or
-                    // registry stores reaches the caller.
+                    // registry stores, and a corrupt file's XmlException, reach the caller (the
+                    // start deletes a corrupt file, MainForm.initConfiguration).
                     try
                     {
                         // Items below LOCALAMCHINESTARTINDEX are also looked up here, so an XML
@@ -345,7 +346,7 @@ namespace StudentApplication.Class
                         // wrote.
                         rvalue = myAppData.Get(AppDataDB.QueryType.Xml, 0, "StudentSettings", "Setting", constDataEntryTable[(int)type]);
                     }
-                    catch (Exception ex)
+                    catch (Exception ex) when (!(ex is System.Xml.XmlException))
                     {
                         Logger.LoggerClient.Log.LogWarning("DataReader", new string[] { "Reading StudentSettings from file failed due to :" + ex.ToString() });
                     }

@@ -1,0 +1,159 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+
+/// <summary>
+/// The student's computer for one test: HOME, the XDG folders, TMP and Mono's registry (with the
+/// installer's key HKLM SOFTWARE\Pridelio\Study\Student\Settings) are folders of its own, and the
+/// bus a free loopback port. Programs started from here (./start.sh) get all of it.
+/// </summary>
+sealed class Seat : IDisposable
+{
+    public readonly string Folder = Path.Combine(Path.GetTempPath(), "Student.Tests-" + Guid.NewGuid().ToString("N"));
+    readonly Dictionary<string, string> userSettings = new Dictionary<string, string>();
+    readonly List<string> dataFiles = new List<string>();
+
+    public Seat()
+    {
+        Directory.CreateDirectory(Path.Combine(Folder, "tmp"));
+        Directory.CreateDirectory(Path.Combine(Folder, "machine", "LocalMachine", "software", "pridelio", "study", "student", "settings"));
+        Environment.SetEnvironmentVariable("HOME", Folder);
+        Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Folder, "data"));
+        Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Folder, "config"));
+        Environment.SetEnvironmentVariable("TMP", Path.Combine(Folder, "tmp"));
+        Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Folder, "machine"));
+        Environment.SetEnvironmentVariable("ROUNDABOUT_PORT", BackgroundProgram.FreePort().ToString());
+    }
+
+    /// <summary>A value of HKCU SOFTWARE\Pridelio\Study\Student\Settings, in Mono's registry files.</summary>
+    public void SetUserSetting(string name, string value)
+    {
+        userSettings[name] = value;
+        string key = Path.Combine(Folder, ".mono", "registry", "CurrentUser", "software", "pridelio", "study", "student", "settings");
+        Directory.CreateDirectory(key);
+        File.WriteAllText(Path.Combine(key, "values.xml"), "<values>" + string.Concat(userSettings.Select(v =>
+            "<value name=\"" + v.Key + "\" type=\"string\">" + v.Value + "</value>")) + "</values>");
+    }
+
+    /// <summary>Student's data file for a start with /POSTFIX=postfix (machine-wide, as coded).</summary>
+    public string DataFile(string postfix)
+    {
+        string file = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Pridelio", "Study", "Student_" + postfix + ".Settings");
+        Directory.CreateDirectory(Path.GetDirectoryName(file));
+        dataFiles.Add(file);
+        return file;
+    }
+
+    /// <summary>What Student has written so far to its day logs whose names start so.</summary>
+    public string Log(string name)
+    {
+        string folder = Path.Combine(Folder, "data", "LanguageLab", "Logs", "System");
+        return !Directory.Exists(folder) ? "" : string.Concat(Directory.GetFiles(folder, name + "*").Select(File.ReadAllText));
+    }
+
+    public Started Start(params string[] args) => new Started("Student", args);
+
+    public Started Tutor() => new Started("Tutor", "localhost", "Corridor");
+
+    public void Dispose()
+    {
+        foreach (string file in dataFiles)
+            File.Delete(file);
+        Directory.Delete(Folder, true);
+    }
+
+    /// <summary>Whether the condition comes true within 20 s.</summary>
+    public static bool Eventually(Func<bool> condition)
+    {
+        for (var watch = Stopwatch.StartNew(); watch.ElapsedMilliseconds < 20000; Thread.Sleep(200))
+            if (condition())
+                return true;
+        return false;
+    }
+}
+
+/// <summary>
+/// A program started as ./start.sh NAME args (Student starts the classroom server with it), its
+/// output read line by line and its input open. Disposing ends it and what it started.
+/// </summary>
+sealed class Started : IDisposable
+{
+    readonly Process process;
+    readonly BlockingCollection<string> lines = new BlockingCollection<string>();
+
+    public Started(string name, params string[] args)
+    {
+        process = Process.Start(new ProcessStartInfo("bash", string.Join(" ", new[] { "start.sh", name }.Concat(args).Select(a => "'" + a + "'")))
+        {
+            WorkingDirectory = Programs.Root,
+            UseShellExecute = false,
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true,
+            RedirectStandardError = true,
+        });
+        process.OutputDataReceived += (s, e) => { if (e.Data != null) lines.Add(e.Data); };
+        process.ErrorDataReceived += (s, e) => { if (e.Data != null) lines.Add(e.Data); };
+        process.BeginOutputReadLine();
+        process.BeginErrorReadLine();
+    }
+
+    /// <summary>Waits for the next output line that contains the text and returns it.</summary>
+    public string WaitFor(string text)
+    {
+        var watch = Stopwatch.StartNew();
+        string line;
+        while (lines.TryTake(out line, Math.Max(0, 30000 - (int)watch.ElapsedMilliseconds)))
+            if (line.Contains(text))
+                return line;
+        throw new TimeoutException("no line with \"" + text + "\"");
+    }
+
+    /// <summary>
+    /// Waits until Student has logged in and joined its classroom (the server's state manager
+    /// says so) and returns its workstation id, "u;2;ID;machine".
+    /// </summary>
+    public int Joined() => int.Parse(WaitFor("added to classroom").Split(';')[2]);
+
+    public void Type(string line) => process.StandardInput.WriteLine(line);
+
+    public bool Exited(int timeoutMs) => process.WaitForExit(timeoutMs);
+
+    public void Dispose()
+    {
+        Kill(process.Id);
+        process.WaitForExit(10000);
+    }
+
+    /// <summary>Ends a process and, first, the processes it started (Linux /proc).</summary>
+    static void Kill(int pid)
+    {
+        foreach (string dir in Directory.GetDirectories("/proc"))
+        {
+            int child;
+            try
+            {
+                string stat = File.ReadAllText(Path.Combine(dir, "stat"));
+                if (int.TryParse(Path.GetFileName(dir), out child) && int.Parse(stat.Substring(stat.LastIndexOf(')') + 2).Split(' ')[1]) == pid)
+                    Kill(child);
+            }
+            catch (Exception)
+            {
+                // gone meanwhile, or not readable: not one of ours
+            }
+        }
+        try
+        {
+            Process.GetProcessById(pid).Kill();
+        }
+        catch (ArgumentException)
+        {
+        }
+        catch (InvalidOperationException)
+        {
+        }
+    }
+}
