@@ -108,7 +108,15 @@ sealed class Desktop : IDisposable
         IntPtr menu = IntPtr.Zero;
         for (var watch = Stopwatch.StartNew(); menu == IntPtr.Zero && watch.ElapsedMilliseconds < 10000; Thread.Sleep(100))
             menu = Children(root).Except(before).FirstOrDefault(w => Get(w).MapState == 2);
-        Attributes a = Get(menu);
+        // The menu is placed after it is mapped: click once its place has held for a moment.
+        Attributes a = Get(menu), b;
+        for (var watch = Stopwatch.StartNew(); watch.ElapsedMilliseconds < 5000; a = b)
+        {
+            Thread.Sleep(200);
+            b = Get(menu);
+            if (b.X == a.X && b.Y == a.Y && b.Width == a.Width && b.Height == a.Height)
+                break;
+        }
         Click(a.X + a.Width / 2, a.Y + a.Height - 8, 1, 300);
     }
 
