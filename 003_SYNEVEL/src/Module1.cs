@@ -11,7 +11,8 @@ namespace SYNEVEL
 		private static int s_ExecutionState;
 
 		/// <summary>
-		/// The member's server name and id, with its user, computer and IP address.
+		/// The member's server name and id, with its user, computer and IP address. The bus does not
+		/// carry the member's network card address: it is unknown, the empty string.
 		/// </summary>
 		public static SYNEVELCommon.SYNEVELClientAddress RoundaboutToSYNEVELClient(Roundabout.IClient a_Client)
 		{
@@ -23,6 +24,7 @@ namespace SYNEVEL
 			cAddress.m_pInfo.m_strUserName = a_Client.UserName;
 			cAddress.m_pInfo.m_strComputerName = a_Client.ComputerName;
 			cAddress.m_pInfo.m_strIPAddress = a_Client.IPAddress;
+			cAddress.m_pInfo.m_strMACAddress = "";
 			return cAddress;
 		}
 

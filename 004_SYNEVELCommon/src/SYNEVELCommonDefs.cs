@@ -116,7 +116,7 @@ namespace SYNEVELCommon
 		public const string RROBJ_DOCSTATE_NAME_DO_NOT_CLOSE = "DO_NOT_CLOSE";
 		public const string RROBJ_DOCEXITTYPE_NAME_NOSAVE = "NOSAVE";
 		public const string RROBJ_DOCEXITTYPE_NAME_ALLOWSAVE = "ALLOWSAVE";
-		public const string RROBJ_DOCEXITTYPE_NAME_DELETE = "DELETE";
+		public const string RROBJ_DOCEXITTYPE_NAME_DELETE = "Delete";
 
 		// プログラム制御のプロパティ名と状態名
 		public const string RROBJ_PRGCTRL_PROP_PROGNAME = "PROGNAME";

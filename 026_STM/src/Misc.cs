@@ -336,7 +336,7 @@ namespace STM
 
             public struct LockKeyboard
             {
-                public static string _This = "LockKeyboard ";
+                public static string _This = "LockKeyboard";
                 public static string _Path = "Workstation/LockKeyboard";
             }
 

@@ -1,12 +1,14 @@
 using System;
 using SYNEVEL;
+using STM.Enums;
 using STM.Objects;
 
 namespace STM
 {
 	/// <summary>
 	/// Turns changes of this machine's own user states into actions of the SYNEVEL utilities: each
-	/// top-level state (Audio, Screen, File, Marker, Player, Streamer, Webcam) goes to its handler.
+	/// top-level state (Audio, Screen, File, Marker, Player, Streamer, Webcam, Workstation,
+	/// Whiteboard) goes to its handler.
 	/// The database calls it on its utility thread.
 	/// </summary>
 	internal class SYNEVELController : ICMCController, IDisposable
@@ -19,6 +21,7 @@ namespace STM
 		private SYNEVELPlayer m_pPlayer;
 		private SYNEVELStreamer m_pStreamer;
 		private SYNEVELWebcam m_pWebcam;
+		private SYNEVELWorkstation m_pWorkstation;
 
 		public SYNEVELController(SYNEVELInterface a_pInterface)
 		{
@@ -30,6 +33,7 @@ namespace STM
 			m_pPlayer = new SYNEVELPlayer(this);
 			m_pStreamer = new SYNEVELStreamer(this);
 			m_pWebcam = new SYNEVELWebcam();
+			m_pWorkstation = new SYNEVELWorkstation(this);
 			Utils.AddResource(this);
 		}
 
@@ -78,6 +82,43 @@ namespace STM
 				{
 					m_pWebcam.ProcessCommand(pClassRoom, pState);
 				}
+				else if (pState.Type.Equals(Names._Workstation))
+				{
+					m_pWorkstation.ProcessCommand(pClassRoom, pState);
+				}
+				else if (pState.Type.Equals(Names._Whiteboard))
+				{
+					ProcessWhiteboard(pClassRoom, pState);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Whiteboard/&lt;session&gt;: the session's board opens when set and closes when removed;
+		/// the properties set under it go to the open board.
+		/// </summary>
+		private void ProcessWhiteboard(IClassRoom a_pClassRoom, IStateList a_pStates)
+		{
+			for (int i = 0; i < a_pStates.Count; i++)
+			{
+				IStateList pBoard = a_pStates.GetStateListInterface(i);
+				if (pBoard.Operation == StateOperation.SO_SET)
+				{
+					Utils.Camelot.Whiteboard.WhiteboardStart(a_pClassRoom, pBoard.Type);
+				}
+				else if (pBoard.Operation == StateOperation.SO_EXIT)
+				{
+					Utils.Camelot.Whiteboard.WhiteboardStop(a_pClassRoom, pBoard.Type);
+					continue;
+				}
+				for (int j = 0; j < pBoard.Count; j++)
+				{
+					IStateList pProperty = pBoard.GetStateListInterface(j);
+					if (pProperty.Operation == StateOperation.SO_SET)
+					{
+						Utils.Camelot.Whiteboard.WhiteboardSetProperty(a_pClassRoom, pBoard.Type, pProperty.Type, pProperty.Value);
+					}
+				}
 			}
 		}
 
@@ -89,6 +130,7 @@ namespace STM
 			m_pMarker.Dispose();
 			m_pPlayer.Dispose();
 			m_pStreamer.Dispose();
+			m_pWorkstation.Dispose();
 			Utils.RemoveResource(this);
 			GC.SuppressFinalize(this);
 		}

@@ -1,5 +1,7 @@
 using System;
 using System.Collections;
+using System.Net;
+using System.Threading;
 using System.Runtime.InteropServices;
 using Pridelio.Licensing.ServerClientCommon;
 using SYNEVELCommon;
@@ -13,8 +15,10 @@ namespace STM
 	/// The state manager's side, which the controller opens when the STM runs as the state manager
 	/// (UserType_StateManager). It logs users in (when their STM version is its own) and out,
 	/// keeps the classrooms, their sessions and users and all their states in the database, which
-	/// sends each change to the users it concerns, passes objects on to their destinations, and
-	/// lends the users the classroom's floating licences of the licence server.
+	/// sends each change to the users it concerns, passes objects on to their destinations, turns
+	/// requests for the media utilities (file, screen, workstation, whiteboard) into states of the
+	/// users they concern, and lends the users the classroom's floating licences of the licence
+	/// server.
 	/// </summary>
 	internal class Server : IServer, IDisposable
 	{
@@ -38,6 +42,11 @@ namespace STM
 		/// The receivers of service objects: service id and its users.
 		/// </summary>
 		private Hashtable m_pServices;
+
+		/// <summary>
+		/// The file transfers handed out, for their group addresses.
+		/// </summary>
+		private int m_iTransfers;
 
 		public Server(object a_oLogger)
 		{
@@ -89,6 +98,15 @@ namespace STM
 				if (IsLoggedIn(a_pPacket.Sender))
 				{
 					ProcessServiceCommand();
+				}
+				break;
+			case PacketType.FILE:
+			case PacketType.SCREEN:
+			case PacketType.WORKSTATION:
+			case PacketType.WHITEBOARD:
+				if (IsLoggedIn(a_pPacket.Sender))
+				{
+					ProcessUtilityCommand();
 				}
 				break;
 			default:
@@ -689,6 +707,238 @@ namespace STM
 				Logger.LoggerClient.Log.LogWarning("STM", new string[1] { "The state manager does not handle " + packet });
 				break;
 			}
+		}
+
+		#endregion
+
+		#region Utilities
+
+		/// <summary>
+		/// A request for a media utility (file, screen, workstation, whiteboard) becomes states of
+		/// the users it concerns, queued in order with the users' own state changes: each user gets
+		/// its states and its STM hands them to its utilities (SYNEVELController). The one who
+		/// asked is the requester of the change.
+		/// </summary>
+		private void ProcessUtilityCommand()
+		{
+			Packet packet = m_pReceivedPacket;
+			IItem destination = packet[0] as IItem;
+			if (packet.FromClassRoom == null || destination == null)
+			{
+				return;
+			}
+			switch (packet.Type)
+			{
+			case PacketType.FILE:
+				ProcessFileCommand(packet, destination);
+				return;
+			case PacketType.SCREEN:
+				if (packet.Command == PacketCommand.SCREENTRANSFER)
+				{
+					ProcessScreenTransfer(packet, destination);
+					return;
+				}
+				break;
+			case PacketType.WORKSTATION:
+				if (packet.Command == PacketCommand.DOCUMENT || packet.Command == PacketCommand.PROGRAM)
+				{
+					ProcessOpenCommand(packet, destination);
+					return;
+				}
+				break;
+			case PacketType.WHITEBOARD:
+				ProcessWhiteboardCommand(packet, destination);
+				return;
+			}
+			Logger.LoggerClient.Log.LogWarning("STM", new string[1] { "The state manager does not handle " + packet });
+		}
+
+		/// <summary>
+		/// Send (Add) and Get (Start) become File/&lt;address&gt; of the requester, whose file
+		/// utility runs the transfer with the destination under the group address it is given
+		/// (which also names it when it ends); a watch becomes File/Folder/&lt;destination&gt;/&lt;path&gt;
+		/// of the destination, a listener File/Listener/&lt;destination&gt;/&lt;path&gt;/&lt;requester&gt;.
+		/// </summary>
+		private void ProcessFileCommand(Packet a_pPacket, IItem a_pDestination)
+		{
+			StateList pNode;
+			StateList pStates;
+			StateOperation operation = a_pPacket.Operation == StateOperation.DELETE ? StateOperation.DELETE : StateOperation.ADD;
+			switch (a_pPacket.Command)
+			{
+			case PacketCommand.SENDFILE:
+			{
+				string strAddress = MulticastAddress(Interlocked.Increment(ref m_iTransfers));
+				pStates = Chain(out pNode, Names._File, strAddress);
+				AddChild(pNode, Names.File._Type, a_pPacket.Operation == StateOperation.Start ? Names.File._TypeGet : Names.File._TypeSend);
+				AddChild(pNode, Names.File._Destination, a_pDestination);
+				AddChild(pNode, Names.File._Filename, a_pPacket[1]);
+				AddChild(pNode, Names.File._Share, a_pPacket[2]);
+				AddChild(pNode, Names.File._IP, strAddress);
+				AddChild(pNode, Names.File._Tag, Misc.Deserialize(a_pPacket[3] as byte[]));
+				AddChildren(pNode, a_pPacket[4] as IPropertyBag);
+				pNode.Operation = StateOperation.ADD;
+				QueueStates(a_pPacket.Sender, pStates);
+				return;
+			}
+			case PacketCommand.WATCHFOLDER:
+				pStates = Chain(out pNode, Names._File, Names.File.Folders._This, a_pDestination, a_pPacket[1]);
+				break;
+			case PacketCommand.LISTENFOLDER:
+				pStates = Chain(out pNode, Names._File, Names.File.Listeners._This, a_pDestination, a_pPacket[1], a_pPacket.Sender.Simple);
+				break;
+			default:
+				Logger.LoggerClient.Log.LogWarning("STM", new string[1] { "The state manager does not handle " + a_pPacket });
+				return;
+			}
+			pNode.Operation = operation;
+			QueueStates(a_pDestination, pStates);
+		}
+
+		/// <summary>
+		/// The source sends its screen to each user of the destination, who shows it: the source
+		/// gets Screen/Transfer/&lt;receiver&gt; with its properties, the receiver
+		/// Screen/Receive/&lt;source&gt; (the source as its value) with its own, each with the address
+		/// the picture goes to: the receiver's for a unicast transfer, else the multicast group. A
+		/// stop removes them.
+		/// </summary>
+		private void ProcessScreenTransfer(Packet a_pPacket, IItem a_pSource)
+		{
+			User source = Utils.Database.GetItem(a_pPacket.FromClassRoom, a_pSource as IUser);
+			IUserList receivers = Converting.ItemToUserList(a_pPacket.FromClassRoom, a_pPacket[1] as IItem);
+			if (source == null || receivers == null)
+			{
+				return;
+			}
+			bool bStart = a_pPacket.Operation != StateOperation.DELETE;
+			for (int i = 0; i < receivers.Count; i++)
+			{
+				IUser receiver = receivers.GetUserInterface(i);
+				StateList pReceive;
+				StateList pReceiveStates = Chain(out pReceive, Names._Screen, Names.Screen.Receive._This, source.SimpleItem);
+				StateList pTransfer;
+				StateList pTransferStates = Chain(out pTransfer, Names._Screen, Names.Screen.Transfer._This, receiver.SimpleItem);
+				if (bStart)
+				{
+					pReceive.Value = source.Simple;
+					AddChildren(pReceive, a_pPacket[3] as IPropertyBag);
+					AddChildren(pTransfer, a_pPacket[2] as IPropertyBag);
+					string strAddress = SYNEVELCommonDefs.SYNEVEL_SCREEN_CONNECTION_TYPE_UNICAST.Equals(pReceive.GetProperty(SYNEVELCommonDefs.SYNEVEL_SCREEN_CONNECTION_TYPE)) ? ((UserInfo)receiver.Info).IP : MulticastAddress(0);
+					AddChild(pReceive, SYNEVELCommonDefs.SYNEVEL_SCREEN_CONNECTION_IP, strAddress);
+					AddChild(pReceive, SYNEVELCommonDefs.SYNEVEL_SCREEN_SENDER_IP, ((UserInfo)source.Info).IP);
+					AddChild(pTransfer, SYNEVELCommonDefs.SYNEVEL_SCREEN_CONNECTION_IP, strAddress);
+					AddChild(pTransfer, SYNEVELCommonDefs.SYNEVEL_SCREEN_IS_SERVER, "True");
+				}
+				pReceive.Operation = pTransfer.Operation = bStart ? StateOperation.ADD : StateOperation.DELETE;
+				QueueStates(source, pTransferStates);
+				QueueStates(receiver, pReceiveStates);
+			}
+		}
+
+		/// <summary>
+		/// A document (or program) opened on the destination is its state
+		/// Workstation/Document/&lt;name&gt; (Program/&lt;name&gt;) with the destination, in whose shares
+		/// a shared document's path is looked up, and the properties; closing it first sets the
+		/// properties it is closed with (its exit type, say), then removes it.
+		/// </summary>
+		private void ProcessOpenCommand(Packet a_pPacket, IItem a_pDestination)
+		{
+			string strType = a_pPacket.Command == PacketCommand.DOCUMENT ? Names.Workstation.Documents._This : Names.Workstation.Programs._This;
+			StateList pNode;
+			StateList pStates = Chain(out pNode, Names._Workstation, strType, a_pPacket[1]);
+			AddChild(pNode, Names.Workstation._Destination, a_pDestination);
+			AddChildren(pNode, a_pPacket[2] as IPropertyBag);
+			if (a_pPacket.Operation == StateOperation.DELETE)
+			{
+				QueueStates(a_pDestination, pStates);
+				pStates = Chain(out pNode, Names._Workstation, strType, a_pPacket[1]);
+			}
+			pNode.Operation = a_pPacket.Operation == StateOperation.DELETE ? StateOperation.DELETE : StateOperation.ADD;
+			QueueStates(a_pDestination, pStates);
+		}
+
+		/// <summary>
+		/// Whiteboard/&lt;destination&gt;: Start opens the board of the destination for its users,
+		/// Join for the requester, and Delete closes it. Properties are orders to the open boards
+		/// (Save, say): set, then taken away again, so that the same order can be given again.
+		/// </summary>
+		private void ProcessWhiteboardCommand(Packet a_pPacket, IItem a_pDestination)
+		{
+			StateList pNode;
+			StateList pStates = Chain(out pNode, Names._Whiteboard, a_pDestination);
+			if (a_pPacket.Command == PacketCommand.PROPERTIES)
+			{
+				AddChildren(pNode, a_pPacket[1] as IPropertyBag);
+				QueueStates(a_pDestination, pStates);
+				pStates = StateModify.GetCopyAll(pStates);
+				StateModify.SetOperation(pStates, StateOperation.DELETE, true);
+				QueueStates(a_pDestination, pStates);
+				return;
+			}
+			pNode.Operation = a_pPacket.Operation == StateOperation.DELETE ? StateOperation.DELETE : StateOperation.ADD;
+			QueueStates(a_pPacket.Command == PacketCommand.JOIN ? (IItem)a_pPacket.Sender : a_pDestination, pStates);
+		}
+
+		/// <summary>
+		/// A change of the item's states, requested by the sender of the packet being served.
+		/// </summary>
+		private void QueueStates(IItem a_pItem, StateList a_pStates)
+		{
+			QueueItem item = new QueueItem();
+			item.ClassRoom = m_pReceivedPacket.FromClassRoom;
+			item.Item = a_pItem;
+			item.StateList = a_pStates;
+			item.Requester = m_pReceivedPacket.Sender;
+			Utils.Database.QueueOperation(item);
+		}
+
+		/// <summary>
+		/// A root holding the chain of the types (names or items), each inherited, as the states
+		/// a user sets with a property bag are; a_pLast is the last one.
+		/// </summary>
+		private static StateList Chain(out StateList a_pLast, params object[] a_pTypes)
+		{
+			StateList pRoot = new StateList(Names._Root);
+			a_pLast = pRoot;
+			foreach (object pType in a_pTypes)
+			{
+				StateList pNode = new StateList(pType);
+				pNode.Inherit = true;
+				a_pLast.List.Add(pNode);
+				a_pLast = pNode;
+			}
+			return pRoot;
+		}
+
+		private static void AddChild(StateList a_pParent, object a_pType, object a_pValue)
+		{
+			StateList pNode = new StateList(a_pType, a_pValue);
+			pNode.Inherit = true;
+			pNode.Operation = StateOperation.ADD;
+			a_pParent.List.Add(pNode);
+		}
+
+		private static void AddChildren(StateList a_pParent, IPropertyBag a_pProperties)
+		{
+			string strName = null;
+			object pValue = null;
+			for (int i = 0; a_pProperties != null && a_pProperties.Get(i, ref strName, ref pValue); i++)
+			{
+				AddChild(a_pParent, strName, pValue);
+			}
+		}
+
+		/// <summary>
+		/// A group address the state manager hands to transfers: STM_MULTICAST_ADDRESS (default
+		/// 127.0.0.1, this machine) for screens, the ones after it for file transfers, one each.
+		/// A single receiver gets its data over unicast, and the address only names the transfer.
+		/// </summary>
+		private static string MulticastAddress(int a_iOffset)
+		{
+			string strValue = Environment.GetEnvironmentVariable("STM_MULTICAST_ADDRESS");
+			byte[] address = IPAddress.Parse(string.IsNullOrEmpty(strValue) ? "127.0.0.1" : strValue).GetAddressBytes();
+			address[address.Length - 1] = (byte)(address[address.Length - 1] + a_iOffset);
+			return new IPAddress(address).ToString();
 		}
 
 		#endregion

@@ -51,6 +51,7 @@ namespace STM.OperationInterfaces
 	public interface IScreenOperations
 	{
 		IScreenEvents Events { get; }
+		bool StartScreenTransfer(IClassRoom a_pClassRoom, IItem a_pSource, IItem a_pDestination, IPropertyBag a_pSourceProperties, IPropertyBag a_pDestinationProperties);
 		void StartScreenRecord(string filename);
 		void SaveScreenRecord(string filename);
 		void CancelScreenRecord();
@@ -100,11 +101,15 @@ namespace STM.OperationInterfaces
 		void Get(IClassRoom a_Classroom, IItem a_Dest, string a_File, string a_RemotePath, object a_Tag);
 		void Send(IClassRoom a_Classroom, IItem a_Dest, string a_File, string a_RemotePath, object a_Tag, IPropertyBag a_Properties);
 		void Share(IClassRoom a_Classroom, IItem a_Dest, string a_Path, string a_Name, int a_AccessRights);
+		void ListShares(IClassRoom a_Classroom, IItem a_Dest);
+		void WatchFolder(IClassRoom a_Classroom, IItem a_Dest, string a_Path);
 	}
 
 	public interface IWorkstationOperations
 	{
 		IWorkstationEvents Events { get; }
+		bool OpenDocument(IClassRoom a_pClassRoom, IItem a_pDestination, string a_strName, IPropertyBag a_pProperties);
+		bool CloseDocument(IClassRoom a_pClassRoom, IItem a_pDestination, string a_strName, IPropertyBag a_pProperties);
 		bool LockKeyboard();
 		bool UnlockKeyboard();
 		bool LockMouse();
@@ -123,6 +128,7 @@ namespace STM.OperationInterfaces
 
 	public interface IWhiteboardOperations
 	{
+		void Start(IClassRoom a_pClassRoom, IItem a_pDestination);
 		void Join(IClassRoom a_pClassRoom, IItem a_pDestination);
 		void SetProperty(IClassRoom a_pClassRoom, IItem a_pDestination, IPropertyBag a_pProperties);
 	}

@@ -3,7 +3,9 @@
 // It connects through the project's STM (026) to the classroom server of that name (default: the
 // machine's name), logs in as the tutor, joins the classroom (default "Classroom") and prints what
 // happens there, one line each. Users are named by their workstation id; on joining, it names itself
-// the classroom's tutor and lists the users already there ("user <id> present"). Commands, one a line:
+// the classroom's tutor and lists the users already there ("user <id> present"). Its media utilities
+// (003) run as the tutor application's do; the end of each file it sends is printed ("file sent
+// <name> <status> <error>"). Commands, one a line:
 //   set <path> <value>        set a property of the tutor, visible to all
 //   watch <path>              print the changes of that property of any user ('*' matches a name)
 //   send <id>|classroom <text> send a text to a user or to the classroom
@@ -16,16 +18,30 @@
 //   vocab <file> <id>|classroom  start the vocabulary test (040) saved in the file
 //   results                   print what the vocabulary test's results form shows
 //   poll <id>|classroom <question>|<choice A>|<choice B>...  put a poll (016) to a user or the classroom
+//   sendfile <id> <file> <share>   send a file into a share of the user (020)
+//   share <folder> <name>     share a folder of the tutor's under that name
+//   watchfolder <name>        watch the share, for the users who listen to it
+//   screen <id> [control]     send the tutor's screen to the user over unicast (009), with
+//                             remote control by the user when asked
+//   whiteboard <session>      open the whiteboard (042) of the session for its users and the tutor
+//   board                     print the drawings on the tutor's whiteboard
+//   saveboards <session>      save the session's boards of the users to files
+//   open <id> <document>      open a document on the user's machine (032); "&<share>\<file>"
+//                             names a file of the user's share
+//   close <id> <document> <exit type>  close it by that policy (NOSAVE, ALLOWSAVE, Delete)
 //   quit                      log out and end (so does the end of the input)
 using System;
 using System.Collections;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
+using DrawControl;
 using RoundTableLogic;
 using STM;
 using STM.Enums;
 using STM.Objects;
+using SYNEVEL.FileUtility;
+using SYNEVELCommon;
 using VocabActivity;
 using VocabActivity.Common;
 
@@ -48,7 +64,8 @@ namespace Tutor
 			s_strClassRoom = args.Length > 1 ? args[1] : "Classroom";
 
 			s_pStateManager = new StateManager();
-			s_pStateManager.Initialize(null);
+			// With a window the media utilities start, as in the tutor application; it is not shown.
+			s_pStateManager.Initialize(new Form());
 			HookEvents(s_pStateManager.Interface);
 			if (!s_pStateManager.Interface.Connect(UserType.Tutor, strServer, ""))
 			{
@@ -155,6 +172,14 @@ namespace Tutor
 			{
 				Print("classroom object from " + Name(from) + ": " + data);
 			};
+			s_pStateManager.FileOperations.Events.eventFileStartSend += delegate (STM.Events.FileStartEventArgs e)
+			{
+				IFileTransfer pTransfer = e.TransferArgs.Transfer;
+				pTransfer.eventTransferEnded += delegate (TransferEndedEventArgs a_Args)
+				{
+					Print("file sent " + System.IO.Path.GetFileName(pTransfer.Filename) + " " + pTransfer.Status + " " + pTransfer.Error);
+				};
+			};
 			s_pStateManager.CommonOperations.Events.eventSessionObjectReceived += delegate (IUser from, IClassRoom classRoom, ISession session, object data)
 			{
 				Print("session " + session.SessionId + " object from " + Name(from) + ": " + data);
@@ -245,6 +270,56 @@ namespace Tutor
 				s_pStateManager.CommonOperations.SetState(pClassRoom, pItem, pBag);
 				break;
 			}
+			case "sendfile":
+			{
+				string[] pArgs = a_pWords[2].Split(' ');
+				s_pStateManager.FileOperations.Send(pClassRoom, User(pClassRoom, a_pWords[1]), pArgs[0], pArgs[1], "handout", null);
+				break;
+			}
+			case "share":
+				s_pStateManager.FileOperations.Share(pClassRoom, me, a_pWords[1], a_pWords[2], 0);
+				break;
+			case "watchfolder":
+				s_pStateManager.FileOperations.WatchFolder(pClassRoom, me, a_pWords[1]);
+				break;
+			case "screen":
+			{
+				// Unicast to the user's own address; remote control is the viewer's property.
+				PropertyBag pSource = new PropertyBag();
+				pSource.SetProperty(SYNEVELCommonDefs.SYNEVEL_SCREEN_CONNECTION_TYPE, SYNEVELCommonDefs.SYNEVEL_SCREEN_CONNECTION_TYPE_UNICAST);
+				PropertyBag pViewer = new PropertyBag();
+				pViewer.Add(pSource);
+				pViewer.SetProperty(SYNEVELCommonDefs.SYNEVEL_SCREEN_REMOTE_CONTROL, (a_pWords.Length > 2 && a_pWords[2] == "control").ToString());
+				s_pStateManager.ScreenOperations.StartScreenTransfer(pClassRoom, me, User(pClassRoom, a_pWords[1]), pSource, pViewer);
+				break;
+			}
+			case "whiteboard":
+				s_pStateManager.WhiteboardOperations.Start(pClassRoom, Session(pClassRoom, a_pWords[1]));
+				s_pStateManager.WhiteboardOperations.Join(pClassRoom, Session(pClassRoom, a_pWords[1]));
+				Print("whiteboard " + a_pWords[1] + (Board() != null ? " open" : " not open"));
+				break;
+			case "board":
+				PrintBoard();
+				break;
+			case "saveboards":
+			{
+				// Save(false): each board into a new file of its user's documents folder.
+				PropertyBag pBag = new PropertyBag();
+				pBag.SetProperty(((int)SYNEVELCommonDefs.WhiteboardProperty.Save).ToString(), false);
+				s_pStateManager.WhiteboardOperations.SetProperty(pClassRoom, Session(pClassRoom, a_pWords[1]), pBag);
+				break;
+			}
+			case "open":
+				s_pStateManager.WorkstationOperations.OpenDocument(pClassRoom, User(pClassRoom, a_pWords[1]), a_pWords[2], null);
+				break;
+			case "close":
+			{
+				string[] pArgs = a_pWords[2].Split(' ');
+				PropertyBag pBag = new PropertyBag();
+				pBag.SetProperty(SYNEVELCommonDefs.RROBJ_DOCCTRL_PROP_EXITTYPE, pArgs[1]);
+				s_pStateManager.WorkstationOperations.CloseDocument(pClassRoom, User(pClassRoom, a_pWords[1]), pArgs[0], pBag);
+				break;
+			}
 			default:
 				Print("unknown command " + a_pWords[0]);
 				break;
@@ -320,6 +395,51 @@ namespace Tutor
 				}
 				Print(text.ToString());
 			});
+		}
+
+		/// <summary>
+		/// The tutor's whiteboard window once it is open (waiting up to 10 seconds), else null.
+		/// </summary>
+		private static Form Board()
+		{
+			Form pForm = null;
+			for (int i = 0; i < 100 && pForm == null; i++, System.Threading.Thread.Sleep(100))
+			{
+				pForm = Application.OpenForms.Cast<Form>().ToArray().OfType<Whiteboard.FrmMain>().FirstOrDefault(f => f.Visible);
+			}
+			return pForm;
+		}
+
+		/// <summary>
+		/// The drawings on the tutor's whiteboard, once it shows any (up to 10 seconds), read on the
+		/// board's own thread: their kinds and, for a line, its ends.
+		/// </summary>
+		private static void PrintBoard()
+		{
+			string strText = null;
+			Form pForm = Board();
+			for (int i = 0; i < 100 && strText == null && pForm != null; i++, System.Threading.Thread.Sleep(100))
+			{
+				pForm.Invoke((MethodInvoker)delegate
+				{
+					GraphList pGraphs = pForm.Controls.OfType<Canvas>().Single().GraphList;
+					for (int j = 0; j < pGraphs.Count; j++)
+					{
+						strText = (j == 0 ? "" : strText + " ") + pGraphs[j].GetType().Name + (pGraphs[j] is GraphLine ? Ends((GraphLine)pGraphs[j]) : "");
+					}
+				});
+			}
+			Print("board " + (strText ?? "empty"));
+		}
+
+		/// <summary>
+		/// A line's ends, as the line keeps them (its serialized fields).
+		/// </summary>
+		private static string Ends(GraphLine a_pLine)
+		{
+			System.Runtime.Serialization.SerializationInfo pInfo = new System.Runtime.Serialization.SerializationInfo(typeof(GraphLine), new System.Runtime.Serialization.FormatterConverter());
+			a_pLine.GetObjectData(pInfo, new System.Runtime.Serialization.StreamingContext());
+			return " " + pInfo.GetValue("Start0", typeof(object)) + "-" + pInfo.GetValue("End0", typeof(object));
 		}
 
 		/// <summary>

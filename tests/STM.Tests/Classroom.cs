@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using Microsoft.Win32;
 using STM;
 using STM.Enums;
@@ -104,8 +105,9 @@ sealed class TutorConsole : IDisposable
 
 /// <summary>
 /// The student's STM, created and connected as Student (019) does, joining the classroom when
-/// logged in; what happens is kept as lines like the tutor's. One STM runs per application
-/// domain: a second student runs in a domain of its own (OwnDomain).
+/// logged in; what happens is kept as lines like the tutor's. Given the student's window, its
+/// media utilities start as Student's do. One STM runs per application domain: a second student
+/// runs in a domain of its own (OwnDomain).
 /// </summary>
 sealed class Student : IDisposable
 {
@@ -113,9 +115,9 @@ sealed class Student : IDisposable
     public readonly BlockingCollection<LicenseReply> Licences = new BlockingCollection<LicenseReply>();
     readonly BlockingCollection<string> lines = new BlockingCollection<string>();
 
-    public Student(string server)
+    public Student(string server, Form window = null)
     {
-        Stm.Initialize(null);
+        Stm.Initialize(window);
         IStateManagerEvents events = Stm.Interface.Events;
         events.eventUncombatibleVersion += () => lines.Add("refused: another STM version");
         events.eventLoginStatusChanged += status =>
