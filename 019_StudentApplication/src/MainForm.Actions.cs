@@ -89,7 +89,6 @@ namespace StudentApplication
 				default:
 					break;
 			}
-			uiData.FileChangeAction = FileChangeActionType.None;
 		}
 
 		/// <summary>
@@ -420,6 +419,7 @@ namespace StudentApplication
 			settings.SilenceFactor = uiData.TTSSilenceLengthFactor;
 
 			TTSSettings.frmTTSSettings window = new TTSSettings.frmTTSSettings(ref settings, true, readMyFilesDirectorySetting());
+			window.CultureChanged((string)myDataReader.Get(DataReader.ReaderDataType.Culture, null));
 			window.eSettingsChanged += ttsWindow_eSettingsChanged;
 			window.eSpeechGenerationRequest += ttsWindow_eSpeechGenerationRequest;
 			window.Show(this);

@@ -27,6 +27,9 @@ sealed class Seat : IDisposable
         Environment.SetEnvironmentVariable("TMP", Path.Combine(Folder, "tmp"));
         Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Folder, "machine"));
         Environment.SetEnvironmentVariable("ROUNDABOUT_PORT", BackgroundProgram.FreePort().ToString());
+        // Mono's X input method crashes on a key pressed in a message box when the display has
+        // no input method (Xvfb); the keys are read without one.
+        Environment.SetEnvironmentVariable("MONO_WINFORMS_XIM_STYLE", "disabled");
     }
 
     /// <summary>A value of HKCU SOFTWARE\Pridelio\Study\Student\Settings, in Mono's registry files.</summary>

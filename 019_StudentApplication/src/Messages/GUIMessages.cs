@@ -18,8 +18,10 @@ namespace GUIMessages
 			ApUserNameAndTest,
 			ApTestRegistrationID,
 			STUDENTNUMBERDIALOG,
-			PersonalInformationChange,
-			MessagePlayerProgress,
+			// The student's own change of name (the support menu's name dialog) asks as the
+			// user name query does.
+			PersonalInformationChange = UserName,
+			MessagePlayerProgress = STUDENTNUMBERDIALOG + 2,
 			StudyWindowClosed
 		}
 

@@ -1,0 +1,102 @@
+using System;
+using System.IO;
+using System.Text;
+using System.Threading;
+using Xunit;
+
+/// <summary>
+/// Student's player, recorder and bookmarks, used through its window as a user uses them
+/// (./start.sh Student /UI; menus, buttons, dialogs and drops through the X server, Window.cs).
+/// The player's buttons are at their places in PlayerControl.Player.
+/// </summary>
+public class PlayerJobTests
+{
+    // Places in the player: the transport row, the file row, the bookmark row, the display.
+    const int Row = 175, FileRow = 197, Recap = 17, Play = 45, Stop = 73, Speak = 101, New = 17, Save = 73;
+    const string Error = "Study Student:Error";
+
+    [Fact]
+    public void PlayerOpensPlaysPausesStopsSeeksAndTakesADroppedFile()
+    {
+        using (var seat = new Seat())
+        using (var desktop = new Desktop())
+        using (var student = seat.Start("/UI", "/LOG"))
+        {
+            Open(desktop, student, Recording(seat, "lesson.wav", 10));
+            Assert.True(Seat.Eventually(() => desktop.Shows("lesson.wav") && Length(desktop) == "00:10"));
+
+            desktop.ClickPlayer(Play, Row);
+            Assert.True(Seat.Eventually(() => desktop.Time == "00:02"));
+            desktop.ClickPlayer(Play, Row);
+            string paused = desktop.Time;
+            Thread.Sleep(1500);
+            Assert.Equal(paused, desktop.Time);
+            desktop.ClickPlayer(Stop, Row);
+            Assert.True(Seat.Eventually(() => desktop.Time == "00:00"));
+
+            // A click in the middle of the program track's line seeks to the middle.
+            desktop.ClickPlayer(22, 57);
+            Assert.True(Seat.Eventually(() => desktop.Time == "00:05"));
+
+            desktop.Drop(Recording(seat, "dropped.wav", 4));
+            Assert.True(Seat.Eventually(() => desktop.Shows("dropped.wav") && Length(desktop) == "00:04"), "drop " + Length(desktop));
+        }
+    }
+
+    [Fact]
+    public void AFileThePlayerCannotPlayShowsItsError()
+    {
+        using (var seat = new Seat())
+        using (var desktop = new Desktop())
+        using (var student = seat.Start("/UI"))
+        {
+            string notes = Path.Combine(MyFiles(seat), "notes.wav");
+            File.WriteAllText(notes, "not a recording");
+            Open(desktop, student, notes);
+            string message = desktop.Message(Error);
+            Assert.True(message.Contains("Error: file open.") && message.Contains("notes.wav") && message.Contains("Not a RIFF file"), message);
+        }
+    }
+
+    /// <summary>
+    /// Waits for Student's window and opens the file through File, Open, typing its name into the
+    /// dialog, which starts in My files (a longer text would scroll the name box, which hangs
+    /// Mono's text box on Xvfb).
+    /// </summary>
+    static void Open(Desktop desktop, Started student, string file)
+    {
+        student.Joined();
+        Assert.True(Seat.Eventually(() => desktop.Shows("Study Student") && desktop.Time != null));
+        desktop.Menu("File", 1);
+        desktop.Answer("Open", Path.GetFileName(file));
+    }
+
+    static string Length(Desktop desktop) => desktop.TextAt(desktop.Player.X + 290, desktop.Player.Y);
+
+    /// <summary>Student's My files folder (its default, in the home folder).</summary>
+    static string MyFiles(Seat seat) => Directory.CreateDirectory(Path.Combine(seat.Folder, "Study files")).FullName;
+
+    /// <summary>A recording of silence in My files, 44.1 kHz 16-bit stereo PCM.</summary>
+    static string Recording(Seat seat, string name, int seconds)
+    {
+        string file = Path.Combine(MyFiles(seat), name);
+        int bytes = seconds * 44100 * 4;
+        using (var w = new BinaryWriter(File.Create(file)))
+        {
+            w.Write(Encoding.ASCII.GetBytes("RIFF"));
+            w.Write(36 + bytes);
+            w.Write(Encoding.ASCII.GetBytes("WAVEfmt "));
+            w.Write(16);
+            w.Write((short)1);
+            w.Write((short)2);
+            w.Write(44100);
+            w.Write(44100 * 4);
+            w.Write((short)4);
+            w.Write((short)16);
+            w.Write(Encoding.ASCII.GetBytes("data"));
+            w.Write(bytes);
+            w.Write(new byte[bytes]);
+        }
+        return file;
+    }
+}
