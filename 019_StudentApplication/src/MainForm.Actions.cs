@@ -167,7 +167,9 @@ namespace StudentApplication
 			if (error != TError.ENoError)
 			{
 				OpeningPopupRemove();
-				errorFound(ErrorType.FileOpen, "\n" + uiData.CurrentFileName);
+				// The player closed its file first (the name shown is the new file's): the
+				// file it could not open is the one it names in its error.
+				errorFound(ErrorType.FileOpen, "\n" + (string)cApi.GetProperty(ConnectivityApi.PlayerPropertyType.String, TProperty.EPlayerPropertyFilename));
 			}
 		}
 

@@ -53,6 +53,8 @@ public class PlayerJobTests
             string notes = Path.Combine(MyFiles(seat), "notes.wav");
             File.WriteAllText(notes, "not a recording");
             Open(desktop, student, notes);
+            // The box comes from a timer, with no window manager to give it the keyboard.
+            desktop.Focus(Error, 10, 10);
             string message = desktop.Message(Error);
             Assert.True(message.Contains("Error: file open.") && message.Contains("notes.wav") && message.Contains("Not a RIFF file"), message);
         }

@@ -181,16 +181,17 @@ partial class Desktop
         send("XdndPosition", 0, ((long)(form.X + 100) << 16) | (long)(form.Y + 45), 0);
         XSync(display, false);
         // The window asks for the data at once (a SelectionRequest), then answers XdndStatus.
-        Assert(Next(33, 5000, uri), "no XdndStatus");
+        Assert(Next(33, 5000, uri, XInternAtom(display, "XdndStatus", false)), "no XdndStatus");
         send("XdndDrop", 0, 0, 0);
         XSync(display, false);
-        Assert(Next(33, 5000, uri), "no XdndFinished");
+        Assert(Next(33, 5000, uri, XInternAtom(display, "XdndFinished", false)), "no XdndFinished");
     }
 
     /// <summary>
-    /// Waits for the next event of that type, serving selection requests (of the drop) meanwhile.
+    /// Waits for the next event of that type (a client message of that message type, as other
+    /// client messages come too), serving selection requests (of the drop) meanwhile.
     /// </summary>
-    bool Next(int type, int timeoutMs, byte[] selection = null)
+    bool Next(int type, int timeoutMs, byte[] selection = null, IntPtr message = default(IntPtr))
     {
         var e = new IntPtr[24];
         IntPtr buffer = Marshal.AllocHGlobal(24 * IntPtr.Size);
@@ -215,7 +216,7 @@ partial class Desktop
                         IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero });
                     XSync(display, false);
                 }
-                else if (got == type)
+                else if (got == type && (message == IntPtr.Zero || e[5] == message))
                     return true;
             }
             return false;
