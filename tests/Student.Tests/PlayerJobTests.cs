@@ -1,5 +1,7 @@
 using System;
+using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Threading;
 using Xunit;
@@ -12,7 +14,7 @@ using Xunit;
 public class PlayerJobTests
 {
     // Places in the player: the transport row, the file row, the bookmark row, the display.
-    const int Row = 175, FileRow = 197, Recap = 17, Play = 45, Stop = 73, Speak = 101, New = 17, Save = 73;
+    const int Row = 175, FileRow = 197, Recap = 17, Play = 45, Stop = 73, Speak = 101, New = 17, Save = 73, Marks = 141, BookmarkSet = 242, BookmarkClear = 268;
     const string Error = "Study Student:Error";
 
     [Fact]
@@ -40,6 +42,68 @@ public class PlayerJobTests
 
             desktop.Drop(Recording(seat, "dropped.wav", 4));
             Assert.True(Seat.Eventually(() => desktop.Shows("dropped.wav") && Length(desktop) == "00:04"), "drop " + Length(desktop));
+        }
+    }
+
+    [Fact]
+    public void RecorderSpeaksOverTheLessonSavesItAndStartsANewFile()
+    {
+        using (var seat = new Seat())
+        using (var desktop = new Desktop())
+        using (var student = seat.Start("/UI", "/LOG"))
+        {
+            Open(desktop, student, Recording(seat, "lesson.wav", 10));
+            Assert.True(Seat.Eventually(() => desktop.Shows("lesson.wav") && Length(desktop) == "00:10"));
+
+            // Speaking pauses the lesson at 00:01 and records the student's track there for 2 s.
+            desktop.ClickPlayer(Play, Row);
+            Assert.True(Seat.Eventually(() => desktop.Time == "00:01"), "play " + desktop.Time);
+            desktop.ClickPlayer(Speak, Row);
+            Thread.Sleep(2000);
+            desktop.ClickPlayer(Speak, Row);
+            desktop.ClickPlayer(Stop, Row);
+
+            // Save (the file menu has none in this edition) writes the lesson with the student's track as a WAV the player makes.
+            desktop.ClickPlayer(Save, FileRow);
+            desktop.Answer("Save As", "talk.wav");
+            string talk = Path.Combine(MyFiles(seat), "talk.wav");
+            Assert.True(Seat.Eventually(() => File.Exists(talk) && new FileInfo(talk).Length > 10 * 44100 * 2), "not saved");
+
+            Assert.Equal("RIFF", Encoding.ASCII.GetString(File.ReadAllBytes(talk), 0, 4));
+
+            // New empties the player (this edition does not ask to save first).
+            desktop.ClickPlayer(New, FileRow);
+            Assert.True(Seat.Eventually(() => desktop.Shows("New file") && Length(desktop) == "00:00"), "no new file " + Length(desktop));
+        }
+    }
+
+    [Fact]
+    public void ABookmarkIsSetJumpedToAndDeleted()
+    {
+        using (var seat = new Seat())
+        using (var desktop = new Desktop())
+        using (var student = seat.Start("/UI", "/LOG"))
+        {
+            Open(desktop, student, Recording(seat, "lesson.wav", 10));
+            Assert.True(Seat.Eventually(() => desktop.Shows("lesson.wav") && Length(desktop) == "00:10"));
+
+            // A bookmark at 00:02; a click on it in the list plays from there.
+            desktop.ClickPlayer(Play, Row);
+            Assert.True(Seat.Eventually(() => desktop.Time == "00:02"), "play " + desktop.Time);
+            desktop.ClickPlayer(BookmarkSet, Marks);
+            Assert.True(Seat.Eventually(() => desktop.Time == "00:04"), "on " + desktop.Time);
+            desktop.ClickPlayer(Stop, Row);
+            Assert.True(Seat.Eventually(() => desktop.Time == "00:00"), "stop " + desktop.Time);
+            desktop.Click(desktop.Player.X + 30, desktop.Player.Y + Marks + 6);
+            Assert.True(Seat.Eventually(() => desktop.Time == "00:02"), "jump " + desktop.Time);
+
+            // Deleted (selected, then cleared), the list has nothing to jump to.
+            desktop.ClickPlayer(BookmarkClear, Marks);
+            desktop.ClickPlayer(Stop, Row);
+            Assert.True(Seat.Eventually(() => desktop.Time == "00:00"), "stop " + desktop.Time);
+            desktop.Click(desktop.Player.X + 30, desktop.Player.Y + Marks + 6);
+            Thread.Sleep(1500);
+            Assert.Equal("00:00", desktop.Time);
         }
     }
 
@@ -100,5 +164,22 @@ public class PlayerJobTests
             w.Write(new byte[bytes]);
         }
         return file;
+    }
+}
+
+/// <summary>The pop-up windows of the player's jobs, which carry no title: found by their text.</summary>
+partial class Desktop
+{
+    /// <summary>Clicks a picture button (counted from the right) of the top window that shows that text.</summary>
+    public void ClickBesides(string text, int fromRight)
+    {
+        Assert(Seat.Eventually(() => Shows(text)), "no window " + text);
+        Thread.Sleep(500);
+        IntPtr top = Children(root).First(w => Windows(w, Point.Empty).Any(c => c.Item3 == text));
+        Attributes a = Get(top);
+        Rectangle button = Windows(top, new Point(a.X, a.Y)).Select(w => w.Item2)
+            .Where(r => r.Width == 1 && r.Height == 1).Distinct().OrderByDescending(r => r.X).ElementAt(fromRight);
+        Click(button.X, button.Y);
+        Thread.Sleep(300);
     }
 }
