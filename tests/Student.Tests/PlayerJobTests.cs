@@ -14,7 +14,7 @@ using Xunit;
 public class PlayerJobTests
 {
     // Places in the player: the transport row, the file row, the bookmark row, the display.
-    const int Row = 175, FileRow = 197, Recap = 17, Play = 45, Stop = 73, Speak = 101, New = 17, Save = 73, Marks = 141, BookmarkSet = 242, BookmarkClear = 268;
+    const int Row = 175, FileRow = 197, Recap = 17, Play = 45, Stop = 73, Speak = 101, New = 17, Save = 73, Marks = 141, BookmarkSet = 242, BookmarkClear = 268, Files = 220, Mode = 213;
     const string Error = "Study Student:Error";
 
     [Fact]
@@ -25,7 +25,7 @@ public class PlayerJobTests
         using (var student = seat.Start("/UI", "/LOG"))
         {
             Open(desktop, student, Recording(seat, "lesson.wav", 10));
-            Assert.True(Seat.Eventually(() => desktop.Shows("lesson.wav") && Length(desktop) == "00:10"));
+            Assert.True(Seat.Eventually(() => Holds(desktop, "lesson.wav", "00:10")));
 
             desktop.ClickPlayer(Play, Row);
             Assert.True(Seat.Eventually(() => desktop.Time == "00:02"));
@@ -41,7 +41,7 @@ public class PlayerJobTests
             Assert.True(Seat.Eventually(() => desktop.Time == "00:05"));
 
             desktop.Drop(Recording(seat, "dropped.wav", 4));
-            Assert.True(Seat.Eventually(() => desktop.Shows("dropped.wav") && Length(desktop) == "00:04"), "drop " + Length(desktop));
+            Assert.True(Seat.Eventually(() => Holds(desktop, "dropped.wav", "00:04")), "drop " + Length(desktop));
         }
     }
 
@@ -53,7 +53,7 @@ public class PlayerJobTests
         using (var student = seat.Start("/UI", "/LOG"))
         {
             Open(desktop, student, Recording(seat, "lesson.wav", 10));
-            Assert.True(Seat.Eventually(() => desktop.Shows("lesson.wav") && Length(desktop) == "00:10"));
+            Assert.True(Seat.Eventually(() => Holds(desktop, "lesson.wav", "00:10")));
 
             // Speaking pauses the lesson at 00:01 and records the student's track there for 2 s.
             desktop.ClickPlayer(Play, Row);
@@ -64,7 +64,7 @@ public class PlayerJobTests
             desktop.ClickPlayer(Stop, Row);
 
             // Save (the file menu has none in this edition) writes the lesson with the student's track as a WAV the player makes.
-            desktop.ClickPlayer(Save, FileRow);
+            desktop.ClickPlayerFor(Save, FileRow, "Save As");
             desktop.Answer("Save As", "talk.wav");
             string talk = Path.Combine(MyFiles(seat), "talk.wav");
             Assert.True(Seat.Eventually(() => File.Exists(talk) && new FileInfo(talk).Length > 10 * 44100 * 2), "not saved");
@@ -85,7 +85,7 @@ public class PlayerJobTests
         using (var student = seat.Start("/UI", "/LOG"))
         {
             Open(desktop, student, Recording(seat, "lesson.wav", 10));
-            Assert.True(Seat.Eventually(() => desktop.Shows("lesson.wav") && Length(desktop) == "00:10"));
+            Assert.True(Seat.Eventually(() => Holds(desktop, "lesson.wav", "00:10")));
 
             // A bookmark at 00:02; a click on it in the list plays from there.
             desktop.ClickPlayer(Play, Row);
@@ -108,6 +108,100 @@ public class PlayerJobTests
     }
 
     [Fact]
+    public void MyFilesListsTheFolderAndOpensAFileFromItButNotOneGoneSince()
+    {
+        using (var seat = new Seat())
+        using (var desktop = new Desktop())
+        using (var student = seat.Start("/UI", "/LOG"))
+        {
+            Recording(seat, "lesson.wav", 3);
+            string gone = Recording(seat, "gone.wav", 1);
+            student.Joined();
+            Assert.True(Seat.Eventually(() => desktop.Shows("Study Student") && desktop.Time != null), "no player");
+            desktop.Menu("File", 6);
+            // The list is sorted by name: gone.wav, lesson.wav (a click before it is filled finds none).
+            Assert.True(Until(() => desktop.DoubleClick(desktop.Player.X + 40, desktop.Player.Y + Files + 20),
+                () => desktop.Shows("lesson.wav") && Length(desktop) == "00:03"), "my files " + Length(desktop));
+
+            // A listed file deleted meanwhile is not there to open.
+            File.Delete(gone);
+            desktop.DoubleClick(desktop.Player.X + 40, desktop.Player.Y + Files + 6);
+            string message = desktop.MessageText(Error);
+            Assert.True(message.Contains("Error: file does not exist.") && message.Contains("gone.wav"), message);
+        }
+    }
+
+    [Fact]
+    public void ALessonsInstructionsOpenWithIt()
+    {
+        using (var seat = new Seat())
+        using (var desktop = new Desktop())
+        using (var student = seat.Start("/UI", "/LOG"))
+        {
+            // A lesson (the player's own transcript): its program track and its instructions, an
+            // RTF file that the student may close ("true").
+            string audio = Recording(seat, "audio.wav", 3);
+            File.WriteAllText(Path.Combine(MyFiles(seat), "lesson.mff"), "<Transcript Version=\"1\">"
+                + Annotation(1, 7, "", "audio.wav", File.ReadAllBytes(audio))
+                + Annotation(2, 6, "true", "task.rtf", Encoding.ASCII.GetBytes(@"{\rtf1\ansi Listen and repeat.}"))
+                + "</Transcript>");
+            File.Delete(audio);
+            Open(desktop, student, Path.Combine(MyFiles(seat), "lesson.mff"));
+            Assert.True(Seat.Eventually(() => Holds(desktop, "lesson.mff", "00:03")), "lesson " + Length(desktop));
+            string text = null;
+            desktop.Focus("Study Student - Instructions", 100, 100);
+            Assert.True(Seat.Eventually(() => (text = desktop.Copy()) != null && text.Contains("Listen and repeat.")), "instructions " + text);
+        }
+    }
+
+    /// <summary>Does it until the condition comes true within 5 s, at most 3 times.</summary>
+    static bool Until(Action act, Func<bool> condition)
+    {
+        for (int i = 0; i < 3; i++)
+        {
+            act();
+            for (var watch = System.Diagnostics.Stopwatch.StartNew(); watch.ElapsedMilliseconds < 5000; Thread.Sleep(200))
+                if (condition())
+                    return true;
+        }
+        return false;
+    }
+
+    /// <summary>An annotation of a transcript (NXmlParser): its type, data and embedded file.</summary>
+    static string Annotation(int id, int type, string data, string file, byte[] content) =>
+        "<Annotation Id=\"" + id + "\" GuiSlot=\"0\" Type=\"" + type + "\" State=\"0\" Track=\"0\" Start=\"0\" Period=\"0\" Seek=\"0\">"
+        + "<Data>" + data + "</Data><File Name=\"" + file + "\">" + Convert.ToBase64String(content) + "</File></Annotation>";
+
+    [Fact]
+    public void TheSubtitlesViewListsALessonsSubtitleAndPlaysFromIt()
+    {
+        using (var seat = new Seat())
+        using (var desktop = new Desktop())
+        using (var student = seat.Start("/UI", "/LOG"))
+        {
+            string audio = Recording(seat, "audio.wav", 30);
+            File.WriteAllText(Path.Combine(MyFiles(seat), "lesson.mff"), "<Transcript Version=\"1\">"
+                + Annotation(1, 7, "", "audio.wav", File.ReadAllBytes(audio))
+                + "<Annotation Id=\"2\" GuiSlot=\"0\" Type=\"5\" State=\"0\" Track=\"0\" Start=\"0\" Period=\"30000\" Seek=\"0\"><Subtitles>"
+                + "<Subtitle Start=\"25000\" End=\"27000\">Good morning</Subtitle></Subtitles></Annotation></Transcript>");
+            File.Delete(audio);
+            Open(desktop, student, Path.Combine(MyFiles(seat), "lesson.mff"));
+            Assert.True(Seat.Eventually(() => Holds(desktop, "lesson.mff", "00:30")), "lesson " + Length(desktop));
+
+            // The player's mode menu: audio graph, instructions, subtitles.
+            Rectangle menu = desktop.Popup(() => desktop.ClickPlayer(Mode, Row));
+            desktop.Click(menu.X + 30, menu.Y + 4 + 22 * 2 + 11);
+            Assert.True(Seat.Eventually(() => desktop.Shows("Subtitles")), "no subtitles");
+
+            // Its first row is the lesson's subtitle (at 00:25, under the column headers): Play plays from there.
+            Rectangle view = desktop.Where("Subtitles");
+            desktop.Click(view.X + 300, view.Y + 34);
+            desktop.Click("Play");
+            Assert.True(Seat.Eventually(() => desktop.Time == "00:26"), "subtitle " + desktop.Time);
+        }
+    }
+
+    [Fact]
     public void AFileThePlayerCannotPlayShowsItsError()
     {
         using (var seat = new Seat())
@@ -117,9 +211,7 @@ public class PlayerJobTests
             string notes = Path.Combine(MyFiles(seat), "notes.wav");
             File.WriteAllText(notes, "not a recording");
             Open(desktop, student, notes);
-            // The box comes from a timer, with no window manager to give it the keyboard.
-            desktop.Focus(Error, 10, 10);
-            string message = desktop.Message(Error);
+            string message = desktop.MessageText(Error);
             Assert.True(message.Contains("Error: file open.") && message.Contains("notes.wav") && message.Contains("Not a RIFF file"), message);
         }
     }
@@ -136,6 +228,9 @@ public class PlayerJobTests
         desktop.Menu("File", 1);
         desktop.Answer("Open", Path.GetFileName(file));
     }
+
+    /// <summary>Whether the player holds that file, of that length, and is done opening it (its wait pop-up, which takes the clicks, is gone).</summary>
+    static bool Holds(Desktop desktop, string file, string length) => desktop.Shows(file) && Length(desktop) == length && !desktop.Shows("Opening");
 
     static string Length(Desktop desktop) => desktop.TextAt(desktop.Player.X + 290, desktop.Player.Y);
 
@@ -180,6 +275,68 @@ partial class Desktop
         Rectangle button = Windows(top, new Point(a.X, a.Y)).Select(w => w.Item2)
             .Where(r => r.Width == 1 && r.Height == 1).Distinct().OrderByDescending(r => r.X).ElementAt(fromRight);
         Click(button.X, button.Y);
+        Thread.Sleep(300);
+    }
+
+    /// <summary>Clicks the player's control at x,y until that window shows (a click on a busy player can be lost).</summary>
+    public void ClickPlayerFor(int x, int y, string window)
+    {
+        for (int i = 0; i < 3 && !Shows(window); i++)
+        {
+            ClickPlayer(x, y);
+            Within(10000, () => Shows(window));
+        }
+    }
+
+    /// <summary>The text of the focused text box: selected from its start to its end (Ctrl+Home, Ctrl+Shift+End) and copied.</summary>
+    public string Copy()
+    {
+        Key("Home", true);
+        byte shift = XKeysymToKeycode(display, XStringToKeysym("Shift_L"));
+        XTestFakeKeyEvent(display, shift, true, UIntPtr.Zero);
+        Key("End", true);
+        XTestFakeKeyEvent(display, shift, false, UIntPtr.Zero);
+        XSync(display, false);
+        Key("c", true);
+        Thread.Sleep(500);
+        return Clipboard();
+    }
+
+    /// <summary>
+    /// The text of the message box of that caption (Ctrl+C), which Return then closes. The box
+    /// comes from a timer, with no window manager to give it the keyboard: it is given it.
+    /// </summary>
+    public string MessageText(string caption)
+    {
+        Focus(caption, 10, 10);
+        string text = null;
+        Seat.Eventually(() =>
+        {
+            Key("c", true);
+            Thread.Sleep(300);
+            return !string.IsNullOrEmpty(text = Clipboard());
+        });
+        Key("Return");
+        return text;
+    }
+
+    /// <summary>The pop-up window (a menu) that the action brings up: its place once it holds.</summary>
+    public Rectangle Popup(Action action)
+    {
+        IntPtr[] before = Children(root).Where(w => Get(w).MapState == 2).ToArray();
+        action();
+        IntPtr menu = IntPtr.Zero;
+        Assert(Seat.Eventually(() => (menu = Children(root).Except(before).FirstOrDefault(w => Get(w).MapState == 2)) != IntPtr.Zero), "no pop-up");
+        Thread.Sleep(500);
+        Attributes a = Get(menu);
+        return new Rectangle(a.X, a.Y, a.Width, a.Height);
+    }
+
+    /// <summary>Double-clicks a place of the screen.</summary>
+    public void DoubleClick(int x, int y)
+    {
+        Click(x, y, 1, 100);
+        Click(x, y, 1, 0);
         Thread.Sleep(300);
     }
 }

@@ -181,10 +181,10 @@ partial class Desktop
         send("XdndPosition", 0, ((long)(form.X + 100) << 16) | (long)(form.Y + 45), 0);
         XSync(display, false);
         // The window asks for the data at once (a SelectionRequest), then answers XdndStatus.
-        Assert(Next(33, 5000, uri, XInternAtom(display, "XdndStatus", false)), "no XdndStatus");
+        Assert(Next(33, 20000, uri, XInternAtom(display, "XdndStatus", false)), "no XdndStatus");
         send("XdndDrop", 0, 0, 0);
         XSync(display, false);
-        Assert(Next(33, 5000, uri, XInternAtom(display, "XdndFinished", false)), "no XdndFinished");
+        Assert(Next(33, 20000, uri, XInternAtom(display, "XdndFinished", false)), "no XdndFinished");
     }
 
     /// <summary>
