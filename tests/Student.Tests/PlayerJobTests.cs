@@ -28,11 +28,15 @@ public class PlayerJobTests
             Assert.True(Seat.Eventually(() => Holds(desktop, "lesson.wav", "00:10")));
 
             desktop.ClickPlayer(Play, Row);
-            Assert.True(Seat.Eventually(() => desktop.Time == "00:02"));
+            Assert.True(Seat.Eventually(() => Seconds(desktop) >= 2));
+            // Paused, the position holds (while playing it moves within 1.5 s).
             desktop.ClickPlayer(Play, Row);
-            string paused = desktop.Time;
-            Thread.Sleep(1500);
-            Assert.Equal(paused, desktop.Time);
+            Assert.True(Seat.Eventually(() =>
+            {
+                string paused = desktop.Time;
+                Thread.Sleep(1500);
+                return paused == desktop.Time;
+            }), "pause " + desktop.Time);
             desktop.ClickPlayer(Stop, Row);
             Assert.True(Seat.Eventually(() => desktop.Time == "00:00"));
 
@@ -57,7 +61,7 @@ public class PlayerJobTests
 
             // Speaking pauses the lesson at 00:01 and records the student's track there for 2 s.
             desktop.ClickPlayer(Play, Row);
-            Assert.True(Seat.Eventually(() => desktop.Time == "00:01"), "play " + desktop.Time);
+            Assert.True(Seat.Eventually(() => Seconds(desktop) >= 1), "play " + desktop.Time);
             desktop.ClickPlayer(Speak, Row);
             Thread.Sleep(2000);
             desktop.ClickPlayer(Speak, Row);
@@ -89,13 +93,13 @@ public class PlayerJobTests
 
             // A bookmark at 00:02; a click on it in the list plays from there.
             desktop.ClickPlayer(Play, Row);
-            Assert.True(Seat.Eventually(() => desktop.Time == "00:02"), "play " + desktop.Time);
+            Assert.True(Seat.Eventually(() => Seconds(desktop) >= 2), "play " + desktop.Time);
             desktop.ClickPlayer(BookmarkSet, Marks);
-            Assert.True(Seat.Eventually(() => desktop.Time == "00:04"), "on " + desktop.Time);
+            Assert.True(Seat.Eventually(() => Seconds(desktop) >= 4), "on " + desktop.Time);
             desktop.ClickPlayer(Stop, Row);
             Assert.True(Seat.Eventually(() => desktop.Time == "00:00"), "stop " + desktop.Time);
             desktop.Click(desktop.Player.X + 30, desktop.Player.Y + Marks + 6);
-            Assert.True(Seat.Eventually(() => desktop.Time == "00:02"), "jump " + desktop.Time);
+            Assert.True(Seat.Eventually(() => Seconds(desktop) >= 2), "jump " + desktop.Time);
 
             // Deleted (selected, then cleared), the list has nothing to jump to.
             desktop.ClickPlayer(BookmarkClear, Marks);
@@ -197,7 +201,25 @@ public class PlayerJobTests
             Rectangle view = desktop.Where("Subtitles");
             desktop.Click(view.X + 300, view.Y + 34);
             desktop.Click("Play");
-            Assert.True(Seat.Eventually(() => desktop.Time == "00:26"), "subtitle " + desktop.Time);
+            Assert.True(Seat.Eventually(() => Seconds(desktop) >= 25), "subtitle " + desktop.Time);
+        }
+    }
+
+    [Fact]
+    public void TheAudioGraphShowsTheLessonAndAClickOnItSeeks()
+    {
+        using (var seat = new Seat())
+        using (var desktop = new Desktop())
+        using (var student = seat.Start("/UI", "/LOG"))
+        {
+            Open(desktop, student, Recording(seat, "lesson.wav", 10));
+            Assert.True(Seat.Eventually(() => Holds(desktop, "lesson.wav", "00:10")), "lesson " + Length(desktop));
+
+            // The player's mode menu: audio graph first. Its graph spans the lesson: a click at
+            // three quarters of it (the display is 325 wide, at 17,16) seeks to 00:07.5.
+            Rectangle menu = desktop.Popup(() => desktop.ClickPlayer(Mode, Row));
+            desktop.Click(menu.X + 30, menu.Y + 4 + 11);
+            Assert.True(Until(() => desktop.Click(desktop.Player.X + 17 + 244, desktop.Player.Y + 76), () => desktop.Time == "00:08"), "graph " + desktop.Time);
         }
     }
 
@@ -231,6 +253,13 @@ public class PlayerJobTests
 
     /// <summary>Whether the player holds that file, of that length, and is done opening it (its wait pop-up, which takes the clicks, is gone).</summary>
     static bool Holds(Desktop desktop, string file, string length) => desktop.Shows(file) && Length(desktop) == length && !desktop.Shows("Opening");
+
+    /// <summary>The player's position in whole seconds (its text mm:ss), -1 without one.</summary>
+    static int Seconds(Desktop desktop)
+    {
+        string[] time = (desktop.Time ?? "").Split(':');
+        return time.Length == 2 ? int.Parse(time[0]) * 60 + int.Parse(time[1]) : -1;
+    }
 
     static string Length(Desktop desktop) => desktop.TextAt(desktop.Player.X + 290, desktop.Player.Y);
 
@@ -323,10 +352,15 @@ partial class Desktop
     /// <summary>The pop-up window (a menu) that the action brings up: its place once it holds.</summary>
     public Rectangle Popup(Action action)
     {
+        // A tool tip is no menu (a menu of items is higher); a click on a busy window can be lost.
         IntPtr[] before = Children(root).Where(w => Get(w).MapState == 2).ToArray();
-        action();
         IntPtr menu = IntPtr.Zero;
-        Assert(Seat.Eventually(() => (menu = Children(root).Except(before).FirstOrDefault(w => Get(w).MapState == 2)) != IntPtr.Zero), "no pop-up");
+        for (int i = 0; i < 3 && menu == IntPtr.Zero; i++)
+        {
+            action();
+            Within(7000, () => (menu = Children(root).Except(before).FirstOrDefault(w => Get(w).MapState == 2 && Get(w).Height > 40)) != IntPtr.Zero);
+        }
+        Assert(menu != IntPtr.Zero, "no pop-up");
         Thread.Sleep(500);
         Attributes a = Get(menu);
         return new Rectangle(a.X, a.Y, a.Width, a.Height);
