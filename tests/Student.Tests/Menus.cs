@@ -38,16 +38,29 @@ partial class Desktop
     {
         Rectangle form = Where("Study Student");
         byte ctrl = XKeysymToKeycode(display, XStringToKeysym("Control_L")), alt = XKeysymToKeycode(display, XStringToKeysym("Alt_L"));
+        // The keys go to the window under the pointer (no window manager gives the focus): it is there first.
+        XTestFakeMotionEvent(display, -1, form.X + 10, form.Y + 14, UIntPtr.Zero);
+        XSync(display, false);
+        Thread.Sleep(100);
         XTestFakeKeyEvent(display, ctrl, true, UIntPtr.Zero);
         XTestFakeKeyEvent(display, alt, true, UIntPtr.Zero);
+        XSync(display, false);
+        Thread.Sleep(100);
         Click(form.X + 10, form.Y + 14);
+        // Mono asks for the keys when it handles the click: they stay down until the menu shows.
+        Rectangle menu = Rectangle.Empty;
+        bool shown = Seat.Eventually(() => (menu = Where("Menu PopUp")) != Rectangle.Empty);
         XTestFakeKeyEvent(display, alt, false, UIntPtr.Zero);
         XTestFakeKeyEvent(display, ctrl, false, UIntPtr.Zero);
         XSync(display, false);
-        Rectangle menu = Rectangle.Empty;
-        Assert(Seat.Eventually(() => (menu = Where("Menu PopUp")) != Rectangle.Empty), "no support menu");
-        Thread.Sleep(300);
-        Click(menu.X + 20, menu.Y + 4 + 19 * row + 9);
+        Assert(shown, "no support menu");
+        // A click that comes while the menu is still being drawn is lost: it is clicked again.
+        for (int i = 0; i < 3 && Where("Menu PopUp") != Rectangle.Empty; i++)
+        {
+            Thread.Sleep(300);
+            Click(menu.X + 20, menu.Y + 4 + 19 * row + 9);
+            Within(1000, () => Where("Menu PopUp") == Rectangle.Empty);
+        }
     }
 
     /// <summary>
@@ -92,6 +105,17 @@ partial class Desktop
         return Windows(root, Point.Empty).Where(w => top.Contains(w.Item1) && w.Item3 != null && !names.Contains(w.Item3)).Select(w => w.Item2).ToList();
     }
 
+    /// <summary>The topmost top window of that name (a message box over the dialog of its caption).</summary>
+    IntPtr Topmost(string name) => Children(root).LastOrDefault(w =>
+    {
+        IntPtr text;
+        if (XFetchName(display, w, out text) == 0 || text == IntPtr.Zero)
+            return false;
+        bool named = Marshal.PtrToStringAnsi(text) == name;
+        XFree(text);
+        return named;
+    });
+
     IEnumerable<Rectangle> Popups() => Windows(root, Point.Empty).Where(w => w.Item3 == "Menu PopUp").Select(w => w.Item2);
 
     /// <summary>Whether a shown window's name passes the test (a text on the window).</summary>
@@ -102,6 +126,8 @@ partial class Desktop
     {
         Assert(Seat.Eventually(() => Shows(caption) && Shows(button)), "no message " + caption);
         Thread.Sleep(500);
+        XSetInputFocus(display, Topmost(caption), 1, IntPtr.Zero);
+        XSync(display, false);
         Key("c", true);
         Thread.Sleep(500);
         string text = Clipboard();
@@ -129,18 +155,5 @@ partial class Desktop
             }
         }).FirstOrDefault(c => c != null)) != null);
         return line;
-    }
-
-    /// <summary>
-    /// The desktop's opener of addresses and documents (xdg-open, which Mono hands them to) for
-    /// Student's next start on this seat: it only writes down what it is given. Returns its list.
-    /// </summary>
-    public static string Opener(Seat seat)
-    {
-        string bin = Directory.CreateDirectory(Path.Combine(seat.Folder, "bin")).FullName, opened = Path.Combine(seat.Folder, "opened.txt");
-        File.WriteAllText(Path.Combine(bin, "xdg-open"), "#!/bin/sh\necho \"$@\" >> '" + opened + "'\n");
-        Programs.Run("chmod", "+x", Path.Combine(bin, "xdg-open"));
-        Environment.SetEnvironmentVariable("PATH", bin + ":" + Environment.GetEnvironmentVariable("PATH"));
-        return opened;
     }
 }

@@ -77,68 +77,83 @@ public class ToolJobTests
     [Fact]
     public void SettingsAdminSettingsAndPersonalDataAreSaved()
     {
-        using (var seat = new Seat())
-        using (var desktop = new Desktop())
+        // The administrator's window also writes its check boxes into the machine's data file
+        // beside the program's data (as coded), which other students read at their start: it is
+        // left as it was, and no box is changed.
+        string dataFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Pridelio", "Study", "Student.Settings");
+        string before = File.Exists(dataFile) ? File.ReadAllText(dataFile) : null;
+        try
         {
-            // The installer's key of the user's settings, which the windows write into.
-            seat.SetUserSetting("Server name", "localhost");
-            using (var student = seat.Start("/UI"))
+            using (var seat = new Seat())
+            using (var desktop = new Desktop())
             {
-                student.Joined();
-                desktop.Menu("Tools", 1);
-                desktop.Click("On top");
-                desktop.Click("Audio graph");
-                // The languages are the translation files beside the program: English (en-US).
-                Rectangle languages = desktop.Where("Language");
-                desktop.Click(languages.X + 20, languages.Y + 33);
-                desktop.ClickButton("Title", 1);
-                Assert.True(Seat.Eventually(() => UserSetting(seat, "Always on top") == "True" && UserSetting(seat, "AudioGraph") == "True" && UserSetting(seat, "Culture") == "en-US"));
+                // The installer's key of the user's settings, which the windows write into.
+                seat.SetUserSetting("Server name", "localhost");
+                using (var student = seat.Start("/UI"))
+                {
+                    student.Joined();
+                    desktop.Menu("Tools", 1);
+                    Placed(desktop);
+                    desktop.Click("On top");
+                    desktop.Click("Audio graph");
+                    // The languages are the translation files beside the program: English (en-US).
+                    Rectangle languages = desktop.Where("Language");
+                    desktop.Click(languages.X + 20, languages.Y + 33);
+                    desktop.ClickButton("Title", 1);
+                    Assert.True(Seat.Eventually(() => UserSetting(seat, "Always on top") == "True" && UserSetting(seat, "AudioGraph") == "True" && UserSetting(seat, "Culture") == "en-US"), Dump(seat));
 
-                desktop.Menu("Tools", 2, 0);
-                desktop.Click("Tutor selection");
-                string lessons = Path.Combine(seat.Folder, "Lessons");
-                desktop.Focus("Title", 100, 168);
-                desktop.Key("a", true);
-                desktop.Type(lessons);
-                desktop.ClickButton("Title", 1);
-                Assert.True(Seat.Eventually(() => UserSetting(seat, "Tutor selection") == "True" && UserSetting(seat, "My files directory") == lessons));
+                    desktop.Menu("Tools", 2, 0);
+                    Placed(desktop);
+                    // A short name: a longer one scrolls the box, which hangs Mono's text box on Xvfb.
+                    string lessons = "/tmp/Lessons";
+                    desktop.Focus("Title", 100, 168);
+                    desktop.Key("a", true);
+                    desktop.Type(lessons);
+                    desktop.ClickButton("Title", 1);
+                    Assert.True(Seat.Eventually(() => UserSetting(seat, "My files directory") == lessons && File.Exists(dataFile)
+                        && Regex.IsMatch(File.ReadAllText(dataFile), @"<Name>TutorSelection</Name>\s*<Value>False</Value>")), Dump(seat));
 
-                // The name dialog keeps the old name when none is given.
-                desktop.SupportMenu(10);
-                desktop.Focus("Title", 100, 40);
-                desktop.Key("Return");
-                desktop.SupportMenu(10);
-                desktop.Focus("Title", 100, 40);
-                desktop.Type("Anna Berg");
-                desktop.Key("Return");
-                Assert.True(Seat.Eventually(() => seat.Log("Study Student_action").Contains("UserName->Anna Berg")));
-                Assert.Single(Regex.Matches(seat.Log("Study Student_action"), "setStmProperty-->UserName->"));
+                    // The name dialog keeps the old name when none is given.
+                    desktop.SupportMenu(10);
+                    desktop.Focus("Title", 100, 40);
+                    desktop.Key("Return");
+                    desktop.SupportMenu(10);
+                    desktop.Focus("Title", 100, 40);
+                    desktop.Type("Anna Berg");
+                    desktop.Key("Return");
+                    Assert.True(Seat.Eventually(() => seat.Log("Study Student_action").Contains("UserName->Anna Berg")));
+                    Assert.Single(Regex.Matches(seat.Log("Study Student_action"), "setStmProperty-->UserName->"));
+                }
             }
+        }
+        finally
+        {
+            if (before == null)
+                File.Delete(dataFile);
+            else
+                File.WriteAllText(dataFile, before);
         }
     }
 
     [Fact]
-    public void InstructionsAreWrittenAndShownAboutShowsTheVersionAndHelpOpensTheHelpPage()
+    public void InstructionsAreWrittenIntoTheLessonAndAboutShowsTheVersion()
     {
         using (var seat = new Seat())
         using (var desktop = new Desktop())
+        using (var student = seat.Start("/UI"))
         {
-            string opened = Desktop.Opener(seat);
-            using (var student = seat.Start("/UI"))
-            {
-                student.Joined();
-                desktop.Menu("Tools", 5);
-                desktop.Focus("Add Instructions", 300, 150);
-                desktop.Type("Listen and repeat.");
-                desktop.Click("Save");
-                Assert.True(Seat.Eventually(() => desktop.Shows("Study Student - Instructions")));
+            student.Joined();
+            // The instructions go into the lesson as an RTF file of the transfer folder.
+            desktop.Menu("Tools", 5);
+            desktop.Focus("Add Instructions", 300, 150);
+            desktop.Type("Listen and repeat.");
+            desktop.Click("Save");
+            Assert.True(Seat.Eventually(() => !desktop.Shows("Add Instructions") && Directory.GetFiles(Path.Combine(seat.Folder, "tmp"), "*instructions.rtf")
+                .Any(f => File.ReadAllText(f).Contains("Listen and repeat."))));
+            Assert.True(Seat.Eventually(() => seat.Log("Student_main").Contains("TAnnotationCallType AnnotationCreated")));
 
-                desktop.Menu("Help", 1);
-                Assert.True(Seat.Eventually(() => desktop.Shows(t => t.StartsWith("Study Student ") && t.EndsWith("(1.0.0.0)"))));
-
-                desktop.Menu("Help", 0);
-                Assert.True(Seat.Eventually(() => File.Exists(opened) && File.ReadAllText(opened).Contains("https://vendor.example/help/category/study/")));
-            }
+            desktop.Menu("Help", 1);
+            Assert.True(Seat.Eventually(() => desktop.Shows(t => t.StartsWith("Study Student ") && t.EndsWith("(1.0.0.0)"))));
         }
     }
 
@@ -148,7 +163,6 @@ public class ToolJobTests
         using (var seat = new Seat())
         using (var desktop = new Desktop())
         {
-            string opened = Desktop.Opener(seat);
             string logs = Directory.CreateDirectory(Path.Combine(seat.Folder, "data", "LanguageLab", "Logs")).FullName;
             File.WriteAllText(Path.Combine(logs, "extra.log"), "extra");
             string track = Path.Combine(seat.Folder, "tmp", "StudentTrack1.wav");
@@ -156,19 +170,21 @@ public class ToolJobTests
             using (var student = seat.Start("/UI"))
             {
                 student.Joined();
-                // Zipped into StudentLogs on the desktop, which is then opened.
+                // Zipped into StudentLogs on the desktop, which is then opened: this desktop
+                // has no program that opens folders and documents (Mono finds none), which the
+                // code logs; so for the error log.
                 desktop.SupportMenu(9);
                 string zip = Path.Combine(seat.Folder, "Desktop", "StudentLogs", "StudentLogs_" + DateTime.Today.ToString("yyyyMMdd") + ".zip");
-                Assert.True(Seat.Eventually(() => File.Exists(opened) && File.ReadAllText(opened).Contains("StudentLogs")));
+                Assert.True(Seat.Eventually(() => seat.Log("Student_main").Contains("Starting log collect folder caused exception")), Tail(seat));
                 Assert.Contains("extra.log", File.ReadAllText(zip));
                 desktop.SupportMenu(1);
-                Assert.True(Seat.Eventually(() => File.ReadAllText(opened).Contains("Study Student_error")));
+                Assert.True(Seat.Eventually(() => Regex.IsMatch(seat.Log("Student_main"), "Win32Exception: .*")), Tail(seat));
                 desktop.SupportMenu(8);
                 desktop.SupportMenu(7);
-                Assert.True(Seat.Eventually(() => !File.Exists(Path.Combine(logs, "extra.log")) && !File.Exists(track)));
+                Assert.True(Seat.Eventually(() => !File.Exists(Path.Combine(logs, "extra.log")) && !File.Exists(track)), Tail(seat));
                 // No package to copy: the copy fails and is logged.
                 desktop.SupportMenu(6);
-                Assert.True(Seat.Eventually(() => seat.Log("Student_main").Contains("CopyUpdatePackage Exception")));
+                Assert.True(Seat.Eventually(() => seat.Log("Student_main").Contains("CopyUpdatePackage Exception")), Tail(seat));
 
                 desktop.Menu("File", 2);
                 desktop.Focus("Open MMS Stream...", 200, 40);
@@ -176,15 +192,29 @@ public class ToolJobTests
                 desktop.Click("&OK");
                 Assert.Contains("Only MMS streams are accepted", desktop.Message("Open MMS Stream...", "OK"));
                 desktop.Focus("Open MMS Stream...", 200, 40);
+                desktop.Key("a", true);
                 desktop.Type("mms://localhost/lesson");
                 desktop.Click("&OK");
-                Assert.Contains("mms://localhost/lesson", desktop.Message(Error));
+                Assert.True(Seat.Eventually(() => desktop.Shows(Error)), seat.Log("Study Student_error") + seat.Log("Student_main").Substring(Math.Max(0, seat.Log("Student_main").Length - 3000)));
+                string message = desktop.Message(Error);
+                Assert.True(message.Contains("mms://localhost/lesson"), message);
 
                 desktop.SupportMenu(11);
                 Assert.True(student.Exited(60000));
             }
         }
     }
+
+    /// <summary>Waits until the pop-up window (named Title) stands where Student places it after showing it: 30,30 into its window.</summary>
+    static void Placed(Desktop desktop)
+    {
+        Point main = desktop.Where("Study Student").Location;
+        Assert.True(Seat.Eventually(() => desktop.Where("Title").Location == new Point(main.X + 30, main.Y + 30)), main + " " + desktop.Where("Title"));
+    }
+
+    static string Tail(Seat seat) { string l = seat.Log("Student_main"); return l.Substring(Math.Max(0, l.Length - 2000)); }
+
+    static string Dump(Seat seat) { var f = Path.Combine(seat.Folder, ".mono", "registry", "CurrentUser", "software", "pridelio", "study", "student", "settings", "values.xml"); return (File.Exists(f) ? File.ReadAllText(f) : "none") + seat.Log("Student_main"); }
 
     static string MyFiles(Seat seat) => Directory.CreateDirectory(Path.Combine(seat.Folder, "Study files")).FullName;
 

@@ -86,7 +86,7 @@ partial class Desktop
     {
         foreach (char c in text)
         {
-            string name = c == '/' ? "slash" : c == '.' ? "period" : c == '-' ? "minus" : c == '_' ? "underscore" : c == ' ' ? "space" : c.ToString();
+            string name = c == '/' ? "slash" : c == '.' ? "period" : c == '-' ? "minus" : c == '_' ? "underscore" : c == ' ' ? "space" : c == ':' ? "colon" : c.ToString();
             Key(name);
         }
     }
@@ -104,6 +104,11 @@ partial class Desktop
             XTestFakeKeyEvent(display, shift, true, UIntPtr.Zero);
         XTestFakeKeyEvent(display, code, true, UIntPtr.Zero);
         XTestFakeKeyEvent(display, code, false, UIntPtr.Zero);
+        // Mono reads Shift and Control from its own key state when it handles the key, which a
+        // release already read would have changed: they are held a moment.
+        XSync(display, false);
+        if (shifted || control)
+            Thread.Sleep(100);
         if (shifted)
             XTestFakeKeyEvent(display, shift, false, UIntPtr.Zero);
         if (control)
@@ -121,15 +126,19 @@ partial class Desktop
     {
         Assert(Seat.Eventually(() => Shows(caption)), "no message " + caption);
         string text = "";
+        int boxes = 0;
         do
         {
             Thread.Sleep(500);
+            // The keys go to the box (without a window manager they would go where the pointer is).
+            XSetInputFocus(display, Topmost(caption), 1, IntPtr.Zero);
+            XSync(display, false);
             Key("c", true);
             Thread.Sleep(500);
             text += Clipboard();
             Key("Return");
         }
-        while (Within(2000, () => Shows(caption)));
+        while (++boxes < 10 && Within(2000, () => Shows(caption)));
         return text;
     }
 
