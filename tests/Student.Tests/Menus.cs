@@ -38,21 +38,26 @@ partial class Desktop
     {
         Rectangle form = Where("Study Student");
         byte ctrl = XKeysymToKeycode(display, XStringToKeysym("Control_L")), alt = XKeysymToKeycode(display, XStringToKeysym("Alt_L"));
-        // The keys go to the window under the pointer (no window manager gives the focus): it is there first.
-        XTestFakeMotionEvent(display, -1, form.X + 10, form.Y + 14, UIntPtr.Zero);
-        XSync(display, false);
-        Thread.Sleep(100);
-        XTestFakeKeyEvent(display, ctrl, true, UIntPtr.Zero);
-        XTestFakeKeyEvent(display, alt, true, UIntPtr.Zero);
-        XSync(display, false);
-        Thread.Sleep(100);
-        Click(form.X + 10, form.Y + 14);
-        // Mono asks for the keys when it handles the click: they stay down until the menu shows.
+        // The keys go to the window under the pointer (no window manager gives the focus): it is
+        // there first. Mono asks for the keys when it handles the click: they stay down until the
+        // menu shows. A click lost while Student is busy is given again.
         Rectangle menu = Rectangle.Empty;
-        bool shown = Seat.Eventually(() => (menu = Where("Menu PopUp")) != Rectangle.Empty);
-        XTestFakeKeyEvent(display, alt, false, UIntPtr.Zero);
-        XTestFakeKeyEvent(display, ctrl, false, UIntPtr.Zero);
-        XSync(display, false);
+        bool shown = false;
+        for (int i = 0; i < 3 && !shown; i++)
+        {
+            XTestFakeMotionEvent(display, -1, form.X + 10, form.Y + 14, UIntPtr.Zero);
+            XSync(display, false);
+            Thread.Sleep(100);
+            XTestFakeKeyEvent(display, ctrl, true, UIntPtr.Zero);
+            XTestFakeKeyEvent(display, alt, true, UIntPtr.Zero);
+            XSync(display, false);
+            Thread.Sleep(100);
+            Click(form.X + 10, form.Y + 14);
+            shown = Within(7000, () => (menu = Where("Menu PopUp")) != Rectangle.Empty);
+            XTestFakeKeyEvent(display, alt, false, UIntPtr.Zero);
+            XTestFakeKeyEvent(display, ctrl, false, UIntPtr.Zero);
+            XSync(display, false);
+        }
         Assert(shown, "no support menu");
         // A click that comes while the menu is still being drawn is lost: it is clicked again.
         for (int i = 0; i < 3 && Where("Menu PopUp") != Rectangle.Empty; i++)

@@ -7,8 +7,8 @@ using Xunit;
 
 /// <summary>
 /// Student's own jobs from its window (./start.sh Student /UI): text to speech, the programs it
-/// starts, its settings windows, instructions, about and help, the support menu and its logs, an
-/// MMS address; each with a mistake its code checks for. Menu rows count the items Student shows
+/// starts, its settings windows, instructions, about, the support menu and its logs, an MMS
+/// address; each with a mistake its code checks for. Menu rows count the items Student shows
 /// here: Tools: Audio wizard, Settings, Administration, Sound set, Subtitles, Instructions, Tts,
 /// Ripping tool; the support menu: [Logging], the error log, Force reconnect, Force application
 /// crash, Test-English culture, Test menu, Copy and run update package, Remove temporary files,
@@ -100,7 +100,7 @@ public class ToolJobTests
                     Rectangle languages = desktop.Where("Language");
                     desktop.Click(languages.X + 20, languages.Y + 33);
                     desktop.ClickButton("Title", 1);
-                    Assert.True(Seat.Eventually(() => UserSetting(seat, "Always on top") == "True" && UserSetting(seat, "AudioGraph") == "True" && UserSetting(seat, "Culture") == "en-US"), Dump(seat));
+                    Assert.True(Seat.Eventually(() => UserSetting(seat, "Always on top") == "True" && UserSetting(seat, "AudioGraph") == "True" && UserSetting(seat, "Culture") == "en-US"));
 
                     desktop.Menu("Tools", 2, 0);
                     Placed(desktop);
@@ -111,7 +111,7 @@ public class ToolJobTests
                     desktop.Type(lessons);
                     desktop.ClickButton("Title", 1);
                     Assert.True(Seat.Eventually(() => UserSetting(seat, "My files directory") == lessons && File.Exists(dataFile)
-                        && Regex.IsMatch(File.ReadAllText(dataFile), @"<Name>TutorSelection</Name>\s*<Value>False</Value>")), Dump(seat));
+                        && Regex.IsMatch(File.ReadAllText(dataFile), @"<Name>TutorSelection</Name>\s*<Value>False</Value>")));
 
                     // The name dialog keeps the old name when none is given.
                     desktop.SupportMenu(10);
@@ -158,7 +158,7 @@ public class ToolJobTests
     }
 
     [Fact]
-    public void SupportMenuZipsRemovesAndOpensLogsAndAnMmsAddressMustBeOne()
+    public void SupportMenuZipsRemovesAndOpensLogsCopiesNoPackageAndExits()
     {
         using (var seat = new Seat())
         using (var desktop = new Desktop())
@@ -175,29 +175,16 @@ public class ToolJobTests
                 // code logs; so for the error log.
                 desktop.SupportMenu(9);
                 string zip = Path.Combine(seat.Folder, "Desktop", "StudentLogs", "StudentLogs_" + DateTime.Today.ToString("yyyyMMdd") + ".zip");
-                Assert.True(Seat.Eventually(() => seat.Log("Student_main").Contains("Starting log collect folder caused exception")), Tail(seat));
+                Assert.True(Seat.Eventually(() => seat.Log("Student_main").Contains("Starting log collect folder caused exception")));
                 Assert.Contains("extra.log", File.ReadAllText(zip));
                 desktop.SupportMenu(1);
-                Assert.True(Seat.Eventually(() => Regex.IsMatch(seat.Log("Student_main"), "Win32Exception: .*")), Tail(seat));
+                Assert.True(Seat.Eventually(() => Regex.IsMatch(seat.Log("Student_main"), "Win32Exception: .*")));
                 desktop.SupportMenu(8);
                 desktop.SupportMenu(7);
-                Assert.True(Seat.Eventually(() => !File.Exists(Path.Combine(logs, "extra.log")) && !File.Exists(track)), Tail(seat));
+                Assert.True(Seat.Eventually(() => !File.Exists(Path.Combine(logs, "extra.log")) && !File.Exists(track)));
                 // No package to copy: the copy fails and is logged.
                 desktop.SupportMenu(6);
-                Assert.True(Seat.Eventually(() => seat.Log("Student_main").Contains("CopyUpdatePackage Exception")), Tail(seat));
-
-                desktop.Menu("File", 2);
-                desktop.Focus("Open MMS Stream...", 200, 40);
-                desktop.Type("http://localhost/lesson");
-                desktop.Click("&OK");
-                Assert.Contains("Only MMS streams are accepted", desktop.Message("Open MMS Stream...", "OK"));
-                desktop.Focus("Open MMS Stream...", 200, 40);
-                desktop.Key("a", true);
-                desktop.Type("mms://localhost/lesson");
-                desktop.Click("&OK");
-                Assert.True(Seat.Eventually(() => desktop.Shows(Error)), seat.Log("Study Student_error") + seat.Log("Student_main").Substring(Math.Max(0, seat.Log("Student_main").Length - 3000)));
-                string message = desktop.Message(Error);
-                Assert.True(message.Contains("mms://localhost/lesson"), message);
+                Assert.True(Seat.Eventually(() => seat.Log("Student_main").Contains("CopyUpdatePackage Exception")));
 
                 desktop.SupportMenu(11);
                 Assert.True(student.Exited(60000));
@@ -205,16 +192,35 @@ public class ToolJobTests
         }
     }
 
+    [Fact]
+    public void AStreamAddressMustBeAnMmsOne()
+    {
+        using (var seat = new Seat())
+        using (var desktop = new Desktop())
+        using (var student = seat.Start("/UI"))
+        {
+            student.Joined();
+            desktop.Menu("File", 2);
+            desktop.Focus("Open MMS Stream...", 200, 40);
+            desktop.Type("http://localhost/lesson");
+            desktop.Click("&OK");
+            Assert.Contains("Only MMS streams are accepted", desktop.Message("Open MMS Stream...", "OK"));
+            desktop.Focus("Open MMS Stream...", 200, 40);
+            desktop.Key("a", true);
+            desktop.Type("mms://localhost/lesson");
+            desktop.Click("&OK");
+            // An MMS address goes to the player, which here has no stream to open.
+            string message = desktop.Message(Error);
+            Assert.True(message.Contains("Error: file open."), message);
+        }
+    }
+
     /// <summary>Waits until the pop-up window (named Title) stands where Student places it after showing it: 30,30 into its window.</summary>
     static void Placed(Desktop desktop)
     {
         Point main = desktop.Where("Study Student").Location;
-        Assert.True(Seat.Eventually(() => desktop.Where("Title").Location == new Point(main.X + 30, main.Y + 30)), main + " " + desktop.Where("Title"));
+        Assert.True(Seat.Eventually(() => desktop.Where("Title").Location == new Point(main.X + 30, main.Y + 30)));
     }
-
-    static string Tail(Seat seat) { string l = seat.Log("Student_main"); return l.Substring(Math.Max(0, l.Length - 2000)); }
-
-    static string Dump(Seat seat) { var f = Path.Combine(seat.Folder, ".mono", "registry", "CurrentUser", "software", "pridelio", "study", "student", "settings", "values.xml"); return (File.Exists(f) ? File.ReadAllText(f) : "none") + seat.Log("Student_main"); }
 
     static string MyFiles(Seat seat) => Directory.CreateDirectory(Path.Combine(seat.Folder, "Study files")).FullName;
 
