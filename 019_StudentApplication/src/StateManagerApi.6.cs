@@ -233,6 +233,9 @@ namespace StudentApplication
 		public void ChangeContext(string newContext)
 		{
 			Log.LogInformation(logIdPrefix + "_action", "  StateManagerApi ChangeContext " + newContext);
+			// A change of its own: the tutor and the classroom it leaves on the way send it to no
+			// corridor; the change ends when it sees itself in the new classroom.
+			ClassroomChange = true;
 			classRoom = newContext;
 			logout(LogOffType.ClassroomChange);
 		}

@@ -7,6 +7,8 @@
 // (003) run as the tutor application's do; the end of each file it sends is printed ("file sent
 // <name> <status> <error>"). Commands, one a line:
 //   set <path> <value>        set a property of the tutor, visible to all
+//   move <id> <classroom> <product id>  tell the user to change to that classroom (Student's
+//                             CLASSROOMCHANGE custom message), under that product's licence
 //   watch <path>              print the changes of that property of any user ('*' matches a name)
 //   send <id>|classroom <text> send a text to a user or to the classroom
 //   session <name>            create a session
@@ -206,6 +208,19 @@ namespace Tutor
 				pBag.Inherit = true;
 				pBag.VisibleToAll = true;
 				s_pStateManager.CommonOperations.SetState(pClassRoom, me, pBag);
+				break;
+			}
+			case "move":
+			{
+				// The tutor's custom message as Student (019) reads it: its type, the classroom,
+				// the product and its modules.
+				string[] pArgs = a_pWords[2].Split(' ');
+				GUICustomMessage.Message pMessage = new GUICustomMessage.Message();
+				pMessage.Type = GUICustomMessage.MessageTypes.CLASSROOMCHANGE;
+				pMessage.Data["ClassroomName"] = pArgs[0];
+				pMessage.Data["product_id"] = int.Parse(pArgs[1]);
+				pMessage.Data["moduleinfo"] = 0;
+				s_pStateManager.CommonOperations.SendObject(pClassRoom, User(pClassRoom, a_pWords[1]), pMessage);
 				break;
 			}
 			case "watch":
