@@ -234,7 +234,10 @@ namespace StudentApplication
 		{
 			Log.LogInformation(logIdPrefix + "_action", "  StateManagerApi ChangeContext " + newContext);
 			// A change of its own: the tutor and the classroom it leaves on the way send it to no
-			// corridor; the change ends when it sees itself in the new classroom.
+			// corridor; the change ends when it sees itself in the new classroom. A second call on
+			// the way there has nothing more to do.
+			if (ClassroomChange && newContext == classRoom)
+				return;
 			ClassroomChange = true;
 			classRoom = newContext;
 			logout(LogOffType.ClassroomChange);

@@ -50,7 +50,12 @@ public class ClassroomMoveTests
                 {
                     tutor.WaitFor("user " + id + " present");
                     room.WaitFor("joined Room1");
+                    // A product of no classroom licence (0) is refused; the seat then taken clears the error.
+                    tutor.Type("watch LicenseError");
+                    tutor.Type("move " + id + " Room1 0");
+                    Assert.Contains("(added)", tutor.WaitFor("LicenseError"));
                     tutor.Type("move " + id + " Room1 " + Study1200);
+                    Assert.Contains("(removed)", tutor.WaitFor("LicenseError"));
                     room.WaitFor("user " + id + " joined");
                     Assert.Contains("Total free: 29", Seats(seat));
                     room.Type("move " + id + " Corridor " + Study1200);
@@ -59,8 +64,9 @@ public class ClassroomMoveTests
 
                     tutor.Type("move " + id + " Room1 " + Study1200);
                     room.WaitFor("user " + id + " joined");
-                    // Only the corridor released the seat: the student went nowhere of its own.
-                    Assert.Single(Regex.Matches(seat.Log("Student_main"), "Releasing license"));
+                    // Since this start only the corridor released the seat: the student went nowhere of its own.
+                    string log = seat.Log("Student_main");
+                    Assert.Single(Regex.Matches(log.Substring(log.LastIndexOf("Main() called")), "Releasing license"));
                     desktop.ClickLastTrayMenuItem();
                     room.WaitFor("user " + id + " left");
                     Assert.True(student.Exited(15000));
