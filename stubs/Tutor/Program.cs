@@ -19,6 +19,8 @@
 //   results                   print what the vocabulary test's results form shows
 //   poll <id>|classroom <question>|<choice A>|<choice B>...  put a poll (016) to a user or the classroom
 //   sendfile <id> <file> <share>   send a file into a share of the user (020)
+//   put <id>|<session> <path> <value>  set a state of a user or of a session (homework folder,
+//                             shares, handouts, session folder, collect commands)
 //   share <folder> <name>     share a folder of the tutor's under that name
 //   watchfolder <name>        watch the share, for the users who listen to it
 //   screen <id> [control]     send the tutor's screen to the user over unicast (009), with
@@ -274,6 +276,20 @@ namespace Tutor
 			{
 				string[] pArgs = a_pWords[2].Split(' ');
 				s_pStateManager.FileOperations.Send(pClassRoom, User(pClassRoom, a_pWords[1]), pArgs[0], pArgs[1], "handout", null);
+				break;
+			}
+			case "put":
+			{
+				// A state of a user (by id) or of a session (by name), as the tutor application
+				// sets the student's homework folder, shares, handouts and commands.
+				string[] pArgs = a_pWords[2].Split(new char[] { ' ' }, 2);
+				PropertyBag pBag = new PropertyBag();
+				pBag.SetProperty(pArgs[0], pArgs.Length > 1 ? pArgs[1] : "");
+				pBag.Inherit = true;
+				pBag.VisibleToAll = true;
+				int nId;
+				IItem pItem = int.TryParse(a_pWords[1], out nId) ? (IItem)User(pClassRoom, a_pWords[1]) : Session(pClassRoom, a_pWords[1]);
+				s_pStateManager.CommonOperations.SetState(pClassRoom, pItem, pBag);
 				break;
 			}
 			case "share":
