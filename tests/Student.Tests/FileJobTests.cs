@@ -46,6 +46,58 @@ public class FileJobTests
         }
     }
 
+    [Fact]
+    public void TheTutorsHandoutArrivesInTheShareHeNamesAndTheSessionsFilesAreListedAndFollowedButAMissingShareListsNothing()
+    {
+        using (var seat = new Seat())
+        using (var desktop = new Desktop())
+        using (var student = seat.Start("/UI"))
+        {
+            int id = student.Joined();
+            string tutors = Directory.CreateDirectory(Path.Combine(seat.Folder, "Tutor")).FullName;
+            File.WriteAllText(Path.Combine(tutors, "lesson.txt"), "Lesson 1");
+            using (var tutor = seat.Tutor())
+            {
+                tutor.WaitFor("user " + id + " present");
+                Assert.True(Seat.Eventually(() => desktop.Shows("Corridor")));
+                // The student shares a folder of his transfer folder under the name the tutor gives.
+                tutor.Type("put " + id + " ShareName/user Inbox");
+                string inbox = Path.Combine(seat.Folder, "tmp", "StudentTransfers", "Inbox");
+                Assert.True(Seat.Eventually(() => Directory.Exists(inbox)));
+                tutor.Type("sendfile " + id + " " + Path.Combine(tutors, "lesson.txt") + " Inbox");
+                tutor.WaitFor("file sent lesson.txt Completed OK");
+                Assert.Equal("Lesson 1", File.ReadAllText(Path.Combine(inbox, "lesson.txt")));
+
+                // The session's folder is a share of the tutor's: its files are listed, and
+                // listed again when it changes.
+                tutor.Type("share " + tutors + " Share_Lesson");
+                tutor.Type("watchfolder Share_Lesson");
+                tutor.Type("session S1");
+                tutor.WaitFor("session S1 added");
+                tutor.Type("add S1 " + id);
+                tutor.Type("put S1 folder Share_Lesson");
+                Assert.True(Seat.Eventually(() => seat.Log("Student_main").Contains("Student:   lesson.txt")));
+                File.WriteAllText(Path.Combine(tutors, "new.txt"), "new");
+                Assert.True(Seat.Eventually(() => seat.Log("Student_main").Contains("Student:   new.txt")));
+
+                // A share that is not there answers with no list; the next session folder's does.
+                tutor.Type("put S1 folder Share_Missing");
+                Assert.True(Seat.Eventually(() => seat.Log("Student_main").Contains("listing files for share Share_Missing")));
+                tutor.Type("put S1 folder Share_Lesson");
+                string log = null;
+                int relisted = -1;
+                Assert.True(Seat.Eventually(() =>
+                {
+                    log = seat.Log("Student_main");
+                    log = log.Substring(log.IndexOf("listing files for share Share_Missing"));
+                    relisted = log.IndexOf("listing files for share Share_Lesson");
+                    return relisted > 0 && log.IndexOf("FileListReceived", relisted) > 0;
+                }));
+                Assert.True(log.IndexOf("FileListReceived") > relisted);
+            }
+        }
+    }
+
     /// <summary>Drops a file on the homework window's list (at 6,19 of its group box).</summary>
     static void DropOnList(Desktop desktop, string file)
     {
