@@ -19,6 +19,9 @@
 //   results                   print what the vocabulary test's results form shows
 //   poll <id>|classroom <question>|<choice A>|<choice B>...  put a poll (016) to a user or the classroom
 //   sendfile <id> <file> <share>   send a file into a share of the user (020)
+//   collectlogs <id> <zip> <share>  ask the user for his logs, zipped, into the tutor's share;
+//                             the files then sent into the tutor's shares are taken ("file
+//                             received <name> <status> <error>")
 //   put <id>|<session> <path> <value>  set a state of a user or of a session (homework folder,
 //                             shares, handouts, session folder, collect commands)
 //   share <folder> <name>     share a folder of the tutor's under that name
@@ -56,6 +59,9 @@ namespace Tutor
 
 		/// <summary>The round tables the tutor opens (012, as their creator).</summary>
 		private static RoundTable s_pRoundTable;
+
+		/// <summary>Whether the tutor takes the files sent into its shares (collects).</summary>
+		private static bool s_bReceiving;
 
 		/// <summary>The teacher side of the vocabulary tests (040).</summary>
 		private static VocabTeacherSide s_pVocab;
@@ -276,6 +282,32 @@ namespace Tutor
 			{
 				string[] pArgs = a_pWords[2].Split(' ');
 				s_pStateManager.FileOperations.Send(pClassRoom, User(pClassRoom, a_pWords[1]), pArgs[0], pArgs[1], "handout", null);
+				break;
+			}
+			case "collectlogs":
+			{
+				// As the tutor application asks a student for his logs (a custom message of type 5):
+				// zipped under that name, sent into the tutor's share of that name, which then takes
+				// the files sent to it.
+				string[] pArgs = a_pWords[2].Split(' ');
+				if (!s_bReceiving)
+				{
+					s_bReceiving = true;
+					s_pStateManager.FileOperations.Events.eventFileStartReceive += delegate (STM.Events.FileStartEventArgs e)
+					{
+						IFileTransfer pTransfer = e.TransferArgs.Transfer;
+						pTransfer.eventTransferEnded += delegate (TransferEndedEventArgs a_Args)
+						{
+							Print("file received " + System.IO.Path.GetFileName(pTransfer.Filename) + " " + pTransfer.Status + " " + pTransfer.Error);
+						};
+						pTransfer.Continue();
+					};
+				}
+				GUICustomMessage.Message pMessage = new GUICustomMessage.Message();
+				pMessage.Type = 5;
+				pMessage.Data["LogfileName"] = pArgs[0];
+				pMessage.Data["ShareName"] = pArgs[1];
+				s_pStateManager.CommonOperations.SendObject(pClassRoom, User(pClassRoom, a_pWords[1]), pMessage);
 				break;
 			}
 			case "put":

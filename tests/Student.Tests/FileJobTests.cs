@@ -98,6 +98,33 @@ public class FileJobTests
         }
     }
 
+    [Fact]
+    public void TheTutorCollectsTheStudentsLogsZippedIntoHisShareButNotUnderANameOutsideTheTemporaryFolder()
+    {
+        using (var seat = new Seat())
+        using (var student = seat.Start("/UI"))
+        {
+            int id = student.Joined();
+            string logs = Directory.CreateDirectory(Path.Combine(seat.Folder, "Collected")).FullName;
+            using (var tutor = seat.Tutor())
+            {
+                tutor.WaitFor("user " + id + " present");
+                tutor.Type("share " + logs + " Logs");
+                tutor.Type("watch LogfilesCollect/State");
+                // The collect states: 0 zipping, 1 zipped and sent on, 2 transferred, 3 failed.
+                tutor.Type("collectlogs " + id + " ../logs.zip Logs");
+                tutor.WaitFor("property " + id + " LogfilesCollect/State = 3");
+                Assert.False(File.Exists(Path.Combine(seat.Folder, "logs.zip")));
+
+                tutor.Type("collectlogs " + id + " logs.zip Logs");
+                tutor.WaitFor("property " + id + " LogfilesCollect/State = 1");
+                tutor.WaitFor("file received logs.zip Completed OK");
+                tutor.WaitFor("property " + id + " LogfilesCollect/State = 2");
+                Assert.Contains("Student_main", File.ReadAllText(Path.Combine(logs, "logs.zip")));
+            }
+        }
+    }
+
     /// <summary>Drops a file on the homework window's list (at 6,19 of its group box).</summary>
     static void DropOnList(Desktop desktop, string file)
     {
