@@ -22,6 +22,8 @@
 //   collectlogs <id> <zip> <share>  ask the user for his logs, zipped, into the tutor's share;
 //                             the files then sent into the tutor's shares are taken ("file
 //                             received <name> <status> <error>")
+//   collect <id> &<share>\<file>  collect the user's recording into the tutor's share (as
+//                             collectlogs, the files are then taken)
 //   put <id>|<session> <path> <value>  set a state of a user or of a session (homework folder,
 //                             shares, handouts, session folder, collect commands)
 //   share <folder> <name>     share a folder of the tutor's under that name
@@ -290,24 +292,34 @@ namespace Tutor
 				// zipped under that name, sent into the tutor's share of that name, which then takes
 				// the files sent to it.
 				string[] pArgs = a_pWords[2].Split(' ');
-				if (!s_bReceiving)
-				{
-					s_bReceiving = true;
-					s_pStateManager.FileOperations.Events.eventFileStartReceive += delegate (STM.Events.FileStartEventArgs e)
-					{
-						IFileTransfer pTransfer = e.TransferArgs.Transfer;
-						pTransfer.eventTransferEnded += delegate (TransferEndedEventArgs a_Args)
-						{
-							Print("file received " + System.IO.Path.GetFileName(pTransfer.Filename) + " " + pTransfer.Status + " " + pTransfer.Error);
-						};
-						pTransfer.Continue();
-					};
-				}
+				Receive();
 				GUICustomMessage.Message pMessage = new GUICustomMessage.Message();
 				pMessage.Type = 5;
 				pMessage.Data["LogfileName"] = pArgs[0];
 				pMessage.Data["ShareName"] = pArgs[1];
 				s_pStateManager.CommonOperations.SendObject(pClassRoom, User(pClassRoom, a_pWords[1]), pMessage);
+				break;
+			}
+			case "collect":
+			{
+				// As the tutor application collects a student's recording: where it goes (a file
+				// of the tutor's share, "&<share>\<file>"), saved as WAVE, then the command.
+				Receive();
+				PropertyBag pInfo = new PropertyBag();
+				pInfo.SetProperty("player/collect/fileinfo", a_pWords[2]);
+				pInfo.SetProperty("player/collect/savetype", 0);
+				pInfo.Inherit = true;
+				pInfo.VisibleToAll = true;
+				s_pStateManager.CommonOperations.SetState(pClassRoom, User(pClassRoom, a_pWords[1]), pInfo);
+				// The command goes back to none first, so each collect is a change the student sees.
+				for (int nCommand = 0; nCommand <= 1; nCommand++)
+				{
+					PropertyBag pCommand = new PropertyBag();
+					pCommand.SetProperty("player/collect/command", nCommand);
+					pCommand.Inherit = true;
+					pCommand.VisibleToAll = true;
+					s_pStateManager.CommonOperations.SetState(pClassRoom, User(pClassRoom, a_pWords[1]), pCommand);
+				}
 				break;
 			}
 			case "put":
@@ -372,6 +384,27 @@ namespace Tutor
 				Print("unknown command " + a_pWords[0]);
 				break;
 			}
+		}
+
+		/// <summary>
+		/// From the first collect on, the tutor takes the files sent into its shares.
+		/// </summary>
+		private static void Receive()
+		{
+			if (s_bReceiving)
+			{
+				return;
+			}
+			s_bReceiving = true;
+			s_pStateManager.FileOperations.Events.eventFileStartReceive += delegate (STM.Events.FileStartEventArgs e)
+			{
+				IFileTransfer pTransfer = e.TransferArgs.Transfer;
+				pTransfer.eventTransferEnded += delegate (TransferEndedEventArgs a_Args)
+				{
+					Print("file received " + System.IO.Path.GetFileName(pTransfer.Filename) + " " + pTransfer.Status + " " + pTransfer.Error);
+				};
+				pTransfer.Continue();
+			};
 		}
 
 		/// <summary>

@@ -125,6 +125,43 @@ public class FileJobTests
         }
     }
 
+    [Fact]
+    public void TheTutorCollectsTheRecordingIntoHisShareButNotIntoAFolderThatIsNotThere()
+    {
+        using (var seat = new Seat())
+        using (var desktop = new Desktop())
+        {
+            string lesson = Path.Combine(seat.Folder, "lesson.wav");
+            File.Copy(Path.Combine(Programs.Root, "bin", "880.WAV"), lesson);
+            string recordings = Directory.CreateDirectory(Path.Combine(seat.Folder, "Recordings")).FullName;
+            using (var student = seat.Start("/UI", lesson))
+            {
+                int id = student.Joined();
+                Assert.True(Seat.Eventually(() => desktop.Holds("lesson.wav")));
+                using (var tutor = seat.Tutor())
+                {
+                    tutor.WaitFor("user " + id + " present");
+                    tutor.Type("share " + recordings + " Rec");
+                    tutor.Type("watch player/collect/status");
+                    // Into a file of the tutor's share "Rec": saved, sent, collected.
+                    tutor.Type("collect " + id + " &Rec\\anna.wav");
+                    tutor.WaitFor("file received anna.wav Completed OK");
+                    tutor.WaitFor("property " + id + " player/collect/status = Collected");
+                    Assert.Equal(new FileInfo(lesson).Length, new FileInfo(Path.Combine(recordings, "anna.wav")).Length);
+
+                    // A folder of the student's machine that is not there: the copy fails (the
+                    // state Error, which the code also names CopyFailed).
+                    tutor.Type("collect " + id + " " + Path.Combine(seat.Folder, "Missing") + "\\anna.wav");
+                    string state;
+                    do
+                        state = tutor.WaitFor("property " + id + " player/collect/status = ");
+                    while (state.Contains("= 1 ") || state.Contains("= 2 "));
+                    Assert.Matches(" = (Error|CopyFailed) ", state);
+                }
+            }
+        }
+    }
+
     /// <summary>Drops a file on the homework window's list (at 6,19 of its group box).</summary>
     static void DropOnList(Desktop desktop, string file)
     {
