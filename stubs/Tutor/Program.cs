@@ -21,6 +21,13 @@
 //   results                   print what the vocabulary test's results form shows
 //   poll <id>|classroom <question>|<choice A>|<choice B>...  put a poll (016) to a user or the classroom
 //   sendfile <id> <file> <share>   send a file into a share of the user (020)
+//   collectlogs <id> <zip> <share>  ask the user for his logs, zipped, into the tutor's share;
+//                             the files then sent into the tutor's shares are taken ("file
+//                             received <name> <status> <error>")
+//   collect <id> &<share>\<file>  collect the user's recording into the tutor's share (as
+//                             collectlogs, the files are then taken)
+//   put <id>|<session> <path> <value>  set a state of a user or of a session (homework folder,
+//                             shares, handouts, session folder, collect commands)
 //   share <folder> <name>     share a folder of the tutor's under that name
 //   watchfolder <name>        watch the share, for the users who listen to it
 //   screen <id> [control]     send the tutor's screen to the user over unicast (009), with
@@ -56,6 +63,9 @@ namespace Tutor
 
 		/// <summary>The round tables the tutor opens (012, as their creator).</summary>
 		private static RoundTable s_pRoundTable;
+
+		/// <summary>Whether the tutor takes the files sent into its shares (collects).</summary>
+		private static bool s_bReceiving;
 
 		/// <summary>The teacher side of the vocabulary tests (040).</summary>
 		private static VocabTeacherSide s_pVocab;
@@ -291,6 +301,56 @@ namespace Tutor
 				s_pStateManager.FileOperations.Send(pClassRoom, User(pClassRoom, a_pWords[1]), pArgs[0], pArgs[1], "handout", null);
 				break;
 			}
+			case "collectlogs":
+			{
+				// As the tutor application asks a student for his logs (a custom message of type 5):
+				// zipped under that name, sent into the tutor's share of that name, which then takes
+				// the files sent to it.
+				string[] pArgs = a_pWords[2].Split(' ');
+				Receive();
+				GUICustomMessage.Message pMessage = new GUICustomMessage.Message();
+				pMessage.Type = 5;
+				pMessage.Data["LogfileName"] = pArgs[0];
+				pMessage.Data["ShareName"] = pArgs[1];
+				s_pStateManager.CommonOperations.SendObject(pClassRoom, User(pClassRoom, a_pWords[1]), pMessage);
+				break;
+			}
+			case "collect":
+			{
+				// As the tutor application collects a student's recording: where it goes (a file
+				// of the tutor's share, "&<share>\<file>"), saved as WAVE, then the command.
+				Receive();
+				PropertyBag pInfo = new PropertyBag();
+				pInfo.SetProperty("player/collect/fileinfo", a_pWords[2]);
+				pInfo.SetProperty("player/collect/savetype", 0);
+				pInfo.Inherit = true;
+				pInfo.VisibleToAll = true;
+				s_pStateManager.CommonOperations.SetState(pClassRoom, User(pClassRoom, a_pWords[1]), pInfo);
+				// The command goes back to none first, so each collect is a change the student sees.
+				for (int nCommand = 0; nCommand <= 1; nCommand++)
+				{
+					PropertyBag pCommand = new PropertyBag();
+					pCommand.SetProperty("player/collect/command", nCommand);
+					pCommand.Inherit = true;
+					pCommand.VisibleToAll = true;
+					s_pStateManager.CommonOperations.SetState(pClassRoom, User(pClassRoom, a_pWords[1]), pCommand);
+				}
+				break;
+			}
+			case "put":
+			{
+				// A state of a user (by id) or of a session (by name), as the tutor application
+				// sets the student's homework folder, shares, handouts and commands.
+				string[] pArgs = a_pWords[2].Split(new char[] { ' ' }, 2);
+				PropertyBag pBag = new PropertyBag();
+				pBag.SetProperty(pArgs[0], pArgs.Length > 1 ? pArgs[1] : "");
+				pBag.Inherit = true;
+				pBag.VisibleToAll = true;
+				int nId;
+				IItem pItem = int.TryParse(a_pWords[1], out nId) ? (IItem)User(pClassRoom, a_pWords[1]) : Session(pClassRoom, a_pWords[1]);
+				s_pStateManager.CommonOperations.SetState(pClassRoom, pItem, pBag);
+				break;
+			}
 			case "share":
 				s_pStateManager.FileOperations.Share(pClassRoom, me, a_pWords[1], a_pWords[2], 0);
 				break;
@@ -339,6 +399,27 @@ namespace Tutor
 				Print("unknown command " + a_pWords[0]);
 				break;
 			}
+		}
+
+		/// <summary>
+		/// From the first collect on, the tutor takes the files sent into its shares.
+		/// </summary>
+		private static void Receive()
+		{
+			if (s_bReceiving)
+			{
+				return;
+			}
+			s_bReceiving = true;
+			s_pStateManager.FileOperations.Events.eventFileStartReceive += delegate (STM.Events.FileStartEventArgs e)
+			{
+				IFileTransfer pTransfer = e.TransferArgs.Transfer;
+				pTransfer.eventTransferEnded += delegate (TransferEndedEventArgs a_Args)
+				{
+					Print("file received " + System.IO.Path.GetFileName(pTransfer.Filename) + " " + pTransfer.Status + " " + pTransfer.Error);
+				};
+				pTransfer.Continue();
+			};
 		}
 
 		/// <summary>
