@@ -8,6 +8,8 @@
 // <name> <status> <error>"). Commands, one a line:
 //   set <path> <value>        set a property of the tutor, visible to all
 //   watch <path>              print the changes of that property of any user ('*' matches a name)
+//   state <id>|<session>|classroom <path> [<value>]  set a state of that user, session or the
+//                             classroom (a whole number as a number); without a value remove it
 //   send <id>|classroom <text> send a text to a user or to the classroom
 //   session <name>            create a session
 //   add <session> <id>        put a user into a session
@@ -211,6 +213,24 @@ namespace Tutor
 			case "watch":
 				s_pStateManager.Events.HookProperty(a_pWords[1], new STM.Events.STMUserPropertyChanged(PropertyChanged));
 				break;
+			case "state":
+			{
+				// A state of a user, a session or the classroom, as the tutor application sets
+				// the students' locks, player and activity: a whole number goes as a number.
+				string[] pArgs = a_pWords[2].Split(new char[] { ' ' }, 2);
+				IItem pItem = a_pWords[1] == "classroom" ? (IItem)pClassRoom
+					: pClassRoom.SessionListInterface.GetSessionInterface(a_pWords[1]) as IItem ?? User(pClassRoom, a_pWords[1]);
+				PropertyBag pBag = new PropertyBag();
+				int iValue;
+				pBag.SetProperty(pArgs[0], pArgs.Length < 2 ? "" : int.TryParse(pArgs[1], out iValue) ? (object)iValue : pArgs[1]);
+				pBag.Inherit = true;
+				pBag.VisibleToAll = true;
+				if (pArgs.Length < 2)
+					s_pStateManager.CommonOperations.RemoveState(pClassRoom, pItem, pBag);
+				else
+					s_pStateManager.CommonOperations.SetState(pClassRoom, pItem, pBag);
+				break;
+			}
 			case "send":
 			{
 				IItem pDestination = a_pWords[1] == "classroom" ? (IItem)pClassRoom : User(pClassRoom, a_pWords[1]);
