@@ -28,7 +28,7 @@ public class LockJobTests
                 tutor.WaitFor("user " + id + " present");
                 // A lock the tutor sets on his own user is not the student's: nothing is locked.
                 tutor.Type("set Workstation/LockKeyboard True");
-                Assert.True(Seat.Eventually(() => seat.Log("Study Student_event").Contains("Not me!")));
+                Assert.True(Seat.Eventually(() => Regex.IsMatch(seat.Log("Study Student_event"), @"LockKeyboardUserPropertyChanged operation:Set\r?\n.*Not me!")));
                 Assert.DoesNotContain("SetLockProperty", seat.Log("Study Student_action"));
 
                 // Keyboard and mouse go to the workstation's lock, while the state stands.
@@ -48,12 +48,14 @@ public class LockJobTests
                 }
 
                 // The window's lock (a GUIControlType mask; 2 the File menu): the menu no longer opens.
+                // (Student applies it once at start.)
+                const string applied = "MainForm myActivity_SessionActivityLockChanged.";
                 tutor.Type("state " + id + " player_locked 2");
-                Assert.True(Seat.Eventually(() => Count(seat.Log("Student_main"), "-> UserInterfaceEvent PlayerLocked") == 1));
-                Assert.False(Opens(desktop, "File"));
+                Assert.True(Seat.Eventually(() => Count(seat.Log("Study Student_action"), applied) == 2), "lock");
+                Assert.False(Opens(desktop, "File"), "locked");
                 tutor.Type("state " + id + " player_locked");
-                Assert.True(Seat.Eventually(() => Count(seat.Log("Student_main"), "-> UserInterfaceEvent PlayerLocked") == 2));
-                Assert.True(Opens(desktop, "File"));
+                Assert.True(Seat.Eventually(() => Count(seat.Log("Study Student_action"), applied) == 3), "unlock");
+                Assert.True(Seat.Eventually(() => Opens(desktop, "File")), "unlocked");
             }
         }
     }
@@ -71,7 +73,7 @@ public class LockJobTests
                 Session(tutor, id);
                 // A file the player cannot find: the player's error.
                 tutor.Type("state S1 player/file/fileinfo " + Path.Combine(seat.Folder, "missing.wav"));
-                string message = desktop.Message("Study Student:Error");
+                string message = desktop.MessageText("Study Student:Error");
                 Assert.True(message.Contains("Error: file does not exist.") && message.Contains("missing.wav"), message);
 
                 // The session's file opens in the player; the tutor plays the program track and
@@ -191,5 +193,27 @@ public class LockJobTests
         bool opened = desktop.Where("Menu PopUp") != Rectangle.Empty;
         desktop.Key("Escape");
         return opened;
+    }
+}
+
+partial class Desktop
+{
+    /// <summary>
+    /// The text of the message box of that caption (Ctrl+C, again while the box has not yet taken
+    /// the keyboard), which Return then closes.
+    /// </summary>
+    public string MessageText(string caption)
+    {
+        Assert(Seat.Eventually(() => Shows(caption)), "no message " + caption);
+        string text = null;
+        for (int i = 0; i < 10 && string.IsNullOrEmpty(text); i++)
+        {
+            Thread.Sleep(500);
+            Key("c", true);
+            Thread.Sleep(300);
+            text = Clipboard();
+        }
+        Key("Return");
+        return text ?? "";
     }
 }
