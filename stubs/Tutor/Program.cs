@@ -226,9 +226,13 @@ namespace Tutor
 				pBag.Inherit = true;
 				pBag.VisibleToAll = true;
 				if (pArgs.Length < 2)
+				{
 					s_pStateManager.CommonOperations.RemoveState(pClassRoom, pItem, pBag);
+				}
 				else
+				{
 					s_pStateManager.CommonOperations.SetState(pClassRoom, pItem, pBag);
+				}
 				break;
 			}
 			case "send":
