@@ -15,6 +15,11 @@
 //   table <name> <id> ...     open a round table (012) of the tutor and these users
 //   floor <name> <id>         give that user the floor at the round table
 //   chat <name> <text>        say a chat line at the round table
+//   say <text>                say a line in the classroom's chat (019's chat message)
+//   message <id> <command> [text|ms]  send the user's tutor message window a command:
+//                             ADDMESSAGE text, CLEARMESSAGES, CLOSEWINDOW, TIMEDCLOSE ms
+//   state <session>|classroom <path> <value>  set a state of the classroom or a session,
+//                             visible to all (a number, True/False or a text)
 //   vocab <file> <id>|classroom  start the vocabulary test (040) saved in the file
 //   results                   print what the vocabulary test's results form shows
 //   poll <id>|classroom <question>|<choice A>|<choice B>...  put a poll (016) to a user or the classroom
@@ -57,6 +62,9 @@ namespace Tutor
 
 		/// <summary>The teacher side of the vocabulary tests (040).</summary>
 		private static VocabTeacherSide s_pVocab;
+
+		/// <summary>The ID of the last message sent to a tutor message window.</summary>
+		private static long s_nMessageId;
 
 		private static int Main(string[] args)
 		{
@@ -182,7 +190,7 @@ namespace Tutor
 			};
 			s_pStateManager.CommonOperations.Events.eventSessionObjectReceived += delegate (IUser from, IClassRoom classRoom, ISession session, object data)
 			{
-				Print("session " + session.SessionId + " object from " + Name(from) + ": " + data);
+				Print("session " + session.SessionId + " object from " + Name(from) + ": " + Text(data));
 			};
 		}
 
@@ -238,6 +246,50 @@ namespace Tutor
 			case "chat":
 				Table(a_pWords[1]).SendMessage(a_pWords.Length > 2 ? a_pWords[2] : "");
 				break;
+			case "say":
+			{
+				// A line of the tutor's chat, to the whole classroom, as Student (019) reads it.
+				GUIMessages.ChatMessage pMessage = new GUIMessages.ChatMessage();
+				pMessage.Type = GUIMessages.ChatMessage.ChatMessageType.PublicMessage;
+				pMessage.SenderName = "Tutor";
+				pMessage.Message = string.Join(" ", a_pWords, 1, a_pWords.Length - 1);
+				s_pStateManager.CommonOperations.SendObject(pClassRoom, pClassRoom, pMessage);
+				break;
+			}
+			case "message":
+			{
+				// A command to the user's tutor message window (019 MessageCommands), with its
+				// text or its time; each added message has a new ID.
+				string[] pArgs = a_pWords[2].Split(new char[] { ' ' }, 2);
+				StudentApplication.MessageCommands command = (StudentApplication.MessageCommands)Enum.Parse(typeof(StudentApplication.MessageCommands), pArgs[0]);
+				GUICustomMessage.UserMessage pMessage = new GUICustomMessage.UserMessage();
+				pMessage.Data[StudentApplication.MessageCommandStrings.COMMAND] = command;
+				if (command == StudentApplication.MessageCommands.ADDMESSAGE)
+				{
+					pMessage.Data[StudentApplication.MessageCommandStrings.MESSAGEID] = ++s_nMessageId;
+					pMessage.Data[StudentApplication.MessageCommandStrings.MESSAGE] = pArgs.Length > 1 ? pArgs[1] : "";
+				}
+				else if (command == StudentApplication.MessageCommands.TIMEDCLOSE)
+				{
+					pMessage.Data[StudentApplication.MessageCommandStrings.SHOWTIME] = int.Parse(pArgs[1]);
+				}
+				s_pStateManager.CommonOperations.SendObject(pClassRoom, User(pClassRoom, a_pWords[1]), pMessage);
+				break;
+			}
+			case "state":
+			{
+				// A state of the classroom or of a session, visible to all: a number, True/False, or a text.
+				string[] pArgs = a_pWords[2].Split(new char[] { ' ' }, 2);
+				string strValue = pArgs.Length > 1 ? pArgs[1] : "";
+				int nValue;
+				bool bValue;
+				PropertyBag pBag = new PropertyBag();
+				pBag.SetProperty(pArgs[0], int.TryParse(strValue, out nValue) ? (object)nValue : bool.TryParse(strValue, out bValue) ? (object)bValue : strValue);
+				pBag.Inherit = true;
+				pBag.VisibleToAll = true;
+				s_pStateManager.CommonOperations.SetState(pClassRoom, a_pWords[1] == "classroom" ? (IItem)pClassRoom : Session(pClassRoom, a_pWords[1]), pBag);
+				break;
+			}
 			case "vocab":
 			{
 				if (s_pVocab == null)
@@ -509,6 +561,15 @@ namespace Tutor
 			default:
 				return a_Operation.ToString();
 			}
+		}
+
+		/// <summary>
+		/// A received object as the tutor's windows show it: a chat line (019) by its text.
+		/// </summary>
+		private static object Text(object a_pData)
+		{
+			GUIMessages.ChatMessage pChat = a_pData as GUIMessages.ChatMessage;
+			return pChat != null ? "chat " + pChat.Message : a_pData;
 		}
 
 		private static string Name(IUser a_pUser)

@@ -1,0 +1,167 @@
+using System;
+using System.Drawing;
+using System.Linq;
+using System.Threading;
+using Xunit;
+
+/// <summary>
+/// Student's jobs with its tutor (./start.sh Student /UI and the tutor stand-in): the chat, the
+/// call and the message to the tutor, the tutor's message window, the follow modes; each with a
+/// mistake its code checks for. The chat and the button area sit where Student places them: the
+/// chat's input at 110,201 of the chat panel (190,371 in the window) and its output at 130,26;
+/// the button area's picture buttons (blank 1x1 pictures) at 12,394 (follow left, centre,
+/// right, one pixel apart) and 12,424 (call, message) of the button area (8,56).
+/// </summary>
+public class ChatJobTests
+{
+    [Fact]
+    public void ChatLinesGoBothWaysWhileTheTutorEnablesTheChat()
+    {
+        using (var seat = new Seat())
+        using (var desktop = new Desktop())
+        using (var student = seat.Start("/UI"))
+        {
+            int id = student.Joined();
+            using (var tutor = seat.Tutor())
+            {
+                InSession(tutor, id);
+                // A tutor's line opens the chat, under the tutor's name.
+                tutor.Type("say Hello");
+                Assert.True(Seat.Eventually(() => desktop.Shows("Output")));
+                tutor.Type("state classroom chat_enabled True");
+                Assert.True(Seat.Eventually(() => seat.Log("Student_main").Contains("UserInterfaceEvent ChatEnabled")));
+                Assert.True(Seat.Eventually(() => (desktop.ChatLine() ?? "").StartsWith("Tutor> Hello")));
+                // Enabled, a line goes to the session; an empty input sends nothing.
+                desktop.Chat("");
+                desktop.Chat("morning");
+                Assert.EndsWith(id + ": chat morning", tutor.WaitFor("object from " + id));
+            }
+        }
+    }
+
+    [Fact]
+    public void TheTutorsMessagesAreShownRepliedClearedAndClosedAndCallMessageAndFollowReachTheTutor()
+    {
+        using (var seat = new Seat())
+        using (var desktop = new Desktop())
+        using (var student = seat.Start("/UI"))
+        {
+            int id = student.Joined();
+            using (var tutor = seat.Tutor())
+            {
+                tutor.WaitFor("user " + id + " present");
+                tutor.Type("watch help_status");
+                tutor.Type("watch follow_status");
+                tutor.Type("watch Message/User/Text");
+                Assert.True(Seat.Eventually(() => desktop.Shows("Corridor")));
+
+                // The message to the tutor: not sent while empty, then sent with its text.
+                desktop.ClickArea(2, 1);
+                desktop.Focus("Message to Tutor", 100, 100);
+                desktop.Key("Return");
+                desktop.Type("help");
+                desktop.Key("Return");
+                // The empty Return was not sent; it began a new line.
+                Assert.EndsWith("Message/User/Text = ", tutor.WaitFor("Message/User/Text"));
+                Assert.Equal("help (added)", tutor.WaitFor(""));
+
+                const string Window = "Message from Tutor";
+                tutor.Type("message " + id + " ADDMESSAGE read");
+                tutor.Type("message " + id + " CLEARMESSAGES");
+                tutor.Type("message " + id + " ADDMESSAGE write");
+                Assert.True(Seat.Eventually(() => desktop.Shows(Window)));
+                // The reply quotes what the window shows: the second message only.
+                desktop.ClickButton(Window, 1);
+                desktop.Focus("Message to Tutor", 100, 100);
+                desktop.Key("Return");
+                Assert.Contains("= >> write", tutor.WaitFor("Message/User/Text"));
+                tutor.Type("message " + id + " CLOSEWINDOW");
+                Assert.True(Seat.Eventually(() => !desktop.Shows(Window)));
+                tutor.Type("message " + id + " ADDMESSAGE listen");
+                Assert.True(Seat.Eventually(() => desktop.Shows(Window)));
+                tutor.Type("message " + id + " TIMEDCLOSE 1000");
+                Assert.True(Seat.Eventually(() => !desktop.Shows(Window)));
+                Assert.Contains("New ShowTime: 1000", seat.Log("Student_main"));
+
+                // Call: the help flag, on and off again.
+                desktop.ClickArea(2, 0);
+                Assert.EndsWith("help_status = True (added)", tutor.WaitFor("help_status"));
+                desktop.ClickArea(2, 0);
+                Assert.EndsWith("help_status = False (added)", tutor.WaitFor("help_status"));
+
+                // The follow buttons show once the tutor enables feedback.
+                tutor.Type("state classroom feedback_enabled True");
+                Assert.True(Seat.Eventually(() => seat.Log("Student_main").Contains("UserInterfaceEvent FeedbackEnabled")));
+                desktop.ClickArea(3, 2);
+                Assert.EndsWith("follow_status = 2 (added)", tutor.WaitFor("follow_status"));
+                desktop.ClickArea(3, 0);
+                Assert.EndsWith("follow_status = 0 (added)", tutor.WaitFor("follow_status"));
+                desktop.ClickArea(3, 1);
+                Assert.EndsWith("follow_status = 1 (added)", tutor.WaitFor("follow_status"));
+            }
+        }
+    }
+
+    /// <summary>The student and the tutor in the classroom's session S1 (a main session), once the tutor is there.</summary>
+    static void InSession(Started tutor, int id)
+    {
+        string me = tutor.WaitFor("connected as ").Substring("connected as ".Length);
+        tutor.WaitFor("user " + id + " present");
+        tutor.Type("session S1");
+        tutor.WaitFor("session S1 added");
+        tutor.Type("add S1 " + id);
+        tutor.Type("add S1 " + me);
+        tutor.WaitFor("session S1 user " + me + " added");
+    }
+}
+
+partial class Desktop
+{
+    /// <summary>Types a line into the chat's input and clicks its send button (at 285,198 of the chat).</summary>
+    public void Chat(string line)
+    {
+        Focus("Study Student", 300, 572);
+        Type(line);
+        Rectangle form = Where("Study Student");
+        Click(form.X + 480, form.Y + 574);
+        Thread.Sleep(500);
+    }
+
+    /// <summary>The chat output's first line: selected with clicks, copied (Ctrl+C) and read from the clipboard.</summary>
+    public string ChatLine()
+    {
+        Rectangle form = Where("Study Student");
+        Focus("Study Student", 322, 406);
+        Click(form.X + 322, form.Y + 406, 1, 0);
+        Click(form.X + 322, form.Y + 406, 1, 0);
+        Thread.Sleep(300);
+        Key("c", true);
+        Thread.Sleep(500);
+        return Clipboard();
+    }
+
+    /// <summary>
+    /// Clicks a picture button of the button area (at 8,56 of the window): the one at that index of
+    /// the lowest row of that many buttons (2: call, message; 3: the follow buttons), once the
+    /// row shows and holds its place.
+    /// </summary>
+    public void ClickArea(int buttons, int index)
+    {
+        Point button = Point.Empty;
+        Assert(Seat.Eventually(() =>
+        {
+            Point before = AreaButton(buttons, index);
+            Thread.Sleep(300);
+            return (button = AreaButton(buttons, index)) != Point.Empty && button == before;
+        }), "no row of " + buttons + " buttons");
+        Click(button.X, button.Y);
+        Thread.Sleep(500);
+    }
+
+    Point AreaButton(int buttons, int index)
+    {
+        Rectangle form = Where("Study Student"), area = new Rectangle(form.X + 8, form.Y + 56, 170, form.Height);
+        return Windows(root, Point.Empty).Where(w => w.Item2.Size == new Size(1, 1) && area.Contains(w.Item2.Location)).Select(w => w.Item2.Location).Distinct()
+            .GroupBy(p => p.Y).Where(row => row.Count() == buttons).OrderBy(row => row.Key).Select(row => row.OrderBy(p => p.X).ElementAt(index)).LastOrDefault();
+    }
+}
