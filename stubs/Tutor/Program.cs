@@ -15,6 +15,7 @@
 //   table <name> <id> ...     open a round table (012) of the tutor and these users
 //   floor <name> <id>         give that user the floor at the round table
 //   chat <name> <text>        say a chat line at the round table
+//   tablechat <name> True|False  enable or disable the chat of the round table
 //   say <text>                say a line in the classroom's chat (019's chat message)
 //   message <id> <command> [text|ms]  send the user's tutor message window a command:
 //                             ADDMESSAGE text, CLEARMESSAGES, CLOSEWINDOW, TIMEDCLOSE ms
@@ -245,6 +246,9 @@ namespace Tutor
 			}
 			case "chat":
 				Table(a_pWords[1]).SendMessage(a_pWords.Length > 2 ? a_pWords[2] : "");
+				break;
+			case "tablechat":
+				Table(a_pWords[1]).ChatEnabled = bool.Parse(a_pWords[2]);
 				break;
 			case "say":
 			{

@@ -102,8 +102,48 @@ public class ChatJobTests
         }
     }
 
+    [Fact]
+    public void AtTheRoundTableTheStudentAsksForTheFloorSpeaksIsMutedAndChats()
+    {
+        using (var seat = new Seat())
+        using (var desktop = new Desktop())
+        using (var student = seat.Start("/UI"))
+        {
+            int id = student.Joined();
+            using (var tutor = seat.Tutor())
+            {
+                string me = InSession(tutor, id);
+                // The session's activity is the round table (ActivityTypes 15), active (SessionStates 3).
+                tutor.Type("state S1 SessionState 3");
+                tutor.Type("state S1 activity_id 15");
+                Assert.True(Seat.Eventually(() => desktop.Shows("Roundtable")));
+                tutor.Type("table Table " + id);
+                Assert.True(Seat.Eventually(() => desktop.Shows("Chairman")));
+
+                // The floor button (at 330,173 of the chat) asks; the tutor gives the floor, then
+                // gives it to himself, which mutes the student.
+                desktop.Click("Study Student", 520, 544);
+                tutor.WaitFor("table Table user " + id + " AskingForFloor");
+                tutor.Type("floor Table " + id);
+                Assert.True(Seat.Eventually(() => desktop.Shows("On Air")));
+                tutor.Type("floor Table " + me);
+                tutor.WaitFor("table Table user " + id + " Silent");
+                Assert.True(Seat.Eventually(() => !desktop.Shows("On Air")));
+
+                // The tutor enables the table's chat and says a line (his user has no "name");
+                // the student's line goes to the table, an empty input sends nothing.
+                tutor.Type("tablechat Table True");
+                tutor.Type("chat Table hello");
+                Assert.True(Seat.Eventually(() => (desktop.ChatLine() ?? "").StartsWith("> hello")));
+                desktop.Chat("");
+                desktop.Chat("morning");
+                Assert.EndsWith("table Table chat from " + id + ": morning", tutor.WaitFor("chat from " + id));
+            }
+        }
+    }
+
     /// <summary>The student and the tutor in the classroom's session S1 (a main session), once the tutor is there.</summary>
-    static void InSession(Started tutor, int id)
+    static string InSession(Started tutor, int id)
     {
         string me = tutor.WaitFor("connected as ").Substring("connected as ".Length);
         tutor.WaitFor("user " + id + " present");
@@ -112,11 +152,21 @@ public class ChatJobTests
         tutor.Type("add S1 " + id);
         tutor.Type("add S1 " + me);
         tutor.WaitFor("session S1 user " + me + " added");
+        return me;
     }
 }
 
 partial class Desktop
 {
+    /// <summary>Clicks a window of that name at x,y of its own.</summary>
+    public void Click(string window, int x, int y)
+    {
+        Assert(Seat.Eventually(() => Shows(window)), "no window " + window);
+        Rectangle r = Where(window);
+        Click(r.X + x, r.Y + y);
+        Thread.Sleep(300);
+    }
+
     /// <summary>Types a line into the chat's input and clicks its send button (at 285,198 of the chat).</summary>
     public void Chat(string line)
     {
