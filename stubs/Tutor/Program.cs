@@ -19,8 +19,8 @@
 //   say <text>                say a line in the classroom's chat (019's chat message)
 //   message <id> <command> [text|ms]  send the user's tutor message window a command:
 //                             ADDMESSAGE text, CLEARMESSAGES, CLOSEWINDOW, TIMEDCLOSE ms
-//   state <session>|classroom <path> <value>  set a state of the classroom or a session,
-//                             visible to all (a number, True/False or a text)
+//   state classroom|<id>|<session> <path> <value>  set a state of the classroom, a user or a
+//                             session, visible to all (a number, True/False or a text)
 //   vocab <file> <id>|classroom  start the vocabulary test (040) saved in the file
 //   results                   print what the vocabulary test's results form shows
 //   poll <id>|classroom <question>|<choice A>|<choice B>...  put a poll (016) to a user or the classroom
@@ -282,7 +282,7 @@ namespace Tutor
 			}
 			case "state":
 			{
-				// A state of the classroom or of a session, visible to all: a number, True/False, or a text.
+				// A state of the classroom, a user or a session, visible to all: a number, True/False, or a text.
 				string[] pArgs = a_pWords[2].Split(new char[] { ' ' }, 2);
 				string strValue = pArgs.Length > 1 ? pArgs[1] : "";
 				int nValue;
@@ -291,7 +291,9 @@ namespace Tutor
 				pBag.SetProperty(pArgs[0], int.TryParse(strValue, out nValue) ? (object)nValue : bool.TryParse(strValue, out bValue) ? (object)bValue : strValue);
 				pBag.Inherit = true;
 				pBag.VisibleToAll = true;
-				s_pStateManager.CommonOperations.SetState(pClassRoom, a_pWords[1] == "classroom" ? (IItem)pClassRoom : Session(pClassRoom, a_pWords[1]), pBag);
+				int nId;
+				IItem pItem = a_pWords[1] == "classroom" ? pClassRoom : int.TryParse(a_pWords[1], out nId) ? (IItem)User(pClassRoom, a_pWords[1]) : Session(pClassRoom, a_pWords[1]);
+				s_pStateManager.CommonOperations.SetState(pClassRoom, pItem, pBag);
 				break;
 			}
 			case "vocab":

@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Threading;
 using Xunit;
 
@@ -142,6 +143,84 @@ public class ChatJobTests
         }
     }
 
+    [Fact]
+    public void TwoStudentsPhoneTheCalledOneAnswersByItselfAndTheTutorMonitors()
+    {
+        using (var seat = new Seat())
+        using (var desktop = new Desktop())
+        using (var student = seat.Start("/UI"))
+        {
+            int id = student.Joined();
+            Assert.True(Seat.Eventually(() => desktop.Shows("Study Student")));
+            IntPtr mine = desktop.All("Study Student").Single();
+            // A second Student on the machine (its own instance and log-on), its window aside.
+            using (var other = seat.Start("/UI", "/newinstance", "/CONNECTIONID=2"))
+            {
+                // Its log-on shows on the classroom server, which the first start runs (the
+                // second's server finds the port taken); its start takes long on a loaded machine.
+                int otherId;
+                try
+                {
+                    otherId = student.Joined();
+                }
+                catch (TimeoutException)
+                {
+                    otherId = student.Joined();
+                }
+                Assert.True(Seat.Eventually(() => desktop.All("Study Student").Length == 2));
+                desktop.Move(desktop.All("Study Student").Single(w => w != mine), 600, 0);
+                using (var tutor = seat.Tutor())
+                {
+                    string me = tutor.WaitFor("connected as ").Substring("connected as ".Length);
+                    tutor.WaitFor("joined Corridor");
+                    tutor.Type("watch Phone/State");
+                    tutor.Type("watch phonesystem_monitor_mode");
+                    tutor.Type("session S1");
+                    tutor.WaitFor("session S1 added");
+                    foreach (string user in new[] { id.ToString(), otherId.ToString(), me })
+                        tutor.Type("add S1 " + user);
+                    tutor.WaitFor("session S1 user " + me + " added");
+                    tutor.Type("state " + otherId + " TelephoneAutoAnswer True");
+                    // The session's activity is the phone (ActivityTypes 21), closing (SessionStates 6).
+                    tutor.Type("state S1 activity_id 21");
+                    tutor.Type("state S1 SessionState 6");
+                    Assert.True(Seat.Eventually(() => desktop.Shows("Telephone")));
+
+                    // The other student is chosen in the phone's list (at 3,3 of the phone); the
+                    // call button calls no one while the exercise waits (the session closing):
+                    // the student's next property the tutor sees is the monitor mode he sets.
+                    desktop.Click(260, 383);
+                    desktop.Click(387, 568);
+                    tutor.Type("state " + id + " phonesystem_monitor_mode 1");
+                    Assert.EndsWith(id + " phonesystem_monitor_mode = 1 (added)", tutor.WaitFor("property " + id + " "));
+                    Assert.True(Seat.Eventually(() => desktop.Shows("Being monitored")));
+
+                    // Interactive (SessionStates 5), the call goes out; the other student's phone
+                    // rings and answers by itself; hanging up ends the call on both sides.
+                    Func<int> changes = () => System.Text.RegularExpressions.Regex.Matches(seat.Log("Student_main"), "UserInterfaceEvent SessionStateChanged").Count;
+                    int before = changes();
+                    tutor.Type("state S1 SessionState 5");
+                    Assert.True(Seat.Eventually(() => changes() >= before + 2));
+                    desktop.Click(387, 568);
+                    Assert.EndsWith(id + " Phone/State = 1 (added)", tutor.WaitFor("property " + id + " "));
+                    tutor.WaitFor("property " + otherId + " Phone/State = 3 (added)");
+                    WaitForBoth(tutor, "property " + otherId + " Phone/State = 2 (added)", "property " + id + " Phone/State = 2 (added)");
+                    desktop.Click(486, 568);
+                    WaitForBoth(tutor, "property " + id + " Phone/State = 0 (added)", "property " + otherId + " Phone/State = 0 (added)");
+                }
+            }
+        }
+    }
+
+    /// <summary>Waits for two lines that come in either order.</summary>
+    static void WaitForBoth(Started program, string one, string other)
+    {
+        string line = program.WaitFor(" Phone/State = ");
+        while (!line.Contains(one) && !line.Contains(other))
+            line = program.WaitFor(" Phone/State = ");
+        program.WaitFor(line.Contains(one) ? other : one);
+    }
+
     /// <summary>The student and the tutor in the classroom's session S1 (a main session), once the tutor is there.</summary>
     static string InSession(Started tutor, int id)
     {
@@ -158,6 +237,18 @@ public class ChatJobTests
 
 partial class Desktop
 {
+    [DllImport(X11)] static extern int XMoveWindow(IntPtr d, IntPtr w, int x, int y);
+
+    /// <summary>The shown windows of that name.</summary>
+    public IntPtr[] All(string name) => Windows(root, Point.Empty).Where(w => w.Item3 == name).Select(w => w.Item1).ToArray();
+
+    /// <summary>Moves a window to x,y of the screen.</summary>
+    public void Move(IntPtr window, int x, int y)
+    {
+        XMoveWindow(display, window, x, y);
+        XSync(display, false);
+    }
+
     /// <summary>Clicks a window of that name at x,y of its own.</summary>
     public void Click(string window, int x, int y)
     {
