@@ -212,6 +212,36 @@ public class ChatJobTests
         }
     }
 
+    [Fact]
+    public void TheInterpretingBoothOpensGoesOnAirAndClosesAndTheChatStaysAwayMeanwhile()
+    {
+        using (var seat = new Seat())
+        using (var desktop = new Desktop())
+        using (var student = seat.Start("/UI"))
+        {
+            int id = student.Joined();
+            using (var tutor = seat.Tutor())
+            {
+                InSession(tutor, id);
+                // The session's activity is conference interpreting (ActivityTypes 23): closing
+                // (SessionStates 6) opens the booth, interactive (5) puts the student on air,
+                // closed (7) ends it.
+                tutor.Type("state S1 activity_id 23");
+                tutor.Type("state S1 SessionState 6");
+                Assert.True(Seat.Eventually(() => desktop.Shows("Listen: the interpreting starts soon.")));
+                Assert.True(desktop.Shows("Conference interpreting"));
+                // The tutor's chat enabling leaves the booth in place.
+                tutor.Type("state classroom chat_enabled True");
+                Assert.True(Seat.Eventually(() => seat.Log("Student_main").Contains("UserInterfaceEvent ChatEnabled")));
+                tutor.Type("state S1 SessionState 5");
+                Assert.True(Seat.Eventually(() => desktop.Shows("You are on air: interpret now.")));
+                Assert.False(desktop.Shows("Output"));
+                tutor.Type("state S1 SessionState 7");
+                Assert.True(Seat.Eventually(() => !desktop.Shows("Conference interpreting")));
+            }
+        }
+    }
+
     /// <summary>Waits for two lines that come in either order.</summary>
     static void WaitForBoth(Started program, string one, string other)
     {
@@ -295,7 +325,9 @@ partial class Desktop
             Thread.Sleep(300);
             return (button = AreaButton(buttons, index)) != Point.Empty && button == before;
         }), "no row of " + buttons + " buttons");
-        Click(button.X, button.Y);
+        // Clicked as the window given the keyboard, as a window manager gives it on a click.
+        Rectangle form = Where("Study Student");
+        Focus("Study Student", button.X - form.X, button.Y - form.Y);
         Thread.Sleep(500);
     }
 
