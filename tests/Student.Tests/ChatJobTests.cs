@@ -36,6 +36,11 @@ public class ChatJobTests
                 desktop.Chat("");
                 desktop.Chat("morning");
                 Assert.EndsWith(id + ": chat morning", tutor.WaitFor("object from " + id));
+                // The session's chat switched off closes the chat, on again opens it.
+                tutor.Type("state S1 chat_enabled False");
+                Assert.True(Seat.Eventually(() => !desktop.Shows("Output")));
+                tutor.Type("state S1 chat_enabled True");
+                Assert.True(Seat.Eventually(() => desktop.Shows("Output")));
             }
         }
     }
