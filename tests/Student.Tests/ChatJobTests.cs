@@ -7,11 +7,14 @@ using Xunit;
 
 /// <summary>
 /// Student's jobs with its tutor (./start.sh Student /UI and the tutor stand-in): the chat, the
-/// call and the message to the tutor, the tutor's message window, the follow modes; each with a
-/// mistake its code checks for. The chat and the button area sit where Student places them: the
-/// chat's input at 110,201 of the chat panel (190,371 in the window) and its output at 130,26;
-/// the button area's picture buttons (blank 1x1 pictures) at 12,394 (follow left, centre,
-/// right, one pixel apart) and 12,424 (call, message) of the button area (8,56).
+/// call and the message to the tutor, the tutor's message window, the follow modes, the round
+/// table, the phone between two students, the interpreting booth; each with a mistake its code
+/// checks for. The tutor starts an activity as the tutor application does, by the states of the
+/// student's session (its activity_id and SessionState). Places are where Student puts its
+/// panels, its window at the screen's top left: with the chat open, its input at 300,572 of the
+/// window, its send button at 480,574, its output's first line at 322,406; the round table's
+/// floor button at 520,544; the phone's list at 260,383, its call and hang-up buttons at 387,568
+/// and 486,568. The button area's picture buttons (blank 1x1 pictures) are found by their rows.
 /// </summary>
 public class ChatJobTests
 {
@@ -191,8 +194,7 @@ public class ChatJobTests
                     tutor.Type("state S1 SessionState 6");
                     Assert.True(Seat.Eventually(() => desktop.Shows("Telephone")));
 
-                    // The other student is chosen in the phone's list (at 3,3 of the phone); the
-                    // call button calls no one while the exercise waits (the session closing):
+                    // The other student is chosen in the phone's list; the call button calls no one while the exercise waits (the session closing):
                     // the student's next property the tutor sees is the monitor mode he sets.
                     desktop.Click(260, 383);
                     desktop.Click(387, 568);
