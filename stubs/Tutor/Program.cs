@@ -18,6 +18,7 @@
 //   vocab <file> <id>|classroom  start the vocabulary test (040) saved in the file
 //   results                   print what the vocabulary test's results form shows
 //   poll <id>|classroom <question>|<choice A>|<choice B>...  put a poll (016) to a user or the classroom
+//   endpoll <id>|classroom    end the poll (016) of a user or the classroom
 //   sendfile <id> <file> <share>   send a file into a share of the user (020)
 //   share <folder> <name>     share a folder of the tutor's under that name
 //   watchfolder <name>        watch the share, for the users who listen to it
@@ -268,6 +269,15 @@ namespace Tutor
 				pBag.VisibleToAll = true;
 				IItem pItem = a_pWords[1] == "classroom" ? (IItem)pClassRoom : User(pClassRoom, a_pWords[1]);
 				s_pStateManager.CommonOperations.SetState(pClassRoom, pItem, pBag);
+				break;
+			}
+			case "endpoll":
+			{
+				// The tutor's poll view ends the poll by taking its state away.
+				PropertyBag pBag = new PropertyBag();
+				pBag.SetProperty(PollQuery.Constants.PN_POLLQUERY, null);
+				IItem pItem = a_pWords[1] == "classroom" ? (IItem)pClassRoom : User(pClassRoom, a_pWords[1]);
+				s_pStateManager.CommonOperations.RemoveState(pClassRoom, pItem, pBag);
 				break;
 			}
 			case "sendfile":
