@@ -44,4 +44,73 @@ public class ActivityJobTests
             }
         }
     }
+
+    [Fact]
+    public void TheWhiteboardTheTutorOpensIsDrawnOnInStudentAndTheTutorSeesTheLine()
+    {
+        using (var seat = new Seat())
+        using (var desktop = new Desktop())
+        using (var student = seat.Start("/UI"))
+        {
+            int id = student.Joined();
+            using (var tutor = seat.Tutor())
+            {
+                int me = int.Parse(tutor.WaitFor("connected as ").Substring(13));
+                tutor.WaitFor("user " + id + " present");
+                tutor.Type("session Board");
+                tutor.WaitFor("session Board added");
+                tutor.Type("add Board " + id);
+                tutor.Type("add Board " + me);
+                tutor.WaitFor("session Board user " + me + " added");
+                tutor.Type("whiteboard Board");
+                tutor.WaitFor("whiteboard Board open");
+                // Student's board (the tutor's opens on this display too): its Line tool, then a
+                // stroke on its canvas.
+                Rectangle board = Rectangle.Empty;
+                Assert.True(Seat.Eventually(() => (board = desktop.Own("Study Student", "Whiteboard")) != Rectangle.Empty));
+                Thread.Sleep(1000);
+                desktop.Click(board.X + 151, board.Y + 11);
+                desktop.Drag(board.X + 100, board.Y + 100, board.X + 300, board.Y + 200);
+                tutor.Type("board");
+                Assert.Equal("board GraphLine {X=100,Y=75}-{X=300,Y=175}", tutor.WaitFor("board "));
+            }
+        }
+    }
+}
+
+partial class Desktop
+{
+
+    /// <summary>
+    /// The top window of that name that the program of the named window shows (its X client:
+    /// the same resource id base), raised.
+    /// </summary>
+    public Rectangle Own(string program, string name)
+    {
+        long client = (long)Named(root, program) >> 21;
+        IntPtr w = Children(root).FirstOrDefault(c => (long)c >> 21 == client && Get(c).MapState == 2 && Windows(root, Point.Empty).Any(x => x.Item1 == c && x.Item3 == name));
+        if (w == IntPtr.Zero)
+            return Rectangle.Empty;
+        XRaiseWindow(display, w);
+        XSync(display, false);
+        Attributes a = Get(w);
+        return new Rectangle(a.X, a.Y, a.Width, a.Height);
+    }
+
+    /// <summary>A stroke with the left button held, from one place of the screen to another.</summary>
+    public void Drag(int x1, int y1, int x2, int y2)
+    {
+        XTestFakeMotionEvent(display, -1, x1, y1, UIntPtr.Zero);
+        XTestFakeButtonEvent(display, 1, true, UIntPtr.Zero);
+        XSync(display, false);
+        for (int i = 1; i <= 10; i++)
+        {
+            Thread.Sleep(30);
+            XTestFakeMotionEvent(display, -1, x1 + (x2 - x1) * i / 10, y1 + (y2 - y1) * i / 10, UIntPtr.Zero);
+            XSync(display, false);
+        }
+        XTestFakeButtonEvent(display, 1, false, UIntPtr.Zero);
+        XSync(display, false);
+        Thread.Sleep(300);
+    }
 }
