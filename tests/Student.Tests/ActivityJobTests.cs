@@ -76,10 +76,61 @@ public class ActivityJobTests
             }
         }
     }
+
+    [Fact]
+    public void TheVocabularyTestIsAnsweredSentOnlyWhenConfirmedAndItsMarkedResultComesBack()
+    {
+        using (var seat = new Seat())
+        using (var desktop = new Desktop())
+        using (var student = seat.Start("/UI"))
+        {
+            string test = Path.Combine(seat.Folder, "furniture.txt");
+            File.WriteAllText(test, "@title=Furniture\nchair=Stuhl,Sessel\ntable=Tisch\n");
+            int id = student.Joined();
+            using (var tutor = seat.Tutor())
+            {
+                tutor.WaitFor("user " + id + " present");
+                tutor.Type("vocab " + test + " " + id);
+                // The answer column of the first row, then the next row.
+                desktop.Focus("Vocabulary testing", 250, 68);
+                desktop.Type("Sessel");
+                Rectangle form = desktop.Where("Vocabulary testing");
+                desktop.Click(form.X + 250, form.Y + 89);
+                desktop.Type("Tisch");
+                desktop.Click(form.X + 250, form.Y + 68);
+                desktop.Click("Done");
+                desktop.Click("No");
+                // Not confirmed: the test goes on.
+                Thread.Sleep(1000);
+                Assert.True(desktop.Shows("Vocabulary testing"));
+                desktop.Click("Done");
+                desktop.Click("Yes");
+                tutor.WaitFor("object from " + id);
+                Assert.True(Seat.Eventually(() => !desktop.Shows("Vocabulary testing")));
+                tutor.Type("results");
+                string results = tutor.WaitFor("results ");
+                Assert.True(results.EndsWith(" 2/2 Sessel Tisch"), results);
+
+                desktop.Focus("Vocabulary test results", 5, 5);
+                desktop.Click("Show to students");
+                Assert.True(Seat.Eventually(() => desktop.Own("Study Student", "Vocabulary test results") != Rectangle.Empty));
+            }
+        }
+    }
+
+    static void Shot()
+    {
+        using (var b = new Bitmap(1280, 1024))
+        {
+            using (var g = Graphics.FromImage(b)) g.CopyFromScreen(0, 0, 0, 0, b.Size);
+            b.Save("/tmp/hE/shot.png");
+        }
+    }
 }
 
 partial class Desktop
 {
+    public string Dump() => string.Join("\n", Windows(root, Point.Empty).Where(w => w.Item3 != null).Select(w => w.Item3 + " " + w.Item2));
 
     /// <summary>
     /// The top window of that name that the program of the named window shows (its X client:
