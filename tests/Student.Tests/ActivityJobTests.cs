@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Threading;
 using Xunit;
 
@@ -118,6 +119,26 @@ public class ActivityJobTests
         }
     }
 
+    [Fact]
+    public void TheTutorsScreenShowsFullScreenInStudent()
+    {
+        using (var seat = new Seat())
+        using (var desktop = new Desktop())
+        using (var student = seat.Start("/UI"))
+        {
+            int id = student.Joined();
+            using (var tutor = seat.Tutor())
+            {
+                tutor.WaitFor("user " + id + " present");
+                Assert.Equal(Rectangle.Empty, desktop.Own("Study Student", ""));
+                tutor.Type("screen " + id + " control");
+                // Full screen (Student's default): the screen window has no title. There is no
+                // window manager here to make it cover the screen.
+                Assert.True(Seat.Eventually(() => desktop.Own("Study Student", "") != Rectangle.Empty));
+            }
+        }
+    }
+
     static void Shot()
     {
         using (var b = new Bitmap(1280, 1024))
@@ -130,6 +151,10 @@ public class ActivityJobTests
 
 partial class Desktop
 {
+    [DllImport(X11)] static extern bool XQueryPointer(IntPtr d, IntPtr w, out IntPtr root, out IntPtr child, out int rx, out int ry, out int wx, out int wy, out uint mask);
+    public Point Pointer() { IntPtr r, c; int x, y, wx, wy; uint m; XQueryPointer(display, root, out r, out c, out x, out y, out wx, out wy, out m); return new Point(x, y); }
+    public void Move(int x, int y) { XTestFakeMotionEvent(display, -1, x, y, UIntPtr.Zero); XSync(display, false); }
+    public string Tops() { return string.Join("\n", Children(root).Where(c => Get(c).Width > 1).Select(c => { var a = Get(c); IntPtr t; string n = null; if (XFetchName(display, c, out t) != 0 && t != IntPtr.Zero) { n = Marshal.PtrToStringAnsi(t); XFree(t);} return c.ToString("x") + " '" + n + "' " + a.MapState + " " + a.X + "," + a.Y + " " + a.Width + "x" + a.Height; })); }
     public string Dump() => string.Join("\n", Windows(root, Point.Empty).Where(w => w.Item3 != null).Select(w => w.Item3 + " " + w.Item2));
 
     /// <summary>
@@ -139,7 +164,7 @@ partial class Desktop
     public Rectangle Own(string program, string name)
     {
         long client = (long)Named(root, program) >> 21;
-        IntPtr w = Children(root).FirstOrDefault(c => (long)c >> 21 == client && Get(c).MapState == 2 && Windows(root, Point.Empty).Any(x => x.Item1 == c && x.Item3 == name));
+        IntPtr w = Children(root).FirstOrDefault(c => (long)c >> 21 == client && Get(c).MapState == 2 && Get(c).Width > 1 && Windows(root, Point.Empty).Any(x => x.Item1 == c && (x.Item3 ?? "") == name));
         if (w == IntPtr.Zero)
             return Rectangle.Empty;
         XRaiseWindow(display, w);
