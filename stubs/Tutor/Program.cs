@@ -19,6 +19,7 @@
 //   results                   print what the vocabulary test's results form shows
 //   poll <id>|classroom <question>|<choice A>|<choice B>...  put a poll (016) to a user or the classroom
 //   endpoll <id>|classroom    end the poll (016) of a user or the classroom
+//   tem <id> <step>           send the user a step of the oral exam (TEM 4; 1: the participant's data)
 //   sendfile <id> <file> <share>   send a file into a share of the user (020)
 //   share <folder> <name>     share a folder of the tutor's under that name
 //   watchfolder <name>        watch the share, for the users who listen to it
@@ -278,6 +279,16 @@ namespace Tutor
 				pBag.SetProperty(PollQuery.Constants.PN_POLLQUERY, null);
 				IItem pItem = a_pWords[1] == "classroom" ? (IItem)pClassRoom : User(pClassRoom, a_pWords[1]);
 				s_pStateManager.CommonOperations.RemoveState(pClassRoom, pItem, pBag);
+				break;
+			}
+			case "tem":
+			{
+				// A step of the oral exam (TEM 4) to the user, as the tutor application's custom message.
+				GUICustomMessage.Message pMessage = new GUICustomMessage.Message();
+				pMessage.Type = 7;
+				pMessage.Data["ActivityType"] = GUICommon.TEMActivity.ActivityType.TEM_4;
+				pMessage.Data["TestState"] = (GUICommon.TEMActivity.TestState)int.Parse(a_pWords[2]);
+				s_pStateManager.CommonOperations.SendObject(pClassRoom, User(pClassRoom, a_pWords[1]), pMessage);
 				break;
 			}
 			case "sendfile":
