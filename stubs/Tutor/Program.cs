@@ -20,6 +20,7 @@
 //   poll <id>|classroom <question>|<choice A>|<choice B>...  put a poll (016) to a user or the classroom
 //   endpoll <id>|classroom    end the poll (016) of a user or the classroom
 //   tem <id> <step>           send the user a step of the oral exam (TEM 4; 1: the participant's data)
+//   apexam <id> <text>        ask the user for his AP exam ID with that text
 //   sendfile <id> <file> <share>   send a file into a share of the user (020)
 //   share <folder> <name>     share a folder of the tutor's under that name
 //   watchfolder <name>        watch the share, for the users who listen to it
@@ -289,6 +290,17 @@ namespace Tutor
 				pMessage.Data["ActivityType"] = GUICommon.TEMActivity.ActivityType.TEM_4;
 				pMessage.Data["TestState"] = (GUICommon.TEMActivity.TestState)int.Parse(a_pWords[2]);
 				s_pStateManager.CommonOperations.SendObject(pClassRoom, User(pClassRoom, a_pWords[1]), pMessage);
+				break;
+			}
+			case "apexam":
+			{
+				// The AP exam asks the user for his ID (Command 1: show the number dialog) with a text.
+				GUICustomMessage.Message pMessage = new GUICustomMessage.Message();
+				pMessage.Data["Command"] = 1;
+				pMessage.Data["Message"] = a_pWords.Length > 2 ? a_pWords[2] : "";
+				PropertyBag pBag = new PropertyBag();
+				pBag.SetProperty("Activities/APExam/Message", pMessage);
+				s_pStateManager.CommonOperations.SetState(pClassRoom, User(pClassRoom, a_pWords[1]), pBag);
 				break;
 			}
 			case "sendfile":

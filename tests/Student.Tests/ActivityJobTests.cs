@@ -178,6 +178,37 @@ public class ActivityJobTests
         }
     }
 
+    [Fact]
+    public void TheApExamsRequestTakesOnlyAWholeRegistrationId()
+    {
+        using (var seat = new Seat())
+        using (var desktop = new Desktop())
+        using (var student = seat.Start("/UI"))
+        {
+            int id = student.Joined();
+            using (var tutor = seat.Tutor())
+            {
+                tutor.WaitFor("user " + id + " present");
+                tutor.Type("watch Activities/APExam/UserID");
+                tutor.Type("apexam " + id + " Your AP number");
+                Assert.True(Seat.Eventually(() => desktop.Shows("Your AP number")));
+                Rectangle label = desktop.Where("Your AP number");
+                desktop.Focus("Title", 5, 5);
+                desktop.Click(label.X + 20, label.Bottom + 8);
+                Thread.Sleep(300);
+                desktop.Key("Home");
+                // Half an ID: Return does not take it.
+                desktop.Type("ab12");
+                desktop.Key("Return");
+                Thread.Sleep(1000);
+                Assert.True(desktop.Shows("Your AP number"));
+                desktop.Type("cd34o");
+                desktop.Key("Return");
+                Assert.EndsWith("Activities/APExam/UserID = AB12CD34_O (added)", tutor.WaitFor("Activities/APExam/UserID"));
+            }
+        }
+    }
+
     static void Shot()
     {
         using (var b = new Bitmap(1280, 1024))
