@@ -94,9 +94,11 @@ public class ActivityJobTests
                 tutor.Type("vocab " + test + " " + id);
                 // The answer column of the first row, then the next row.
                 desktop.Focus("Vocabulary testing", 250, 68);
-                desktop.Type("Sessel");
                 Rectangle form = desktop.Where("Vocabulary testing");
+                Thread.Sleep(300);
+                desktop.Type("Sessel");
                 desktop.Click(form.X + 250, form.Y + 89);
+                Thread.Sleep(300);
                 desktop.Type("Tisch");
                 desktop.Click(form.X + 250, form.Y + 68);
                 desktop.Click("Done");
@@ -208,15 +210,6 @@ public class ActivityJobTests
             }
         }
     }
-
-    static void Shot()
-    {
-        using (var b = new Bitmap(1280, 1024))
-        {
-            using (var g = Graphics.FromImage(b)) g.CopyFromScreen(0, 0, 0, 0, b.Size);
-            b.Save("/tmp/hE/shot.png");
-        }
-    }
 }
 
 partial class Desktop
@@ -224,8 +217,6 @@ partial class Desktop
     [DllImport(X11)] static extern bool XQueryPointer(IntPtr d, IntPtr w, out IntPtr root, out IntPtr child, out int rx, out int ry, out int wx, out int wy, out uint mask);
     public Point Pointer() { IntPtr r, c; int x, y, wx, wy; uint m; XQueryPointer(display, root, out r, out c, out x, out y, out wx, out wy, out m); return new Point(x, y); }
     public void Move(int x, int y) { XTestFakeMotionEvent(display, -1, x, y, UIntPtr.Zero); XSync(display, false); }
-    public string Tops() { return string.Join("\n", Children(root).Where(c => Get(c).Width > 1).Select(c => { var a = Get(c); IntPtr t; string n = null; if (XFetchName(display, c, out t) != 0 && t != IntPtr.Zero) { n = Marshal.PtrToStringAnsi(t); XFree(t);} return c.ToString("x") + " '" + n + "' " + a.MapState + " " + a.X + "," + a.Y + " " + a.Width + "x" + a.Height; })); }
-    public string Dump() => string.Join("\n", Windows(root, Point.Empty).Where(w => w.Item3 != null).Select(w => w.Item3 + " " + w.Item2));
 
     /// <summary>
     /// The top window of that name that the program of the named window shows (its X client:
