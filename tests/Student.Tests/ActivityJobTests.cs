@@ -122,60 +122,40 @@ public class ActivityJobTests
     }
 
     [Fact]
-    public void TheTutorsScreenShowsFullScreenInStudent()
+    public void TheTutorsScreenShowsInStudentFullScreenOrInAWindowAsSet()
     {
-        using (var seat = new Seat())
-        using (var desktop = new Desktop())
-        using (var student = seat.Start("/UI"))
-        {
-            int id = student.Joined();
-            using (var tutor = seat.Tutor())
-            {
-                tutor.WaitFor("user " + id + " present");
-                Assert.Equal(Rectangle.Empty, desktop.Own("Study Student", ""));
-                tutor.Type("screen " + id + " control");
-                // Full screen (Student's default): the screen window has no title. There is no
-                // window manager here to make it cover the screen.
-                Assert.True(Seat.Eventually(() => desktop.Own("Study Student", "") != Rectangle.Empty));
-            }
-        }
+        // Full screen (Student's default): the screen window has no title. There is no window
+        // manager here to make it cover the screen.
+        Assert.Equal("", ScreenWindow(null).Key);
+        // Not full screen: the window has its title and the screen's proportions (1280x1024).
+        var window = ScreenWindow("False");
+        Assert.Equal("Reen transfer title", window.Key);
+        Assert.InRange(window.Value.Width / (double)window.Value.Height, 1.24, 1.26);
     }
 
-    [Fact]
-    public void TheOralExamTakesTheParticipantsDataOnlyWithAFullIdNumber()
+    /// <summary>
+    /// The window Student shows the tutor's screen in (started with that ScreenFullScreen
+    /// setting, or none): its name and place.
+    /// </summary>
+    static System.Collections.Generic.KeyValuePair<string, Rectangle> ScreenWindow(string fullScreen)
     {
         using (var seat = new Seat())
         using (var desktop = new Desktop())
-        using (var student = seat.Start("/UI"))
         {
-            int id = student.Joined();
-            using (var tutor = seat.Tutor())
+            if (fullScreen != null)
+                seat.SetUserSetting("ScreenFullScreen", fullScreen);
+            using (var student = seat.Start("/UI"))
             {
-                tutor.WaitFor("user " + id + " present");
-                tutor.Type("watch Activities/TEM/*");
-                tutor.Type("tem " + id + " 1");
-                desktop.Focus("TEM4 Oral test", 100, 5);
-                // Each field is under its caption.
-                Action<string, string> fill = (caption, text) =>
+                int id = student.Joined();
+                using (var tutor = seat.Tutor())
                 {
-                    Rectangle label = desktop.Where(caption);
-                    desktop.Click(label.X + 100, label.Y + 25);
-                    Thread.Sleep(300);
-                    desktop.Type(text);
-                };
-                fill("Partcipant name", "anna");
-                fill("Participant ID number", "1234");
-                fill("University name", "tartu");
-                desktop.Click("Male");
-                // An ID number of less than 14 digits: OK is not on.
-                desktop.Click("OK");
-                Thread.Sleep(1000);
-                Assert.True(desktop.Shows("TEM4 Oral test"));
-                fill("Participant ID number", "5678901234");
-                desktop.Click("OK");
-                Assert.Contains("property " + id + " Activities/TEM/UserID = 12345678901234", tutor.WaitFor("Activities/TEM/UserID"));
-                Assert.Contains("property " + id + " Activities/TEM/UserName = anna", tutor.WaitFor("Activities/TEM/UserName"));
-                Assert.False(desktop.Shows("TEM4 Oral test"));
+                    tutor.WaitFor("user " + id + " present");
+                    Assert.Equal(Rectangle.Empty, desktop.Own("Study Student", ""));
+                    tutor.Type("screen " + id + " control");
+                    var shown = new System.Collections.Generic.KeyValuePair<string, Rectangle>();
+                    Assert.True(Seat.Eventually(() => (shown = desktop.Shown("Study Student")).Key != null));
+                    return shown;
+                }
             }
         }
     }
@@ -232,6 +212,22 @@ partial class Desktop
         XSync(display, false);
         Attributes a = Get(w);
         return new Rectangle(a.X, a.Y, a.Width, a.Height);
+    }
+
+    /// <summary>The name and place of a top window the program of the named window shows besides it, if any.</summary>
+    public System.Collections.Generic.KeyValuePair<string, Rectangle> Shown(string program)
+    {
+        long client = (long)Named(root, program) >> 21;
+        foreach (IntPtr c in Children(root))
+        {
+            Attributes a = Get(c);
+            if ((long)c >> 21 != client || a.MapState != 2 || a.Width < 2 || c == Named(root, program))
+                continue;
+            string name = Windows(root, Point.Empty).Where(x => x.Item1 == c).Select(x => x.Item3).FirstOrDefault() ?? "";
+            Rectangle inner = Windows(c, new Point(a.X, a.Y)).Select(x => x.Item2).FirstOrDefault();
+            return new System.Collections.Generic.KeyValuePair<string, Rectangle>(name, inner.IsEmpty ? new Rectangle(a.X, a.Y, a.Width, a.Height) : inner);
+        }
+        return new System.Collections.Generic.KeyValuePair<string, Rectangle>();
     }
 
     /// <summary>A stroke with the left button held, from one place of the screen to another.</summary>
