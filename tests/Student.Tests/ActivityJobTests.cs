@@ -122,7 +122,7 @@ public class ActivityJobTests
     }
 
     [Fact]
-    public void TheTutorsScreenShowsInStudentFullScreenOrInAWindowAsSet()
+    public void TheTutorsScreenShowsInStudentFullScreenOrInAWindowAsSetAndThePointerOnItMovesTheTutors()
     {
         // Full screen (Student's default): the screen window has no title. There is no window
         // manager here to make it cover the screen.
@@ -135,7 +135,8 @@ public class ActivityJobTests
 
     /// <summary>
     /// The window Student shows the tutor's screen in (started with that ScreenFullScreen
-    /// setting, or none): its name and place.
+    /// setting, or none): its name and place. The tutor lets the student control his screen: the
+    /// pointer on the window moves the tutor's (this screen's).
     /// </summary>
     static System.Collections.Generic.KeyValuePair<string, Rectangle> ScreenWindow(string fullScreen)
     {
@@ -154,6 +155,16 @@ public class ActivityJobTests
                     tutor.Type("screen " + id + " control");
                     var shown = new System.Collections.Generic.KeyValuePair<string, Rectangle>();
                     Assert.True(Seat.Eventually(() => (shown = desktop.Shown("Study Student")).Key != null));
+                    Point at = new Point(shown.Value.X + shown.Value.Width / 2, shown.Value.Y + shown.Value.Height / 2);
+                    int step = 0;
+                    Assert.True(Seat.Eventually(() =>
+                    {
+                        // Until the transfer runs the view takes no pointer: it is moved again.
+                        Point placed = new Point(at.X + step++ % 2, at.Y);
+                        desktop.Move(placed.X, placed.Y);
+                        Thread.Sleep(300);
+                        return desktop.Pointer() != placed;
+                    }));
                     return shown;
                 }
             }
