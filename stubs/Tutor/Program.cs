@@ -28,6 +28,9 @@
 //   vocab <file> <id>|classroom  start the vocabulary test (040) saved in the file
 //   results                   print what the vocabulary test's results form shows
 //   poll <id>|classroom <question>|<choice A>|<choice B>...  put a poll (016) to a user or the classroom
+//   endpoll <id>|classroom    end the poll (016) of a user or the classroom
+//   tem <id> <step>           send the user a step of the oral exam (TEM 4; 1: the participant's data)
+//   apexam <id> <text>        ask the user for his AP exam ID with that text
 //   sendfile <id> <file> <share>   send a file into a share of the user (020)
 //   collectlogs <id> <zip> <share>  ask the user for his logs, zipped, into the tutor's share;
 //                             the files then sent into the tutor's shares are taken ("file
@@ -375,6 +378,36 @@ namespace Tutor
 				pBag.VisibleToAll = true;
 				IItem pItem = a_pWords[1] == "classroom" ? (IItem)pClassRoom : User(pClassRoom, a_pWords[1]);
 				s_pStateManager.CommonOperations.SetState(pClassRoom, pItem, pBag);
+				break;
+			}
+			case "endpoll":
+			{
+				// The tutor's poll view ends the poll by taking its state away.
+				PropertyBag pBag = new PropertyBag();
+				pBag.SetProperty(PollQuery.Constants.PN_POLLQUERY, null);
+				IItem pItem = a_pWords[1] == "classroom" ? (IItem)pClassRoom : User(pClassRoom, a_pWords[1]);
+				s_pStateManager.CommonOperations.RemoveState(pClassRoom, pItem, pBag);
+				break;
+			}
+			case "tem":
+			{
+				// A step of the oral exam (TEM 4) to the user, as the tutor application's custom message.
+				GUICustomMessage.Message pMessage = new GUICustomMessage.Message();
+				pMessage.Type = 7;
+				pMessage.Data["ActivityType"] = GUICommon.TEMActivity.ActivityType.TEM_4;
+				pMessage.Data["TestState"] = (GUICommon.TEMActivity.TestState)int.Parse(a_pWords[2]);
+				s_pStateManager.CommonOperations.SendObject(pClassRoom, User(pClassRoom, a_pWords[1]), pMessage);
+				break;
+			}
+			case "apexam":
+			{
+				// The AP exam asks the user for his ID (Command 1: show the number dialog) with a text.
+				GUICustomMessage.Message pMessage = new GUICustomMessage.Message();
+				pMessage.Data["Command"] = 1;
+				pMessage.Data["Message"] = a_pWords.Length > 2 ? a_pWords[2] : "";
+				PropertyBag pBag = new PropertyBag();
+				pBag.SetProperty("Activities/APExam/Message", pMessage);
+				s_pStateManager.CommonOperations.SetState(pClassRoom, User(pClassRoom, a_pWords[1]), pBag);
 				break;
 			}
 			case "sendfile":
