@@ -11,7 +11,8 @@
 //                             CLASSROOMCHANGE custom message), under that product's licence
 //   watch <path>              print the changes of that property of any user ('*' matches a name)
 //   state <id>|<session>|classroom <path> [<value>]  set a state of that user, session or the
-//                             classroom (a whole number as a number); without a value remove it
+//                             classroom (a whole number as a number, True/False as a truth
+//                             value); without a value remove it
 //   send <id>|classroom <text> send a text to a user or to the classroom
 //   session <name>            create a session
 //   add <session> <id>        put a user into a session
@@ -23,8 +24,6 @@
 //   say <text>                say a line in the classroom's chat (019's chat message)
 //   message <id> <command> [text|ms]  send the user's tutor message window a command:
 //                             ADDMESSAGE text, CLEARMESSAGES, CLOSEWINDOW, TIMEDCLOSE ms
-//   state classroom|<id>|<session> <path> <value>  set a state of the classroom, a user or a
-//                             session, visible to all (a number, True/False or a text)
 //   vocab <file> <id>|classroom  start the vocabulary test (040) saved in the file
 //   results                   print what the vocabulary test's results form shows
 //   poll <id>|classroom <question>|<choice A>|<choice B>...  put a poll (016) to a user or the classroom
@@ -253,13 +252,15 @@ namespace Tutor
 			case "state":
 			{
 				// A state of a user, a session or the classroom, as the tutor application sets
-				// the students' locks, player and activity: a whole number goes as a number.
+				// the students' locks, player and activity: a whole number goes as a number, True or
+				// False as a truth value.
 				string[] pArgs = a_pWords[2].Split(new char[] { ' ' }, 2);
 				IItem pItem = a_pWords[1] == "classroom" ? (IItem)pClassRoom
 					: pClassRoom.SessionListInterface.GetSessionInterface(a_pWords[1]) as IItem ?? User(pClassRoom, a_pWords[1]);
 				PropertyBag pBag = new PropertyBag();
 				int iValue;
-				pBag.SetProperty(pArgs[0], pArgs.Length < 2 ? "" : int.TryParse(pArgs[1], out iValue) ? (object)iValue : pArgs[1]);
+				bool bValue;
+				pBag.SetProperty(pArgs[0], pArgs.Length < 2 ? "" : int.TryParse(pArgs[1], out iValue) ? (object)iValue : bool.TryParse(pArgs[1], out bValue) ? (object)bValue : pArgs[1]);
 				pBag.Inherit = true;
 				pBag.VisibleToAll = true;
 				if (pArgs.Length < 2)
@@ -330,22 +331,6 @@ namespace Tutor
 					pMessage.Data[StudentApplication.MessageCommandStrings.SHOWTIME] = int.Parse(pArgs[1]);
 				}
 				s_pStateManager.CommonOperations.SendObject(pClassRoom, User(pClassRoom, a_pWords[1]), pMessage);
-				break;
-			}
-			case "state":
-			{
-				// A state of the classroom, a user or a session, visible to all: a number, True/False, or a text.
-				string[] pArgs = a_pWords[2].Split(new char[] { ' ' }, 2);
-				string strValue = pArgs.Length > 1 ? pArgs[1] : "";
-				int nValue;
-				bool bValue;
-				PropertyBag pBag = new PropertyBag();
-				pBag.SetProperty(pArgs[0], int.TryParse(strValue, out nValue) ? (object)nValue : bool.TryParse(strValue, out bValue) ? (object)bValue : strValue);
-				pBag.Inherit = true;
-				pBag.VisibleToAll = true;
-				int nId;
-				IItem pItem = a_pWords[1] == "classroom" ? pClassRoom : int.TryParse(a_pWords[1], out nId) ? (IItem)User(pClassRoom, a_pWords[1]) : Session(pClassRoom, a_pWords[1]);
-				s_pStateManager.CommonOperations.SetState(pClassRoom, pItem, pBag);
 				break;
 			}
 			case "vocab":
