@@ -195,25 +195,3 @@ public class LockJobTests
         return opened;
     }
 }
-
-partial class Desktop
-{
-    /// <summary>
-    /// The text of the message box of that caption (Ctrl+C, again while the box has not yet taken
-    /// the keyboard), which Return then closes.
-    /// </summary>
-    public string MessageText(string caption)
-    {
-        Assert(Seat.Eventually(() => Shows(caption)), "no message " + caption);
-        string text = null;
-        for (int i = 0; i < 10 && string.IsNullOrEmpty(text); i++)
-        {
-            Thread.Sleep(500);
-            Key("c", true);
-            Thread.Sleep(300);
-            text = Clipboard();
-        }
-        Key("Return");
-        return text ?? "";
-    }
-}
