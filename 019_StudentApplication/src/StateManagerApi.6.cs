@@ -208,8 +208,15 @@ namespace StudentApplication
 
 			initThreadStatus();
 			ThreadStart();
+			switchedOff = false;
 			connect();
 		}
+
+		/// <summary>
+		/// The connection was switched off on purpose (Connect Off): a lost connection is then no
+		/// cause to connect again.
+		/// </summary>
+		private bool switchedOff;
 
 		/// <summary>
 		/// Connects (On) or disconnects (Off) through the connection thread.
@@ -219,9 +226,11 @@ namespace StudentApplication
 			switch (type)
 			{
 				case ConnectivityApi.ConnectType.On:
+					switchedOff = false;
 					connect();
 					break;
 				case ConnectivityApi.ConnectType.Off:
+					switchedOff = true;
 					disconnect();
 					break;
 			}
@@ -251,7 +260,7 @@ namespace StudentApplication
 			classRoom = newContext;
 			if (myUser != null)
 				logout(LogOffType.ClassroomChange);
-			else
+			else if (!switchedOff)
 				connect();
 		}
 
