@@ -6,9 +6,9 @@ using Xunit;
 
 /// <summary>
 /// Student's file jobs with the tutor (./start.sh Student /UI and the tutor stand-in): homework
-/// return, handouts, file shares and session files, the tutor's collects of recordings and logs,
-/// and the software update; each with a mistake its code checks for. The translation's texts
-/// name the homework window ("Window title", "Tab title", "Send button").
+/// return, handouts into a share, session files, the tutor's collects of a recording and of the
+/// logs; each with a mistake its code checks for. The translation's texts name the homework
+/// window ("Window title", "Tab title", "Send button").
 /// </summary>
 public class FileJobTests
 {
