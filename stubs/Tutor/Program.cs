@@ -24,6 +24,7 @@
 //                             received <name> <status> <error>")
 //   collect <id> &<share>\<file>  collect the user's recording into the tutor's share (as
 //                             collectlogs, the files are then taken)
+//   receive                   take the files sent into the tutor's shares (returned homework)
 //   put <id>|<session> <path> <value>  set a state of a user or of a session (homework folder,
 //                             shares, handouts, session folder, collect commands)
 //   share <folder> <name>     share a folder of the tutor's under that name
@@ -322,6 +323,9 @@ namespace Tutor
 				}
 				break;
 			}
+			case "receive":
+				Receive();
+				break;
 			case "put":
 			{
 				// A state of a user (by id) or of a session (by name), as the tutor application
@@ -387,7 +391,7 @@ namespace Tutor
 		}
 
 		/// <summary>
-		/// From the first collect on, the tutor takes the files sent into its shares.
+		/// From the first collect (or receive) on, the tutor takes the files sent into its shares.
 		/// </summary>
 		private static void Receive()
 		{

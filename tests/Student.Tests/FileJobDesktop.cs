@@ -12,6 +12,11 @@ partial class Desktop
 {
     public void DropOn(Point at, string file)
     {
+        // What came after the last drop (its late XdndFinished) is not taken for this one's answers.
+        IntPtr old = System.Runtime.InteropServices.Marshal.AllocHGlobal(24 * IntPtr.Size);
+        while (XPending(display) > 0)
+            XNextEvent(display, old);
+        System.Runtime.InteropServices.Marshal.FreeHGlobal(old);
         var found = Windows(root, Point.Empty).Where(w => w.Item2.Location == at).OrderByDescending(w => w.Item2.Width).First();
         IntPtr target = found.Item1;
         Point middle = new Point(at.X + found.Item2.Width / 2, at.Y + found.Item2.Height / 2);

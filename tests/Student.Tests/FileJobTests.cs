@@ -13,7 +13,7 @@ using Xunit;
 public class FileJobTests
 {
     [Fact]
-    public void HomeworkIsReturnedIntoTheTutorsFolderAndADeliveredFileCannotBeReplaced()
+    public void HomeworkIsReturnedIntoTheTutorsFolderOrShareAndADeliveredFileCannotBeReplaced()
     {
         using (var seat = new Seat())
         using (var desktop = new Desktop())
@@ -42,6 +42,21 @@ public class FileJobTests
                 DropOnList(desktop, report);
                 desktop.FocusTop("Tab title");
                 Assert.Contains("report.txt Cannot replace delivered file", desktop.Message("Tab title", "OK"));
+
+                // Into the tutor's share (a homework folder of the collect prefix, the share named
+                // by the state Workstation/Homework).
+                string shared = Directory.CreateDirectory(Path.Combine(seat.Folder, "Shared")).FullName;
+                string essay = Path.Combine(seat.Folder, "essay.txt");
+                File.WriteAllText(essay, "My essay");
+                tutor.Type("share " + shared + " Returned");
+                tutor.Type("receive");
+                tutor.Type("put " + id + " Workstation/Homework Returned");
+                tutor.Type("put " + id + " Homework HomeworkCollect");
+                Assert.True(Seat.Eventually(() => System.Text.RegularExpressions.Regex.Matches(seat.Log("Study Student_action"), "MainForm homeworkReturnWindowShow").Count == 2));
+                DropOnList(desktop, essay);
+                desktop.Click("Send button");
+                tutor.WaitFor("file received essay.txt Completed OK");
+                Assert.Equal("My essay", File.ReadAllText(Path.Combine(shared, "essay.txt")));
             }
         }
     }
