@@ -37,8 +37,6 @@
 //   collect <id> &<share>\<file>  collect the user's recording into the tutor's share (as
 //                             collectlogs, the files are then taken)
 //   receive                   take the files sent into the tutor's shares (returned homework)
-//   put <id>|<session> <path> <value>  set a state of a user or of a session (homework folder,
-//                             shares, handouts, session folder, collect commands)
 //   share <folder> <name>     share a folder of the tutor's under that name
 //   watchfolder <name>        watch the share, for the users who listen to it
 //   screen <id> [control]     send the tutor's screen to the user over unicast (009), with
@@ -441,20 +439,6 @@ namespace Tutor
 			case "receive":
 				Receive();
 				break;
-			case "put":
-			{
-				// A state of a user (by id) or of a session (by name), as the tutor application
-				// sets the student's homework folder, shares, handouts and commands.
-				string[] pArgs = a_pWords[2].Split(new char[] { ' ' }, 2);
-				PropertyBag pBag = new PropertyBag();
-				pBag.SetProperty(pArgs[0], pArgs.Length > 1 ? pArgs[1] : "");
-				pBag.Inherit = true;
-				pBag.VisibleToAll = true;
-				int nId;
-				IItem pItem = int.TryParse(a_pWords[1], out nId) ? (IItem)User(pClassRoom, a_pWords[1]) : Session(pClassRoom, a_pWords[1]);
-				s_pStateManager.CommonOperations.SetState(pClassRoom, pItem, pBag);
-				break;
-			}
 			case "share":
 				s_pStateManager.FileOperations.Share(pClassRoom, me, a_pWords[1], a_pWords[2], 0);
 				break;

@@ -30,8 +30,8 @@ public class FileJobTests
                 tutor.WaitFor("user " + id + " present");
                 Assert.True(Seat.Eventually(() => desktop.Shows("Corridor")));
                 // The student's name (the state "name" of his user), which returned files carry.
-                tutor.Type("put " + id + " name Anna");
-                tutor.Type("put " + id + " Homework " + folder);
+                tutor.Type("state " + id + " name Anna");
+                tutor.Type("state " + id + " Homework " + folder);
                 Assert.True(Seat.Eventually(() => desktop.Shows("Window title") && desktop.Shows("Tab title")));
                 DropOnList(desktop, report);
                 desktop.Click("Send button");
@@ -50,8 +50,8 @@ public class FileJobTests
                 File.WriteAllText(essay, "My essay");
                 tutor.Type("share " + shared + " Returned");
                 tutor.Type("receive");
-                tutor.Type("put " + id + " Workstation/Homework Returned");
-                tutor.Type("put " + id + " Homework HomeworkCollect");
+                tutor.Type("state " + id + " Workstation/Homework Returned");
+                tutor.Type("state " + id + " Homework HomeworkCollect");
                 Assert.True(Seat.Eventually(() => System.Text.RegularExpressions.Regex.Matches(seat.Log("Study Student_action"), "MainForm homeworkReturnWindowShow").Count == 2));
                 DropOnList(desktop, essay);
                 desktop.Click("Send button");
@@ -76,7 +76,7 @@ public class FileJobTests
                 tutor.WaitFor("user " + id + " present");
                 Assert.True(Seat.Eventually(() => desktop.Shows("Corridor")));
                 // The student shares a folder of his transfer folder under the name the tutor gives.
-                tutor.Type("put " + id + " ShareName/user Inbox");
+                tutor.Type("state " + id + " ShareName/user Inbox");
                 string inbox = Path.Combine(seat.Folder, "tmp", "StudentTransfers", "Inbox");
                 Assert.True(Seat.Eventually(() => Directory.Exists(inbox)));
                 tutor.Type("sendfile " + id + " " + Path.Combine(tutors, "lesson.txt") + " Inbox");
@@ -90,15 +90,15 @@ public class FileJobTests
                 tutor.Type("session S1");
                 tutor.WaitFor("session S1 added");
                 tutor.Type("add S1 " + id);
-                tutor.Type("put S1 folder Share_Lesson");
+                tutor.Type("state S1 folder Share_Lesson");
                 Assert.True(Seat.Eventually(() => seat.Log("Student_main").Contains("Student:   lesson.txt")));
                 File.WriteAllText(Path.Combine(tutors, "new.txt"), "new");
                 Assert.True(Seat.Eventually(() => seat.Log("Student_main").Contains("Student:   new.txt")));
 
                 // A share that is not there answers with no list; the next session folder's does.
-                tutor.Type("put S1 folder Share_Missing");
+                tutor.Type("state S1 folder Share_Missing");
                 Assert.True(Seat.Eventually(() => seat.Log("Student_main").Contains("listing files for share Share_Missing")));
-                tutor.Type("put S1 folder Share_Lesson");
+                tutor.Type("state S1 folder Share_Lesson");
                 string log = null;
                 int relisted = -1;
                 Assert.True(Seat.Eventually(() =>
