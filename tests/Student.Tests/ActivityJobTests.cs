@@ -86,7 +86,7 @@ public class ActivityJobTests
         using (var student = seat.Start("/UI"))
         {
             string test = Path.Combine(seat.Folder, "furniture.txt");
-            File.WriteAllText(test, "@title=Furniture\nchair=Stuhl,Sessel\ntable=Tisch\n");
+            File.WriteAllText(test, "@title=Furniture\nchair=stuhl,sessel\ntable=tisch\n");
             int id = student.Joined();
             using (var tutor = seat.Tutor())
             {
@@ -96,15 +96,15 @@ public class ActivityJobTests
                 desktop.Focus("Vocabulary testing", 250, 68);
                 Rectangle form = desktop.Where("Vocabulary testing");
                 Thread.Sleep(300);
-                desktop.Type("Sessel");
+                desktop.Type("sessel");
                 desktop.Click(form.X + 250, form.Y + 89);
                 Thread.Sleep(300);
-                desktop.Type("Tisch");
+                desktop.Type("tisch");
                 desktop.Click(form.X + 250, form.Y + 68);
                 desktop.Click("Done");
                 desktop.Click("No");
                 // Not confirmed: the test goes on.
-                Thread.Sleep(1000);
+                Assert.True(Seat.Eventually(() => !desktop.Shows("No")));
                 Assert.True(desktop.Shows("Vocabulary testing"));
                 desktop.Click("Done");
                 desktop.Click("Yes");
@@ -112,7 +112,7 @@ public class ActivityJobTests
                 Assert.True(Seat.Eventually(() => !desktop.Shows("Vocabulary testing")));
                 tutor.Type("results");
                 string results = tutor.WaitFor("results ");
-                Assert.True(results.EndsWith(" 2/2 Sessel Tisch"), results);
+                Assert.True(results.EndsWith(" 2/2 sessel tisch"), results);
 
                 desktop.Focus("Vocabulary test results", 5, 5);
                 desktop.Click("Show to students");
@@ -232,9 +232,10 @@ partial class Desktop
         foreach (IntPtr c in Children(root))
         {
             Attributes a = Get(c);
-            if ((long)c >> 21 != client || a.MapState != 2 || a.Width < 2 || c == Named(root, program))
-                continue;
             string name = Windows(root, Point.Empty).Where(x => x.Item1 == c).Select(x => x.Item3).FirstOrDefault() ?? "";
+            // The program's own window (its title grows with the status) is not another.
+            if ((long)c >> 21 != client || a.MapState != 2 || a.Width < 2 || name.StartsWith(program))
+                continue;
             Rectangle inner = Windows(c, new Point(a.X, a.Y)).Select(x => x.Item2).FirstOrDefault();
             return new System.Collections.Generic.KeyValuePair<string, Rectangle>(name, inner.IsEmpty ? new Rectangle(a.X, a.Y, a.Width, a.Height) : inner);
         }
