@@ -27,7 +27,7 @@ public class PlayerJobTests
             Open(desktop, student, Recording(seat, "lesson.wav", 10));
             Assert.True(Seat.Eventually(() => Holds(desktop, "lesson.wav", "00:10")));
 
-            desktop.ClickPlayer(Play, Row);
+            StartPlaying(desktop);
             Assert.True(Seat.Eventually(() => Seconds(desktop) >= 2));
             // Paused, the position holds (while playing it moves within 1.5 s).
             desktop.ClickPlayer(Play, Row);
@@ -60,7 +60,7 @@ public class PlayerJobTests
             Assert.True(Seat.Eventually(() => Holds(desktop, "lesson.wav", "00:10")));
 
             // Speaking pauses the lesson at 00:01 and records the student's track there for 2 s.
-            desktop.ClickPlayer(Play, Row);
+            StartPlaying(desktop);
             Assert.True(Seat.Eventually(() => Seconds(desktop) >= 1), "play " + desktop.Time);
             desktop.ClickPlayer(Speak, Row);
             Thread.Sleep(2000);
@@ -92,7 +92,7 @@ public class PlayerJobTests
             Assert.True(Seat.Eventually(() => Holds(desktop, "lesson.wav", "00:10")));
 
             // A bookmark at 00:02; a click on it in the list plays from there.
-            desktop.ClickPlayer(Play, Row);
+            StartPlaying(desktop);
             Assert.True(Seat.Eventually(() => Seconds(desktop) >= 2), "play " + desktop.Time);
             desktop.ClickPlayer(BookmarkSet, Marks);
             Assert.True(Seat.Eventually(() => Seconds(desktop) >= 4), "on " + desktop.Time);
@@ -136,26 +136,44 @@ public class PlayerJobTests
     }
 
     [Fact]
-    public void ALessonsInstructionsOpenWithIt()
+    public void ALessonsInstructionsAndExerciseOpenWithIt()
     {
         using (var seat = new Seat())
         using (var desktop = new Desktop())
         using (var student = seat.Start("/UI", "/LOG"))
         {
-            // A lesson (the player's own transcript): its program track and its instructions, an
-            // RTF file that the student may close ("true").
-            string audio = Recording(seat, "audio.wav", 3);
-            File.WriteAllText(Path.Combine(MyFiles(seat), "lesson.mff"), "<Transcript Version=\"1\">"
-                + Annotation(1, 7, "", "audio.wav", File.ReadAllBytes(audio))
-                + Annotation(2, 6, "true", "task.rtf", Encoding.ASCII.GetBytes(@"{\rtf1\ansi Listen and repeat.}"))
+            // Lessons (the player's own transcripts): a program track and the instructions, an
+            // RTF file that the student may close ("true"); then one with an exercise (content
+            // whose html element holds the page).
+            byte[] audio = File.ReadAllBytes(Recording(seat, "audio.wav", 3));
+            File.WriteAllText(Path.Combine(MyFiles(seat), "lesson.mff"), "<Transcript Version=\"1\">" + Annotation(1, 7, "", "audio.wav", audio)
+                + Annotation(2, 6, "true", "task.rtf", Encoding.ASCII.GetBytes(@"{\rtf1\ansi Listen and repeat.}")) + "</Transcript>");
+            File.WriteAllText(Path.Combine(MyFiles(seat), "exercise.mff"), "<Transcript Version=\"1\">" + Annotation(1, 7, "", "audio.wav", audio)
+                + Annotation(2, 2, "", "gaps.xml", Encoding.ASCII.GetBytes("<PridelioContent><html>"
+                    + Convert.ToBase64String(Encoding.UTF8.GetBytes("<html><body>Fill in the gaps.</body></html>")) + "</html></PridelioContent>"))
                 + "</Transcript>");
-            File.Delete(audio);
+
             Open(desktop, student, Path.Combine(MyFiles(seat), "lesson.mff"));
             Assert.True(Seat.Eventually(() => Holds(desktop, "lesson.mff", "00:03")), "lesson " + Length(desktop));
             string text = null;
             desktop.Focus("Study Student - Instructions", 100, 100);
             Assert.True(Seat.Eventually(() => (text = desktop.Copy()) != null && text.Contains("Listen and repeat.")), "instructions " + text);
+
+            desktop.Menu("File", 1);
+            desktop.Answer("Open", "exercise.mff");
+            Assert.True(Seat.Eventually(() => Holds(desktop, "exercise.mff", "00:03")), "exercise " + Length(desktop));
+            Assert.True(Seat.Eventually(() => desktop.Shows("Exercise")), "no exercise");
         }
+    }
+
+    /// <summary>
+    /// Starts playing the file just opened: Play is enabled once the player has told what it can
+    /// do, which can come after the file shows; a click before that is clicked again.
+    /// </summary>
+    static void StartPlaying(Desktop desktop)
+    {
+        string before = desktop.Time;
+        Assert.True(Until(() => desktop.ClickPlayer(Play, Row), () => desktop.Time != before), "no play");
     }
 
     /// <summary>Does it until the condition comes true within 5 s, at most 3 times.</summary>
