@@ -7,14 +7,15 @@ using System.Threading;
 using Xunit;
 
 /// <summary>
-/// Student's player, recorder and bookmarks, used through its window as a user uses them
-/// (./start.sh Student /UI; menus, buttons, dialogs and drops through the X server, Window.cs).
-/// The player's buttons are at their places in PlayerControl.Player.
+/// Student's player, recorder, bookmarks, My files and the windows a lesson's annotations open,
+/// used through its window as a user uses them (./start.sh Student /UI; menus, buttons, dialogs
+/// and drops through the X server, Window.cs). The player's buttons are at their places in
+/// PlayerControl.Player; a lesson is the player's own transcript (NXmlParser).
 /// </summary>
 public class PlayerJobTests
 {
     // Places in the player: the transport row, the file row, the bookmark row, the display.
-    const int Row = 175, FileRow = 197, Recap = 17, Play = 45, Stop = 73, Speak = 101, New = 17, Save = 73, Marks = 141, BookmarkSet = 242, BookmarkClear = 268, Files = 220, Mode = 213;
+    const int Row = 175, FileRow = 197, Play = 45, Stop = 73, Speak = 101, New = 17, Save = 73, Marks = 141, BookmarkSet = 242, BookmarkClear = 268, Files = 220, Mode = 213;
     const string Error = "Study Student:Error";
 
     [Fact]
@@ -25,10 +26,10 @@ public class PlayerJobTests
         using (var student = seat.Start("/UI", "/LOG"))
         {
             Open(desktop, student, Recording(seat, "lesson.wav", 10));
-            Assert.True(Seat.Eventually(() => Holds(desktop, "lesson.wav", "00:10")));
+            Assert.True(Seat.Eventually(() => Holds(desktop, "lesson.wav", "00:10")), "lesson " + Length(desktop));
 
             StartPlaying(desktop);
-            Assert.True(Seat.Eventually(() => Seconds(desktop) >= 2));
+            Assert.True(Seat.Eventually(() => Seconds(desktop) >= 2), "play " + desktop.Time);
             // Paused, the position holds (while playing it moves within 1.5 s).
             desktop.ClickPlayer(Play, Row);
             Assert.True(Seat.Eventually(() =>
@@ -37,12 +38,10 @@ public class PlayerJobTests
                 Thread.Sleep(1500);
                 return paused == desktop.Time;
             }), "pause " + desktop.Time);
-            desktop.ClickPlayer(Stop, Row);
-            Assert.True(Seat.Eventually(() => desktop.Time == "00:00"));
+            Assert.True(Until(() => desktop.ClickPlayer(Stop, Row), () => desktop.Time == "00:00"), "stop " + desktop.Time);
 
             // A click in the middle of the program track's line seeks to the middle.
-            desktop.ClickPlayer(22, 57);
-            Assert.True(Seat.Eventually(() => desktop.Time == "00:05"));
+            Assert.True(Until(() => desktop.ClickPlayer(22, 57), () => desktop.Time == "00:05"), "seek " + desktop.Time);
 
             desktop.Drop(Recording(seat, "dropped.wav", 4));
             Assert.True(Seat.Eventually(() => Holds(desktop, "dropped.wav", "00:04")), "drop " + Length(desktop));
@@ -57,7 +56,7 @@ public class PlayerJobTests
         using (var student = seat.Start("/UI", "/LOG"))
         {
             Open(desktop, student, Recording(seat, "lesson.wav", 10));
-            Assert.True(Seat.Eventually(() => Holds(desktop, "lesson.wav", "00:10")));
+            Assert.True(Seat.Eventually(() => Holds(desktop, "lesson.wav", "00:10")), "lesson " + Length(desktop));
 
             // Speaking pauses the lesson at 00:01 and records the student's track there for 2 s.
             StartPlaying(desktop);
@@ -67,12 +66,12 @@ public class PlayerJobTests
             desktop.ClickPlayer(Speak, Row);
             desktop.ClickPlayer(Stop, Row);
 
-            // Save (the file menu has none in this edition) writes the lesson with the student's track as a WAV the player makes.
+            // Save (the file menu has none in this edition) writes the lesson with the student's
+            // track, as a WAV the player makes.
             desktop.ClickPlayerFor(Save, FileRow, "Save As");
             desktop.Answer("Save As", "talk.wav");
             string talk = Path.Combine(MyFiles(seat), "talk.wav");
             Assert.True(Seat.Eventually(() => File.Exists(talk) && new FileInfo(talk).Length > 10 * 44100 * 2), "not saved");
-
             Assert.Equal("RIFF", Encoding.ASCII.GetString(File.ReadAllBytes(talk), 0, 4));
 
             // New empties the player (this edition does not ask to save first).
@@ -89,7 +88,7 @@ public class PlayerJobTests
         using (var student = seat.Start("/UI", "/LOG"))
         {
             Open(desktop, student, Recording(seat, "lesson.wav", 10));
-            Assert.True(Seat.Eventually(() => Holds(desktop, "lesson.wav", "00:10")));
+            Assert.True(Seat.Eventually(() => Holds(desktop, "lesson.wav", "00:10")), "lesson " + Length(desktop));
 
             // A bookmark at 00:02; a click on it in the list plays from there.
             StartPlaying(desktop);
@@ -156,8 +155,11 @@ public class PlayerJobTests
             Open(desktop, student, Path.Combine(MyFiles(seat), "lesson.mff"));
             Assert.True(Seat.Eventually(() => Holds(desktop, "lesson.mff", "00:03")), "lesson " + Length(desktop));
             string text = null;
-            desktop.Focus("Study Student - Instructions", 100, 100);
-            Assert.True(Seat.Eventually(() => (text = desktop.Copy()) != null && text.Contains("Listen and repeat.")), "instructions " + text);
+            Assert.True(Seat.Eventually(() =>
+            {
+                desktop.Focus("Study Student - Instructions", 100, 100);
+                return (text = desktop.Copy()) != null && text.Contains("Listen and repeat.");
+            }), "instructions " + text);
 
             desktop.Menu("File", 1);
             desktop.Answer("Open", "exercise.mff");
@@ -165,34 +167,6 @@ public class PlayerJobTests
             Assert.True(Seat.Eventually(() => desktop.Shows("Exercise")), "no exercise");
         }
     }
-
-    /// <summary>
-    /// Starts playing the file just opened: Play is enabled once the player has told what it can
-    /// do, which can come after the file shows; a click before that is clicked again.
-    /// </summary>
-    static void StartPlaying(Desktop desktop)
-    {
-        string before = desktop.Time;
-        Assert.True(Until(() => desktop.ClickPlayer(Play, Row), () => desktop.Time != before), "no play");
-    }
-
-    /// <summary>Does it until the condition comes true within 5 s, at most 3 times.</summary>
-    static bool Until(Action act, Func<bool> condition)
-    {
-        for (int i = 0; i < 3; i++)
-        {
-            act();
-            for (var watch = System.Diagnostics.Stopwatch.StartNew(); watch.ElapsedMilliseconds < 5000; Thread.Sleep(200))
-                if (condition())
-                    return true;
-        }
-        return false;
-    }
-
-    /// <summary>An annotation of a transcript (NXmlParser): its type, data and embedded file.</summary>
-    static string Annotation(int id, int type, string data, string file, byte[] content) =>
-        "<Annotation Id=\"" + id + "\" GuiSlot=\"0\" Type=\"" + type + "\" State=\"0\" Track=\"0\" Start=\"0\" Period=\"0\" Seek=\"0\">"
-        + "<Data>" + data + "</Data><File Name=\"" + file + "\">" + Convert.ToBase64String(content) + "</File></Annotation>";
 
     [Fact]
     public void TheSubtitlesViewListsALessonsSubtitleAndPlaysFromIt()
@@ -211,9 +185,11 @@ public class PlayerJobTests
             Assert.True(Seat.Eventually(() => Holds(desktop, "lesson.mff", "00:30")), "lesson " + Length(desktop));
 
             // The player's mode menu: audio graph, instructions, subtitles.
-            Rectangle menu = desktop.Popup(() => desktop.ClickPlayer(Mode, Row));
-            desktop.Click(menu.X + 30, menu.Y + 4 + 22 * 2 + 11);
-            Assert.True(Seat.Eventually(() => desktop.Shows("Subtitles")), "no subtitles");
+            Assert.True(Until(() =>
+            {
+                Rectangle menu = desktop.Popup(() => desktop.ClickPlayer(Mode, Row));
+                desktop.Click(menu.X + 30, menu.Y + 4 + 22 * 2 + 11);
+            }, () => desktop.Shows("Subtitles"), 15000), "no subtitles");
 
             // Its first row is the lesson's subtitle (at 00:25, under the column headers): Play plays from there.
             Rectangle view = desktop.Where("Subtitles");
@@ -257,6 +233,34 @@ public class PlayerJobTests
     }
 
     /// <summary>
+    /// Starts playing the file just opened: Play is enabled once the player has told what it can
+    /// do, which can come after the file shows; a click before that is clicked again.
+    /// </summary>
+    static void StartPlaying(Desktop desktop)
+    {
+        string before = desktop.Time;
+        Assert.True(Until(() => desktop.ClickPlayer(Play, Row), () => desktop.Time != before), "no play");
+    }
+
+    /// <summary>Does it until the condition comes true within 5 s (or as long as asked), at most 3 times.</summary>
+    static bool Until(Action act, Func<bool> condition, int ms = 5000)
+    {
+        for (int i = 0; i < 3; i++)
+        {
+            act();
+            for (var watch = System.Diagnostics.Stopwatch.StartNew(); watch.ElapsedMilliseconds < ms; Thread.Sleep(200))
+                if (condition())
+                    return true;
+        }
+        return false;
+    }
+
+    /// <summary>An annotation of a transcript (NXmlParser): its type, data and embedded file.</summary>
+    static string Annotation(int id, int type, string data, string file, byte[] content) =>
+        "<Annotation Id=\"" + id + "\" GuiSlot=\"0\" Type=\"" + type + "\" State=\"0\" Track=\"0\" Start=\"0\" Period=\"0\" Seek=\"0\">"
+        + "<Data>" + data + "</Data><File Name=\"" + file + "\">" + Convert.ToBase64String(content) + "</File></Annotation>";
+
+    /// <summary>
     /// Waits for Student's window and opens the file through File, Open, typing its name into the
     /// dialog, which starts in My files (a longer text would scroll the name box, which hangs
     /// Mono's text box on Xvfb).
@@ -264,7 +268,7 @@ public class PlayerJobTests
     static void Open(Desktop desktop, Started student, string file)
     {
         student.Joined();
-        Assert.True(Seat.Eventually(() => desktop.Shows("Study Student") && desktop.Time != null));
+        Assert.True(Seat.Eventually(() => desktop.Shows("Study Student") && desktop.Time != null), "no player");
         desktop.Menu("File", 1);
         desktop.Answer("Open", Path.GetFileName(file));
     }
@@ -309,22 +313,12 @@ public class PlayerJobTests
     }
 }
 
-/// <summary>The pop-up windows of the player's jobs, which carry no title: found by their text.</summary>
+/// <summary>
+/// What the player's jobs do on the desktop besides: clicks retried where a busy window can lose
+/// them, a text box's or a message box's text copied, the pop-up menu an action brings up.
+/// </summary>
 partial class Desktop
 {
-    /// <summary>Clicks a picture button (counted from the right) of the top window that shows that text.</summary>
-    public void ClickBesides(string text, int fromRight)
-    {
-        Assert(Seat.Eventually(() => Shows(text)), "no window " + text);
-        Thread.Sleep(500);
-        IntPtr top = Children(root).First(w => Windows(w, Point.Empty).Any(c => c.Item3 == text));
-        Attributes a = Get(top);
-        Rectangle button = Windows(top, new Point(a.X, a.Y)).Select(w => w.Item2)
-            .Where(r => r.Width == 1 && r.Height == 1).Distinct().OrderByDescending(r => r.X).ElementAt(fromRight);
-        Click(button.X, button.Y);
-        Thread.Sleep(300);
-    }
-
     /// <summary>Clicks the player's control at x,y until that window shows (a click on a busy player can be lost).</summary>
     public void ClickPlayerFor(int x, int y, string window)
     {
