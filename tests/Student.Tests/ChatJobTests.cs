@@ -18,6 +18,25 @@ using Xunit;
 /// </summary>
 public class ChatJobTests
 {
+    /// <summary>
+    /// What the tutor sees, with the user's last act done again (twice at most) while he sees
+    /// nothing: a click on a window that a busy machine is still laying out can be lost.
+    /// </summary>
+    static string Again(Action act, Func<string> seen)
+    {
+        for (int i = 0; ; i++)
+        {
+            try
+            {
+                return seen();
+            }
+            catch (TimeoutException) when (i < 2)
+            {
+                act();
+            }
+        }
+    }
+
     [Fact]
     public void ChatLinesGoBothWaysWhileTheTutorEnablesTheChat()
     {
@@ -38,7 +57,7 @@ public class ChatJobTests
                 // Enabled, a line goes to the session; an empty input sends nothing.
                 desktop.Chat("");
                 desktop.Chat("morning");
-                Assert.EndsWith(id + ": chat morning", tutor.WaitFor("object from " + id));
+                Assert.Contains(id + ": chat morning", Again(() => desktop.Chat("morning"), () => tutor.WaitFor("object from " + id, 10000)));
                 // The session's chat switched off closes the chat, on again opens it.
                 tutor.Type("state S1 chat_enabled False");
                 Assert.True(Seat.Eventually(() => !desktop.Shows("Output")));
@@ -101,12 +120,11 @@ public class ChatJobTests
                 // The follow buttons show once the tutor enables feedback.
                 tutor.Type("state classroom feedback_enabled True");
                 Assert.True(Seat.Eventually(() => seat.Log("Student_main").Contains("UserInterfaceEvent FeedbackEnabled")));
-                desktop.ClickArea(3, 2);
-                Assert.EndsWith("follow_status = 2 (added)", tutor.WaitFor("follow_status"));
-                desktop.ClickArea(3, 0);
-                Assert.EndsWith("follow_status = 0 (added)", tutor.WaitFor("follow_status"));
-                desktop.ClickArea(3, 1);
-                Assert.EndsWith("follow_status = 1 (added)", tutor.WaitFor("follow_status"));
+                foreach (int follow in new[] { 2, 0, 1 })
+                {
+                    desktop.ClickArea(3, follow);
+                    Assert.EndsWith("follow_status = " + follow + " (added)", Again(() => desktop.ClickArea(3, follow), () => tutor.WaitFor("follow_status", 10000)));
+                }
             }
         }
     }

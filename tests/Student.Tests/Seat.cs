@@ -105,11 +105,11 @@ sealed class Started : IDisposable
     }
 
     /// <summary>Waits for the next output line that contains the text and returns it.</summary>
-    public string WaitFor(string text)
+    public string WaitFor(string text, int timeoutMs = 30000)
     {
         var watch = Stopwatch.StartNew();
         string line;
-        while (lines.TryTake(out line, Math.Max(0, 30000 - (int)watch.ElapsedMilliseconds)))
+        while (lines.TryTake(out line, Math.Max(0, timeoutMs - (int)watch.ElapsedMilliseconds)))
             if (line.Contains(text))
                 return line;
         throw new TimeoutException("no line with \"" + text + "\"");
