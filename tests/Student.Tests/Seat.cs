@@ -27,9 +27,6 @@ sealed class Seat : IDisposable
         Environment.SetEnvironmentVariable("TMP", Path.Combine(Folder, "tmp"));
         Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Folder, "machine"));
         Environment.SetEnvironmentVariable("ROUNDABOUT_PORT", BackgroundProgram.FreePort().ToString());
-        // Mono's X input method crashes on a key pressed in a message box when the display has
-        // no input method (Xvfb); the keys are read without one.
-        Environment.SetEnvironmentVariable("MONO_WINFORMS_XIM_STYLE", "disabled");
     }
 
     /// <summary>A value of HKCU SOFTWARE\Pridelio\Study\Student\Settings, in Mono's registry files.</summary>
@@ -105,11 +102,11 @@ sealed class Started : IDisposable
     }
 
     /// <summary>Waits for the next output line that contains the text and returns it.</summary>
-    public string WaitFor(string text, int timeoutMs = 30000)
+    public string WaitFor(string text)
     {
         var watch = Stopwatch.StartNew();
         string line;
-        while (lines.TryTake(out line, Math.Max(0, timeoutMs - (int)watch.ElapsedMilliseconds)))
+        while (lines.TryTake(out line, Math.Max(0, 30000 - (int)watch.ElapsedMilliseconds)))
             if (line.Contains(text))
                 return line;
         throw new TimeoutException("no line with \"" + text + "\"");
