@@ -12,11 +12,11 @@ dotnet build LanguageLab.sln -nologo -v q -clp:ErrorsOnly || { echo "build faile
 packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
 runner="$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 passed=0 failed=0 status=0
-# The test projects of the solution; a test assembly that hangs is stopped after 30 minutes.
+# The test projects of the solution; a test assembly that hangs is stopped after 10 minutes.
 for project in $(grep -o 'tests[\\/][^"]*\.Tests\.csproj' LanguageLab.sln | tr '\\' /); do
   name=$(basename "$project" .csproj)
   dll="$(dirname "$project")/bin/Debug/$name.dll"
-  out=$(timeout 1800 mono "$runner" "$dll" -noshadow -parallel none 2>&1)
+  out=$(timeout 600 mono "$runner" "$dll" -noshadow -parallel none 2>&1)
   code=$?
   echo "$out"
   summary=$(echo "$out" | grep -Eo 'Total: [0-9]+, Errors: [0-9]+, Failed: [0-9]+, Skipped: [0-9]+' | tail -1)

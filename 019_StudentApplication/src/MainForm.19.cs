@@ -1087,7 +1087,7 @@ namespace StudentApplication
 			{
 				case Pridelio.Licensing.ServerClientCommon.Result.Success:
 				{
-					cApi.RemoveMyStmProperty(STM.Names.License._Error.ToString());
+					cApi.RemoveMyStmProperty("licenseError");
 					break;
 				}
 
