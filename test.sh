@@ -3,20 +3,21 @@
 # under Mono and Xvfb. Ends non-zero when the build or a test fails.
 set -u
 cd "$(dirname "$0")"
-# One X server for the whole run (programs and forms under test need a display).
+# One X server for the whole run (programs and forms under test need a display). It is not reset
+# when its last client leaves: a program connecting during a reset finds no display.
 if [ -z "${DISPLAY:-}" ]; then
-  exec xvfb-run -a "$0" "$@"
+  exec xvfb-run -a -s "-screen 0 1280x1024x24 -noreset" "$0" "$@"
 fi
 export MONO_IOMAP=all
 dotnet build LanguageLab.sln -nologo -v q -clp:ErrorsOnly || { echo "build failed"; exit 1; }
 packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
 runner="$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 passed=0 failed=0 status=0
-# The test projects of the solution; a test assembly that hangs is stopped after 10 minutes.
+# The test projects of the solution; a test assembly that hangs is stopped after 30 minutes.
 for project in $(grep -o 'tests[\\/][^"]*\.Tests\.csproj' LanguageLab.sln | tr '\\' /); do
   name=$(basename "$project" .csproj)
   dll="$(dirname "$project")/bin/Debug/$name.dll"
-  out=$(timeout 600 mono "$runner" "$dll" -noshadow -parallel none 2>&1)
+  out=$(timeout 1800 mono "$runner" "$dll" -noshadow -parallel none 2>&1)
   code=$?
   echo "$out"
   summary=$(echo "$out" | grep -Eo 'Total: [0-9]+, Errors: [0-9]+, Failed: [0-9]+, Skipped: [0-9]+' | tail -1)

@@ -185,6 +185,12 @@ namespace ScreenTransfer
 				mPicBuffer.Size			= Size;
 				mPicBuffer.SizeMode		= PictureBoxSizeMode.Zoom;
 				mPicBuffer.Paint		+= new PaintEventHandler(mPicBuffer_Paint);
+				// The picture box covers the view: the pointer's events on it are the view's
+				// (same place, same size), for the remote control.
+				mPicBuffer.MouseClick	+= new MouseEventHandler(ScreenView_MouseClick);
+				mPicBuffer.MouseMove	+= new MouseEventHandler(ScreenView_MouseMove);
+				mPicBuffer.MouseDown	+= new MouseEventHandler(ScreenView_MouseDown);
+				mPicBuffer.MouseUp		+= new MouseEventHandler(ScreenView_MouseUp);
 
 				mErrorLabel				= new Label();
 				mErrorLabel.BackColor	= Color.Black;

@@ -128,6 +128,7 @@ namespace NPlayerApi
                     case TEventCall.EEventCallNewFile:
                         Close();
                         RaiseCallback(TEventCallback.EEventCallbackClosed);
+                        RaiseCallback(TEventCallback.EEventCallbackFeatureProperty);
                         return TError.ENoError;
                     case TEventCall.EEventCallPlay:
                         return Play();
@@ -281,6 +282,7 @@ namespace NPlayerApi
             iProperties.SetProperty(TProperty.EPropertyEndPositionReal, iEnd, 0);
             RaiseCallback(TEventCallback.EEventCallbackOpened);
             RaiseCallback(TEventCallback.EEventCallbackLengthChanged);
+            RaiseCallback(TEventCallback.EEventCallbackFeatureProperty);
             return TError.ENoError;
         }
 
@@ -513,6 +515,25 @@ namespace NPlayerApi
             return iPosition;
         }
 
+        /// <summary>
+        /// What the player can do now (EPlayerPropertyFeature, reported with
+        /// EEventCallbackFeatureProperty), in the bits the host reads: speak 2, play 4, record 8,
+        /// open 64, save 128, new 256, exit 512. Play needs a program, save something recorded or
+        /// opened.
+        /// </summary>
+        private long Features
+        {
+            get
+            {
+                long features = 2 | 8 | 64 | 256 | 512;
+                if (iProgram != null)
+                    features |= 4;
+                if (iProgram != null || iStudentTrack.Count > 0)
+                    features |= 128;
+                return features;
+            }
+        }
+
         /// <summary>The program track's length, or while there is none, the student track's.</summary>
         private long Duration
         {
@@ -572,6 +593,7 @@ namespace NPlayerApi
             iSpeakInput = null;
             iStudentTrack.Add(new KeyValuePair<long, byte[]>(iSpeakStart, recorded));
             RaiseCallback(TEventCallback.EEventCallbackCommentaryRecordingStopped);
+            RaiseCallback(TEventCallback.EEventCallbackFeatureProperty);
             if (iProgram == null)
                 RaiseCallback(TEventCallback.EEventCallbackLengthChanged);
             if (iResumeAfterSpeak)
@@ -626,6 +648,7 @@ namespace NPlayerApi
             iProperties.SetProperty(TProperty.EPropertyEndPositionReal, iEnd, 0);
             RaiseCallback(TEventCallback.EEventCallbackRecordingStopped);
             RaiseCallback(TEventCallback.EEventCallbackLengthChanged);
+            RaiseCallback(TEventCallback.EEventCallbackFeatureProperty);
             return TError.ENoError;
         }
 
@@ -788,6 +811,8 @@ namespace NPlayerApi
                         return iStart;
                     case TProperty.EPropertyEndPositionReal:
                         return iEnd;
+                    case TProperty.EPlayerPropertyFeature:
+                        return Features;
                 }
                 return ReadInt(aPropertyType, aPropertyContainer);
             }

@@ -6,7 +6,7 @@ namespace NPlayerApi
 {
     /// <summary>
     /// Audio as the player keeps it: 16-bit PCM samples, interleaved per channel. Read from and
-    /// written to RIFF WAV files.
+    /// written to RIFF WAV files; other audio files are read through a decoded WAV.
     /// </summary>
     internal class CWaveData
     {
@@ -57,6 +57,8 @@ namespace NPlayerApi
         /// </summary>
         public static CWaveData Read(string aFile)
         {
+            if (!HasRiffHeader(aFile))
+                return Decode(aFile);
             using (BinaryReader reader = new BinaryReader(File.OpenRead(aFile)))
             {
                 if (reader.BaseStream.Length < 12 || Encoding.ASCII.GetString(reader.ReadBytes(4)) != "RIFF")
@@ -96,6 +98,33 @@ namespace NPlayerApi
                     reader.BaseStream.Position = next;
                 }
                 throw new InvalidDataException("No data chunk");
+            }
+        }
+
+        private static bool HasRiffHeader(string aFile)
+        {
+            byte[] head = new byte[4];
+            using (FileStream stream = File.OpenRead(aFile))
+                return stream.Read(head, 0, 4) == 4 && Encoding.ASCII.GetString(head) == "RIFF";
+        }
+
+        /// <summary>
+        /// Compressed audio (a lesson's WMA, an MP3) is decoded into a WAV by ffmpeg, through
+        /// NDxShHelper as the player encodes (the output's extension names the codec). What
+        /// ffmpeg cannot read is no audio file to the player.
+        /// </summary>
+        private static CWaveData Decode(string aFile)
+        {
+            string wav = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".wav");
+            try
+            {
+                if (new NDxShHelper.CDxShHelper(null).wmaconv(aFile, wav) != NCommon.TError.ENoError)
+                    throw new InvalidDataException("Not a RIFF file");
+                return Read(wav);
+            }
+            finally
+            {
+                File.Delete(wav);
             }
         }
 

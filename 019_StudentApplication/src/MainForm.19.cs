@@ -1087,7 +1087,7 @@ namespace StudentApplication
 			{
 				case Pridelio.Licensing.ServerClientCommon.Result.Success:
 				{
-					cApi.RemoveMyStmProperty("licenseError");
+					cApi.RemoveMyStmProperty(STM.Names.License._Error.ToString());
 					break;
 				}
 

@@ -542,6 +542,9 @@ namespace StudentApplication
                 else // Otherwise open the session chat.
                 {
 			        openChat();
+			        // The chat control's send button starts disabled; Enable is the counterpart of
+			        // the Disable below.
+			        chatUI.SetCommand(ChatControl.ChatCommandType.Enable);
 			    }
 				if(open)
 				{

@@ -648,11 +648,11 @@ namespace StudentApplication
                             // ".." parts before the prefix test, so a name like "..\x.zip"
                             // resolves outside the folder and is rejected.
                             string temporaryFolderFull = System.IO.Path.GetFullPath(temporaryFolder);
-                            // The trailing backslash makes the prefix test match whole folder
+                            // The trailing separator makes the prefix test match whole folder
                             // names. Without it, "C:\Temp" would also accept "C:\TempOther\x.zip".
-                            if (!temporaryFolderFull.EndsWith("\\"))
+                            if (!temporaryFolderFull.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString()))
                             {
-                                temporaryFolderFull += "\\";
+                                temporaryFolderFull += System.IO.Path.DirectorySeparatorChar;
                             }
                             zipPath = System.IO.Path.GetFullPath(zipPath);
                             if (!zipPath.StartsWith(temporaryFolderFull, StringComparison.OrdinalIgnoreCase))

@@ -89,7 +89,6 @@ namespace StudentApplication
 				default:
 					break;
 			}
-			uiData.FileChangeAction = FileChangeActionType.None;
 		}
 
 		/// <summary>
@@ -168,7 +167,9 @@ namespace StudentApplication
 			if (error != TError.ENoError)
 			{
 				OpeningPopupRemove();
-				errorFound(ErrorType.FileOpen, "\n" + uiData.CurrentFileName);
+				// The player closed its file first (the name shown is the new file's): the
+				// file it could not open is the one it names in its error.
+				errorFound(ErrorType.FileOpen, "\n" + (string)cApi.GetProperty(ConnectivityApi.PlayerPropertyType.String, TProperty.EPlayerPropertyFilename));
 			}
 		}
 
@@ -420,6 +421,7 @@ namespace StudentApplication
 			settings.SilenceFactor = uiData.TTSSilenceLengthFactor;
 
 			TTSSettings.frmTTSSettings window = new TTSSettings.frmTTSSettings(ref settings, true, readMyFilesDirectorySetting());
+			window.CultureChanged((string)myDataReader.Get(DataReader.ReaderDataType.Culture, null));
 			window.eSettingsChanged += ttsWindow_eSettingsChanged;
 			window.eSpeechGenerationRequest += ttsWindow_eSpeechGenerationRequest;
 			window.Show(this);

@@ -74,15 +74,17 @@ namespace StudentApplication
 		private const string logPrefixPanic = "Student_panic";
 
 		/// <summary>
-		/// Window messages. The program's own messages follow WM_USER; WM_MY_KILLAPPMESSAGE
-		/// (WM_USER + 2) also sizes the error tables, one entry for each ErrorType up to Count.
+		/// Window messages. The program's own messages follow WM_APP (Mono's WinForms sends its
+		/// own WM_USER + 1 and + 3 to every window); WM_MY_KILLAPPMESSAGE (WM_APP + 2) also sizes
+		/// the error tables, one entry for each ErrorType up to Count.
 		/// </summary>
 		private const int WM_USER = 0x0400;
-		private const int WM_MY_SHOWAPPMESSAGE = WM_USER + 1;
-		private const int WM_MY_KILLAPPMESSAGE = WM_USER + 2;
-		private const int WM_MY_REPLACEAPPMESSAGE = WM_USER + 3;
-		private const int WM_MY_REMOTEEXIT = WM_USER + 4;
-		private const int WM_TUTOR_REQ = WM_USER + 5;
+		private const int WM_APP = 0x8000;
+		private const int WM_MY_SHOWAPPMESSAGE = WM_APP + 1;
+		private const int WM_MY_KILLAPPMESSAGE = WM_APP + 2;
+		private const int WM_MY_REPLACEAPPMESSAGE = WM_APP + 3;
+		private const int WM_MY_REMOTEEXIT = WM_APP + 4;
+		private const int WM_TUTOR_REQ = WM_APP + 5;
 		private const int WM_QUERYENDSESSION = 0x0011;
 		private const int WM_ENDSESSION = 0x0016;
 		private const int WM_COPYDATA = 0x004A;

@@ -315,15 +315,16 @@ namespace StudentApplication
 		private void userAPTestIDtextBox_KeyDown(object obj, System.Windows.Forms.KeyEventArgs key)
 		{
 			// Enter submits only when the ID passes APIDString.Parse, matching the state of the
-			// Apply button.
-			if(key.KeyCode == System.Windows.Forms.Keys.Return && this.userAPTestIDtextBox.ValidateText() != null) this.cpopwba_EventButton(obj, new PopupWindowEventArgs(PopupControlEventType.ApplyButtonClicked));
+			// Apply button. (The box's ValidatingType parse, called directly: Mono's
+			// MaskedTextBox.ValidateText is not implemented.)
+			if(key.KeyCode == System.Windows.Forms.Keys.Return && APIDString.Parse(this.userAPTestIDtextBox.Text) != null) this.cpopwba_EventButton(obj, new PopupWindowEventArgs(PopupControlEventType.ApplyButtonClicked));
 		}
 
 		private void userAPTestIDtextBox_TextChanged(object sender, System.EventArgs e)
 		{
 			// Apply availability follows every edit of the ID. It starts disabled in
 			// userButtonPanel.
-			if (userAPTestIDtextBox.ValidateText() != null) {
+			if (APIDString.Parse(userAPTestIDtextBox.Text) != null) {
 				cpopwba.SetProperty(PopupControlPropertyType.ApplyButtonEnable);
 			}
 			else {

@@ -208,8 +208,15 @@ namespace StudentApplication
 
 			initThreadStatus();
 			ThreadStart();
+			switchedOff = false;
 			connect();
 		}
+
+		/// <summary>
+		/// The connection was switched off on purpose (Connect Off): a lost connection is then no
+		/// cause to connect again.
+		/// </summary>
+		private bool switchedOff;
 
 		/// <summary>
 		/// Connects (On) or disconnects (Off) through the connection thread.
@@ -219,9 +226,11 @@ namespace StudentApplication
 			switch (type)
 			{
 				case ConnectivityApi.ConnectType.On:
+					switchedOff = false;
 					connect();
 					break;
 				case ConnectivityApi.ConnectType.Off:
+					switchedOff = true;
 					disconnect();
 					break;
 			}
@@ -233,6 +242,12 @@ namespace StudentApplication
 		public void ChangeContext(string newContext)
 		{
 			Log.LogInformation(logIdPrefix + "_action", "  StateManagerApi ChangeContext " + newContext);
+			// A change of its own: the tutor and the classroom it leaves on the way send it to no
+			// corridor; the change ends when it sees itself in the new classroom. A second call on
+			// the way there has nothing more to do.
+			if (ClassroomChange && newContext == classRoom)
+				return;
+			ClassroomChange = true;
 			classRoom = newContext;
 			logout(LogOffType.ClassroomChange);
 		}
@@ -245,7 +260,7 @@ namespace StudentApplication
 			classRoom = newContext;
 			if (myUser != null)
 				logout(LogOffType.ClassroomChange);
-			else
+			else if (!switchedOff)
 				connect();
 		}
 

@@ -314,9 +314,7 @@ namespace NCommon
         HTML_FILE = EHtml,
 
         EText,
-        EAnnText = EText,
         TextAnnotation = EText,
-        AnnotationText = EText,
         EAnnotationTypeText = EText,
 
         EImage,
@@ -327,8 +325,11 @@ namespace NCommon
         SceneAnnotation = ESubtitle,
         AnnotaType_Subtitles = ESubtitle,
 
+        // The instructions: an RTF file, its data the closable flag.
         EInstruction,
         InstructionHTML = EInstruction,
+        EAnnText = EInstruction,
+        AnnotationText = EInstruction,
 
         // The lesson's program track and the student's own recorded track.
         EProgramAudioTrack,

@@ -60,11 +60,15 @@ namespace Roundabout
 			}
 		}
 
+		/// <summary>
+		/// Ends the connection; a Connect after it is a new one, not a reconnection.
+		/// </summary>
 		public void Disconnect()
 		{
 			lock (m_Lock)
 			{
 				++m_iSession;
+				m_bWasConnected = false;
 				CloseSocket();
 			}
 		}

@@ -7,7 +7,12 @@
 // (003) run as the tutor application's do; the end of each file it sends is printed ("file sent
 // <name> <status> <error>"). Commands, one a line:
 //   set <path> <value>        set a property of the tutor, visible to all
+//   move <id> <classroom> <product id>  tell the user to change to that classroom (Student's
+//                             CLASSROOMCHANGE custom message), under that product's licence
 //   watch <path>              print the changes of that property of any user ('*' matches a name)
+//   state <id>|<session>|classroom <path> [<value>]  set a state of that user, session or the
+//                             classroom (a whole number as a number, True/False as a truth
+//                             value); without a value remove it
 //   send <id>|classroom <text> send a text to a user or to the classroom
 //   session <name>            create a session
 //   add <session> <id>        put a user into a session
@@ -15,10 +20,23 @@
 //   table <name> <id> ...     open a round table (012) of the tutor and these users
 //   floor <name> <id>         give that user the floor at the round table
 //   chat <name> <text>        say a chat line at the round table
+//   tablechat <name> True|False  enable or disable the chat of the round table
+//   say <text>                say a line in the classroom's chat (019's chat message)
+//   message <id> <command> [text|ms]  send the user's tutor message window a command:
+//                             ADDMESSAGE text, CLEARMESSAGES, CLOSEWINDOW, TIMEDCLOSE ms
 //   vocab <file> <id>|classroom  start the vocabulary test (040) saved in the file
 //   results                   print what the vocabulary test's results form shows
 //   poll <id>|classroom <question>|<choice A>|<choice B>...  put a poll (016) to a user or the classroom
+//   endpoll <id>|classroom    end the poll (016) of a user or the classroom
+//   tem <id> <step>           send the user a step of the oral exam (TEM 4; 1: the participant's data)
+//   apexam <id> <text>        ask the user for his AP exam ID with that text
 //   sendfile <id> <file> <share>   send a file into a share of the user (020)
+//   collectlogs <id> <zip> <share>  ask the user for his logs, zipped, into the tutor's share;
+//                             the files then sent into the tutor's shares are taken ("file
+//                             received <name> <status> <error>")
+//   collect <id> &<share>\<file>  collect the user's recording into the tutor's share (as
+//                             collectlogs, the files are then taken)
+//   receive                   take the files sent into the tutor's shares (returned homework)
 //   share <folder> <name>     share a folder of the tutor's under that name
 //   watchfolder <name>        watch the share, for the users who listen to it
 //   screen <id> [control]     send the tutor's screen to the user over unicast (009), with
@@ -55,8 +73,14 @@ namespace Tutor
 		/// <summary>The round tables the tutor opens (012, as their creator).</summary>
 		private static RoundTable s_pRoundTable;
 
+		/// <summary>Whether the tutor takes the files sent into its shares (collects).</summary>
+		private static bool s_bReceiving;
+
 		/// <summary>The teacher side of the vocabulary tests (040).</summary>
 		private static VocabTeacherSide s_pVocab;
+
+		/// <summary>The ID of the last message sent to a tutor message window.</summary>
+		private static long s_nMessageId;
 
 		private static int Main(string[] args)
 		{
@@ -182,7 +206,7 @@ namespace Tutor
 			};
 			s_pStateManager.CommonOperations.Events.eventSessionObjectReceived += delegate (IUser from, IClassRoom classRoom, ISession session, object data)
 			{
-				Print("session " + session.SessionId + " object from " + Name(from) + ": " + data);
+				Print("session " + session.SessionId + " object from " + Name(from) + ": " + Text(data));
 			};
 		}
 
@@ -208,9 +232,46 @@ namespace Tutor
 				s_pStateManager.CommonOperations.SetState(pClassRoom, me, pBag);
 				break;
 			}
+			case "move":
+			{
+				// The tutor's custom message as Student (019) reads it: its type, the classroom,
+				// the product and its modules.
+				string[] pArgs = a_pWords[2].Split(' ');
+				GUICustomMessage.Message pMessage = new GUICustomMessage.Message();
+				pMessage.Type = GUICustomMessage.MessageTypes.CLASSROOMCHANGE;
+				pMessage.Data["ClassroomName"] = pArgs[0];
+				pMessage.Data["product_id"] = int.Parse(pArgs[1]);
+				pMessage.Data["moduleinfo"] = 0;
+				s_pStateManager.CommonOperations.SendObject(pClassRoom, User(pClassRoom, a_pWords[1]), pMessage);
+				break;
+			}
 			case "watch":
 				s_pStateManager.Events.HookProperty(a_pWords[1], new STM.Events.STMUserPropertyChanged(PropertyChanged));
 				break;
+			case "state":
+			{
+				// A state of a user, a session or the classroom, as the tutor application sets
+				// the students' locks, player and activity: a whole number goes as a number, True or
+				// False as a truth value.
+				string[] pArgs = a_pWords[2].Split(new char[] { ' ' }, 2);
+				IItem pItem = a_pWords[1] == "classroom" ? (IItem)pClassRoom
+					: pClassRoom.SessionListInterface.GetSessionInterface(a_pWords[1]) as IItem ?? User(pClassRoom, a_pWords[1]);
+				PropertyBag pBag = new PropertyBag();
+				int iValue;
+				bool bValue;
+				pBag.SetProperty(pArgs[0], pArgs.Length < 2 ? "" : int.TryParse(pArgs[1], out iValue) ? (object)iValue : bool.TryParse(pArgs[1], out bValue) ? (object)bValue : pArgs[1]);
+				pBag.Inherit = true;
+				pBag.VisibleToAll = true;
+				if (pArgs.Length < 2)
+				{
+					s_pStateManager.CommonOperations.RemoveState(pClassRoom, pItem, pBag);
+				}
+				else
+				{
+					s_pStateManager.CommonOperations.SetState(pClassRoom, pItem, pBag);
+				}
+				break;
+			}
 			case "send":
 			{
 				IItem pDestination = a_pWords[1] == "classroom" ? (IItem)pClassRoom : User(pClassRoom, a_pWords[1]);
@@ -238,6 +299,39 @@ namespace Tutor
 			case "chat":
 				Table(a_pWords[1]).SendMessage(a_pWords.Length > 2 ? a_pWords[2] : "");
 				break;
+			case "tablechat":
+				Table(a_pWords[1]).ChatEnabled = bool.Parse(a_pWords[2]);
+				break;
+			case "say":
+			{
+				// A line of the tutor's chat, to the whole classroom, as Student (019) reads it.
+				GUIMessages.ChatMessage pMessage = new GUIMessages.ChatMessage();
+				pMessage.Type = GUIMessages.ChatMessage.ChatMessageType.PublicMessage;
+				pMessage.SenderName = "Tutor";
+				pMessage.Message = string.Join(" ", a_pWords, 1, a_pWords.Length - 1);
+				s_pStateManager.CommonOperations.SendObject(pClassRoom, pClassRoom, pMessage);
+				break;
+			}
+			case "message":
+			{
+				// A command to the user's tutor message window (019 MessageCommands), with its
+				// text or its time; each added message has a new ID.
+				string[] pArgs = a_pWords[2].Split(new char[] { ' ' }, 2);
+				StudentApplication.MessageCommands command = (StudentApplication.MessageCommands)Enum.Parse(typeof(StudentApplication.MessageCommands), pArgs[0]);
+				GUICustomMessage.UserMessage pMessage = new GUICustomMessage.UserMessage();
+				pMessage.Data[StudentApplication.MessageCommandStrings.COMMAND] = command;
+				if (command == StudentApplication.MessageCommands.ADDMESSAGE)
+				{
+					pMessage.Data[StudentApplication.MessageCommandStrings.MESSAGEID] = ++s_nMessageId;
+					pMessage.Data[StudentApplication.MessageCommandStrings.MESSAGE] = pArgs.Length > 1 ? pArgs[1] : "";
+				}
+				else if (command == StudentApplication.MessageCommands.TIMEDCLOSE)
+				{
+					pMessage.Data[StudentApplication.MessageCommandStrings.SHOWTIME] = int.Parse(pArgs[1]);
+				}
+				s_pStateManager.CommonOperations.SendObject(pClassRoom, User(pClassRoom, a_pWords[1]), pMessage);
+				break;
+			}
 			case "vocab":
 			{
 				if (s_pVocab == null)
@@ -270,12 +364,81 @@ namespace Tutor
 				s_pStateManager.CommonOperations.SetState(pClassRoom, pItem, pBag);
 				break;
 			}
+			case "endpoll":
+			{
+				// The tutor's poll view ends the poll by taking its state away.
+				PropertyBag pBag = new PropertyBag();
+				pBag.SetProperty(PollQuery.Constants.PN_POLLQUERY, null);
+				IItem pItem = a_pWords[1] == "classroom" ? (IItem)pClassRoom : User(pClassRoom, a_pWords[1]);
+				s_pStateManager.CommonOperations.RemoveState(pClassRoom, pItem, pBag);
+				break;
+			}
+			case "tem":
+			{
+				// A step of the oral exam (TEM 4) to the user, as the tutor application's custom message.
+				GUICustomMessage.Message pMessage = new GUICustomMessage.Message();
+				pMessage.Type = 7;
+				pMessage.Data["ActivityType"] = GUICommon.TEMActivity.ActivityType.TEM_4;
+				pMessage.Data["TestState"] = (GUICommon.TEMActivity.TestState)int.Parse(a_pWords[2]);
+				s_pStateManager.CommonOperations.SendObject(pClassRoom, User(pClassRoom, a_pWords[1]), pMessage);
+				break;
+			}
+			case "apexam":
+			{
+				// The AP exam asks the user for his ID (Command 1: show the number dialog) with a text.
+				GUICustomMessage.Message pMessage = new GUICustomMessage.Message();
+				pMessage.Data["Command"] = 1;
+				pMessage.Data["Message"] = a_pWords.Length > 2 ? a_pWords[2] : "";
+				PropertyBag pBag = new PropertyBag();
+				pBag.SetProperty("Activities/APExam/Message", pMessage);
+				s_pStateManager.CommonOperations.SetState(pClassRoom, User(pClassRoom, a_pWords[1]), pBag);
+				break;
+			}
 			case "sendfile":
 			{
 				string[] pArgs = a_pWords[2].Split(' ');
 				s_pStateManager.FileOperations.Send(pClassRoom, User(pClassRoom, a_pWords[1]), pArgs[0], pArgs[1], "handout", null);
 				break;
 			}
+			case "collectlogs":
+			{
+				// As the tutor application asks a student for his logs (a custom message of type 5):
+				// zipped under that name, sent into the tutor's share of that name, which then takes
+				// the files sent to it.
+				string[] pArgs = a_pWords[2].Split(' ');
+				Receive();
+				GUICustomMessage.Message pMessage = new GUICustomMessage.Message();
+				pMessage.Type = 5;
+				pMessage.Data["LogfileName"] = pArgs[0];
+				pMessage.Data["ShareName"] = pArgs[1];
+				s_pStateManager.CommonOperations.SendObject(pClassRoom, User(pClassRoom, a_pWords[1]), pMessage);
+				break;
+			}
+			case "collect":
+			{
+				// As the tutor application collects a student's recording: where it goes (a file
+				// of the tutor's share, "&<share>\<file>"), saved as WAVE, then the command.
+				Receive();
+				PropertyBag pInfo = new PropertyBag();
+				pInfo.SetProperty("player/collect/fileinfo", a_pWords[2]);
+				pInfo.SetProperty("player/collect/savetype", 0);
+				pInfo.Inherit = true;
+				pInfo.VisibleToAll = true;
+				s_pStateManager.CommonOperations.SetState(pClassRoom, User(pClassRoom, a_pWords[1]), pInfo);
+				// The command goes back to none first, so each collect is a change the student sees.
+				for (int nCommand = 0; nCommand <= 1; nCommand++)
+				{
+					PropertyBag pCommand = new PropertyBag();
+					pCommand.SetProperty("player/collect/command", nCommand);
+					pCommand.Inherit = true;
+					pCommand.VisibleToAll = true;
+					s_pStateManager.CommonOperations.SetState(pClassRoom, User(pClassRoom, a_pWords[1]), pCommand);
+				}
+				break;
+			}
+			case "receive":
+				Receive();
+				break;
 			case "share":
 				s_pStateManager.FileOperations.Share(pClassRoom, me, a_pWords[1], a_pWords[2], 0);
 				break;
@@ -324,6 +487,27 @@ namespace Tutor
 				Print("unknown command " + a_pWords[0]);
 				break;
 			}
+		}
+
+		/// <summary>
+		/// From the first collect (or receive) on, the tutor takes the files sent into its shares.
+		/// </summary>
+		private static void Receive()
+		{
+			if (s_bReceiving)
+			{
+				return;
+			}
+			s_bReceiving = true;
+			s_pStateManager.FileOperations.Events.eventFileStartReceive += delegate (STM.Events.FileStartEventArgs e)
+			{
+				IFileTransfer pTransfer = e.TransferArgs.Transfer;
+				pTransfer.eventTransferEnded += delegate (TransferEndedEventArgs a_Args)
+				{
+					Print("file received " + System.IO.Path.GetFileName(pTransfer.Filename) + " " + pTransfer.Status + " " + pTransfer.Error);
+				};
+				pTransfer.Continue();
+			};
 		}
 
 		/// <summary>
@@ -509,6 +693,15 @@ namespace Tutor
 			default:
 				return a_Operation.ToString();
 			}
+		}
+
+		/// <summary>
+		/// A received object as the tutor's windows show it: a chat line (019) by its text.
+		/// </summary>
+		private static object Text(object a_pData)
+		{
+			GUIMessages.ChatMessage pChat = a_pData as GUIMessages.ChatMessage;
+			return pChat != null ? "chat " + pChat.Message : a_pData;
 		}
 
 		private static string Name(IUser a_pUser)

@@ -22,7 +22,7 @@ sealed class Classroom : IDisposable
     public const string Name = "Class1";
     public readonly string Server = "Room" + Guid.NewGuid().ToString("N").Substring(0, 8);
     readonly BackgroundProgram server;
-    public readonly TutorConsole Tutor;
+    public readonly Started Tutor;
     public readonly int TutorId;
 
     static bool machine;
@@ -43,7 +43,7 @@ sealed class Classroom : IDisposable
         Environment.SetEnvironmentVariable("ROUNDABOUT_PORT", BackgroundProgram.FreePort().ToString());
         server = new BackgroundProgram("ClassroomServer", Server);
         server.WaitForLine("state manager running");
-        Tutor = new TutorConsole(Server, Name);
+        Tutor = new Started("Tutor", Server, Name);
         TutorId = int.Parse(Tutor.WaitFor("connected as ").Substring("connected as ".Length));
         Tutor.WaitFor("joined " + Name);
     }
@@ -52,54 +52,6 @@ sealed class Classroom : IDisposable
     {
         Tutor.Dispose();
         server.Dispose();
-    }
-}
-
-/// <summary>The tutor stand-in (./start.sh Tutor server classroom), typed commands on its input.</summary>
-sealed class TutorConsole : IDisposable
-{
-    readonly Process process;
-    readonly BlockingCollection<string> lines = new BlockingCollection<string>();
-
-    public TutorConsole(string server, string classroom)
-    {
-        process = Process.Start(new ProcessStartInfo("bash", "start.sh Tutor " + server + " " + classroom)
-        {
-            WorkingDirectory = Programs.Root,
-            UseShellExecute = false,
-            RedirectStandardInput = true,
-            RedirectStandardOutput = true,
-            RedirectStandardError = true,
-        });
-        process.OutputDataReceived += (s, e) => { if (e.Data != null) lines.Add(e.Data); };
-        process.ErrorDataReceived += (s, e) => { if (e.Data != null) lines.Add(e.Data); };
-        process.BeginOutputReadLine();
-        process.BeginErrorReadLine();
-    }
-
-    public void Type(string command)
-    {
-        process.StandardInput.WriteLine(command);
-        process.StandardInput.Flush();
-    }
-
-    public string WaitFor(string text) => Lines.WaitFor(lines, text);
-
-    /// <summary>Ends the program at once: its connection drops without a logout.</summary>
-    public void Kill()
-    {
-        process.Kill();
-        process.WaitForExit(10000);
-    }
-
-    public void Dispose()
-    {
-        if (!process.HasExited)
-        {
-            Type("quit");
-            if (!process.WaitForExit(15000))
-                process.Kill();
-        }
     }
 }
 
@@ -172,18 +124,4 @@ sealed class OwnDomain : IDisposable
         (T)domain.CreateInstanceAndUnwrap(typeof(T).Assembly.FullName, typeof(T).FullName, false, 0, null, args, null, null);
 
     public void Dispose() => AppDomain.Unload(domain);
-}
-
-static class Lines
-{
-    /// <summary>Waits for the next line that contains the text and returns it.</summary>
-    public static string WaitFor(BlockingCollection<string> lines, string text)
-    {
-        var watch = Stopwatch.StartNew();
-        string line;
-        while (lines.TryTake(out line, Math.Max(0, 30000 - (int)watch.ElapsedMilliseconds)))
-            if (line.Contains(text))
-                return line;
-        throw new TimeoutException("no line with \"" + text + "\"");
-    }
 }

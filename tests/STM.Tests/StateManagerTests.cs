@@ -112,7 +112,7 @@ public class StateManagerTests
             using (var student = new Student(room.Server))
             {
                 student.WaitFor("me joined " + Classroom.Name);
-                room.Tutor.Kill();
+                room.Tutor.Dispose();
                 student.WaitFor("user " + room.TutorId + " left");
             }
         }

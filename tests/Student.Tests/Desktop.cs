@@ -9,7 +9,7 @@ using System.Threading;
 /// has none) in which Student's tray icon docks; the tray's menu is opened and used with the
 /// pointer (XTest), as a user does. Make it before Student starts: the icon docks at start.
 /// </summary>
-sealed class Desktop : IDisposable
+sealed partial class Desktop : IDisposable
 {
     const string X11 = "libX11.so.6", Xtst = "libXtst.so.6";
     [DllImport(X11)] static extern IntPtr XOpenDisplay(IntPtr name);

@@ -108,12 +108,13 @@ namespace GraphDisplayControl
 		}
 
 		/// <summary>
-		/// The graph spans the longer of the two tracks; each sample covers iPeriod milliseconds.
+		/// The graph spans the longer of the two tracks; a track's samples together cover its
+		/// iPeriod milliseconds (the length the host checks).
 		/// </summary>
 		private long spanMilliseconds()
 		{
-			long program = (_program.iData == null) ? 0 : _program.iData.Length * _program.iPeriod;
-			long student = (_student.iData == null) ? 0 : _student.iData.Length * _student.iPeriod;
+			long program = (_program.iData == null) ? 0 : _program.iPeriod;
+			long student = (_student.iData == null) ? 0 : _student.iPeriod;
 			return Math.Max(program, student);
 		}
 
@@ -140,7 +141,7 @@ namespace GraphDisplayControl
 				return;
 			for (int i = 0; i < track.iData.Length; i++)
 			{
-				int x = (int)(i * track.iPeriod * Width / span);
+				int x = (int)(i * track.iPeriod / track.iData.Length * Width / span);
 				int h = track.iData[i] * half / 255;
 				if (upper)
 					g.DrawLine(Pens.DarkGreen, x, half - h, x, half);

@@ -509,7 +509,9 @@ namespace PlayerControl
 					basicDisplay.SetControlProperty(BasicDisplayControl.DBControlType.CurrentTimeLabel, BasicDisplayControl.DBControlProperty.CurrentTime, text);
 					break;
 				case CommandType.AudioGraphCurrentPositionText:
+					// The host's one position text while playing: both displays show it.
 					graphDisplay.SetControlProperty(GraphDisplayControl.DGControlProperty.CurrentTime, text);
+					basicDisplay.SetControlProperty(BasicDisplayControl.DBControlType.CurrentTimeLabel, BasicDisplayControl.DBControlProperty.CurrentTime, text);
 					break;
 				case CommandType.SetCaption:
 					labelCaption.Text = text;

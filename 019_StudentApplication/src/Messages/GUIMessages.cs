@@ -17,9 +17,13 @@ namespace GUIMessages
 			Seat,
 			ApUserNameAndTest,
 			ApTestRegistrationID,
-			STUDENTNUMBERDIALOG,
-			PersonalInformationChange,
-			MessagePlayerProgress,
+			// The AP exam's request for the student's number is the registration ID query (its
+			// answer goes back as the AP exam's UserID).
+			STUDENTNUMBERDIALOG = ApTestRegistrationID,
+			// The student's own change of name (the support menu's name dialog) asks as the
+			// user name query does.
+			PersonalInformationChange = UserName,
+			MessagePlayerProgress = ApTestRegistrationID + 3,
 			StudyWindowClosed
 		}
 
