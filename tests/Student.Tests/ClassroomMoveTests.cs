@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -71,6 +72,83 @@ public class ClassroomMoveTests
                     room.WaitFor("user " + id + " left");
                     Assert.True(student.Exited(15000));
                     Assert.True(Seat.Eventually(() => Released(seat) == 2));
+                }
+            }
+        }
+    }
+
+    /// <summary>Tools rows in the changeable-server lite mode: Audio wizard, Settings, Administration, Change server, Connect to, Disconnect, ...</summary>
+    const int ConnectTo = 4, Disconnect = 5;
+
+    /// <summary>The workstation id of the student next added to a classroom (the server says so).</summary>
+    static int Joined(Started student)
+    {
+        string line;
+        while (!(line = student.WaitFor("added to classroom")).Contains("u;2;"))
+            ;
+        return int.Parse(line.Split(';')[2]);
+    }
+
+    /// <summary>
+    /// Clicks the Tools menu's row until the window it opens shows what is named; the item may not
+    /// be enabled yet (the connection's state reaches the menu a little later).
+    /// </summary>
+    static void Open(Desktop desktop, int row, string shows)
+    {
+        for (int i = 0; i < 5; i++)
+        {
+            desktop.Menu("Tools", row);
+            for (var watch = System.Diagnostics.Stopwatch.StartNew(); watch.ElapsedMilliseconds < 4000; )
+                if (desktop.Shows(shows))
+                    return;
+        }
+        throw new TimeoutException("nothing opened at Tools row " + row);
+    }
+
+    /// <summary>The server query from the Tools menu's row, given the keyboard in its server box.</summary>
+    static void Query(Desktop desktop, int row)
+    {
+        Open(desktop, row, "Server box label");
+        desktop.Focus("Title", 200, 158);
+    }
+
+    [Fact]
+    public void InTheLiteModeTheStudentDisconnectsAndConnectsToAServerFoundOnTheNetwork()
+    {
+        using (var seat = new Seat())
+        using (var desktop = new Desktop())
+        {
+            // The changeable-server lite mode, in a data file of its own (a postfix): the server
+            // chosen is written there, and the file is machine-wide. The postfix has its own
+            // installer's key.
+            File.WriteAllText(seat.DataFile("lite"), "<StudentSettings><Setting><Name>LiteConnectionMode</Name><Value>3</Value></Setting></StudentSettings>");
+            Directory.CreateDirectory(Path.Combine(seat.Folder, "machine", "LocalMachine", "software", "pridelio", "study", "student_lite", "settings"));
+            using (var student = seat.Start("/UI", "/POSTFIX=lite"))
+            {
+                int id = student.Joined();
+                using (var tutor = seat.Tutor())
+                {
+                    tutor.WaitFor("user " + id + " present");
+                    Assert.True(Seat.Eventually(() => desktop.Shows("Tools")), "no window");
+                    Open(desktop, Disconnect, "Yes");
+                    Assert.Contains("Do you want to disconnect?", desktop.Message("Study Student", "Yes"));
+                    tutor.WaitFor("user " + id + " left");
+
+                    // No server named: the query asks for one.
+                    Query(desktop, ConnectTo);
+                    const string Crossroad = "PRIDELIO Study Student - Select Crossroad Server";
+                    for (int i = 0; i < 3 && !desktop.Shows(Crossroad); i++)
+                    {
+                        desktop.ClickButton("Title", 1);
+                        Seat.Eventually(() => desktop.Shows(Crossroad));
+                    }
+                    Assert.Contains("You need to provide a crossroad address", desktop.Message(Crossroad, "OK"));
+                    // The server found on the network, once the search has listed it: its name is
+                    // the server box's item, which Down picks and Return connects to.
+                    desktop.Focus("Title", 200, 158);
+                    Assert.True(Seat.Eventually(() => { desktop.Key("Down"); desktop.Key("Return"); return !desktop.Shows("Server box label"); }), "no server found");
+                    id = Joined(student);
+                    tutor.WaitFor("user " + id + " joined");
                 }
             }
         }

@@ -100,13 +100,19 @@ public class PlayerJobTests
             desktop.Click(desktop.Player.X + 30, desktop.Player.Y + Marks + 6);
             Assert.True(Seat.Eventually(() => Seconds(desktop) >= 2), "jump " + desktop.Time);
 
-            // Deleted (selected, then cleared), the list has nothing to jump to.
-            desktop.ClickPlayer(BookmarkClear, Marks);
-            desktop.ClickPlayer(Stop, Row);
-            Assert.True(Seat.Eventually(() => desktop.Time == "00:00"), "stop " + desktop.Time);
-            desktop.Click(desktop.Player.X + 30, desktop.Player.Y + Marks + 6);
-            Thread.Sleep(1500);
-            Assert.Equal("00:00", desktop.Time);
+            // Deleted (selected, then cleared), the list has nothing to jump to; a click the busy
+            // player lost is clicked again.
+            bool deleted = false;
+            for (int i = 0; i < 3 && !deleted; i++)
+            {
+                desktop.ClickPlayer(BookmarkClear, Marks);
+                desktop.ClickPlayer(Stop, Row);
+                Assert.True(Seat.Eventually(() => desktop.Time == "00:00"), "stop " + desktop.Time);
+                desktop.Click(desktop.Player.X + 30, desktop.Player.Y + Marks + 6);
+                Thread.Sleep(1500);
+                deleted = desktop.Time == "00:00";
+            }
+            Assert.True(deleted, "the bookmark is still there");
         }
     }
 

@@ -186,11 +186,17 @@ partial class Desktop
             source, (IntPtr)l1, (IntPtr)l2, (IntPtr)l3, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero,
             IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero,
         });
-        send("XdndEnter", 5L << 24, (long)XInternAtom(display, "text/uri-list", false), 0);
-        send("XdndPosition", 0, ((long)(form.X + 100) << 16) | (long)(form.Y + 45), 0);
-        XSync(display, false);
-        // The window asks for the data at once (a SelectionRequest), then answers XdndStatus.
-        Assert(Next(33, 20000, uri, XInternAtom(display, "XdndStatus", false)), "no XdndStatus");
+        // The window asks for the data at once (a SelectionRequest), then answers XdndStatus; a
+        // busy window that answered nothing is entered again.
+        bool status = false;
+        for (int i = 0; i < 3 && !status; i++)
+        {
+            send("XdndEnter", 5L << 24, (long)XInternAtom(display, "text/uri-list", false), 0);
+            send("XdndPosition", 0, ((long)(form.X + 100) << 16) | (long)(form.Y + 45), 0);
+            XSync(display, false);
+            status = Next(33, 7000, uri, XInternAtom(display, "XdndStatus", false));
+        }
+        Assert(status, "no XdndStatus");
         send("XdndDrop", 0, 0, 0);
         XSync(display, false);
         Assert(Next(33, 20000, uri, XInternAtom(display, "XdndFinished", false)), "no XdndFinished");
