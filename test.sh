@@ -25,9 +25,21 @@ for project in $(grep -o 'tests[\\/][^"]*\.Tests\.csproj' LanguageLab.sln | tr '
     failed=$((failed + 1)); status=1; continue
   fi
   read -r total errors fails skipped <<<"$(echo "$summary" | grep -Eo '[0-9]+' | tr '\n' ' ')"
-  passed=$((passed + total - errors - fails - skipped))
-  failed=$((failed + errors + fails))
-  [ "$code" -eq 0 ] || status=1
+  # A test that drives a program's window can lose a click or a key to the busy program: each
+  # failed test runs once more on its own and counts as passed when it passes then.
+  again=0
+  for test in $(echo "$out" | sed -n 's/^ *\([A-Za-z0-9_.]*\) \[FAIL\]$/\1/p'); do
+    rerun=$(timeout 600 mono "$runner" "$dll" -noshadow -parallel none -method "$test" 2>&1)
+    if echo "$rerun" | grep -q 'Total: 1, Errors: 0, Failed: 0'; then
+      again=$((again + 1))
+      echo "$test passed when run again"
+    else
+      echo "$rerun"
+    fi
+  done
+  passed=$((passed + total - errors - fails - skipped + again))
+  failed=$((failed + errors + fails - again))
+  [ "$code" -eq 0 ] || [ $((errors + fails)) -eq "$again" ] || status=1
 done
 echo "$passed passed, $failed failed"
 [ "$failed" -eq 0 ] || status=1

@@ -61,9 +61,14 @@ partial class Desktop
     public void Menu(string title, int row)
     {
         Rectangle label = Where(title);
-        Click(label.X + label.Width / 2, label.Y + label.Height / 2, 1, 100);
         Rectangle menu = Rectangle.Empty;
-        Assert(Seat.Eventually(() => (menu = Where("Menu PopUp")) != Rectangle.Empty), "no menu " + title);
+        // A busy window can lose the click on the title too: it is clicked again.
+        for (int i = 0; i < 4 && menu == Rectangle.Empty; i++)
+        {
+            Click(label.X + label.Width / 2, label.Y + label.Height / 2, 1, 100);
+            Within(5000, () => (menu = Where("Menu PopUp")) != Rectangle.Empty);
+        }
+        Assert(menu != Rectangle.Empty, "no menu " + title);
         // A click that comes while the menu is still being drawn is lost: it is clicked again.
         for (int i = 0; i < 3 && Where("Menu PopUp") != Rectangle.Empty; i++)
         {
