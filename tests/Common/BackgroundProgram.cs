@@ -34,15 +34,7 @@ public sealed class BackgroundProgram : IDisposable
     public bool HasExited => process.HasExited;
 
     /// <summary>Waits for the next output line that contains the text and returns it.</summary>
-    public string WaitForLine(string text, int timeoutMs = 30000)
-    {
-        var watch = Stopwatch.StartNew();
-        string line;
-        while (lines.TryTake(out line, Math.Max(0, timeoutMs - (int)watch.ElapsedMilliseconds)))
-            if (line.Contains(text))
-                return line;
-        throw new TimeoutException("no line with \"" + text + "\"");
-    }
+    public string WaitForLine(string text, int timeoutMs = 30000) => Lines.WaitFor(lines, text, timeoutMs);
 
     /// <summary>A port on the loopback address that nothing uses now, for TCP (members) and UDP (the Finder).</summary>
     public static int FreePort()

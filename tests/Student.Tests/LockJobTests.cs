@@ -149,28 +149,7 @@ public class LockJobTests
     }
 
     /// <summary>Ten seconds of silence, 44.1 kHz 16-bit stereo PCM.</summary>
-    static string Lesson(Seat seat)
-    {
-        string file = Path.Combine(seat.Folder, "lesson.wav");
-        int bytes = 10 * 44100 * 4;
-        using (var w = new BinaryWriter(File.Create(file)))
-        {
-            w.Write(Encoding.ASCII.GetBytes("RIFF"));
-            w.Write(36 + bytes);
-            w.Write(Encoding.ASCII.GetBytes("WAVEfmt "));
-            w.Write(16);
-            w.Write((short)1);
-            w.Write((short)2);
-            w.Write(44100);
-            w.Write(44100 * 4);
-            w.Write((short)4);
-            w.Write((short)16);
-            w.Write(Encoding.ASCII.GetBytes("data"));
-            w.Write(bytes);
-            w.Write(new byte[bytes]);
-        }
-        return file;
-    }
+    static string Lesson(Seat seat) => Seat.Silence(Path.Combine(seat.Folder, "lesson.wav"), 10);
 
     /// <summary>Whether the player's position text is within these (mm:ss).</summary>
     static bool At(Desktop desktop, string from, string to)

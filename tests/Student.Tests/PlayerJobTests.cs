@@ -295,28 +295,7 @@ public class PlayerJobTests
     static string MyFiles(Seat seat) => Directory.CreateDirectory(Path.Combine(seat.Folder, "Study files")).FullName;
 
     /// <summary>A recording of silence in My files, 44.1 kHz 16-bit stereo PCM.</summary>
-    static string Recording(Seat seat, string name, int seconds)
-    {
-        string file = Path.Combine(MyFiles(seat), name);
-        int bytes = seconds * 44100 * 4;
-        using (var w = new BinaryWriter(File.Create(file)))
-        {
-            w.Write(Encoding.ASCII.GetBytes("RIFF"));
-            w.Write(36 + bytes);
-            w.Write(Encoding.ASCII.GetBytes("WAVEfmt "));
-            w.Write(16);
-            w.Write((short)1);
-            w.Write((short)2);
-            w.Write(44100);
-            w.Write(44100 * 4);
-            w.Write((short)4);
-            w.Write((short)16);
-            w.Write(Encoding.ASCII.GetBytes("data"));
-            w.Write(bytes);
-            w.Write(new byte[bytes]);
-        }
-        return file;
-    }
+    static string Recording(Seat seat, string name, int seconds) => Seat.Silence(Path.Combine(MyFiles(seat), name), seconds);
 }
 
 /// <summary>

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Threading;
 
 /// <summary>
@@ -67,6 +68,29 @@ sealed class Seat : IDisposable
         foreach (string file in dataFiles)
             File.Delete(file);
         Directory.Delete(Folder, true);
+    }
+
+    /// <summary>A file of silence for that many seconds, 44.1 kHz 16-bit stereo PCM WAV.</summary>
+    public static string Silence(string file, int seconds)
+    {
+        int bytes = seconds * 44100 * 4;
+        using (var w = new BinaryWriter(File.Create(file)))
+        {
+            w.Write(Encoding.ASCII.GetBytes("RIFF"));
+            w.Write(36 + bytes);
+            w.Write(Encoding.ASCII.GetBytes("WAVEfmt "));
+            w.Write(16);
+            w.Write((short)1);
+            w.Write((short)2);
+            w.Write(44100);
+            w.Write(44100 * 4);
+            w.Write((short)4);
+            w.Write((short)16);
+            w.Write(Encoding.ASCII.GetBytes("data"));
+            w.Write(bytes);
+            w.Write(new byte[bytes]);
+        }
+        return file;
     }
 
     /// <summary>Whether the condition comes true within 20 s.</summary>
