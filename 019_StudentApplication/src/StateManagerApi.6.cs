@@ -206,6 +206,10 @@ namespace StudentApplication
 			guiMinor = minor;
 			guiBuild = build;
 
+			// A switch-off the connection thread has not done yet (a change of server: Disconnect,
+			// then Open) is done now; clearing it would leave the old connection standing.
+			if ((threadStatus & stmConnectionThreadStatusType.Disconnect) != 0)
+				disconnectStateManager();
 			initThreadStatus();
 			ThreadStart();
 			switchedOff = false;

@@ -78,7 +78,7 @@ public class ClassroomMoveTests
     }
 
     /// <summary>Tools rows in the changeable-server lite mode: Audio wizard, Settings, Administration, Change server, Connect to, Disconnect, ...</summary>
-    const int ConnectTo = 4, Disconnect = 5;
+    const int ChangeServer = 3, ConnectTo = 4, Disconnect = 5;
 
     /// <summary>The workstation id of the student next added to a classroom (the server says so).</summary>
     static int Joined(Started student)
@@ -91,13 +91,21 @@ public class ClassroomMoveTests
 
     /// <summary>
     /// Clicks the Tools menu's row until the window it opens shows what is named; the item may not
-    /// be enabled yet (the connection's state reaches the menu a little later).
+    /// be enabled yet (the connection's state reaches the menu a little later), and a busy window
+    /// may not open the menu at once.
     /// </summary>
     static void Open(Desktop desktop, int row, string shows)
     {
         for (int i = 0; i < 5; i++)
         {
-            desktop.Menu("Tools", row);
+            try
+            {
+                desktop.Menu("Tools", row);
+            }
+            catch (TimeoutException)
+            {
+                continue;
+            }
             for (var watch = System.Diagnostics.Stopwatch.StartNew(); watch.ElapsedMilliseconds < 4000; )
                 if (desktop.Shows(shows))
                     return;
@@ -112,8 +120,27 @@ public class ClassroomMoveTests
         desktop.Focus("Title", 200, 158);
     }
 
+    /// <summary>
+    /// Types a server's name into the server query (in place of the one it shows) and Return, again
+    /// while the query stays open (a key lost to the busy window).
+    /// </summary>
+    static void Server(Desktop desktop, string name)
+    {
+        for (int i = 0; i < 3 && desktop.Shows("Server box label"); i++)
+        {
+            desktop.Focus("Title", 200, 158);
+            desktop.Key("End");
+            for (int k = 0; k < 12; k++)
+                desktop.Key("BackSpace");
+            desktop.Type(name);
+            desktop.Key("Return");
+            for (var watch = System.Diagnostics.Stopwatch.StartNew(); watch.ElapsedMilliseconds < 5000 && desktop.Shows("Server box label"); )
+                System.Threading.Thread.Sleep(200);
+        }
+    }
+
     [Fact]
-    public void InTheLiteModeTheStudentDisconnectsAndConnectsToAServerFoundOnTheNetwork()
+    public void InTheLiteModeTheStudentDisconnectsConnectsToAServerFoundOnTheNetworkAndChangesServer()
     {
         using (var seat = new Seat())
         using (var desktop = new Desktop())
@@ -123,6 +150,8 @@ public class ClassroomMoveTests
             // installer's key.
             File.WriteAllText(seat.DataFile("lite"), "<StudentSettings><Setting><Name>LiteConnectionMode</Name><Value>3</Value></Setting></StudentSettings>");
             Directory.CreateDirectory(Path.Combine(seat.Folder, "machine", "LocalMachine", "software", "pridelio", "study", "student_lite", "settings"));
+            // The Finder asks the next loopback address too, where a second server comes later.
+            Environment.SetEnvironmentVariable("ROUNDABOUT_FINDER_ADDRESSES", "127.0.0.1,127.0.0.2");
             using (var student = seat.Start("/UI", "/POSTFIX=lite"))
             {
                 int id = student.Joined();
@@ -149,6 +178,20 @@ public class ClassroomMoveTests
                     Assert.True(Seat.Eventually(() => { desktop.Key("Down"); desktop.Key("Return"); return !desktop.Shows("Server box label"); }), "no server found");
                     id = Joined(student);
                     tutor.WaitFor("user " + id + " joined");
+
+                    // Another server by name, "Other": the student leaves this one and joins it.
+                    Environment.SetEnvironmentVariable("ROUNDABOUT_SERVER_ADDRESS", "127.0.0.2");
+                    using (var other = new BackgroundProgram("ClassroomServer", "Other"))
+                    {
+                        Environment.SetEnvironmentVariable("ROUNDABOUT_SERVER_ADDRESS", null);
+                        Environment.SetEnvironmentVariable("ROUNDABOUT_FINDER_ADDRESSES", null);
+                        other.WaitForLine("state manager running");
+                        Query(desktop, ChangeServer);
+                        Server(desktop, "Other");
+                        tutor.WaitFor("user " + id + " left");
+                        while (!other.WaitForLine("added to classroom").Contains("u;2;"))
+                            ;
+                    }
                 }
             }
         }

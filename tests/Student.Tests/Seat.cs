@@ -28,6 +28,8 @@ sealed class Seat : IDisposable
         Environment.SetEnvironmentVariable("TMP", Path.Combine(Folder, "tmp"));
         Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Folder, "machine"));
         Environment.SetEnvironmentVariable("ROUNDABOUT_PORT", BackgroundProgram.FreePort().ToString());
+        Environment.SetEnvironmentVariable("ROUNDABOUT_SERVER_ADDRESS", null);
+        Environment.SetEnvironmentVariable("ROUNDABOUT_FINDER_ADDRESSES", null);
         // Mono's X input method crashes on a key pressed in a message box when the display has
         // no input method (Xvfb); the keys are read without one.
         Environment.SetEnvironmentVariable("MONO_WINFORMS_XIM_STYLE", "disabled");
