@@ -121,6 +121,17 @@ public class ClassroomMoveTests
     }
 
     /// <summary>
+    /// The changeable-server lite mode for Student started with /POSTFIX=lite, in a data file of its
+    /// own: the server chosen is written there, and the file is machine-wide. The postfix has its
+    /// own installer's key.
+    /// </summary>
+    static void LiteMode(Seat seat)
+    {
+        File.WriteAllText(seat.DataFile("lite"), "<StudentSettings><Setting><Name>LiteConnectionMode</Name><Value>3</Value></Setting></StudentSettings>");
+        Directory.CreateDirectory(Path.Combine(seat.Folder, "machine", "LocalMachine", "software", "pridelio", "study", "student_lite", "settings"));
+    }
+
+    /// <summary>
     /// Types a server's name into the server query (in place of the one it shows) and Return, again
     /// while the query stays open (a key lost to the busy window).
     /// </summary>
@@ -140,18 +151,12 @@ public class ClassroomMoveTests
     }
 
     [Fact]
-    public void InTheLiteModeTheStudentDisconnectsConnectsToAServerFoundOnTheNetworkAndChangesServer()
+    public void InTheLiteModeTheStudentDisconnectsAndConnectsToAServerFoundOnTheNetwork()
     {
         using (var seat = new Seat())
         using (var desktop = new Desktop())
         {
-            // The changeable-server lite mode, in a data file of its own (a postfix): the server
-            // chosen is written there, and the file is machine-wide. The postfix has its own
-            // installer's key.
-            File.WriteAllText(seat.DataFile("lite"), "<StudentSettings><Setting><Name>LiteConnectionMode</Name><Value>3</Value></Setting></StudentSettings>");
-            Directory.CreateDirectory(Path.Combine(seat.Folder, "machine", "LocalMachine", "software", "pridelio", "study", "student_lite", "settings"));
-            // The Finder asks the next loopback address too, where a second server comes later.
-            Environment.SetEnvironmentVariable("ROUNDABOUT_FINDER_ADDRESSES", "127.0.0.1,127.0.0.2");
+            LiteMode(seat);
             using (var student = seat.Start("/UI", "/POSTFIX=lite"))
             {
                 int id = student.Joined();
@@ -178,14 +183,33 @@ public class ClassroomMoveTests
                     Assert.True(Seat.Eventually(() => { desktop.Key("Down"); desktop.Key("Return"); return !desktop.Shows("Server box label"); }), "no server found");
                     id = Joined(student);
                     tutor.WaitFor("user " + id + " joined");
+                }
+            }
+        }
+    }
 
-                    // Another server by name, "Other": the student leaves this one and joins it.
-                    Environment.SetEnvironmentVariable("ROUNDABOUT_SERVER_ADDRESS", "127.0.0.2");
-                    using (var other = new BackgroundProgram("ClassroomServer", "Other"))
+    [Fact]
+    public void InTheLiteModeTheStudentChangesToAnotherServerByName()
+    {
+        using (var seat = new Seat())
+        using (var desktop = new Desktop())
+        {
+            LiteMode(seat);
+            // A second classroom server, "Other", on the next loopback address; the Finder asks both.
+            Environment.SetEnvironmentVariable("ROUNDABOUT_FINDER_ADDRESSES", "127.0.0.1,127.0.0.2");
+            Environment.SetEnvironmentVariable("ROUNDABOUT_SERVER_ADDRESS", "127.0.0.2");
+            using (var other = new BackgroundProgram("ClassroomServer", "Other"))
+            {
+                Environment.SetEnvironmentVariable("ROUNDABOUT_SERVER_ADDRESS", null);
+                other.WaitForLine("state manager running");
+                using (var student = seat.Start("/UI", "/POSTFIX=lite"))
+                {
+                    int id = student.Joined();
+                    using (var tutor = seat.Tutor())
                     {
-                        Environment.SetEnvironmentVariable("ROUNDABOUT_SERVER_ADDRESS", null);
-                        Environment.SetEnvironmentVariable("ROUNDABOUT_FINDER_ADDRESSES", null);
-                        other.WaitForLine("state manager running");
+                        tutor.WaitFor("user " + id + " present");
+                        Assert.True(Seat.Eventually(() => desktop.Shows("Tools")), "no window");
+                        // The student leaves this server and joins the one named.
                         Query(desktop, ChangeServer);
                         Server(desktop, "Other");
                         tutor.WaitFor("user " + id + " left");

@@ -130,12 +130,17 @@ partial class Desktop
     public string Message(string caption, string button)
     {
         Assert(Seat.Eventually(() => Shows(caption) && Shows(button)), "no message " + caption);
-        Thread.Sleep(500);
-        XSetInputFocus(display, Topmost(caption), 1, IntPtr.Zero);
-        XSync(display, false);
-        Key("c", true);
-        Thread.Sleep(500);
-        string text = Clipboard();
+        // The copy holds the box's caption; a lost Ctrl+C leaves an older copy, so it is copied again.
+        string text = null;
+        for (int i = 0; i < 3 && (text == null || !text.Contains(caption)); i++)
+        {
+            Thread.Sleep(500);
+            XSetInputFocus(display, Topmost(caption), 1, IntPtr.Zero);
+            XSync(display, false);
+            Key("c", true);
+            Thread.Sleep(500);
+            text = Clipboard();
+        }
         Key("Return");
         return text;
     }
