@@ -152,10 +152,7 @@ namespace Tutor
 					{
 						// As the tutor application does, the classroom names its tutor (its state
 						// "tutor"), by which the students find theirs; then the users already there.
-						PropertyBag pBag = new PropertyBag();
-						pBag.SetProperty("tutor", user);
-						pBag.Inherit = true;
-						pBag.VisibleToAll = true;
+						PropertyBag pBag = Shared("tutor", user);
 						s_pStateManager.CommonOperations.SetState(classRoom, classRoom, pBag);
 						for (int i = 0; i < classRoom.UserListInterface.Count; i++)
 						{
@@ -225,10 +222,7 @@ namespace Tutor
 			{
 			case "set":
 			{
-				PropertyBag pBag = new PropertyBag();
-				pBag.SetProperty(a_pWords[1], a_pWords.Length > 2 ? a_pWords[2] : "");
-				pBag.Inherit = true;
-				pBag.VisibleToAll = true;
+				PropertyBag pBag = Shared(a_pWords[1], a_pWords.Length > 2 ? a_pWords[2] : "");
 				s_pStateManager.CommonOperations.SetState(pClassRoom, me, pBag);
 				break;
 			}
@@ -256,12 +250,9 @@ namespace Tutor
 				string[] pArgs = a_pWords[2].Split(new char[] { ' ' }, 2);
 				IItem pItem = a_pWords[1] == "classroom" ? (IItem)pClassRoom
 					: pClassRoom.SessionListInterface.GetSessionInterface(a_pWords[1]) as IItem ?? User(pClassRoom, a_pWords[1]);
-				PropertyBag pBag = new PropertyBag();
 				int iValue;
 				bool bValue;
-				pBag.SetProperty(pArgs[0], pArgs.Length < 2 ? "" : int.TryParse(pArgs[1], out iValue) ? (object)iValue : bool.TryParse(pArgs[1], out bValue) ? (object)bValue : pArgs[1]);
-				pBag.Inherit = true;
-				pBag.VisibleToAll = true;
+				PropertyBag pBag = Shared(pArgs[0], pArgs.Length < 2 ? "" : int.TryParse(pArgs[1], out iValue) ? (object)iValue : bool.TryParse(pArgs[1], out bValue) ? (object)bValue : pArgs[1]);
 				if (pArgs.Length < 2)
 				{
 					s_pStateManager.CommonOperations.RemoveState(pClassRoom, pItem, pBag);
@@ -356,10 +347,7 @@ namespace Tutor
 				{
 					pPoll.Add(((char)('A' + i - 1)).ToString(), pParts[i]);
 				}
-				PropertyBag pBag = new PropertyBag();
-				pBag.SetProperty(PollQuery.Constants.PN_POLLQUERY, pPoll);
-				pBag.Inherit = true;
-				pBag.VisibleToAll = true;
+				PropertyBag pBag = Shared(PollQuery.Constants.PN_POLLQUERY, pPoll);
 				IItem pItem = a_pWords[1] == "classroom" ? (IItem)pClassRoom : User(pClassRoom, a_pWords[1]);
 				s_pStateManager.CommonOperations.SetState(pClassRoom, pItem, pBag);
 				break;
@@ -428,10 +416,7 @@ namespace Tutor
 				// The command goes back to none first, so each collect is a change the student sees.
 				for (int nCommand = 0; nCommand <= 1; nCommand++)
 				{
-					PropertyBag pCommand = new PropertyBag();
-					pCommand.SetProperty("player/collect/command", nCommand);
-					pCommand.Inherit = true;
-					pCommand.VisibleToAll = true;
+					PropertyBag pCommand = Shared("player/collect/command", nCommand);
 					s_pStateManager.CommonOperations.SetState(pClassRoom, User(pClassRoom, a_pWords[1]), pCommand);
 				}
 				break;
@@ -693,6 +678,18 @@ namespace Tutor
 			default:
 				return a_Operation.ToString();
 			}
+		}
+
+		/// <summary>
+		/// A state of one value as the tutor application sets it: inherited and seen by all.
+		/// </summary>
+		private static PropertyBag Shared(string a_strName, object a_pValue)
+		{
+			PropertyBag pBag = new PropertyBag();
+			pBag.SetProperty(a_strName, a_pValue);
+			pBag.Inherit = true;
+			pBag.VisibleToAll = true;
+			return pBag;
 		}
 
 		/// <summary>
