@@ -13,33 +13,57 @@ dotnet build LanguageLab.sln -nologo -v q -clp:ErrorsOnly || { echo "build faile
 packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
 runner="$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 passed=0 failed=0 status=0
+# Runs the runner on $dll for at most $1 seconds with the further arguments; sets out and code.
+# Mono can hang the runner in its own teardown after the tests finished (its timer thread is
+# aborted as the test domain unloads): a runner still there 2 minutes after "Finished:" is stopped.
+run() {
+  local log pid after=0
+  log=$(mktemp)
+  timeout "$1" mono "$runner" "$dll" -noshadow -parallel none "${@:2}" >"$log" 2>&1 &
+  pid=$!
+  while kill -0 "$pid" 2>/dev/null; do
+    sleep 1
+    grep -q '^  Finished: ' "$log" && after=$((after + 1))
+    [ "$after" -lt 120 ] || kill "$pid" 2>/dev/null
+  done
+  wait "$pid"
+  code=$?
+  out=$(cat "$log")
+  rm -f "$log"
+}
 # The test projects of the solution; a test assembly that hangs is stopped after 30 minutes.
 for project in $(grep -o 'tests[\\/][^"]*\.Tests\.csproj' LanguageLab.sln | tr '\\' /); do
   name=$(basename "$project" .csproj)
   dll="$(dirname "$project")/bin/Debug/$name.dll"
-  out=$(timeout 1800 mono "$runner" "$dll" -noshadow -parallel none 2>&1)
-  code=$?
+  run 1800
   echo "$out"
   summary=$(echo "$out" | grep -Eo 'Total: [0-9]+, Errors: [0-9]+, Failed: [0-9]+, Skipped: [0-9]+' | tail -1)
+  if [ -z "$summary" ] && echo "$out" | grep -q '^  Finished: '; then
+    echo "$name: the runner did not end after its tests; run again"
+    run 1800
+    echo "$out"
+    summary=$(echo "$out" | grep -Eo 'Total: [0-9]+, Errors: [0-9]+, Failed: [0-9]+, Skipped: [0-9]+' | tail -1)
+  fi
   if [ -z "$summary" ]; then
     failed=$((failed + 1)); status=1; continue
   fi
+  ran=$code
   read -r total errors fails skipped <<<"$(echo "$summary" | grep -Eo '[0-9]+' | tr '\n' ' ')"
   # A test that drives a program's window can lose a click or a key to the busy program: each
   # failed test runs once more on its own and counts as passed when it passes then.
   again=0
   for test in $(echo "$out" | sed -n 's/^ *\([A-Za-z0-9_.]*\) \[FAIL\]$/\1/p'); do
-    rerun=$(timeout 600 mono "$runner" "$dll" -noshadow -parallel none -method "$test" 2>&1)
-    if echo "$rerun" | grep -q 'Total: 1, Errors: 0, Failed: 0'; then
+    run 600 -method "$test"
+    if echo "$out" | grep -q 'Total: 1, Errors: 0, Failed: 0'; then
       again=$((again + 1))
       echo "$test passed when run again"
     else
-      echo "$rerun"
+      echo "$out"
     fi
   done
   passed=$((passed + total - errors - fails - skipped + again))
   failed=$((failed + errors + fails - again))
-  [ "$code" -eq 0 ] || [ $((errors + fails)) -eq "$again" ] || status=1
+  [ "$ran" -eq 0 ] || [ $((errors + fails)) -eq "$again" ] || status=1
 done
 echo "$passed passed, $failed failed"
 [ "$failed" -eq 0 ] || status=1

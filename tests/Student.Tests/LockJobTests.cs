@@ -73,7 +73,7 @@ public class LockJobTests
                 Session(tutor, id);
                 // A file the player cannot find: the player's error.
                 tutor.Type("state S1 player/file/fileinfo " + Path.Combine(seat.Folder, "missing.wav"));
-                string message = desktop.MessageText("Study Student:Error");
+                string message = desktop.Message("Study Student:Error", "OK");
                 Assert.True(message.Contains("Error: file does not exist.") && message.Contains("missing.wav"), message);
 
                 // The session's file opens in the player; the tutor plays the program track and

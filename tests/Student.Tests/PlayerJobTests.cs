@@ -135,7 +135,7 @@ public class PlayerJobTests
             // A listed file deleted meanwhile is not there to open.
             File.Delete(gone);
             desktop.DoubleClick(desktop.Player.X + 40, desktop.Player.Y + Files + 6);
-            string message = desktop.MessageText(Error);
+            string message = desktop.Message(Error, "OK");
             Assert.True(message.Contains("Error: file does not exist.") && message.Contains("gone.wav"), message);
         }
     }
@@ -233,7 +233,7 @@ public class PlayerJobTests
             string notes = Path.Combine(MyFiles(seat), "notes.wav");
             File.WriteAllText(notes, "not a recording");
             Open(desktop, student, notes);
-            string message = desktop.MessageText(Error);
+            string message = desktop.Message(Error, "OK");
             Assert.True(message.Contains("Error: file open.") && message.Contains("notes.wav") && message.Contains("Not a RIFF file"), message);
         }
     }
@@ -326,24 +326,6 @@ partial class Desktop
         Key("c", true);
         Thread.Sleep(500);
         return Clipboard();
-    }
-
-    /// <summary>
-    /// The text of the message box of that caption (Ctrl+C), which Return then closes. The box
-    /// comes from a timer, with no window manager to give it the keyboard: it is given it.
-    /// </summary>
-    public string MessageText(string caption)
-    {
-        Focus(caption, 10, 10);
-        string text = null;
-        Seat.Eventually(() =>
-        {
-            Key("c", true);
-            Thread.Sleep(300);
-            return !string.IsNullOrEmpty(text = Clipboard());
-        });
-        Key("Return");
-        return text;
     }
 
     /// <summary>The pop-up window (a menu) that the action brings up: its place once it holds.</summary>
