@@ -72,14 +72,8 @@ public class ActivityJobTests
                 Thread.Sleep(1000);
                 desktop.Click(board.X + 151, board.Y + 11);
                 desktop.Drag(board.X + 100, board.Y + 100, board.X + 300, board.Y + 200);
-                // The line reaches the tutor a little later: he looks again while his board is empty.
-                string seen = null;
-                Seat.Eventually(() =>
-                {
-                    tutor.Type("board");
-                    return (seen = tutor.WaitFor("board ")) != "board empty";
-                });
-                Assert.Equal("board GraphLine {X=100,Y=75}-{X=300,Y=175}", seen);
+                tutor.Type("board");
+                Assert.Equal("board GraphLine {X=100,Y=75}-{X=300,Y=175}", tutor.WaitFor("board "));
             }
         }
     }
