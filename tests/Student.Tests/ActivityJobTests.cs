@@ -71,6 +71,10 @@ public class ActivityJobTests
                 Assert.True(Seat.Eventually(() => (board = desktop.Own("Study Student", "Whiteboard")) != Rectangle.Empty));
                 Thread.Sleep(1000);
                 desktop.Click(board.X + 151, board.Y + 11);
+                // The stroke waits for the board to take the tool's click: right after it, the
+                // canvas at times got the stroke's moves without its press, and the Line tool
+                // then moved a line it never made (Student ended on that exception).
+                Thread.Sleep(500);
                 desktop.Drag(board.X + 100, board.Y + 100, board.X + 300, board.Y + 200);
                 tutor.Type("board");
                 Assert.Equal("board GraphLine {X=100,Y=75}-{X=300,Y=175}", tutor.WaitFor("board "));
