@@ -75,17 +75,21 @@ namespace NPlayerApi
             iTimeline = new CTimeline(this);
             PropertyInit();
 
+            // Built on a thread that runs windows (Student's), the engine's windows join its loop:
+            // under Mono a second loop in one process also takes the other thread's window
+            // events, and both threads then change a window's repaint list at once.
+            if (SynchronizationContext.Current is WindowsFormsSynchronizationContext)
+            {
+                CreateWindows();
+                return;
+            }
             ManualResetEvent ready = new ManualResetEvent(false);
             Exception failure = null;
             iEngineThread = new Thread(() =>
             {
                 try
                 {
-                    iDummyForm = new DummyForm();
-                    iDummyForm.iOpenDelegate = new eventcalldelegate(QueuedCall);
-                    iStreamPlay = new StreamPlay();
-                    // The window is created, never shown: Dispose ends the thread's loop through it.
-                    IntPtr handle = iStreamPlay.Handle;
+                    CreateWindows();
                 }
                 catch (Exception e)
                 {
@@ -107,6 +111,15 @@ namespace NPlayerApi
             ready.WaitOne();
             if (failure != null)
                 throw new InvalidOperationException("The player's thread could not start", failure);
+        }
+
+        private void CreateWindows()
+        {
+            iDummyForm = new DummyForm();
+            iDummyForm.iOpenDelegate = new eventcalldelegate(QueuedCall);
+            iStreamPlay = new StreamPlay();
+            // The window is created, never shown: Dispose works through it.
+            IntPtr handle = iStreamPlay.Handle;
         }
 
         #region Requests
@@ -1144,9 +1157,17 @@ namespace NPlayerApi
             {
                 Close();
             }
-            if (iStreamPlay != null && iStreamPlay.IsHandleCreated)
-                iStreamPlay.BeginInvoke(new MethodInvoker(Application.ExitThread));
-            iEngineThread.Join(5000);
+            if (iEngineThread == null)
+            {
+                if (iStreamPlay.IsHandleCreated)
+                    iStreamPlay.BeginInvoke(new MethodInvoker(() => { iDummyForm.Dispose(); iStreamPlay.Dispose(); }));
+            }
+            else
+            {
+                if (iStreamPlay != null && iStreamPlay.IsHandleCreated)
+                    iStreamPlay.BeginInvoke(new MethodInvoker(Application.ExitThread));
+                iEngineThread.Join(5000);
+            }
             GC.SuppressFinalize(this);
         }
     }
