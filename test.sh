@@ -13,7 +13,8 @@ dotnet build LanguageLab.sln -nologo -v q -clp:ErrorsOnly || { echo "build faile
 packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
 runner="$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 passed=0 failed=0 status=0
-# Runs the runner on $dll for at most $1 seconds with the further arguments; sets out and code.
+# Runs the runner on $dll for at most $1 seconds with the further arguments; sets out, code and
+# summary (the runner's totals line, empty when it printed none).
 # Mono can hang the runner in its own teardown after the tests finished (its timer thread is
 # aborted as the test domain unloads): a runner still there 2 minutes after "Finished:" is stopped.
 run() {
@@ -30,6 +31,7 @@ run() {
   code=$?
   out=$(cat "$log")
   rm -f "$log"
+  summary=$(echo "$out" | grep -Eo 'Total: [0-9]+, Errors: [0-9]+, Failed: [0-9]+, Skipped: [0-9]+' | tail -1)
 }
 # The test projects of the solution; a test assembly that hangs is stopped after 30 minutes.
 for project in $(grep -o 'tests[\\/][^"]*\.Tests\.csproj' LanguageLab.sln | tr '\\' /); do
@@ -37,12 +39,10 @@ for project in $(grep -o 'tests[\\/][^"]*\.Tests\.csproj' LanguageLab.sln | tr '
   dll="$(dirname "$project")/bin/Debug/$name.dll"
   run 1800
   echo "$out"
-  summary=$(echo "$out" | grep -Eo 'Total: [0-9]+, Errors: [0-9]+, Failed: [0-9]+, Skipped: [0-9]+' | tail -1)
   if [ -z "$summary" ] && echo "$out" | grep -q '^  Finished: '; then
     echo "$name: the runner did not end after its tests; run again"
     run 1800
     echo "$out"
-    summary=$(echo "$out" | grep -Eo 'Total: [0-9]+, Errors: [0-9]+, Failed: [0-9]+, Skipped: [0-9]+' | tail -1)
   fi
   if [ -z "$summary" ]; then
     failed=$((failed + 1)); status=1; continue

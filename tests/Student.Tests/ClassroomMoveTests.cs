@@ -106,9 +106,8 @@ public class ClassroomMoveTests
             {
                 continue;
             }
-            for (var watch = System.Diagnostics.Stopwatch.StartNew(); watch.ElapsedMilliseconds < 4000; )
-                if (desktop.Shows(shows))
-                    return;
+            if (Desktop.Within(4000, () => desktop.Shows(shows)))
+                return;
         }
         throw new TimeoutException("nothing opened at Tools row " + row);
     }
@@ -145,8 +144,7 @@ public class ClassroomMoveTests
                 desktop.Key("BackSpace");
             desktop.Type(name);
             desktop.Key("Return");
-            for (var watch = System.Diagnostics.Stopwatch.StartNew(); watch.ElapsedMilliseconds < 5000 && desktop.Shows("Server box label"); )
-                System.Threading.Thread.Sleep(200);
+            Desktop.Within(5000, () => !desktop.Shows("Server box label"));
         }
     }
 

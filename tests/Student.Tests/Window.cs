@@ -147,7 +147,8 @@ partial class Desktop
         return text;
     }
 
-    static bool Within(int ms, Func<bool> condition)
+    /// <summary>Whether the condition holds within that many milliseconds (asked every 100 ms).</summary>
+    public static bool Within(int ms, Func<bool> condition)
     {
         for (var watch = Stopwatch.StartNew(); watch.ElapsedMilliseconds < ms; Thread.Sleep(100))
             if (condition())
