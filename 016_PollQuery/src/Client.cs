@@ -18,7 +18,8 @@ namespace PollQuery
 	/// own user as soon as the view stands. The chosen letter goes back as a string object to the
 	/// user who set the poll. A string object from that user while the view is open is the correct
 	/// answer. A new poll replaces the open view, and removing the state closes it.
-	/// The views live on a thread of their own, which takes the changes in the order they came.
+	/// The views live on the thread of the program's first window (or, with none, on a thread of
+	/// their own), which takes the changes in the order they came.
 	/// </summary>
 	public class Client
 	{
@@ -56,6 +57,25 @@ namespace PollQuery
 			m_pLocation = pLocation;
 			m_STM.WhoAmI(ref m_Me);
 
+			// Under Mono every thread that runs a message loop also takes the X events of the
+			// other threads' windows, and a second loop ends the program at random. The views
+			// therefore join the loop of the program's first window, and only a program with
+			// no window gets a view thread.
+			if (Application.OpenForms.Count > 0)
+			{
+				m_Invoker = Application.OpenForms[0];
+			}
+			else
+			{
+				StartViewThread();
+			}
+
+			m_STM.Events.HookProperty(Constants.PN_POLLQUERY, new STMUserPropertyChanged(STM_PollQueryChanged));
+			m_STM.CommonOperationsInterface.Events.eventUserObjectReceived += new STMUserObjectReceived(STM_eventUserObjectReceived);
+		}
+
+		private void StartViewThread()
+		{
 			ManualResetEvent oReady = new ManualResetEvent(false);
 			Thread oThread = new Thread(() =>
 			{
@@ -69,9 +89,6 @@ namespace PollQuery
 			oThread.SetApartmentState(ApartmentState.STA);
 			oThread.Start();
 			oReady.WaitOne();
-
-			m_STM.Events.HookProperty(Constants.PN_POLLQUERY, new STMUserPropertyChanged(STM_PollQueryChanged));
-			m_STM.CommonOperationsInterface.Events.eventUserObjectReceived += new STMUserObjectReceived(STM_eventUserObjectReceived);
 		}
 
 		/// <summary>
