@@ -5,6 +5,7 @@ using STM.Objects;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Windows.Forms;
 using VocabActivity.Common;
 
 namespace VocabActivity
@@ -33,12 +34,19 @@ namespace VocabActivity
         private const string NameState = "name";
 
         private InvokeHelper invoker;
+        // Under Mono a second thread that pumps window messages (InvokeHelper's) also takes the
+        // X events of the program's other windows and can end the program. In a program with a
+        // window the forms therefore live on that window's thread; without one, on InvokeHelper's.
+        private Control window;
         private List<TakenVocabTest> tests;
         private IStateManager stm;
 
         public VocabStudentSide(IStateManager stm)
         {
-            invoker = new InvokeHelper();
+            if (Application.OpenForms.Count > 0)
+                window = Application.OpenForms[0];
+            else
+                invoker = new InvokeHelper();
             this.stm = stm;
             tests = new List<TakenVocabTest>();
 
@@ -48,6 +56,19 @@ namespace VocabActivity
                 stm.Events.HookProperty(Common.States.TestInfo, new STMUserPropertyChanged(Events_UserTestInfoChanged));
                 stm.CommonOperationsInterface.Events.eventUserObjectReceived += new STMUserObjectReceived(Events_eventUserObjectReceived);
             }
+        }
+
+        /// <summary>
+        /// Runs d on the forms' thread; false when called on it already.
+        /// </summary>
+        private bool Invoke(Delegate d, params object[] args)
+        {
+            if (window == null)
+                return invoker.Invoke(d, args);
+            if (!window.InvokeRequired)
+                return false;
+            window.BeginInvoke(d, args);
+            return true;
         }
 
         private void Events_ClassRoomTestInfoChanged(IClassRoom a_pClassRoom, IClassRoom a_pItem, string a_strName, IStateList a_pStateList, StateOperation a_StateOperation)
@@ -70,7 +91,7 @@ namespace VocabActivity
         {
             try
             {
-                if (invoker.Invoke(new TestInfoChangedHandler(TestInfoChanged), new object[] { c, i, state, operation }))
+                if (Invoke(new TestInfoChangedHandler(TestInfoChanged), new object[] { c, i, state, operation }))
                     return;
 
                 if (operation == StateOperation.DELETE)
@@ -146,7 +167,7 @@ namespace VocabActivity
                 if (result == null)
                     return;
 
-                if (invoker.Invoke(new Events_eventUserObjectReceivedHandler(Events_eventUserObjectReceived), new object[] { a_pFrom, a_pClassRoom, a_pObject }))
+                if (Invoke(new Events_eventUserObjectReceivedHandler(Events_eventUserObjectReceived), new object[] { a_pFrom, a_pClassRoom, a_pObject }))
                     return;
 
                 TakenVocabTest test = tests.Find(t => t.Info.Id == result.Id);
@@ -198,7 +219,7 @@ namespace VocabActivity
         /// </summary>
         public void CloseForms()
         {
-            if (invoker.Invoke(new CloseFormsHandler(CloseForms)))
+            if (Invoke(new CloseFormsHandler(CloseForms)))
                 return;
 
             foreach (TakenVocabTest t in tests.ToArray())
