@@ -396,7 +396,9 @@ namespace STM
 		/// </summary>
 		private void JoinClassRoom(string a_strClassRoom, StateList a_pUserStates)
 		{
-			User sender = m_pReceivedPacket.Sender;
+			// The packet's sender was looked up when it arrived, which can be before the login
+			// that came just ahead of it was processed; the user as logged in has its type.
+			User sender = Utils.Database.GetUser(m_pReceivedPacket.Sender) ?? m_pReceivedPacket.Sender;
 			if (a_strClassRoom == null)
 			{
 				return;
