@@ -138,7 +138,9 @@ namespace Tutor
 				Print("login " + status);
 				if (status == LoginStatus.LOGGED_IN)
 				{
-					PropertyBag pBag = new PropertyBag();
+					// Its user type, visible to all as the tutor application's is: by it a student's
+					// tutor selection lists the tutor.
+					PropertyBag pBag = Shared("user_type", UserType.Tutor);
 					pBag.SetProperty("Name", "Tutor");
 					s_pStateManager.CommonOperations.JoinClassRoom(s_strClassRoom, pBag);
 				}

@@ -77,6 +77,32 @@ public class ClassroomMoveTests
         }
     }
 
+    [Fact]
+    public void TheTutorSelectionListsTheTutorsOfOtherClassroomsAndTellsWhichTheStudentWants()
+    {
+        using (var seat = new Seat())
+        using (var desktop = new Desktop())
+        {
+            seat.SetUserSetting("Tutor selection", "True");
+            using (var student = seat.Start("/UI"))
+            {
+                int id = student.Joined();
+                using (var room = new Started("Tutor", "localhost", "Room1"))
+                using (var tutor = seat.Tutor())
+                {
+                    room.WaitFor("joined Room1");
+                    tutor.WaitFor("user " + id + " present");
+                    tutor.Type("watch classroom/wantToJoin");
+                    // The corridor's own tutor is not listed: Room1's is the first row, picked and applied.
+                    Open(desktop, 0, "Title");
+                    desktop.Focus("Title", 60, 84);
+                    desktop.ClickButton("Title", 1);
+                    Assert.Equal("property " + id + " classroom/wantToJoin = Room1 (added)", tutor.WaitFor("wantToJoin"));
+                }
+            }
+        }
+    }
+
     /// <summary>Tools rows in the changeable-server lite mode: Audio wizard, Settings, Administration, Change server, Connect to, Disconnect, ...</summary>
     const int ChangeServer = 3, ConnectTo = 4, Disconnect = 5;
 
