@@ -16,14 +16,16 @@ display=()
 if [ -z "${DISPLAY:-}" ] && command -v xvfb-run >/dev/null; then
   display=(xvfb-run -a)
 fi
-# Student gets the classroom server (a stand-in, stubs/ClassroomServer) in the background, in a
-# process group of its own, for as long as it runs; it is named after Student's default setting
-# ServerName, "localhost".
+# Student gets the classroom server (a stand-in, stubs/ClassroomServer) and the helper service of
+# its computer (a stand-in, stubs/HelperService) in the background, each in a process group of its
+# own, for as long as it runs; the server is named after Student's default setting ServerName,
+# "localhost".
 if [ "$name" = Student ]; then
   # Both under one display: two xvfb-run -a started at once can pick the same server number.
   [ ${#display[@]} -gt 0 ] && exec "${display[@]}" "$0" "$name" "$@"
   setsid "${display[@]}" mono "$root/bin/ClassroomServer.exe" localhost & server=$!
-  trap 'kill -- -$server 2>/dev/null' EXIT
+  setsid mono "$root/bin/HelperService.exe" & helper=$!
+  trap 'kill -- -$server -$helper 2>/dev/null' EXIT
   "${display[@]}" mono "$exe" "$@"
   exit
 fi

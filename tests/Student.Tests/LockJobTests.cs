@@ -11,7 +11,8 @@ using Xunit;
 /// /UI) takes it from the states the tutor stand-in sets on the student, his session or the
 /// classroom (its "state" command). A lock whose effect lies outside Student's window (the
 /// keyboard and mouse grab of the workstation utility, which the commit does not hold; the
-/// screen and voice insert flags) is seen where Student records it: its log lines.
+/// screen and voice insert flags) is seen where Student records it: its log lines; a device's
+/// driver and a service, where the helper service's stand-in answers.
 /// </summary>
 public class LockJobTests
 {
@@ -39,6 +40,11 @@ public class LockJobTests
                     tutor.Type("state " + id + " Workstation/Lock" + device);
                     Assert.True(Seat.Eventually(() => seat.Log("Study Student_action").Contains("SetLockProperty-->Unlock" + device)), device);
                 }
+                // A device's driver goes to the helper service (its stand-in prints what it switches).
+                tutor.Type("state " + id + " Workstation/LockDevice/USBSTOR USBSTOR");
+                student.WaitFor("driver disabled USBSTOR");
+                tutor.Type("state " + id + " Workstation/LockDevice/USBSTOR");
+                student.WaitFor("driver enabled USBSTOR");
                 foreach (string flag in new[] { "Screen", "VoiceInsert" })
                 {
                     tutor.Type("state " + id + " Workstation/Lock" + flag + " True");
@@ -129,10 +135,11 @@ public class LockJobTests
                 Assert.True(Seat.Eventually(() => seat.Log("Student_main").Contains("ProductIdInfoChanged: 3")));
                 Assert.DoesNotContain("this.uiData.ProductID", seat.Log("Student_main"));
 
-                // A service to start goes to the helper service, which is not on this machine.
+                // A service to start goes to the helper service, whose stand-in runs none.
                 tutor.Type("state " + id + " Workstation/ServiceControl/Start Spooler");
                 Assert.True(Seat.Eventually(() => seat.Log("Student_main").Contains("ChangeServiceControl Start Spooler")));
                 Assert.True(Seat.Eventually(() => seat.Log("Student_main").Contains("!! ChangeServiceControl failed")));
+                Assert.Contains("Helper STARTSERVICE: no service Spooler", seat.Log("Student_main"));
             }
         }
     }

@@ -10,7 +10,8 @@ using System.Threading;
 /// <summary>
 /// The student's computer for one test: HOME, the XDG folders, TMP and Mono's registry (with the
 /// installer's key HKLM SOFTWARE\Pridelio\Study\Student\Settings) are folders of its own, and the
-/// bus a free loopback port. Programs started from here (./start.sh) get all of it.
+/// bus and the helper service free loopback ports. Programs started from here (./start.sh) get all
+/// of it.
 /// </summary>
 sealed class Seat : IDisposable
 {
@@ -28,6 +29,7 @@ sealed class Seat : IDisposable
         Environment.SetEnvironmentVariable("TMP", Path.Combine(Folder, "tmp"));
         Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Folder, "machine"));
         Environment.SetEnvironmentVariable("ROUNDABOUT_PORT", BackgroundProgram.FreePort().ToString());
+        Environment.SetEnvironmentVariable("STM_HELPER_PORT", BackgroundProgram.FreePort().ToString());
         Environment.SetEnvironmentVariable("ROUNDABOUT_SERVER_ADDRESS", null);
         Environment.SetEnvironmentVariable("ROUNDABOUT_FINDER_ADDRESSES", null);
         // Mono's X input method crashes on a key pressed in a message box when the display has
