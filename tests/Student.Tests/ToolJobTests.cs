@@ -75,6 +75,23 @@ public class ToolJobTests
     }
 
     [Fact]
+    public void TheVolumeBarSetsTheVolumeOfTheMixer()
+    {
+        using (var seat = new Seat())
+        using (var desktop = new Desktop())
+        using (var student = seat.Start("/UI"))
+        {
+            student.Joined();
+            // A click near the left end of the volume bar's slider (bottom left of the window):
+            // about a seventh of the volume goes to the mixer.
+            Rectangle form = desktop.Where("Study Student");
+            desktop.Click(form.X + 60, form.Y + 307);
+            Assert.True(Seat.Eventually(() => seat.Log("Study Student_eventComponent").Contains("volumebar1_EventVolumebar VolumeChanged 14")));
+            Assert.True(Seat.Eventually(() => seat.Log("Student_main").Contains("Set volume to 0.14")));
+        }
+    }
+
+    [Fact]
     public void SettingsAdminSettingsAndPersonalDataAreSaved()
     {
         // The administrator's window also writes its check boxes into the machine's data file
