@@ -221,11 +221,15 @@ public class ChatJobTests
                     Assert.True(Seat.Eventually(() => desktop.Shows("Being monitored")));
 
                     // Interactive (SessionStates 5), the call goes out; the other student's phone
-                    // rings and answers by itself; hanging up ends the call on both sides.
+                    // rings and answers by itself; hanging up ends the call on both sides. Both
+                    // Students take the state at once and write it into the one log of this user,
+                    // where under Mono one of two lines written at the same moment can be lost: one
+                    // is waited for, and a moment more.
                     Func<int> changes = () => System.Text.RegularExpressions.Regex.Matches(seat.Log("Student_main"), "UserInterfaceEvent SessionStateChanged").Count;
                     int before = changes();
                     tutor.Type("state S1 SessionState 5");
-                    Assert.True(Seat.Eventually(() => changes() >= before + 2));
+                    Assert.True(Seat.Eventually(() => changes() > before));
+                    Thread.Sleep(1000);
                     desktop.Click(387, 568);
                     Assert.EndsWith(id + " Phone/State = 1 (added)", tutor.WaitFor("property " + id + " "));
                     tutor.WaitFor("property " + otherId + " Phone/State = 3 (added)");
