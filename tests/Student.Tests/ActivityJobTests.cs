@@ -176,6 +176,45 @@ public class ActivityJobTests
     }
 
     [Fact]
+    public void TheOralExamTakesTheParticipantsDataOnlyWithAFullIdNumber()
+    {
+        using (var seat = new Seat())
+        using (var desktop = new Desktop())
+        using (var student = seat.Start("/UI"))
+        {
+            int id = student.Joined();
+            using (var tutor = seat.Tutor())
+            {
+                tutor.WaitFor("user " + id + " present");
+                tutor.Type("watch Activities/TEM/*");
+                tutor.Type("tem " + id + " 1");
+                desktop.Focus("TEM4 Oral test", 100, 5);
+                // Each field is under its caption.
+                Action<string, string> fill = (caption, text) =>
+                {
+                    Rectangle label = desktop.Where(caption);
+                    desktop.Click(label.X + 100, label.Y + 25);
+                    Thread.Sleep(300);
+                    desktop.Type(text);
+                };
+                fill("Partcipant name", "anna");
+                fill("Participant ID number", "1234");
+                fill("University name", "tartu");
+                desktop.Click("Male");
+                // An ID number of less than 14 digits: OK is not on.
+                desktop.Click("OK");
+                Thread.Sleep(1000);
+                Assert.True(desktop.Shows("TEM4 Oral test"));
+                fill("Participant ID number", "5678901234");
+                desktop.Click("OK");
+                Assert.Contains("property " + id + " Activities/TEM/UserID = 12345678901234", tutor.WaitFor("Activities/TEM/UserID"));
+                Assert.Contains("property " + id + " Activities/TEM/UserName = anna", tutor.WaitFor("Activities/TEM/UserName"));
+                Assert.False(desktop.Shows("TEM4 Oral test"));
+            }
+        }
+    }
+
+    [Fact]
     public void TheApExamsRequestTakesOnlyAWholeRegistrationId()
     {
         using (var seat = new Seat())
