@@ -17,8 +17,7 @@ namespace HelperService
 	{
 		private static int Main()
 		{
-			string strPort = Environment.GetEnvironmentVariable("STM_HELPER_PORT");
-			TcpListener pListener = new TcpListener(IPAddress.Loopback, int.Parse(string.IsNullOrEmpty(strPort) ? "6160" : strPort));
+			TcpListener pListener = new TcpListener(IPAddress.Loopback, STM.Helper.Client.Settings.Port);
 			try
 			{
 				pListener.Start();
@@ -28,7 +27,7 @@ namespace HelperService
 				Console.Error.WriteLine("helper not started: " + ex.Message);
 				return 1;
 			}
-			Print("helper listening");
+			Console.WriteLine("helper listening");
 			while (true)
 			{
 				using (TcpClient pClient = pListener.AcceptTcpClient())
@@ -56,16 +55,16 @@ namespace HelperService
 			switch (a_pFields[1])
 			{
 			case "WATCH":
-				Print("watching " + (a_pFields.Length > 3 ? a_pFields[3] : "") + " " + strArgument);
+				Console.WriteLine("watching " + (a_pFields.Length > 3 ? a_pFields[3] : "") + " " + strArgument);
 				return "OK";
 			case "UNWATCH":
-				Print("not watching " + strArgument);
+				Console.WriteLine("not watching " + strArgument);
 				return "OK";
 			case "DISABLEDRIVER":
-				Print("driver disabled " + strArgument);
+				Console.WriteLine("driver disabled " + strArgument);
 				return "OK";
 			case "ENABLEDRIVER":
-				Print("driver enabled " + strArgument);
+				Console.WriteLine("driver enabled " + strArgument);
 				return "OK";
 			case "STARTSERVICE":
 			case "STOPSERVICE":
@@ -73,12 +72,6 @@ namespace HelperService
 			default:
 				return "unknown command " + a_pFields[1];
 			}
-		}
-
-		private static void Print(string a_strLine)
-		{
-			Console.WriteLine(a_strLine);
-			Console.Out.Flush();
 		}
 	}
 }
