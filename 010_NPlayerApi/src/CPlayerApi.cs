@@ -20,7 +20,7 @@ namespace NPlayerApi
     /// The player engine: opens a lesson (a WAV file, or a transcript that holds its audio and
     /// annotations), plays it through waveOut between its start and end limits, records the
     /// program track or the student's speech through waveIn, keeps the timeline's bookmarks and
-    /// annotations, and saves the recording.
+    /// annotations, starts and stops the timed ones as it plays, and saves the recording.
     /// Requests come with EventCall; their arguments are properties in a property container
     /// (GetPropertyContainer), container 0 holding the player's own settings and state. Requests
     /// run on the caller's thread and return their result. What the engine reports (TEventCallback,
@@ -69,6 +69,7 @@ namespace NPlayerApi
         private bool iResumeAfterSpeak;
         private CWaveIn iRecordInput;
         private long iRecordStart;
+        private readonly List<short> iStartedAnnotations = new List<short>();
 
         public CPlayerApi()
         {
@@ -360,6 +361,8 @@ namespace NPlayerApi
             iProgram = null;
             iMediaPath = null;
             iStudentTrack.Clear();
+            lock (iStartedAnnotations)
+                iStartedAnnotations.Clear();
             iTimeline = new CTimeline(this);
             iState = TPlayState.Stopped;
             iPosition = iStart = iEnd = 0;
@@ -404,6 +407,7 @@ namespace NPlayerApi
         private TError Stop()
         {
             CloseOutput();
+            FollowAnnotations(-1);
             iState = TPlayState.Stopped;
             iPosition = iStart;
             RaiseCallback(TEventCallback.EEventCallbackStopped);
@@ -499,6 +503,7 @@ namespace NPlayerApi
             if (aOutput != iOutput)
                 return;
             long position = iProgram.BytesToMs(aOutput.Position);
+            FollowAnnotations(position);
             long limit = iPauseLimit;
             if (limit >= 0 && position >= limit)
             {
@@ -511,6 +516,32 @@ namespace NPlayerApi
             {
                 iLastTick = Environment.TickCount;
                 RaiseCallback(TEventCallback.EEventCallbackPositionChanged);
+            }
+        }
+
+        /// <summary>
+        /// Starts the annotations shown at their time (images, texts, detached signals) that the
+        /// position has come into, and stops those it has left; -1 stops them all.
+        /// </summary>
+        private void FollowAnnotations(long aPosition)
+        {
+            foreach (IAnnotation a in iTimeline.GetAnnotations())
+            {
+                TAnnotation annotation = (TAnnotation)a;
+                if (annotation.iType != TAnnotationType.EImage && annotation.iType != TAnnotationType.EText
+                    && annotation.iType != TAnnotationType.EAnnotationTypeDetachableSignal)
+                    continue;
+                bool inside = aPosition >= annotation.iStartPos && aPosition < annotation.iStartPos + annotation.iPeriod;
+                lock (iStartedAnnotations)
+                {
+                    if (inside == iStartedAnnotations.Contains(annotation.iId))
+                        continue;
+                    if (inside)
+                        iStartedAnnotations.Add(annotation.iId);
+                    else
+                        iStartedAnnotations.Remove(annotation.iId);
+                }
+                AsyncAnnotationCall(inside ? TAnnotationCallType.AnnotationStart : TAnnotationCallType.AnnotationStop, annotation, 0);
             }
         }
 

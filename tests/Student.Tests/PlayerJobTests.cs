@@ -175,6 +175,31 @@ public class PlayerJobTests
     }
 
     [Fact]
+    public void ALessonsImageShowsWhileThePlayerIsWithinItsTime()
+    {
+        using (var seat = new Seat())
+        using (var desktop = new Desktop())
+        using (var student = seat.Start("/UI", "/LOG"))
+        {
+            // A lesson with an image (Type 4) from 00:01 for 1.5 s.
+            byte[] audio = File.ReadAllBytes(Recording(seat, "audio.wav", 3));
+            var png = new MemoryStream();
+            using (var bitmap = new Bitmap(60, 40))
+                bitmap.Save(png, System.Drawing.Imaging.ImageFormat.Png);
+            File.WriteAllText(Path.Combine(MyFiles(seat), "lesson.mff"), "<Transcript Version=\"1\">" + Annotation(1, 7, "", "audio.wav", audio)
+                + Annotation(2, 4, "", "picture.png", png.ToArray()).Replace("Start=\"0\" Period=\"0\"", "Start=\"1000\" Period=\"1500\"") + "</Transcript>");
+            Open(desktop, student, Path.Combine(MyFiles(seat), "lesson.mff"));
+            Assert.True(Seat.Eventually(() => Holds(desktop, "lesson.mff", "00:03")), "lesson " + Length(desktop));
+            Assert.False(desktop.Shows("Title"));
+
+            // The image window (titled by iwTitleText, "Title") comes with its time and goes with it.
+            StartPlaying(desktop);
+            Assert.True(Seat.Eventually(() => desktop.Shows("Title")), "no image " + desktop.Time);
+            Assert.True(Seat.Eventually(() => !desktop.Shows("Title")), "the image stays " + desktop.Time);
+        }
+    }
+
+    [Fact]
     public void TheSubtitlesViewListsALessonsSubtitleAndPlaysFromIt()
     {
         using (var seat = new Seat())
