@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.IO;
 using Xunit;
 
@@ -113,9 +114,18 @@ public class StudentJobTests
         using (var desktop = new Desktop())
         {
             // The player takes the file (its name label); with a start-up file the player panel
-            // is not opened at start, as coded.
+            // is not opened at start, as coded, and the window is the button column (190x290).
             using (var student = seat.Start("/UI", Lesson(seat)))
+            {
                 Assert.True(Seat.Eventually(() => desktop.Holds("lesson.wav")));
+                Rectangle form = Rectangle.Empty;
+                Assert.True(Seat.Eventually(() => (form = desktop.Where("Study Student")).Size == new Size(190, 290)), "window " + form);
+                // The player button, first in the column (ComponentStateMachineUI: 8+12, 56+16; a
+                // blank 1x1 picture), opens the player holding the file.
+                Assert.False(desktop.Shows("lesson.wav"));
+                desktop.Click(form.X + 20, form.Y + 72);
+                Assert.True(Seat.Eventually(() => desktop.Shows("lesson.wav")));
+            }
         }
     }
 
