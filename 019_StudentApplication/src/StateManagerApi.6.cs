@@ -507,11 +507,12 @@ namespace StudentApplication
 		#region Mixer
 
 		/// <summary>
-		/// Sets the mixer up for this program and instance (postfix); its device events follow.
+		/// Sets the mixer up for this program's application type and instance (postfix: the type,
+		/// STUDY_STUDENT, and a /POSTFIX start's own postfix); its device events follow.
 		/// </summary>
 		public void InitMixer(string postfix)
 		{
-			iMixerOperations.SetApplicationType("Student" + postfix);
+			iMixerOperations.SetApplicationType(postfix);
 		}
 
 		public void MixerSetDeviceVolume(StudyAudioDevice device, float volume)

@@ -29,7 +29,7 @@ internal static class Program
         // them); started on its own the wizard works on the mixer's default file.
         bool fromStudent = Array.Exists(args, a => a.Equals("/fromstudent", StringComparison.OrdinalIgnoreCase));
         Mixer mixer = new Mixer();
-        mixer.Tag = fromStudent ? "Student_AudioDeviceAssociations.xml" : "AudioDeviceAssociations.xml";
+        mixer.Tag = fromStudent ? "STUDY_STUDENT_AudioDeviceAssociations.xml" : "AudioDeviceAssociations.xml";
 
         // The wizard steps through the settings panel's devices and sets their volumes through
         // it; the panel itself is not shown. Its loader posts to the host's thread, so the host

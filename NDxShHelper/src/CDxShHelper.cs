@@ -47,8 +47,10 @@ namespace NDxShHelper
             else
             {
                 ProcessStartInfo info = new ProcessStartInfo(Encoder);
-                info.Arguments = "-nostdin -y -loglevel error -i \"" + aSource + "\" -vn"
-                    + (aOptions != null ? " " + aOptions : "") + " \"" + aDestination + "\"";
+                // ffmpeg takes the paths as the file system names them, with the separators that
+                // MONO_IOMAP maps a caller's Windows path to.
+                info.Arguments = "-nostdin -y -loglevel error -i \"" + OnDisk(aSource) + "\" -vn"
+                    + (aOptions != null ? " " + aOptions : "") + " \"" + OnDisk(aDestination) + "\"";
                 info.UseShellExecute = false;
                 info.RedirectStandardError = true;
                 info.CreateNoWindow = true;
@@ -72,6 +74,11 @@ namespace NDxShHelper
             if (error != TError.ENoError && iPlayerApi != null)
                 iPlayerApi.AsyncEventCallback(TEventCallback.EEventCallbackError);
             return error;
+        }
+
+        private static string OnDisk(string aPath)
+        {
+            return aPath.Replace('\\', Path.DirectorySeparatorChar);
         }
 
         public void Dispose()

@@ -100,6 +100,7 @@ public class ExtractionToolTests
     [Theory]
     [InlineData("EjectDriveIfSuccessfulRadioButton", FormState.container_type, StudyAudioDevice.kKaraoke, "rbContainer", "audio.cmca")]
     [InlineData("EjectDriveAlwaysRadioButton", FormState.container_type_1, StudyAudioDevice.kVoip, "rbWAV", "audio.wav")]
+    [InlineData("EjectDriveAlwaysRadioButton", FormState.container_type_1, StudyAudioDevice.kVoip, "rbMP3", "audio.mp3")]
     public void RecordsFromTheCaptureDeviceWhileTheDialogIsOpenThenRestoresTheDeviceAndConverts(string source, FormState page, StudyAudioDevice device, string format, string file)
     {
         string output = ToolRun.Folder("output");
@@ -147,6 +148,18 @@ public class ExtractionToolTests
             byte[] wav = File.ReadAllBytes(result);
             Assert.Equal(32000, BitConverter.ToInt32(wav, 24));
             Assert.True(BitConverter.ToInt32(wav, 40) >= 64000);
+        }
+        else if (file.EndsWith(".mp3"))
+        {
+            // The encoder's MP3 in the chosen folder, as long as the tester's recording that the
+            // tool left in the temp folder for it.
+            string recorded = Path.Combine(Path.GetTempPath(), "audio.wav");
+            double seconds = BitConverter.ToInt32(File.ReadAllBytes(recorded), 40) / 64000.0;
+            File.Delete(recorded);
+            Assert.True(File.Exists(result));
+            var probe = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("ffprobe", "-v error -show_entries format=duration -of csv=p=0 \"" + result + "\"")
+                { UseShellExecute = false, RedirectStandardOutput = true });
+            Assert.InRange(double.Parse(probe.StandardOutput.ReadToEnd(), System.Globalization.CultureInfo.InvariantCulture), seconds - 0.1, seconds + 0.1);
         }
         else
         {

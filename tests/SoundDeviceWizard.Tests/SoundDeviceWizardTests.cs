@@ -15,7 +15,7 @@ public class SoundDeviceWizardTests : IDisposable
     // Mono reads MONO_REGISTRY_PATH (HKEY_LOCAL_MACHINE) at the first registry access; the mixer's
     // settings and the logs are kept under XDG_DATA_HOME, read where they are used.
     static readonly string Root = Path.Combine(Path.GetTempPath(), "SoundDeviceWizard.Tests-" + Guid.NewGuid().ToString("N"));
-    static readonly string Settings = Path.Combine(Root, "LanguageLab", "Student_AudioDeviceAssociations.xml");
+    static readonly string Settings = Path.Combine(Root, "LanguageLab", "STUDY_STUDENT_AudioDeviceAssociations.xml");
 
     static SoundDeviceWizardTests()
     {

@@ -62,15 +62,19 @@ public class ToolJobTests
         using (var student = seat.Start("/UI"))
         {
             student.Joined();
-            desktop.Menu("Tools", 7);
-            Assert.Matches(@"ExtractionTool\.exe STUDY_STUDENT [a-z]{2}(-[A-Z]{2})?( MP3)? $", Desktop.Started(seat, "ExtractionTool.exe"));
             desktop.Menu("Tools", 3);
             Assert.EndsWith("SoundDeviceWizard.exe /fromstudent ", Desktop.Started(seat, "SoundDeviceWizard.exe"));
             // The wizard's last button (bottom right) ends it; it saved, so its exit is 100.
             Rectangle wizard = Rectangle.Empty;
-            Assert.True(Seat.Eventually(() => (wizard = desktop.Others("Study Student", "ExtractionTool").FirstOrDefault(w => w.Width > 600)) != Rectangle.Empty));
+            Assert.True(Seat.Eventually(() => (wizard = desktop.Others("Study Student").FirstOrDefault(w => w.Width > 600)) != Rectangle.Empty));
             desktop.Click(wizard.Right - 70, wizard.Bottom - 24);
             Assert.True(Seat.Eventually(() => seat.Log("Student_main").Contains("Re-initializing mixer...")));
+            // The ripping tool reads the devices the wizard saved: its mixer finds the file.
+            int logged = seat.Log("MixerControl").Length;
+            desktop.Menu("Tools", 7);
+            Assert.Matches(@"ExtractionTool\.exe STUDY_STUDENT [a-z]{2}(-[A-Z]{2})?( MP3)? $", Desktop.Started(seat, "ExtractionTool.exe"));
+            Assert.True(Seat.Eventually(() => desktop.Shows("RIPPING TOOL")));
+            Assert.DoesNotContain("Could not find file", seat.Log("MixerControl").Substring(logged));
         }
     }
 
