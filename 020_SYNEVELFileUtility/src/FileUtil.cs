@@ -174,14 +174,14 @@ namespace SYNEVEL.FileUtility
 				{
 					try
 					{
-						m_Listener = new TcpListener (IPAddress.Parse (Settings.Address), Settings.Port);
+						m_Listener = new TcpListener (IPAddress.Any, Settings.Port);
 						m_Listener.Start ();
 						m_ListenPort = ((IPEndPoint)m_Listener.LocalEndpoint).Port;
 					}
 					catch (Exception exc)
 					{
 						Logger.LoggerClient.Log.LogInformation("File", "FILE: " +
-							String.Format ("Could not listen on {0}:{1}: {2}", Settings.Address, Settings.Port, exc));
+							String.Format ("Could not listen on port {0}: {1}", Settings.Port, exc));
 						m_Listener = null;
 						return;
 					}
@@ -1831,8 +1831,17 @@ namespace SYNEVEL.FileUtility
 			{
 				a_Transfer.UseMulticast = false;
 
-				// The address the receiver connects to is a setting, the one listened on.
-				ipaddr = Settings.Address;
+				IPHostEntry entry = Dns.GetHostEntry (System.Net.Dns.GetHostName ());
+				for (int i = 0; i < entry.AddressList.Length; i++)
+				{
+					IPAddress addr = entry.AddressList[i];
+
+					if (addr.AddressFamily == AddressFamily.InterNetwork)
+					{
+						ipaddr = addr.ToString ();
+						break;
+					}
+				}
 
 				a_Transfer.HandshakeString = Convert.ToString (m_HandshakeCounter++);
 

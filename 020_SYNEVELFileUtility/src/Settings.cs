@@ -3,22 +3,13 @@ using System;
 namespace SYNEVEL.FileUtility
 {
 	/// <summary>
-	/// Where the file data travels. Each setting is an environment variable, read when it is used;
-	/// without them a single receiver's TCP link stays on this machine.
+	/// Where the file data travels. Each setting is an environment variable, read when it is used.
 	/// </summary>
 	internal static class Settings
 	{
 		/// <summary>
-		/// SYNEVEL_FILE_ADDRESS: the address a sender listens on for its receiver's TCP link and
-		/// hands to the receiver (127.0.0.1).
-		/// </summary>
-		public static string Address
-		{
-			get { return Get("SYNEVEL_FILE_ADDRESS", "127.0.0.1"); }
-		}
-
-		/// <summary>
-		/// SYNEVEL_FILE_PORT: the TCP port of that link (0, a free port).
+		/// SYNEVEL_FILE_PORT: the TCP port a sender listens on, on all its addresses, for a single
+		/// receiver's link (0, a free port).
 		/// </summary>
 		public static int Port
 		{

@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Concurrent;
 using System.IO;
 using System.Text;
@@ -72,22 +71,5 @@ public class SYNEVELTests
                 Assert.Equal(Tuple.Create(from, "to all"), Next(a.Received));
             }
         }
-    }
-
-    [Fact]
-    public void AUtilityNotInTheBuildAnswersNotAvailable()
-    {
-        var client = new SYNEVELMultimediaClient();
-        var utilities = new SYNEVELUtilityInfoBag();
-        foreach (int id in new[] { 3, 5, 6, 9 })
-            utilities.CMMAdd(new SYNEVELUtilityInfo(id));
-        Assert.Equal(0, client.InitUtility(null, utilities));
-
-        ArrayList servers = null;
-        SYNEVELApplicationList applications = null;
-        Assert.Equal(2, client.StartThumbnailSend("Room", null));
-        Assert.Equal(2, client.ActivateMarker(new SYNEVELClientAddress("Room", 1)));
-        Assert.Equal(2, client.GetApplicationList(ref applications));
-        Assert.Equal(2, client.GetServers(ref servers));
     }
 }

@@ -10,8 +10,6 @@ using Xunit;
 /// </summary>
 public class StudentJobTests
 {
-    const string Server = "localhost";
-
     [Fact]
     public void UiStartShowsWindowAndTrayIconConnectsAndTheTutorSeesTheStudent()
     {
@@ -59,9 +57,9 @@ public class StudentJobTests
     {
         using (var seat = new Seat())
         {
-            File.WriteAllText(seat.DataFile("p1"), "<StudentSettings><Setting><Name>Servername</Name><Value>" + Server + "</Value></Setting></StudentSettings>");
+            File.WriteAllText(seat.DataFile("p1"), "<StudentSettings><Setting><Name>ContextName</Name><Value>Room5</Value></Setting></StudentSettings>");
             using (var student = seat.Start("/POSTFIX=p1"))
-                student.Joined();
+                student.WaitFor("added to classroom Room5");
         }
     }
 
