@@ -2335,12 +2335,16 @@ namespace SYNEVEL
 			}
 
 			/// <summary>
-			/// Two pairs are equal whenever their hash products match. This is the rule the
-			/// whiteboard dictionary uses to find a session's client.
+			/// Two pairs are equal when their classrooms and their sessions are equal. This is the
+			/// rule the whiteboard dictionary uses to find a session's client.
 			/// </summary>
 			public override bool Equals(object a_Other)
 			{
-				return GetHashCode() == a_Other.GetHashCode();
+				ClassSessionPair cOther = a_Other as ClassSessionPair;
+				if (cOther == null)
+					return false;
+
+				return object.Equals(Classroom, cOther.Classroom) && object.Equals(Session, cOther.Session);
 			}
 		}
 
