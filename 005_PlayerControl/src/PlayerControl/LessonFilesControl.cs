@@ -507,7 +507,7 @@ namespace PlayerControl
 						lblHandoutFiles.Enabled = true;
 						break;
 					case LFCommandType.DisableHandoutFiles:
-						btnHandoutFiles.Enabled = true;
+						btnHandoutFiles.Enabled = false;
 						lblHandoutFiles.Enabled = false;
 						break;
 					case LFCommandType.HideHandoutFiles:
@@ -881,7 +881,7 @@ namespace PlayerControl
 			catch (UnauthorizedAccessException) { }
 			catch (IOException)
 			{
-				doHandoutFilesSaveAsCallBack(targetPath);
+				BeginInvoke(new Action<string>(doHandoutFilesSaveAsCallBack), new object[] { targetPath });
 			}
 		}
 
