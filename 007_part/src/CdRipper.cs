@@ -72,7 +72,7 @@ public static class CdRipper{
 	/// Native code calls this through the default stdcall convention, and it runs on whatever
 	/// thread the DLL reads on.
 	/// </summary>
-	public delegate void ReadSectorCallback(int sector, int maxSectors, byte[] data, int length);
+	public delegate void ReadSectorCallback(int sector, int maxSectors, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex=3)] byte[] data, int length);
 	
 
 	[DllImport("CDRip.dll", CharSet=CharSet.Auto)]
