@@ -117,6 +117,10 @@ partial class InputDialog : System.Windows.Forms.Form
         {
             components.Dispose();
         }
+        if (disposing)
+        {
+            _progressTimer.Dispose();
+        }
         base.Dispose(disposing);
     }
 
