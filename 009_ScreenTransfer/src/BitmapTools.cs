@@ -58,9 +58,9 @@ namespace ScreenTransfer
 				{
 					var destStride = dest.Stride / 4;
 					var sourceStride = source.Stride / 4;
-					// Row size comes from the clipped dest width, not cX, so each row copies the
-					// full dest rect width.
-					var rowSize = destRect.Width * 4;
+					// Row size comes from cX, so each row copies only the width both clipped rects
+					// can hold.
+					var rowSize = cX * 4;
 
 					// simple copy when source and dest are exactly the same size
 					for (var y = 0; y < cY; y++)
@@ -574,8 +574,8 @@ namespace ScreenTransfer
 				for (x = 0; x < cX; x++)
 				{
 					double xPos = x * xRatio;
-					double ydiff = Math.Ceiling(yPos) - yPos;
-					double xdiff = Math.Ceiling(xPos) - xPos;
+					double ydiff = 1 - (yPos - Math.Floor(yPos));
+					double xdiff = 1 - (xPos - Math.Floor(xPos));
 
 					int spixel = 0;
 					var p = (byte*)&spixel;
