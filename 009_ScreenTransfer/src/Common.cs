@@ -130,7 +130,7 @@ namespace ScreenTransfer
         /// before any member of Common is used.
         /// </summary>
         private static RunInitMemCpy runInitMemCpy = new RunInitMemCpy();
-        [DllImport("msvcrt.dll")]
+        [DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl)]
         public static extern unsafe int memcpy(void* b1, void* b2, int count);
 
         [DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl)]
