@@ -19,7 +19,13 @@ namespace ScreenTransfer
         public void Decode(Stream stream)
         {
             byte[] dataLengthBytes = new byte[sizeof(Int64)];
-            stream.Read(dataLengthBytes, 0, dataLengthBytes.Length);
+            int headerRead = 0;
+            while (headerRead < dataLengthBytes.Length)
+            {
+                int n = stream.Read(dataLengthBytes, headerRead, dataLengthBytes.Length - headerRead);
+                if (n <= 0) { break; }
+                headerRead += n;
+            }
             dataLength = BitConverter.ToInt64(dataLengthBytes, 0);
             if (dataLength < 0) { dataLength = 0; }
             using (MemoryStream received = new MemoryStream())
