@@ -50,6 +50,7 @@ namespace ScreenTransfer
                 if (!getOnlyAttached || dev.attached)
                 {
                     DEVMODE dispDevM = new DEVMODE();
+                    dispDevM.dmSize = (short)Marshal.SizeOf(dispDevM);
                     dispDevM.dmPositionX = dispDevM.dmPositionX = 0;
                     dispDevM.dmPelsWidth = dispDevM.dmPelsHeight = 0;
 
