@@ -90,15 +90,15 @@ namespace ScreenTransfer
             {
                 if (matrix.mMatrix[i][i] == 0)
                 {
-                    for (int j = i + 1; j < n; j++)
-                        if (matrix.mMatrix[i][j] == 0)
+                    for (int j = i + 1; j < n && matrix.mMatrix[i][i] == 0; j++)
+                        if (matrix.mMatrix[i][j] != 0)
                         {
                             ushort tmp;
                             for (int k = 0; k < n + m; k++)
                             {
                                 tmp = matrix.mMatrix[k][i];
                                 matrix.mMatrix[k][i] = matrix.mMatrix[k][j];
-                                matrix.mMatrix[i][j] = tmp;
+                                matrix.mMatrix[k][j] = tmp;
                             }
                         }
                 }
@@ -187,6 +187,7 @@ namespace ScreenTransfer
                 }
                 if (matrix[i][i] == 0) throw new System.InvalidOperationException("Matrix has no inverse!");
             }
+            if (matrix[n - 1][n - 1] == 0) throw new System.InvalidOperationException("Matrix has no inverse!");
 
             // "back" phase of gaussian elimintation
             for (i = n - 1; i >= 0; i--)
