@@ -14,8 +14,8 @@ namespace ScreenTransfer
 
         public RSEncoding(short aMaxPacketsPerEncode)
         {
-            // The field tables are shared through static state. The finalizer frees them, which
-            // affects every other instance that uses them.
+            // The field tables are shared through static state. GFArithmetics counts InitTables
+            // and FreeTables and frees the tables only at the last FreeTables.
             GFArithmetics.InitTables(8);
             GenerateMatrixCache(aMaxPacketsPerEncode);
         }
@@ -75,7 +75,7 @@ namespace ScreenTransfer
                 {
                     // Any read error discards the partial list, and the matrices are then
                     // regenerated from scratch.
-                    mMatrices.Clear();
+                    if (mMatrices != null) { mMatrices.Clear(); }
                     lLoaded = false;
                 }
             }
@@ -151,6 +151,9 @@ namespace ScreenTransfer
                     // exceed 256. This also limits how many more parity packets can be made after
                     // alreadyEncodedCount have been sent.
                     int max = 256 - example.DataCount - alreadyEncodedCount;
+                    int lNominal = example.DataCount;
+                    if (example.PartNum > 0 && example.PartNum == example.PartsTotal - 1)
+                    { lNominal = (logTable.Length / example.Length - example.DataCount) / example.PartNum; }
                     if (toEncodeCount > max) { toEncodeCount = max; }
                     for (int i = alreadyEncodedCount; i < alreadyEncodedCount + toEncodeCount; i++)
                     {
@@ -163,7 +166,7 @@ namespace ScreenTransfer
                         lPacket.Id = i;
                         lPacket.Length = example.Length;
                         lPacket.TrailingZeros = example.TrailingZeros;
-                        EncodeOneParityPacket(lPacket, lMatrix, intLog, example.DataCount);
+                        EncodeOneParityPacket(lPacket, lMatrix, intLog, lNominal);
                         lBlock.Parity.Add(lPacket);
                         lBlock.ParityBytes += (example.Length + RSEncoding.mHeaderLen);
                     }
@@ -183,6 +186,7 @@ namespace ScreenTransfer
             {
                 GenerateMatrixCache(aMaxPacketsPerEncode); //this will extend the matrix cache
             }
+            if (aMaxPacketsPerEncode > mMaxPacketsPerEncode) { aMaxPacketsPerEncode = mMaxPacketsPerEncode; }
 
             EncodeResult lRet = new EncodeResult(aMasterSequence);
             // Bytes of payload per packet once the 13-byte header is removed. Example: a packet
@@ -310,6 +314,7 @@ namespace ScreenTransfer
             {
                 GenerateMatrixCache(aMaxPacketsPerEncode); //this will extend the matrix cache
             }
+            if (aMaxPacketsPerEncode > mMaxPacketsPerEncode) { aMaxPacketsPerEncode = mMaxPacketsPerEncode; }
 
             EncodeResult lRet = new EncodeResult(aMasterSequence);
             short lPacketData = (short)(aPacketSize - mHeaderLen);
