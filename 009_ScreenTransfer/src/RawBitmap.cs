@@ -85,7 +85,9 @@ namespace ScreenTransfer
 			Bitmap bmp = new Bitmap(width, height, format);
 			var bmpData = bmp.LockBits(new Rectangle(0, 0, bmp.Width, bmp.Height), ImageLockMode.WriteOnly, bmp.PixelFormat);
 
-			Common.MemCpy.Invoke(bmpData.Scan0.ToPointer(), ((IntPtr)scan0).ToPointer(), stride * height);
+			int rowBytes = Math.Min(Math.Abs(stride), Math.Abs(bmpData.Stride));
+			for (int y = 0; y < height; y++)
+				Common.MemCpy.Invoke((byte*)bmpData.Scan0.ToPointer() + y * bmpData.Stride, (byte*)scan0.ToPointer() + y * stride, rowBytes);
 
 			bmp.UnlockBits(bmpData);
 
