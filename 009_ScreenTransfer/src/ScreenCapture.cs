@@ -700,6 +700,7 @@ namespace ScreenTransfer
 			        partWidth = Math.Min(remainingWidth, maxPixels);
 
 			        IntPtr dataPtr = new IntPtr((byte*)combinedDataHandle.AddrOfPinnedObject() + (imageDone * pixelBytes));
+			        if (combinedBitmap != null) combinedBitmap.Dispose();
 			        combinedBitmap = new Bitmap(partWidth, height, stride, buffers[currentBuffer].PixelFormat, dataPtr);
 
 			        // save length (don't know in advance)
