@@ -58,7 +58,15 @@ namespace ScreenTransfer
                 {
                     if (mConnection != null && mConnection.Client != null && mConnection.Client.Available != 0)
                     {
-                        tmpBuffer = mConnection.Client.Receive(ref sender);
+                        try
+                        {
+                            tmpBuffer = mConnection.Client.Receive(ref sender);
+                        }
+                        catch (SocketException e)
+                        {
+                            Trace.WriteLine("Error: " + e.ToString());
+                            continue;
+                        }
                     }
                     else
                     {
@@ -366,7 +374,7 @@ namespace ScreenTransfer
                     catch (SocketException e)
                     {
                         Trace.WriteLine("Error: " + e.ToString());
-                        mConnection = null;
+                        Thread.Sleep(5);
                     }
                 }
             }
@@ -470,10 +478,9 @@ namespace ScreenTransfer
                             }
                         }
                     }
-                    catch (SocketException e)
+                    catch (Exception e)
                     {
                         Trace.WriteLine("Error: " + e.ToString());
-                        mConnection = null;
                     }
                 }
             }
@@ -503,13 +510,18 @@ namespace ScreenTransfer
         #region Record Handling
         private void WriteRecordFile(byte[] data)
         {
-            lock (mRecordFile)
+            FileStream file = mRecordFile;
+            if (file == null)
+                return;
+            lock (file)
             {
+                if (!mRecord || file != mRecordFile)
+                    return;
                 ScreenTransfer.Packets.RecordBlock rb = new ScreenTransfer.Packets.RecordBlock((int)((DateTime.Now - mRecordStartTime).TotalMilliseconds));
                 rb.AddData(data);
                 byte[] recData = rb.Encode();
-                mRecordFile.Write(recData, 0, recData.Length);
-                mRecordFile.Flush();
+                file.Write(recData, 0, recData.Length);
+                file.Flush();
             }
         }
         private byte[] ReadRecordFile(byte[] tmpBuffer)
