@@ -405,22 +405,41 @@ namespace ScreenTransfer
 
 		/// <summary>
 		/// Reset must run on the UI thread that owns the device window, so calls from other threads
-		/// are marshalled with Invoke, which blocks until the reset is done.
+		/// are queued with BeginInvoke and the reset runs later on the UI thread under the device lock.
 		/// </summary>
 		private void ResetDevice()
 		{
 			if (InvokeRequired)
 			{
-				Invoke(new ResetDelegate(ResetDevice));
+				BeginInvoke(new ResetDelegate(ResetDeviceQueued));
 				return;
 			}
-			Logging.LogInformation("Screen_Client", "Reset device!");
+			lock (syncDevice)
+			{
+				if (!mResetDevice)
+					return;
 
-			mDevice_DeviceLost(null, null);
-			mDevice.Reset(new PresentParameters[] { mPresentParams });
-			// Cleared only after Reset returns. If Reset throws, the flag stays set and
-			// CheckDevice tries again on the next frame.
-			mResetDevice					= false;
+				Logging.LogInformation("Screen_Client", "Reset device!");
+
+				mDevice_DeviceLost(null, null);
+				mDevice.Reset(new PresentParameters[] { mPresentParams });
+				// Cleared only after Reset returns. If Reset throws, the flag stays set and
+				// CheckDevice tries again on the next frame.
+				mResetDevice					= false;
+			}
+		}
+
+		private void ResetDeviceQueued()
+		{
+			try
+			{
+				ResetDevice();
+			}
+			catch (Exception e)
+			{
+				Trace.WriteLine("ScreenView.Render(): Device reset failed");
+				Trace.WriteLine("ScreenView.Render(): " + e.Message + ": " + e.StackTrace);
+			}
 		}
 
 		/// <summary>
