@@ -112,7 +112,7 @@ namespace VisualPlayer.Control
             // 
             this.textRichTextBox.BackColor = Color.White;
             this.textRichTextBox.BorderStyle = System.Windows.Forms.BorderStyle.None;
-            this.textRichTextBox.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.textRichTextBox.Dock = System.Windows.Forms.DockStyle.None;
             this.textRichTextBox.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(1)))), ((int)(((byte)(1)))), ((int)(((byte)(1)))));
             this.textRichTextBox.Location = new System.Drawing.Point(0, 0);
             this.textRichTextBox.Margin = new System.Windows.Forms.Padding(0);
