@@ -49,7 +49,7 @@ namespace VisualPlayer.Forms
             //
             this.docker = new FormDockHelper(this, dockForm, dockLoc, false);
             this.SizeChanged += new System.EventHandler(this.TextControl_SizeChanged);
-            this.Closing += new System.ComponentModel.CancelEventHandler(this.TextControl_Closing);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.TextControl_Closing);
             // Sizes the text box once for the designer's 292×266 client area, since SizeChanged
             // has not fired yet.
             this.richTextBox1.Size = new System.Drawing.Size(this.ClientSize.Width, this.ClientSize.Height);
@@ -93,10 +93,15 @@ namespace VisualPlayer.Forms
         }
 
         // Don't close, just hide form
-        private void TextControl_Closing(object obj, CancelEventArgs e)
+        private void TextControl_Closing(object obj, FormClosingEventArgs e)
         {
+            if (e.CloseReason != CloseReason.UserClosing && e.CloseReason != CloseReason.None)
+            {
+                return;
+            }
+
             ((Form)obj).Hide();
-            // Every close request reaching this handler becomes a hide, so the same form and its
+            // A user or code close request becomes a hide, so the same form and its
             // text remain for the next Show.
             e.Cancel = true;
         }
