@@ -665,17 +665,14 @@ namespace DrawControl
 				Boolean gotPicture = false;
 				for(int i = 0; i < selectedGraphs.Count; i++)
 				{
-					gotPointer = selectedGraphs[i] is GraphPointer;
-					if (!gotPointer)
-					{
-						gotPicture = selectedGraphs[i] is GraphPicture;
-						if (!gotPicture)
-						{
-							gotText = selectedGraphs[i] is GraphText;
-							if (!gotText)
-								gotDrawing = (selectedGraphs[i] is GraphLine) || (selectedGraphs[i] is GraphArrow) || (selectedGraphs[i] is GraphRectangle) || (selectedGraphs[i] is GraphEllipse) || (selectedGraphs[i] is GraphFreeHand);
-						}
-					}
+					if (selectedGraphs[i] is GraphPointer)
+						gotPointer = true;
+					else if (selectedGraphs[i] is GraphPicture)
+						gotPicture = true;
+					else if (selectedGraphs[i] is GraphText)
+						gotText = true;
+					else if ((selectedGraphs[i] is GraphLine) || (selectedGraphs[i] is GraphArrow) || (selectedGraphs[i] is GraphRectangle) || (selectedGraphs[i] is GraphEllipse) || (selectedGraphs[i] is GraphFreeHand))
+						gotDrawing = true;
 				}
 
 				if (gotPicture)
@@ -919,6 +916,7 @@ namespace DrawControl
 			undoFontStyle = null;
 			undoText = null;
 			undoBackground = null;
+			undoPointerImage = null;
 			undoBringToFront = null;
 			undoSendToBack = null;
 		}
@@ -1497,6 +1495,7 @@ namespace DrawControl
 
 						setUndoMembersNull();
 						undoAddedObjects = new ArrayList();
+						SetUndoStatus(true);
 					}
 					
 					ArrayList temp = new ArrayList();
