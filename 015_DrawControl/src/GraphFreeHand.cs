@@ -280,10 +280,10 @@ namespace DrawControl
 		{
 			if (pointArray.Count > 0)
 			{
-				// The box is rebuilt from the shifted points. The corner starts at the unshifted
-				// first point, and rightBottom starts at (0,0), so it never goes below zero.
-				leftTop = (Point)pointArray[0];
-				rightBottom = Point.Empty;
+				// The box is rebuilt from the shifted points. Both corners start at the shifted
+				// first point.
+				leftTop = new Point(((Point)pointArray[0]).X + shiftX, ((Point)pointArray[0]).Y + shiftY);
+				rightBottom = leftTop;
 			}
 
 			for (int i = 0; i < pointArray.Count; i++)
