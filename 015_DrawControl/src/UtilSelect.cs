@@ -124,6 +124,10 @@ namespace DrawControl
 						else
 							a.Selected = false;
 					}
+					// The selection may have changed above, so the undo snapshot is taken again.
+					undoMove=new ArrayList();
+					for(int k=0;k<canvas.GraphList.SelectionCount;k++)
+						undoMove.Add(canvas.GraphList.GetSelectedObject(k).Clone());
 					
 				}
 			}
