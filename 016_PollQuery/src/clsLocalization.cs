@@ -43,7 +43,7 @@ internal class clsLocalization
             // Loads StudyLocalization.resources, and culture-specific variants, from files in the
             // given directory.
             RM = System.Resources.ResourceManager.CreateFileBasedResourceManager("StudyLocalization", m_sResourcePath, null);
-            if ((RM.GetString("LANGUAGE").Length == 0))
+            if (string.IsNullOrEmpty(RM.GetString("LANGUAGE")))
             {
                 return false;
             }
