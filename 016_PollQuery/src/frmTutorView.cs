@@ -800,7 +800,7 @@ internal class frmTutorView : Form
                                 // decimals before scaling. The nested subtraction reduces to
                                 // iAnswers / iTotalAnswers. Example: 7 of 20 answers gives 0.35,
                                 // and with COLUMN_MAX_HEIGHT 400 the bar is 140 px high.
-                                dPercentage = (iTotalAnswers - (iTotalAnswers - iAnswers)) / (double)iTotalAnswers;
+                                dPercentage = iTotalAnswers == 0 ? 0 : (iTotalAnswers - (iTotalAnswers - iAnswers)) / (double)iTotalAnswers;
                                 dPercentage = System.Math.Round(dPercentage, 3);
                                 oChild.Height = (int)System.Math.Round(COLUMN_MAX_HEIGHT * dPercentage);
                                 // Bars grow upward from the bottom edge of the graph background,
@@ -828,7 +828,7 @@ internal class frmTutorView : Form
                             if (AnswerList.ContainsKey(oChild.Tag))
                             {
                                 iAnswers = Conversions.ToInteger(AnswerList[oChild.Tag]);
-                                dPercentage = (iTotalAnswers - (iTotalAnswers - iAnswers)) / (double)iTotalAnswers;
+                                dPercentage = iTotalAnswers == 0 ? 0 : (iTotalAnswers - (iTotalAnswers - iAnswers)) / (double)iTotalAnswers;
                                 // "P02" gives a percentage with two decimals in the current
                                 // culture's format. Example: 0.35 becomes "35.00 %".
                                 oChild.Text = dPercentage.ToString("P02");
@@ -1501,8 +1501,6 @@ internal class frmTutorView : Form
 
         if (oFile.ShowDialog() == System.Windows.Forms.DialogResult.OK)
         {
-            lstChoises.Items.Clear();
-
             try
             {
                 // XmlReader.Create opens the file immediately, so a file that cannot be opened is
@@ -1555,6 +1553,7 @@ internal class frmTutorView : Form
                     return;
                 }
 
+                lstChoises.Items.Clear();
                 ListViewItem lstItem;
                 do
                 {
