@@ -80,6 +80,13 @@ namespace ButtonToggleControl
             {
                 if( components != null )
                     components.Dispose();
+                if( animateTimer != null )
+                {
+                    animateTimer.Stop();
+                    animateTimer.Tick -= new EventHandler(animateTimer_Tick);
+                    animateTimer.Dispose();
+                    animateTimer = null;
+                }
             }
             base.Dispose( disposing );
         }
