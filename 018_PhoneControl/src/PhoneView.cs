@@ -218,7 +218,7 @@ namespace PhoneControl
         {
             // Asking for the current device again does not reopen the player. Otherwise the old
             // player is disposed before a new one is opened.
-            if (audiodevice != null && audiodevice.Equals(devicename))
+            if (toneplayer != null && audiodevice != null && audiodevice.Equals(devicename))
                 return;
 
             audiodevice = devicename;
@@ -448,6 +448,12 @@ namespace PhoneControl
 
         private void Events_eventSessionUserChanged(IClassRoom a_pClassRoom, ISession a_pSession, IUser a_pUser, StateOperation a_StateOperation)
         {
+            if (listParticipants.InvokeRequired)
+            {
+                // Re-posted to the UI thread with the same arguments.
+                listParticipants.BeginInvoke(new STM.Events.STMSessionUserChanged(Events_eventSessionUserChanged), new object[] { a_pClassRoom, a_pSession, a_pUser, a_StateOperation });
+                return;
+            }
             if ((a_pSession).Equals(group))
             {
                 if (a_StateOperation == StateOperation.ADD) AddParticipant(a_pUser);

@@ -66,7 +66,8 @@ public class ClassroomJobTests
         using (var a = new Phone(room.Server))
         using (var domain = new OwnDomain("Student B"))
         {
-            Phone b = domain.Create<Phone>(room.Server);
+            // B stays on the default playback device ("") that its view opens itself.
+            Phone b = domain.Create<Phone>(room.Server, "");
             try
             {
                 a.WaitFor("user " + b.Id + " joined");
@@ -386,12 +387,12 @@ sealed class Phone : MarshalByRefObject, IDisposable
     readonly PhoneView view = new PhoneView();
     int other;
 
-    public Phone(string server)
+    public Phone(string server, string device = "Stand-in Audio")
     {
         student = new Student(server);
         student.WaitFor("me joined " + Classroom.Name);
         view.OnCallStateChanged += (state, user) => student.Note("phone " + state);
-        view.SetAudioPlaybackDevice("Stand-in Audio");
+        view.SetAudioPlaybackDevice(device);
         view.SetSTMInterface(student.Stm.Interface);
         view.SetCommand(CommandType.StartExercise2);
         view.AutoAnswer = true;
