@@ -353,9 +353,15 @@ namespace StudentApplication.Class
                     // ------------------------
 
                     // Check sync message queue
-                    if (commandQ != null && commandQ.Count != 0)
+                    queueItem commandItem = null;
+                    lock (queueLockObject)
                     {
-                        queueItem commandItem = (queueItem)commandQ.Dequeue();
+                        if (commandQ != null && commandQ.Count != 0)
+                            commandItem = (queueItem)commandQ.Dequeue();
+                    }
+
+                    if (commandItem != null)
+                    {
 
                         // nothing to do perhaps the item is empty?
                         if (commandItem == null || commandItem.Table == null)
@@ -449,7 +455,6 @@ namespace StudentApplication.Class
                         catch (Exception e)
                         {
                             OnMyEvent(new AppDataDBEventArgs(AppDataDBEventType.Exception, 2, e));
-                            throw;
                         }
                     }
 
