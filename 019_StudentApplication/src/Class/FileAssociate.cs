@@ -105,7 +105,7 @@ namespace StudentApplication.Class
                 }
                 runApp = runApp.CreateSubKey("open");
                 runApp = runApp.CreateSubKey("command");
-                runApp.SetValue("", ourLoc + " %1");
+                runApp.SetValue("", "\"" + ourLoc + "\" \"%1\"");
                 runApp.Close();
 
 
@@ -196,7 +196,12 @@ namespace StudentApplication.Class
                 RegistryKey extKey = Registry.ClassesRoot.OpenSubKey(
                       Extension);
                 if (extKey != null)
-                    propName = extKey.GetValue("").ToString();
+                {
+                    object defValue = extKey.GetValue("");
+                    if (defValue != null)
+                        propName = defValue.ToString();
+                    extKey.Close();
+                }
             }
 
             return propName;
