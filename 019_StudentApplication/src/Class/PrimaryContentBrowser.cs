@@ -28,6 +28,7 @@ namespace StudentApplication.Class
         private string mRootContentLocation;
         private String mTemplatePage;
         private String mCssTemplate;
+        private string mLocalPage;
         private const string mcContentTag = "#SANAKOCONTENT#";
         private const string mcCssTag     = "#SANAKOSTYLE#";
 
@@ -53,20 +54,18 @@ namespace StudentApplication.Class
                 mContentLocation = value;
                 if(mRootContentLocation.StartsWith("\\\\"))
                 {
-                    string lPage = GenerateWebpage(mRootContentLocation, 1);
+                    mLocalPage = GenerateWebpage(mRootContentLocation, 1);
+                    mBrowser.DocumentCompleted -= mBrowser_LocalDocumentCompleted;
+                    mBrowser.DocumentCompleted += mBrowser_LocalDocumentCompleted;
                     mBrowser.Navigate("about:blank");
-
-                    mBrowser.Document.Write(lPage);
-                    mBrowser.Document.Click += new HtmlElementEventHandler(Document_Click);
                     return;
                 }
                 else if(mRootContentLocation.Contains(":\\"))
                 {
-                    string lPage = GenerateWebpage(mRootContentLocation, 1);
+                    mLocalPage = GenerateWebpage(mRootContentLocation, 1);
+                    mBrowser.DocumentCompleted -= mBrowser_LocalDocumentCompleted;
+                    mBrowser.DocumentCompleted += mBrowser_LocalDocumentCompleted;
                     mBrowser.Navigate("about:blank");
-
-                    mBrowser.Document.Write(lPage);
-                    mBrowser.Document.Click += new HtmlElementEventHandler(Document_Click);
                     return;
                 }
                 mBrowser.Navigate(mRootContentLocation);
@@ -109,6 +108,8 @@ namespace StudentApplication.Class
             {
             }
 
+            try
+            {
             WebResponse mWebResponse = WebRequest.Create(mFile).GetResponse();
             if (eFileDownloadStarted != null)
             {
@@ -155,6 +156,23 @@ namespace StudentApplication.Class
             {
                 eFileDownloadComplete.Invoke(lFilename);
             }
+            }
+            catch (WebException eWE)
+            {
+                LoggerClient.Log.LogError("Student_main", "DownloadFile failure: " + eWE.ToString());
+                if (eFileDownloadComplete != null)
+                {
+                    eFileDownloadComplete.Invoke(null);
+                }
+            }
+            catch (IOException eIO)
+            {
+                LoggerClient.Log.LogError("Student_main", "DownloadFile failure: " + eIO.ToString());
+                if (eFileDownloadComplete != null)
+                {
+                    eFileDownloadComplete.Invoke(null);
+                }
+            }
         }
         private void Document_Click(object sender, HtmlElementEventArgs e)
         {
@@ -187,6 +205,12 @@ namespace StudentApplication.Class
                 }
                 mBrowser.Navigate(lAnchor.href);
             }
+        }
+        private void mBrowser_LocalDocumentCompleted(object sender, WebBrowserDocumentCompletedEventArgs e)
+        {
+            mBrowser.DocumentCompleted -= mBrowser_LocalDocumentCompleted;
+            mBrowser.Document.Write(mLocalPage);
+            mBrowser.Document.Click += new HtmlElementEventHandler(Document_Click);
         }
         private string GenerateWebpage(string aFolder, int aLevelsToIterate)
         {
