@@ -1164,7 +1164,8 @@ namespace StudentApplication.Class
         public event UserInterfaceDataCallbackEventHandler ActivityTimerValueChanged; 
         private void activityTimerValueChangedCallback(UserInterfaceDataCallbackEventArgs e) 
         {
-            ActivityTimerValueChanged(this, e);
+            if (ActivityTimerValueChanged != null)
+                ActivityTimerValueChanged(this, e);
         }
 
         #endregion Callbacks
