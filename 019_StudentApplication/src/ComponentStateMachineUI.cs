@@ -395,8 +395,8 @@ namespace StudentApplication
         case PropertyId.Width:
           return LESSONFILESCLOSE_WIDTH;
 
-        // This component's height is served under ButtonareaPlayerButtonY; a Height query returns
-        // 0.
+        // This component's height is served under Height and also under ButtonareaPlayerButtonY.
+        case PropertyId.Height:
         case PropertyId.ButtonareaPlayerButtonY:
           return LESSONFILESCLOSE_HEIGHT;
 
@@ -423,8 +423,9 @@ namespace StudentApplication
         case PropertyId.Width:
           return LESSONFILESOPEN_WIDTH;
 
-        // As with the closed state, the height is served under ButtonareaPlayerButtonY; here it is
-        // 116.
+        // As with the closed state, the height is served under Height and ButtonareaPlayerButtonY;
+        // here it is 116.
+        case PropertyId.Height:
         case PropertyId.ButtonareaPlayerButtonY:
           return LESSONFILESOPEN_HEIGHT;
 
