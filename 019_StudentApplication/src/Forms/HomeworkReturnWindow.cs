@@ -23,8 +23,8 @@ namespace StudentApplication.Forms
     //Class members for thread safe filelist operation.
     private ArrayList homeworkFiles = new ArrayList();
     /// <summary>
-    /// Filled by the send button. Entries are never removed, so the send thread skips those no
-    /// longer Undelivered or Error.
+    /// Filled by the send button. Entries are removed only when their file is deleted, so the send
+    /// thread skips those no longer Undelivered or Error.
     /// </summary>
     private ArrayList homeworkFilesForSend = new ArrayList();
     private ContextMenu deleteContextMenu = new ContextMenu();
@@ -538,6 +538,10 @@ namespace StudentApplication.Forms
           {
             case HRFileStatus.Undelivered:
             case HRFileStatus.Error:
+              lock (this.homeworkFilesForSend.SyncRoot)
+              {
+                this.homeworkFilesForSend.Remove(foundFile);
+              }
               lock (this.homeworkFiles.SyncRoot)
               {
                 this.homeworkFiles.Remove(foundFile);
