@@ -233,10 +233,12 @@ namespace StudentApplication.Forms
 					openTextLabel.Text = (string)objectParameter;
 					break;
 				case OpenStreamWindowPropertyType.OkText:
-					cpopwba.SetPropertyString(PopupControlPropertyType.ApplyButtonText, (string)objectParameter);
+					if (cpopwba != null)
+						cpopwba.SetPropertyString(PopupControlPropertyType.ApplyButtonText, (string)objectParameter);
 					break;
 				case OpenStreamWindowPropertyType.CancelText:
-					cpopwba.SetPropertyString(PopupControlPropertyType.CancelButtonText, (string)objectParameter);
+					if (cpopwba != null)
+						cpopwba.SetPropertyString(PopupControlPropertyType.CancelButtonText, (string)objectParameter);
 					break;
 				default:
 					break;

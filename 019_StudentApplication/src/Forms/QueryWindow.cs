@@ -260,10 +260,12 @@ namespace StudentApplication.Forms
 					labelPrompt.Text = (string)objectParameter;
 					break;
 				case QueryWindowPropertyType.OkText:
-					cpopwba.SetPropertyString(PopupControlPropertyType.ApplyButtonText, (string)objectParameter);
+					if (cpopwba != null)
+						cpopwba.SetPropertyString(PopupControlPropertyType.ApplyButtonText, (string)objectParameter);
 					break;
 				case QueryWindowPropertyType.CancelText:
-					cpopwba.SetPropertyString(PopupControlPropertyType.CancelButtonText, (string)objectParameter);
+					if (cpopwba != null)
+						cpopwba.SetPropertyString(PopupControlPropertyType.CancelButtonText, (string)objectParameter);
 					break;
 				case QueryWindowPropertyType.TextBoxDefault:
 					this.streamNameTextBox.Text = (string)objectParameter;

@@ -125,10 +125,12 @@ namespace StudentApplication.Forms
 					helpLabel.Text = (string)objectParameter;
 					break;
 				case TutorSelectionWindowPropertyType.OkText:
-					cpopwba.SetPropertyString(PopupControlPropertyType.ApplyButtonText, (string)objectParameter);
+					if (cpopwba != null)
+						cpopwba.SetPropertyString(PopupControlPropertyType.ApplyButtonText, (string)objectParameter);
 					break;
 				case TutorSelectionWindowPropertyType.CancelText:
-					cpopwba.SetPropertyString(PopupControlPropertyType.CancelButtonText, (string)objectParameter);
+					if (cpopwba != null)
+						cpopwba.SetPropertyString(PopupControlPropertyType.CancelButtonText, (string)objectParameter);
 					break;
 				case TutorSelectionWindowPropertyType.SelectionList :
 					ClassroomItem [] selectionList = (ClassroomItem [])objectParameter;
