@@ -11,6 +11,7 @@ namespace StudentApplication
     public partial class Instructions : Form
     {
         private DockHelper.FormDockHelper docker = null;
+        private bool m_UpdatingToolbar = false;
 
         /// <summary>
         /// Raised by Save with the editor's RTF and the checkbox state; the form stays open.
@@ -306,6 +307,7 @@ namespace StudentApplication
 
             // Font type
             // ---------
+            m_UpdatingToolbar = true;
             if (this.toolStripComboBoxFont.Items.IndexOf(richTextBox1.SelectionFont.FontFamily.Name) > -1)
             {
                 this.toolStripComboBoxFont.Text = richTextBox1.SelectionFont.FontFamily.Name;
@@ -320,6 +322,7 @@ namespace StudentApplication
             {
                 this.toolStripComboBoxFontSize.Text = ((int)this.richTextBox1.SelectionFont.Size).ToString();
             }
+            m_UpdatingToolbar = false;
         }
 
 
@@ -327,6 +330,8 @@ namespace StudentApplication
 
         private void toolStripComboBoxFont_SelectedIndexChanged(object sender, EventArgs e)
         {
+            if (m_UpdatingToolbar)
+                return;
             // Builds a fresh font from the two combos, so bold, italic and underline on the
             // selection are dropped.
             richTextBox1.SelectionFont = new System.Drawing.Font(this.toolStripComboBoxFont.Text, float.Parse(this.toolStripComboBoxFontSize.Text));
@@ -335,6 +340,8 @@ namespace StudentApplication
 
         private void toolStripComboBoxFontSize_SelectedIndexChanged(object sender, EventArgs e)
         {
+            if (m_UpdatingToolbar)
+                return;
             richTextBox1.SelectionFont = new System.Drawing.Font(this.toolStripComboBoxFont.Text, float.Parse(this.toolStripComboBoxFontSize.Text));
             richTextBox1.Focus();
         }
