@@ -390,7 +390,7 @@ namespace StudentApplication
 
             if (InvokeRequired)
             {
-                BeginInvoke(new Action(InitTitleTimer));
+                Invoke(new Action(InitTitleTimer));
                 return;
             }
 
