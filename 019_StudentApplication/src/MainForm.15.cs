@@ -154,7 +154,7 @@ namespace StudentApplication
                                 String channelText = rm.GetString("swMono");
                                 // A stored channel count of "2" selects the Stereo text, and any
                                 // other value shows Mono.
-                                if (readData.Equals("2")) channelText = rm.GetString("swStereo");
+                                if (readData != null && readData.Equals("2")) channelText = rm.GetString("swStereo");
                                 settingsControlWindow.SetProperty(SettingsWindowPropertyType.SelectedChannel, Convert.ToString(channelText));
                             }
                         }
