@@ -856,6 +856,7 @@ namespace StudentApplication
 			if (!frmPersonaldataList.ContainsKey((int)message.Type))
 			{
 				PersonalDataWindow frmTemp = new PersonalDataWindow(this.styleGuide, this.bmpLibrary, message);
+				this.frmPersonaldataList[(int)message.Type] = frmTemp;
 				frmTemp.Owner = this;
 				loadPopUpWindowTexts(PopUpWindowTypes.PersonalData, frmTemp);
 				frmTemp.Closed += new EventHandler(frmPersonaldata_Closed);
