@@ -347,7 +347,8 @@ namespace StudentApplication
             }
             // Brings the connectivity side to the desktop first, so the form can then be pulled
             // forward over it.
-            cApi.GotoDesktop(); // toggle STM form "on top" property
+            if (cApi != null)
+                cApi.GotoDesktop(); // toggle STM form "on top" property
             this.windowState = System.Windows.Forms.FormWindowState.Normal;
             this.Focus();
             this.BringToFront(); //returns to Desktop
