@@ -1011,7 +1011,7 @@ namespace StudentApplication
 			foreach (Process p in Process.GetProcessesByName(current.ProcessName))
 			{
 				// Find process id that does not equal to this process id and exe name matches to current application
-				if (p.Id != current.Id && p.MainModule.FileName.ToUpperInvariant().Equals(current.MainModule.FileName.ToUpperInvariant()))
+				if (p.Id != current.Id && current.MainModule.FileName.ToUpperInvariant().Equals(GetMainModuleFileName(p)?.ToUpperInvariant()))
 				{
 					if (p.MainWindowHandle == IntPtr.Zero)
 					{
@@ -1033,6 +1033,18 @@ namespace StudentApplication
 			}
 
 			return retVal;
+		}
+
+		private static string GetMainModuleFileName(Process p)
+		{
+			try
+			{
+				return p.MainModule.FileName;
+			}
+			catch (Win32Exception)
+			{
+				return null;
+			}
 		}
 
 		private void menuChangeServer_Click(object sender, EventArgs e)
