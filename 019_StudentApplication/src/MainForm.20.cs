@@ -529,10 +529,10 @@ namespace StudentApplication
                                 Directory.CreateDirectory(tf);
                             }
                             // The folder path is normalised and given exactly one trailing
-                            // backslash so that the prefix test below cannot match a sibling
-                            // folder whose name merely starts with the same text, for example
-                            // "MyTransfers2" against "MyTransfers".
-                            string tfFull = System.IO.Path.GetFullPath(tf).TrimEnd('\\') + @"\";
+                            // separator (the one GetFullPath gives) so that the prefix test below
+                            // cannot match a sibling folder whose name merely starts with the same
+                            // text, for example "MyTransfers2" against "MyTransfers".
+                            string tfFull = System.IO.Path.GetFullPath(tf).TrimEnd('\\', System.IO.Path.DirectorySeparatorChar) + System.IO.Path.DirectorySeparatorChar;
                             // GetFullPath resolves any ".." segments or rooted parts inside the
                             // received file name, so the comparison is made against the real
                             // location the file would land in.
@@ -548,7 +548,7 @@ namespace StudentApplication
                             // failing, and FileShare.ReadWrite lets the transfer layer and other
                             // readers reach the file while the stream is open.
                             FileStream fs = System.IO.File.Open(target,
-                                FileMode.OpenOrCreate, FileAccess.Read, FileShare.ReadWrite);
+                                FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
                             // The stream is owned by the transfer from here on;
                             // Transfer_eventTransferEnded closes, disposes and clears it when the
                             // transfer leaves the active list.

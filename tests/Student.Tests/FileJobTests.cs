@@ -92,6 +92,10 @@ public class FileJobTests
                 tutor.Type("add S1 " + id);
                 tutor.Type("state S1 folder Share_Lesson");
                 Assert.True(Seat.Eventually(() => seat.Log("Student_main").Contains("Student:   lesson.txt")));
+                // A file of the list, opened, is fetched into the student's own transfers.
+                desktop.DoubleClick(desktop.Player.X + 40, desktop.Player.Y + 220 + 6);
+                string fetched = Path.Combine(seat.Folder, "tmp", "StudentTransfers", "MyTransfers", "lesson.txt");
+                Assert.True(Seat.Eventually(() => File.Exists(fetched) && File.ReadAllText(fetched) == "Lesson 1"), "fetched");
                 File.WriteAllText(Path.Combine(tutors, "new.txt"), "new");
                 Assert.True(Seat.Eventually(() => seat.Log("Student_main").Contains("Student:   new.txt")));
 
