@@ -1,4 +1,6 @@
 using System;
+using System.Reflection;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
 using Logger;
@@ -153,8 +155,39 @@ namespace StudentApplication
             BinaryFormatter deserializer;
 
             deserializer = new BinaryFormatter();
+            deserializer.Binder = new MessageBinder();
 
             return deserializer.Deserialize(mms);
+        }
+
+        /// <summary>
+        /// Limits deserialization to the message types and serialized type references
+        /// </summary>
+        private sealed class MessageBinder : SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Assembly core = typeof(object).Assembly;
+                Assembly messages = typeof(ChatMessage).Assembly;
+                string name = new AssemblyName(assemblyName).Name;
+                Type found = null;
+
+                if (typeName == "System.UnitySerializationHolder" && name == core.GetName().Name)
+                {
+                    found = core.GetType(typeName);
+                }
+                else if (name == messages.GetName().Name)
+                {
+                    found = messages.GetType(typeName);
+                }
+
+                if (found == null)
+                {
+                    throw new SerializationException("Type not allowed: " + typeName);
+                }
+
+                return found;
+            }
         }
 
         #endregion  //Deserialization Methods
