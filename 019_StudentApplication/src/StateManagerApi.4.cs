@@ -415,7 +415,7 @@ namespace StudentApplication
 		private bool shutdownStateManagerConnection()
 		{
 			bool bRet = false;
-			bool bRet2 = false;
+			bool bRet2 = true;
 			bool bRet3 = false;
 
 			try
