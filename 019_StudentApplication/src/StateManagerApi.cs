@@ -251,7 +251,17 @@ namespace StudentApplication
     /// </summary>
     public void SetProperty(UserInterfaceEvent target, string dev)
     {
-      Thread thread = new Thread(SetDriverProperty);
+      Thread thread = new Thread(delegate(object arg)
+      {
+        try
+        {
+          SetDriverProperty(arg);
+        }
+        catch (Exception e)
+        {
+          Logger.LoggerClient.Log.LogError(logIdPrefix + "_error", "SetProperty driver " + e);
+        }
+      });
       thread.Start(new object[] { target, dev });
     }
 
@@ -384,7 +394,7 @@ namespace StudentApplication
       if (propertyName == null)
         return null;
 
-      if (this.myUser == null)
+      if (this.myUser == null || this.myClassroomUser == null)
         return null;
       try
       {
