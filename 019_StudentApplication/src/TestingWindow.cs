@@ -167,6 +167,7 @@ namespace StudentApplication
 			}
 
 
+			threadLoop = true;
 			myThread = new System.Threading.Thread(new System.Threading.ThreadStart(testThread));
 			myThread.Start();
 		}
