@@ -881,6 +881,7 @@ namespace SYNEVEL.FileUtility {
 				m_UdpClient = null;
 			}
 			if (m_Socket != null) {
+				m_Socket.Close();
 				m_Socket = null;
 			}
 			if (m_File != null) {
@@ -2037,12 +2038,12 @@ namespace SYNEVEL.FileUtility {
         protected virtual void Dispose(bool A_0)
         {
             if ((A_0)) {
-				Close();
 				FileTransferStatus X = this.Status;
 			
 				if (X != FileTransferStatus.Aborted & X != FileTransferStatus.Completed) {
 					this.Abort(null, true);
 				}
+				Close();
 			}
         }
 
