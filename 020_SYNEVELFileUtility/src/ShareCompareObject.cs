@@ -136,9 +136,10 @@ namespace SYNEVEL.FileUtility
             } // End If CompObjArray
             else if (ThisObjArray == null)
             {
-                // The stored value is compared with a_O as received, so ShareCompareObject("x")
-                // equals the string "x".
-                return this.m_O.Equals(a_O);
+                // The stored value is compared with a_O, or with the value a_O holds when it is a
+                // compare object, so ShareCompareObject("x") equals the string "x".
+                ShareCompareObject OtherT = a_O as ShareCompareObject;
+                return this.m_O.Equals(OtherT != null ? OtherT.m_O : a_O);
             }
 
             // All else fails, they're not equals
