@@ -53,7 +53,8 @@ namespace SYNEVEL.FileUtility {
       try {
         int index = m_Shares.IndexOf(a_Share);
         // check path
-        a_Share.Path = CheckPath(a_Share.Path);
+        if (a_Share.Path != null)
+          a_Share.Path = CheckPath(a_Share.Path);
         if (index != -1) {
           m_Shares.RemoveAt(index);
           if (eventFolderShare!=null)
@@ -107,18 +108,23 @@ namespace SYNEVEL.FileUtility {
     }
 
     /// <summary>
-    /// Reads m_Shares without taking Misc.MonitorObject, unlike Add and Remove. Returns an empty
+    /// Reads m_Shares while holding Misc.MonitorObject, like Add and Remove. Returns an empty
     /// array when nothing matches.
     /// </summary>
     public ShareItem[] GetShares(ShareCompareObject a_CompareObject)
     {
       ArrayList shareList = new ArrayList();
       IEnumerator enumerator;
-      for (enumerator = m_Shares.GetEnumerator(); enumerator.MoveNext();) {
-        ShareItem shareItem = enumerator.Current as ShareItem;
-        if (shareItem.ContainsCompareObject(a_CompareObject))
-          shareList.Add(shareItem);
-      }//for
+      Monitor.Enter(Misc.MonitorObject);
+      try {
+        for (enumerator = m_Shares.GetEnumerator(); enumerator.MoveNext();) {
+          ShareItem shareItem = enumerator.Current as ShareItem;
+          if (shareItem.ContainsCompareObject(a_CompareObject))
+            shareList.Add(shareItem);
+        }//for
+      } finally {
+        Monitor.Exit(Misc.MonitorObject);
+      }
       ShareItem[] shares = new ShareItem[shareList.Count];
       for (int i = 0; i < shareList.Count; i++)
         shares[i] = shareList[i] as ShareItem;

@@ -74,6 +74,12 @@ public class FileJobTests : IDisposable
 
         student.Expect("Receive ended lesson.txt Completed OK");
         Assert.Equal(content, File.ReadAllBytes(Path.Combine(student.Folder, "lesson.txt")));
+
+        // Removed by its name alone, the share is gone from the list.
+        tutor.Util.RemoveShare(Classroom, tutor.Id, "Lesson");
+        tutor.Expect("unshared Lesson");
+        student.Util.GetShareList(Classroom, tutor.Id);
+        student.Expect("shares ");
     }
 
     [Fact]
