@@ -94,15 +94,23 @@ namespace SYNEVEL.FileUtility {
         if (index != -1) {
           Watch watch2 = m_Watches[index] as Watch;
           watch2.RemoveListener(a_Client);
-          // The thread is shared by all watches, so when any one watch loses its last listener,
-          // scanning stops for every watch.
-          if (watch2.Count == 0)
+          // The thread is shared by all watches, so it stops only when no watch has any listener
+          // left.
+          if (watch2.Count == 0 && !HasListeners())
             StopThread();
         }
       } finally {//unlock me!
         Monitor.Exit(m_MonitorObject);
       }
     }//RemoveListener
+
+    // true if any watch still has a listener; called with m_MonitorObject held
+    private bool HasListeners() {
+      foreach (Watch w in m_Watches)
+        if (w.Count > 0)
+          return true;
+      return false;
+    }
 
     public bool IsUnderWatch(object a_Classroom, object a_Dest, string a_Path) {
       Monitor.Enter(m_MonitorObject);
@@ -226,12 +234,18 @@ namespace SYNEVEL.FileUtility {
               // get files...
               try {
                 // Only DirectoryNotFoundException is caught and treated as an empty folder, so a
-                // watch whose folder disappears reports one change. Other exceptions end the
-                // thread.
+                // watch whose folder disappears reports one change. A folder that cannot be read
+                // for other I/O or access reasons is skipped for this scan.
                 files = FileList.Get(watch.Path);
               } catch (DirectoryNotFoundException e) {
                 LoggerClient.Log.LogInformation("File", "FILE: " + e);
                 files = new FileInfo[0];
+              } catch (IOException e) {
+                LoggerClient.Log.LogInformation("File", "FILE: " + e);
+                continue;
+              } catch (UnauthorizedAccessException e) {
+                LoggerClient.Log.LogInformation("File", "FILE: " + e);
+                continue;
               }
               // check if there are found changes
               FileInfo[] c_Files;

@@ -94,6 +94,17 @@ public class FileJobTests : IDisposable
         student.Expect("updated Lesson True");
         tutor.Write("new.txt", Content(10));
         student.Expect("updated Lesson True");
+
+        // A second watched folder still reports after the listener leaves the first.
+        string notes = Directory.CreateDirectory(Path.Combine(root, "notes")).FullName;
+        tutor.Util.Share(Classroom, tutor.Id, notes, "Notes", 0);
+        tutor.Expect("shared Notes");
+        tutor.Util.WatchFolder(Classroom, tutor.Id, "Notes");
+        tutor.Util.ListenFolder(Classroom, tutor.Id, student.Id, "Notes");
+        student.Expect("updated Notes True");
+        tutor.Util.RemoveListenFolder(Classroom, tutor.Id, student.Id, "Lesson");
+        File.WriteAllBytes(Path.Combine(notes, "new.txt"), Content(10));
+        student.Expect("updated Notes True");
     }
 
     [Fact]
