@@ -23,6 +23,7 @@ namespace Pridelio.Speech
         private string outputFile = null;
         private bool building;
         private object lockObject = new object();
+        private Thread reservedThread = null;
         private AutoResetEvent completedEvent = null;
 
         public bool Bookmarks;
@@ -63,10 +64,11 @@ namespace Pridelio.Speech
             // it.
             lock (lockObject)
             {
-                if (this.building)
+                if (this.building && this.reservedThread != Thread.CurrentThread)
                 {
                     throw new InvalidOperationException("Already buildig MFF");
                 }
+                this.reservedThread = null;
                 this.building = true;
             }
             try
@@ -94,11 +96,11 @@ namespace Pridelio.Speech
                 if (encodeAsWma)
                 {
                     // The WMA file takes the path of the combined WAV with its extension changed;
-                    // Build waits at most 60 s for the encoding and then continues either way.
+                    // Build waits for the encoding to finish before continuing.
                     file = Path.ChangeExtension(file, ".WMA");
                     Thread wmathread = new Thread(new ParameterizedThreadStart(DoWMAEncoding));
                     wmathread.Start(new object[] { sentences[0].FileName, file });
-                    wmathread.Join(60000);
+                    wmathread.Join();
 
                     ann = new CAnnotation();
                     ann.iAVQTrackType = TAVQTrackType.AVQTrackType_Audio;
@@ -239,10 +241,12 @@ namespace Pridelio.Speech
                 {
                     throw new InvalidOperationException("Already building MFF");
                 }
-                // The building flag is set by Build itself on the new thread, not here.
+                // The building flag is set here and the new thread is allowed to take it over in Build.
                 Thread thread = new Thread(new ThreadStart(Build));
                 thread.IsBackground = true;
                 thread.Name = "MffBuilder";
+                this.building = true;
+                this.reservedThread = thread;
                 thread.Start();
             }
         }
