@@ -88,10 +88,11 @@ namespace Pridelio.Speech
         {
             lock (this)
             {
-                if (this.playThread == null || !this.playThread.IsAlive)
+                if (this.playThread != null && this.playThread.IsAlive)
                 {
-                    this.playThread = new Thread(new ParameterizedThreadStart(GenerateSpeech));
+                    return;
                 }
+                this.playThread = new Thread(new ParameterizedThreadStart(GenerateSpeech));
                 this.playThread.IsBackground = true;
                 this.playThread.Name = "TTS";
                 this.playThread.Start(new object[] { text, true, this.bSilence, this.bBeep, this.iSilenceRatio, true, progress, completed });
@@ -129,7 +130,7 @@ namespace Pridelio.Speech
             this.GetAsOneSentenceAsync(text, null,
                 delegate(TextToSpeech.SpeechCompletedEventArgs args)
                 {
-                    ret = args.Sentences;
+                    ret = args != null ? args.Sentences : null;
                     wait.Set();
                 });
             wait.WaitOne();
@@ -175,7 +176,7 @@ namespace Pridelio.Speech
                 null,
                 delegate(TextToSpeech.SpeechCompletedEventArgs args)
                 {
-                    ret = args.Sentences;
+                    ret = args != null ? args.Sentences : null;
                     wait.Set();
                 });
             wait.WaitOne();
@@ -361,7 +362,7 @@ namespace Pridelio.Speech
                         }
                     }
                 }
-                if (!asSentences)
+                if (!asSentences && !asAudible)
                 {
                     // With the single-sentence mode, 2000 ms of trailing silence is added;
                     // result[result.Count - 1] throws on an empty result, and the outer catch then
@@ -370,8 +371,11 @@ namespace Pridelio.Speech
                 }
                 // Audio must be combined before MakeSingleSentence removes all but the first
                 // entry, otherwise the audio of the removed sentences would be lost.
-                this.CombineAudioSentencesToSingleWavFile(result);
-                if (!asSentences)
+                if (!asAudible)
+                {
+                    this.CombineAudioSentencesToSingleWavFile(result);
+                }
+                if (!asSentences && !asAudible)
                 {
                     TextToSpeech.MakeSingleSentence(text, result);
                 }

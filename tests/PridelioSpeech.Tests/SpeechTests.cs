@@ -34,6 +34,15 @@ public class SpeechTests
 
     [Fact]
     public void MffBuilderBuildsALessonWithBookmarksAndSubtitlesFromAText() => RunChild(nameof(SpeechJobs.BuildMff));
+
+    // A render that fails (here: the temp folder is missing) gives no sentence; it does not end the program.
+    [Fact]
+    public void TextToSpeechGivesNoSentenceWhenTheTempFolderIsMissing()
+    {
+        string missing = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+        var run = Programs.Run("env", "MONO_IOMAP=all", "TMPDIR=" + missing, "mono", Launcher.Value, nameof(SpeechJobs.RenderWithoutTempFolder));
+        Assert.True(run.ExitCode == 0, run.Output);
+    }
 }
 
 /// <summary>The child program's jobs; a failed assertion ends it with a non-zero code.</summary>
@@ -66,6 +75,8 @@ public static class SpeechJobs
         File.Delete(plain.FileName);
         File.Delete(paced.FileName);
     }
+
+    public static void RenderWithoutTempFolder() => Assert.Null(NewTextToSpeech(false).GetAsOneSentence(Text));
 
     public static void BuildMff()
     {
