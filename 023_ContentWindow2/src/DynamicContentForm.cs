@@ -830,7 +830,7 @@ namespace ContentWindow2
         public void OpenExternalLink(string url, int mode)
         {
             string subPath = Path.GetDirectoryName(Application.ExecutablePath) + @"\ExerciseEngine\css\";
-            string url2 = new FileInfo(this.filePath).DirectoryName + @"\" + url;
+            string url2 = GetAnswerFilePath(url);
             string copyTo = new FileInfo(this.filePath).DirectoryName + @"\css\";
 
 
