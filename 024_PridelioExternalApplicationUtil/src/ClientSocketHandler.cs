@@ -136,6 +136,14 @@ namespace Pridelio.ExternalApplicationUtil
 			{
 				ExternalApplicationUtilLogger.WriteLog(ID.ToString() + " ClientSocketHandler.OnSend: ObjectDisposedException occured: " + e.ToString());
 			}
+			catch (SocketException e)
+			{
+				ExternalApplicationUtilLogger.WriteLog(ID.ToString() + " ClientSocketHandler.OnSend: SocketException occured: " + e.ToString());
+				
+				// Connection has been lost, attempt to reconnect
+				ExternalApplicationUtilLogger.WriteLog(ID.ToString() + " ClientSocketHandler.OnSend: Reconnecting...");
+				Reconnect();
+			}
 			catch (Exception e)
 			{
 				ExternalApplicationUtilLogger.WriteLog(ID.ToString() + " ClientSocketHandler.OnSend: Unknown exception occured: " + e.ToString());
