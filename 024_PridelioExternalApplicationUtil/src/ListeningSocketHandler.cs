@@ -22,6 +22,7 @@ namespace Pridelio.ExternalApplicationUtil
         if (listeningSocket != null)
         {
           Stop();
+          isStarted = true;
         }
 
         listeningSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
@@ -295,7 +296,18 @@ namespace Pridelio.ExternalApplicationUtil
         }
         if (listeningSocket != null)
         {
-          Start();
+          try
+          {
+            listeningSocket.BeginAccept(new AsyncCallback(OnUtilConnect), listeningSocket);
+          }
+          catch (SocketException)
+          {
+            Start();
+          }
+          catch (ObjectDisposedException ode)
+          {
+            ExternalApplicationUtilLogger.WriteLog("ListeningSocketHandler.OnUtilConnect: Object disposed exception occured: " + ode.ToString());
+          }
         }
       }
       catch (ObjectDisposedException ode)
@@ -361,6 +373,12 @@ namespace Pridelio.ExternalApplicationUtil
           {
             Thread.Sleep(20);
           }
+          lock (utilContainer)
+          {
+            utilContainer.Remove(contItem);
+          }
+          dataStateObj.UtilSocket.Close();
+          return;
         }
 
 
