@@ -143,7 +143,7 @@ namespace Pridelio.ExternalApplicationUtil
 							// later merges also write into the caller's table.
 							container.Properties = aProperties;
 						}
-						else
+						else if (!object.ReferenceEquals(container.Properties, aProperties))
 						{
 							// There were already propeties
 							IDictionaryEnumerator iEnum = aProperties.GetEnumerator();
