@@ -89,6 +89,11 @@ internal sealed partial class SocketConnectionManager : IExtUtilSocketInterface
 					{
 						try
 						{
+							if (socket_proxy.socket == null)
+							{
+								Socket_List.RemoveAt(i);
+								continue;
+							}
 							// Set before the send, so true means at least one entry matched the
 							// port. False means no entry on this port was found.
 							result = true;
