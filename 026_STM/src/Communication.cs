@@ -161,14 +161,15 @@ namespace STM
 
             User pRelayUser = a_User as User;
 
-            m_pRelayUser = pRelayUser;
-
-            // The relay user is stored before this check, so a user with no parent stays recorded
-            // even though the call throws. The lock taken above also stays held.
-            if (pRelayUser.Parent == null)
+            // A user with no parent is rejected before it is stored, and the lock taken above is
+            // released again before the call throws.
+            if (pRelayUser == null || pRelayUser.Parent == null)
             {
+                System.Threading.Monitor.Exit(a_User);
                 throw new Exception("Not a relay user");
             }
+
+            m_pRelayUser = pRelayUser;
 
             GC.KeepAlive(this);
         }
