@@ -70,9 +70,9 @@ namespace STM
 		{
 			if (a_Compare is User && this != null)
 			{
-				// Equality is left to User.Equals with this relay as the argument, so relays and
+				// Equality is left to User.Equals on this relay, so relays and
 				// users compare by the User rules.
-				bool blTemp = ((User)a_Compare).Equals(this);
+				bool blTemp = base.Equals(a_Compare);
 				GC.KeepAlive(this);
 				return blTemp;
 			}
