@@ -130,9 +130,14 @@ namespace STM
                     {
                         a_strAddressTo = oValue as string;
 
-                        // The receiving item is not checked for a null StateListInterface here,
-                        // unlike the sender above.
+                        // The receiving item is checked for a null StateListInterface here,
+                        // like the sender above.
                         pOwner = (IStateListOwner)a_pTo;
+                        if (pOwner.StateListInterface == null)
+                        {
+                            return false;
+                        }
+
                         pStateListFrom = pOwner.StateListInterface.GetStateListInterface(Names._Audio);
                         if (pStateListFrom == null)
                         {
