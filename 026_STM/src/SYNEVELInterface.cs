@@ -796,6 +796,7 @@ namespace STM
                 //--- Logger - Start
                 Logger.LoggerClient.Log.LogInformation("STM", "Relogging...");
                 //--- Logger - End
+                Logout();
                 Login();
             }
         }
