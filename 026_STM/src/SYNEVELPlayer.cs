@@ -66,9 +66,9 @@ namespace STM
             if (kProp == TProperty.cxPROPERTY_UNKOWN)
                 return false;
 
-            // On exit a plain object is sent in place of the value. For integer properties that
-            // conversion throws, while for string properties it becomes null.
-            pValue = new object();
+            // On exit null is sent in place of the value. For integer properties that
+            // conversion becomes zero, while for string properties it stays null.
+            pValue = null;
             if (a_pStateList.Operation != StateOperation.SO_EXIT)
                 pValue = a_pStateList.Value;
 

@@ -92,6 +92,17 @@ public class LockJobTests
                 tutor.Type("state " + id + " Player/9 8000");
                 tutor.Type("state " + id + " Player/EventCall 7");
                 Assert.True(Seat.Eventually(() => At(desktop, "00:08", "00:10")), "seek " + desktop.Time);
+                // The position removed (an integer state: cleared), STM shows no problem box ("STM
+                // encountered a problem", which it logs as it shows it), and the next seek (its
+                // call removed and set again) still acts.
+                tutor.Type("state " + id + " Player/9");
+                tutor.Type("state " + id + " Player/EventCall");
+                tutor.Type("state " + id + " Player/9 3000");
+                tutor.Type("state " + id + " Player/EventCall 7");
+                bool sought = Seat.Eventually(() => At(desktop, "00:03", "00:05"));
+                Assert.DoesNotContain("Error in utility processing thread", seat.Log("STM"));
+                Assert.False(desktop.Shows("OK"), "a message box");
+                Assert.True(sought, "seek again " + desktop.Time);
 
                 tutor.Type("state classroom Text-to-speech/SpeechRate 3");
                 Assert.True(Seat.Eventually(() => seat.Log("Student_main").Contains("-> UserInterfaceEvent TTSRateChanged")));
