@@ -155,6 +155,7 @@ namespace STM
 
             if( a_pClassRoom == null) return false;
             if( a_pDestination == null) return false;
+            if( a_strName == null) return false;
 
             LPacket.Class = PacketClass.SERVER;
             LPacket.Type = PacketType.WORKSTATION;
