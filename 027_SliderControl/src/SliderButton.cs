@@ -118,6 +118,12 @@ namespace SliderControl
                 {
                     components.Dispose();
                 }
+                if (animateTimer != null)
+                {
+                    animateTimer.Stop();
+                    animateTimer.Dispose();
+                    animateTimer = null;
+                }
             }
             base.Dispose(disposing);
         }
@@ -524,10 +530,10 @@ namespace SliderControl
                     return this.Size.Height;
 				
 				case PropertyGetSlider.LowLimit:
-		            return limitXlow;					
+		            return Type == TypeSlider.Vertical ? limitYlow : limitXlow;					
 
 				case PropertyGetSlider.HighLimit:
-		            return limitXhigh;
+		            return Type == TypeSlider.Vertical ? limitYhigh : limitXhigh;
 
                 case PropertyGetSlider.EdgeRight:
                     return this.Location.X + Position.X + width;
