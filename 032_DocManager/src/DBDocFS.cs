@@ -158,6 +158,7 @@ namespace DocManager
     public void Open(String a_File, Dictionary<String, String> a_Properties)
     {
       if(List == null) { return; }
+      lock (List)
       try
       {
         DocItem item = new DocItem();
@@ -183,6 +184,7 @@ namespace DocManager
       String State;
       System.Collections.ArrayList toRemove = new System.Collections.ArrayList();
       if(List == null) { return; }
+      lock (List)
       try
       {
         if(a_Properties != null)
@@ -198,9 +200,9 @@ namespace DocManager
         {
           if(dit.Name.Equals(a_File))
           {
-            // Properties is dereferenced without a null check, so a document opened through
-            // Open(a_File) with no properties throws here; the catch below swallows it and the
-            // document is left in List.
+            // A document opened through Open(a_File) has no properties, so an empty set is made
+            // here before the state is read.
+            if (dit.Properties == null) { dit.Properties = new Dictionary<String, String>(); }
             if(dit.Properties.TryGetValue(SYNEVELCommon.SYNEVELCommonDefs.RROBJ_DOCCTRL_PROP_DOCSTATE, out State))
             {
               // A state other than closed or do-not-close is replaced with closed; do-not-close is
@@ -252,12 +254,14 @@ namespace DocManager
     public void SetProperties(String a_File, Dictionary<String, String> a_Properties, Boolean a_Apply)
     {
       if (List == null) { return; }
+      lock (List)
       try
       {
         foreach (DocItem dit in List)
         {
           if (dit.Name.Equals(a_File))
           {
+            if (dit.Properties == null) { dit.Properties = new Dictionary<String, String>(); }
             foreach(KeyValuePair<String, String> kvp in a_Properties)
             {
               // Existing keys are removed and re-added, so the last value for a key wins.
@@ -282,6 +286,7 @@ namespace DocManager
     public void RemoveProperties(String a_File, Dictionary<String, String> a_Properties)
     {
       if (List == null) { return; }
+      lock (List)
       try
       {
         foreach (DocItem dit in List)
@@ -311,6 +316,7 @@ namespace DocManager
     {
       System.Diagnostics.Process processx = (System.Diagnostics.Process)sender;
       System.Collections.ArrayList toRemove = new System.Collections.ArrayList();
+      lock (List)
       try
       {
         foreach (DocItem dit in List)
