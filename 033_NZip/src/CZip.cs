@@ -89,6 +89,7 @@ namespace NZip {
 
 	private static bool ZipFileToStream(string pathPrefix, string fileToZip, ZipOutputStream outputStream)
 		{
+			FileStream file = null;
 			try
 			{
 				System.IO.FileInfo fi = new System.IO.FileInfo(fileToZip);
@@ -98,7 +99,7 @@ namespace NZip {
 				ZipEntry entry = new ZipEntry((pathPrefix.Length > 0 ? pathPrefix + "/" : "") + fi.Name);
 				// FileShare.ReadWrite lets a file still open for writing elsewhere be read and
 				// packed.
-				FileStream file=new System.IO.FileStream(fileToZip,System.IO.FileMode.Open,System.IO.FileAccess.Read,
+				file=new System.IO.FileStream(fileToZip,System.IO.FileMode.Open,System.IO.FileAccess.Read,
 					System.IO.FileShare.ReadWrite); 
 
 				if (!file.CanRead)
@@ -123,6 +124,10 @@ namespace NZip {
 			}
 			catch (Exception e)
 			{
+				if (file != null)
+				{
+					file.Close();
+				}
 				Logger.LoggerClient.Log.LogError("NZip", new string[] { "NZip: Zipping for " + fileToZip + " failed." });
 				Logger.LoggerClient.Log.LogError("NZip", new string[] { "NZip: Exception: " + e.ToString() });
 				return false;
@@ -195,11 +200,12 @@ namespace NZip {
 				return false;
 			}
 
+			ZipOutputStream destinationStream = null;
 			try
 			{
 				// File.Create truncates an existing archive, so callers passing overwrite=true
 				// lose the old contents.
-				ZipOutputStream destinationStream = new ZipOutputStream(File.Create(destinationZip));
+				destinationStream = new ZipOutputStream(File.Create(destinationZip));
 				System.Collections.IEnumerator etor = filesOrFoldersToZip.GetEnumerator();
 
 				while (etor.MoveNext())
@@ -208,7 +214,7 @@ namespace NZip {
 					{
 						if (ZipFileOrFolderToStream(fileOrFolderToZip, destinationStream) == false)
 						{
-							// An early return leaves the archive unfinished and the stream open.
+							// An early return leaves the archive unfinished; the finally block closes the stream.
 							return false;
 						}
 					}
@@ -222,6 +228,13 @@ namespace NZip {
 			{
 				Logger.LoggerClient.Log.LogWarning("NZip", new string[] { "NZip: Exception: " + Ex.ToString() });
 				return false;
+			}
+			finally
+			{
+				if (destinationStream != null)
+				{
+					destinationStream.Close();
+				}
 			}
 
 			return true;
