@@ -220,11 +220,13 @@ namespace AudioTester
             // against SAMPLERATE, so a file at another rate is queued as is.
             if (Channels != 1)
             {
+                br?.Close();
                 throw new Exception("Wrong WAVE format. Only one channel allowed.");
             }
 
             if (BitPerSample != 16)
             {
+                br?.Close();
                 throw new Exception("Wrong WAVE format. Sample precision must be 16 bits.");
             }
             int file_data_read = 0;
@@ -266,6 +268,7 @@ namespace AudioTester
 
                 Module1.delete((void*)bytebuffer, 1u);
             }
+            br?.Close();
             Logger.LoggerClient.Log.LogInformation("AudioTester", new string[] { "Finished reading a WAVE file." });
         }
 
@@ -280,7 +283,14 @@ namespace AudioTester
 
         private void ReadWaveThread(object a_FileString)
         {
-            ReadWave(a_FileString as string);
+            try
+            {
+                ReadWave(a_FileString as string);
+            }
+            catch (Exception ex)
+            {
+                Logger.LoggerClient.Log.LogError("AudioTester", new string[] { "Tester::ReadWaveThread: " + ex.Message });
+            }
         }
 
         public void PausePlayback()
