@@ -409,6 +409,7 @@ namespace CmdButton
             set
             {
                 m_oButtonCornerStyle = value;
+                m_bRepaint = true;
             }
         }
 
@@ -425,6 +426,7 @@ namespace CmdButton
             set
             {
                 m_iButtonCornerRadius = value;
+                m_bRepaint = true;
             }
         }
 
@@ -773,14 +775,17 @@ namespace CmdButton
             }
             set
             {
-                // SetCanvasImage below indexes this list directly, so assigning null here throws.
+                // SetCanvasImage below indexes this list directly, so it is only called for a set list.
                 m_oImageList = value;
                 if (!ButtonAutoWidth)
                 {
                     picCanvas.Width = ButtonWidth;
                 }
 
-                SetCanvasImage(ButtonImageIndex.UpEnabled);
+                if (m_oImageList != null)
+                {
+                    SetCanvasImage(ButtonImageIndex.UpEnabled);
+                }
                 UpdateSize();
             }
         }
@@ -1076,8 +1081,8 @@ namespace CmdButton
 
         private void control_Resize(object sender, EventArgs e)
         {
-            // control_Paint rebuilds the region only after a resize; this flag is never cleared,
-            // so every later paint rebuilds it as well.
+            // control_Paint rebuilds the region only after a resize; it clears this flag once the
+            // region is set.
             m_bRepaint = true;
         }
 
@@ -1142,6 +1147,7 @@ namespace CmdButton
 
                 // Clips the control to the path so the corners outside the arcs are not drawn and
                 // take no mouse input.
+                m_bRepaint = false;
                 Region = new Region(path);
             }
         }
