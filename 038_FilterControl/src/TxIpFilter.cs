@@ -19,7 +19,7 @@ namespace FilterControl
 		public static int ANY_ICMP_CODES = 255 ;
 		public static  int ANY_PROTOCOL = 0 ;
 		public  static int TCP_PROTOCOL = 6 ;
-		public static  int UDP_PROTOCOL = 23 ;
+		public static  int UDP_PROTOCOL = 17 ;
 		public static int ICMP_PROTOCOL = 1 ;
 		public int direction ;
 		public IPAddress ipSource ;
