@@ -58,6 +58,20 @@ public class VocabTests
         Assert.Equal(TimeSpan.MinValue, info.Time);
         Assert.Equal(new[] { "Haus", "Gebaeude" }, info.Words[0].Answers);
         Assert.Empty(info.Words[1].Answers);
+
+        // Saved and loaded again, the unset time stays unset.
+        string file = Path.GetTempFileName();
+        try
+        {
+            Storing.Save(file, info);
+            TestInfo back = Storing.Load(file);
+            Assert.Equal(TimeSpan.MinValue, back.Time);
+            Assert.Equal(new[] { "house", "garden" }, back.Words.Select(w => w.Vocab));
+        }
+        finally
+        {
+            File.Delete(file);
+        }
     }
 
     // The teacher sets the test as a byte[] state; the student reads it back.

@@ -27,7 +27,8 @@ namespace VocabActivity.Common
             StreamWriter sw = new StreamWriter(fs);
 
             sw.WriteLine("@title=" + info.Name);
-            sw.WriteLine("@time=" + info.Time.TotalSeconds.ToString());
+            if (info.Time != TimeSpan.MinValue)
+                sw.WriteLine("@time=" + info.Time.TotalSeconds.ToString());
             sw.WriteLine("@random=" + info.Random.ToString());
             sw.WriteLine("@instructions begin");
             sw.Write(info.Instructions + "\r\n");
