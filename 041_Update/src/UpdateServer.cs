@@ -103,7 +103,11 @@ namespace Update
 		private bool IsVersionUpdateNeeded(string version)
 		{
 			AssemblyName assemblyName = new AssemblyName(Assembly.GetEntryAssembly().FullName);
-			Version clientVersion = new Version(version);
+			Version clientVersion;
+			if(!Version.TryParse(version, out clientVersion))
+			{
+				return false;
+			}
 
 			LoggerClient.Log.LogInformation("Update", "IsVersionUpdateNeeded: assemblyName.Version = " + assemblyName.Version?.ToString());
 			LoggerClient.Log.LogInformation("Update", "IsVersionUpdateNeeded: clientVersion = " + clientVersion?.ToString());
