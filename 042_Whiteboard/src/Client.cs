@@ -571,7 +571,10 @@ namespace Whiteboard
                         return result;
                     }
                     else
+                    {
                         m_ReceiveBuffer.Add(data);
+                        return result;
+                    }
 
                 }
                 if(this.m_Gui.InvokeRequired == true)
