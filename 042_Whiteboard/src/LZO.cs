@@ -93,7 +93,7 @@ namespace Whiteboard
         /// </summary>
         public string Version
         {
-            get{ return lzo_version_string();}
+            get{ return Marshal.PtrToStringAnsi(lzo_version_string_ptr());}
         }
 
         // Returns the version date of the LZO library
@@ -102,7 +102,7 @@ namespace Whiteboard
         /// </summary>
         public string VersionDate
         {
-            get{return lzo_version_date();}
+            get{return Marshal.PtrToStringAnsi(lzo_version_date_ptr());}
         }
 
         // You can retrieve data to the compression and decompression buffer
@@ -208,6 +208,10 @@ namespace Whiteboard
 		extern static string lzo_version_string();
 		[DllImport("lzo.dll", EntryPoint = "lzo_version_date")]
 		extern static string lzo_version_date();
+		[DllImport("lzo.dll", EntryPoint = "lzo_version_string")]
+		extern static IntPtr lzo_version_string_ptr();
+		[DllImport("lzo.dll", EntryPoint = "lzo_version_date")]
+		extern static IntPtr lzo_version_date_ptr();
 		[DllImport("lzo.dll", EntryPoint = "lzo1x_1_compress")]
 		extern static int lzo1x_1_compress(byte[] src, int src_len, byte[] dst, ref int dst_len, byte[] wrkmem);
 		[DllImport("lzo.dll", EntryPoint = "lzo1x_decompress")]
