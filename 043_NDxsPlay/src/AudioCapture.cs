@@ -281,11 +281,11 @@ namespace NDxsPlay
 				Marshal.ThrowExceptionForHR(hr);
 			}
 
-			pMC = (IMediaControl)pICapture;
-			pEX = (IMediaEventEx)pICapture;
-			pIMediaPosition = (IMediaPosition)pICapture;
-			pIMediaSeeking = (IMediaSeeking)pICapture;
-			pBasicAudio = (IBasicAudio)pICapture;
+			pMC = (IMediaControl)pIGraphBuilder;
+			pEX = (IMediaEventEx)pIGraphBuilder;
+			pIMediaPosition = (IMediaPosition)pIGraphBuilder;
+			pIMediaSeeking = (IMediaSeeking)pIGraphBuilder;
+			pBasicAudio = (IBasicAudio)pIGraphBuilder;
 
 			// Its result is not checked, so pSpeedFilter stays null when the graph has no filter
 			// by that name.
@@ -370,7 +370,7 @@ namespace NDxsPlay
 			} // SYNCLOCK
 		}
 
-		/// <summary>Stops playback and stores the desired playback rate</summary>
+		/// <summary>Applies the desired playback rate and resumes playback if it was running</summary>
 		/// <param name="dRateAdjust">Desired playback rate. 0.0 is 100%.</param>
 		public void SetRate(double dRateAdjust)
 		{
@@ -381,8 +381,9 @@ namespace NDxsPlay
 				// 0.0 stands for normal speed, so it is stored as 1.0.
 				if (dRateAdjust.Equals(0.0)) dRateAdjust = 1.0;
 				hr = S_OK;
-				// Playback is stopped before the rate is read, so Play must be called again
-				// afterwards.
+				bool wasPlaying = get_Playing();
+				// Playback is stopped before the rate is read and set, and resumed afterwards if
+				// it was running.
 				hr = pMC.Stop();
 
 				if (pIMediaPosition != null)
@@ -396,8 +397,13 @@ namespace NDxsPlay
 							g_PlaybackRate = num2;
 							num = 0x3e8;
 							num = (short)(num * num2);
+							hr = pIMediaPosition.put_Rate(num2);
 						}
 					}
+				}
+				if (wasPlaying)
+				{
+					Play();
 				}
 			} // SYNCLOCK
 		}
