@@ -433,6 +433,7 @@ namespace NDxsPlay
 				}
 				
 				hr = S_OK;
+				bool wasPlaying = get_Playing();
 				// Stop
 				hr = pMC.Stop();
 				// If the graph cannot stop, the rate is left unchanged.
@@ -456,8 +457,13 @@ namespace NDxsPlay
 							rate = 1000;
 							// For example, 0.5 gives 500 and 1.5 gives 1500.
 							rate = (short)(rate * nextRate);
+							hr = pIMediaPosition.put_Rate(nextRate);
 						}
 					}
+				}
+				if (wasPlaying)
+				{
+					Play();
 				}
 			}
 		}
