@@ -161,8 +161,8 @@ namespace NDxsPlay
 			}
 			m_ApplicationNotify = new Notify(m_PlayBuffer);
 			m_ApplicationNotify.SetNotificationPositions(m_PositionNotify, NumberPlayNotifications);
-			// The thread is created only once. m_Playing is set before Start so that its loop does
-			// not exit at once.
+			// The thread is created on each start after a stop. m_Playing is set before Start so
+			// that its loop does not exit at once.
 			if (m_NotifyThread == null)
 			{
 				m_NotifyThread = new Thread(new ThreadStart(WaitThread));
@@ -271,6 +271,7 @@ namespace NDxsPlay
 			m_Playing = false;
 			// free play notification event
 			m_NotificationEvent.Set();
+			m_NotifyThread = null;
 			// stop playing
 			if (m_PlayBuffer != null)
 			{
