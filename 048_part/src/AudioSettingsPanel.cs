@@ -652,11 +652,10 @@ public sealed class AudioSettingsPanel : IDisposable
 	void LoadSettings()
 	{
 		// This runs on the background load thread, so every control access is marshalled to the UI
-		// thread. Invoke blocks, so the panel is already visible when the configuration starts
-		// loading.
+		// thread. BeginInvoke does not wait, so the UI thread is never needed for loading to go on.
 		if( this.rootPanel.InvokeRequired )
 		{
-			this.rootPanel.Invoke( (MethodInvoker)( () => { this.rootPanel.Visible = true; } ) );
+			this.rootPanel.BeginInvoke( (MethodInvoker)( () => { this.rootPanel.Visible = true; } ) );
 		}
 		else
 		{
@@ -704,22 +703,22 @@ public sealed class AudioSettingsPanel : IDisposable
 				// left and channelHandset as right.
 				if( args.Name.Equals( (String)SYNEVELCommonDefs.SYNEVEL_AUDIO_PHONE_SYSTEM_HANDSET_INPUT_GAIN ) )
 				{
-					// args.Value must unbox to Int32 and lie within -30..30, or the assignment
-					// throws. Setting Value raises ValueChanged, which writes the gain back to
-					// storage as a Single.
-					this.recordingRightGainTrack.Value = (Int32)args.Value;
+					// args.Value is converted to Int32 and must lie within -30..30, or the
+					// assignment throws. Setting Value raises ValueChanged, which writes the gain
+					// back to storage as a Single.
+					this.recordingRightGainTrack.Value = Convert.ToInt32( args.Value );
 				}
 				if( args.Name.Equals( (String)SYNEVELCommonDefs.SYNEVEL_AUDIO_PHONE_SYSTEM_BASE_INPUT_GAIN ) )
 				{
-					this.recordingLeftGainTrack.Value = (Int32)args.Value;
+					this.recordingLeftGainTrack.Value = Convert.ToInt32( args.Value );
 				}
 				if( args.Name.Equals( (String)SYNEVELCommonDefs.SYNEVEL_AUDIO_PHONE_SYSTEM_HANDSET_OUTPUT_GAIN ) )
 				{
-					this.playbackRightGainTrack.Value = (Int32)args.Value;
+					this.playbackRightGainTrack.Value = Convert.ToInt32( args.Value );
 				}
 				if( args.Name.Equals( (String)SYNEVELCommonDefs.SYNEVEL_AUDIO_PHONE_SYSTEM_BASE_OUTPUT_GAIN ) )
 				{
-					this.playbackLeftGainTrack.Value = (Int32)args.Value;
+					this.playbackLeftGainTrack.Value = Convert.ToInt32( args.Value );
 				}
 			}
 		}
@@ -1424,20 +1423,21 @@ public sealed class AudioSettingsPanel : IDisposable
 		// The panel is hidden first so that nothing is shown while the controls are torn down.
 		this.rootPanel.Visible = false;
 		// Dispose waits up to 10 seconds for a load that is still running and aborts it after
-		// that. It holds loadLock while waiting, so LoadSettings finishing at the same moment
-		// blocks on the lock until the wait ends.
+		// that. loadLock is released before waiting, so LoadSettings can finish meanwhile.
+		Thread pendingThread;
 		lock( this.loadLock )
 		{
-			if( this.loadThread != null )
+			pendingThread = this.loadThread;
+			this.loadThread = null;
+		}
+		if( pendingThread != null )
+		{
+			if( pendingThread.IsAlive )
 			{
-				if( this.loadThread.IsAlive )
+				if( !pendingThread.Join( 10000 ) )
 				{
-					if( !this.loadThread.Join( 10000 ) )
-					{
-						this.loadThread.Abort();
-					}
+					pendingThread.Abort();
 				}
-				this.loadThread = null;
 			}
 		}
 		
