@@ -134,7 +134,7 @@ internal unsafe partial class Module1 {
     /// Constructs the XP mixer: opens every winmm mixer device and reads its destination lines with
     /// their volume controls. The WMI maps stay empty until RefreshWMIData.
     /// </summary>
-    internal static unsafe MixerControl.VolumeMixerXP* aap(MixerControl.VolumeMixerXP* a)
+    internal static unsafe MixerControl.VolumeMixerXP* ConstructVolumeMixerXP(MixerControl.VolumeMixerXP* a)
     {
         if (xpVtbl == null) {
             void** vtbl = MixerControl.IVolumeMixer.NewVtbl();
@@ -220,7 +220,7 @@ internal unsafe partial class Module1 {
     /// <summary>
     /// Closes the mixer device and frees its lines.
     /// </summary>
-    internal static unsafe void aak(MixerControl.MixerXP* a)
+    internal static unsafe void CloseMixerXP(MixerControl.MixerXP* a)
     {
         std.MixerLineList* lines = a->lines;
         if (lines != null) {
@@ -403,15 +403,15 @@ internal unsafe partial class Module1 {
     /// <summary>
     /// The hardware ids of the sound devices that WMI lists (Win32_SoundDevice), by device name.
     /// </summary>
-    internal static unsafe std.DeviceInfoMap* agr()
+    internal static unsafe std.DeviceInfoMap* ReadPlaybackDeviceMap()
     {
         return ReadSoundDevices();
     }
 
     /// <summary>
-    /// As agr: WMI lists a sound device once, whatever it plays or records.
+    /// As ReadPlaybackDeviceMap: WMI lists a sound device once, whatever it plays or records.
     /// </summary>
-    internal static unsafe std.DeviceInfoMap* ags()
+    internal static unsafe std.DeviceInfoMap* ReadCaptureDeviceMap()
     {
         return ReadSoundDevices();
     }
@@ -506,7 +506,7 @@ internal unsafe partial class Module1 {
     /// <summary>
     /// Frees one tree node with its name and hardware id.
     /// </summary>
-    internal static unsafe void yb(std.DeviceInfoNodeAllocator* a, std.DeviceInfoNode* node)
+    internal static unsafe void DeleteDeviceInfoNode(std.DeviceInfoNodeAllocator* a, std.DeviceInfoNode* node)
     {
         if (node->key != null) {
             DeleteArray(node->key);
@@ -520,10 +520,10 @@ internal unsafe partial class Module1 {
     /// <summary>
     /// Frees all nodes and the head node.
     /// </summary>
-    internal static unsafe void wz(std.DeviceInfoTreeValue* a, std.DeviceInfoNodeAllocator* allocator)
+    internal static unsafe void DeleteDeviceInfoTree(std.DeviceInfoTreeValue* a, std.DeviceInfoNodeAllocator* allocator)
     {
         ClearDeviceMap((std.DeviceInfoTree*)a);
-        yb(allocator, a->head);
+        DeleteDeviceInfoNode(allocator, a->head);
         a->head = null;
     }
 
@@ -535,7 +535,7 @@ internal unsafe partial class Module1 {
     /// process), so the mixer cannot be made here: this throws, CreateVolumeMixer frees the memory,
     /// and the Mixer takes the XP mixer.
     /// </summary>
-    internal static unsafe MixerControl.VolumeMixerWin7* th(MixerControl.VolumeMixerWin7* a, MixerControl.IAudioDeviceEventInterface pWrapper)
+    internal static unsafe MixerControl.VolumeMixerWin7* ConstructVolumeMixerWin7(MixerControl.VolumeMixerWin7* a, MixerControl.IAudioDeviceEventInterface pWrapper)
     {
         throw new PlatformNotSupportedException("Core Audio (MMDevice API) is not available");
     }
@@ -543,7 +543,7 @@ internal unsafe partial class Module1 {
     /// <summary>
     /// Hands a Core Audio notification on to the mixer that registered the client.
     /// </summary>
-    internal static unsafe void te(MixerControl.CMMNotificationClient* a, char* pwstrDeviceId, MixerControl._AudioEventType eventType)
+    internal static unsafe void ForwardAudioDeviceEvent(MixerControl.CMMNotificationClient* a, char* pwstrDeviceId, MixerControl._AudioEventType eventType)
     {
         VolumeMixerWin7OnAudioDeviceEvent(a->mixer, pwstrDeviceId, eventType);
     }

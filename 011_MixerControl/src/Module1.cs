@@ -117,7 +117,7 @@ internal unsafe partial class Module1 {
             bool constructed = false;
             try {
                 if (memory != null) {
-                    mixer = th(memory, pWrapper);
+                    mixer = ConstructVolumeMixerWin7(memory, pWrapper);
                 }
                 constructed = true;
             } finally {
@@ -132,7 +132,7 @@ internal unsafe partial class Module1 {
         bool xpConstructed = false;
         try {
             if (xpMemory != null) {
-                xpMixer = aap(xpMemory);
+                xpMixer = ConstructVolumeMixerXP(xpMemory);
             }
             xpConstructed = true;
         } finally {
@@ -229,7 +229,7 @@ internal unsafe partial class Module1 {
                 a->map = null;
             }
             Logger.LoggerClient.Log.LogInformation("MixerControl", new string[] { "VolumeMixerWin7::RefreshWMIData Phase 1" });
-            a->map = agr();
+            a->map = ReadPlaybackDeviceMap();
         } catch (Exception ex) {
             Logger.LoggerClient.Log.LogInformation("MixerControl", new string[] { string.Concat("Exception: ", ex.ToString()) });
         }
@@ -273,20 +273,20 @@ internal unsafe partial class Module1 {
 
     internal static unsafe int OnDefaultDeviceChanged(MixerControl.CMMNotificationClient* a, __MIDL___MIDL_itf_mmdeviceapi_0000_0000_0001 flow, __MIDL___MIDL_itf_mmdeviceapi_0000_0000_0002 role, char* pwstrDeviceId)
     {
-        te(a, pwstrDeviceId, MixerControl._AudioEventType.DefaultDeviceChanged);
+        ForwardAudioDeviceEvent(a, pwstrDeviceId, MixerControl._AudioEventType.DefaultDeviceChanged);
         // Zero is S_OK. The notification callbacks always report success to the audio service.
         return 0;
     }
 
     internal static unsafe int OnDeviceAdded(MixerControl.CMMNotificationClient* a, char* pwstrDeviceId)
     {
-        te(a, pwstrDeviceId, MixerControl._AudioEventType.DeviceAdded);
+        ForwardAudioDeviceEvent(a, pwstrDeviceId, MixerControl._AudioEventType.DeviceAdded);
         return 0;
     }
 
     internal static unsafe int OnDeviceRemoved(MixerControl.CMMNotificationClient* a, char* pwstrDeviceId)
     {
-        te(a, pwstrDeviceId, MixerControl._AudioEventType.DeviceRemoved);
+        ForwardAudioDeviceEvent(a, pwstrDeviceId, MixerControl._AudioEventType.DeviceRemoved);
         return 0;
     }
 
@@ -297,12 +297,12 @@ internal unsafe partial class Module1 {
         // no event.
         switch (dwNewState) {
         case 1u:
-            te(a, pwstrDeviceId, MixerControl._AudioEventType.DeviceAdded);
+            ForwardAudioDeviceEvent(a, pwstrDeviceId, MixerControl._AudioEventType.DeviceAdded);
             break;
         case 2u:
         case 4u:
         case 8u:
-            te(a, pwstrDeviceId, MixerControl._AudioEventType.DeviceRemoved);
+            ForwardAudioDeviceEvent(a, pwstrDeviceId, MixerControl._AudioEventType.DeviceRemoved);
             break;
         }
         return 0;
@@ -315,7 +315,7 @@ internal unsafe partial class Module1 {
 
     internal static unsafe void NotificationClientOnAudioDeviceEvent(MixerControl.CMMNotificationClient* a, char* pwstrDeviceId, MixerControl._AudioEventType eventType)
     {
-        te(a, pwstrDeviceId, eventType);
+        ForwardAudioDeviceEvent(a, pwstrDeviceId, eventType);
     }
 
     internal static unsafe void ClearDeviceMap(std.DeviceInfoTree* a)
@@ -330,7 +330,7 @@ internal unsafe partial class Module1 {
             EraseDeviceMapSubtree((std.DeviceInfoTreeValue*)a, (std.DeviceInfoNodeAllocator*)a, node->right);
             std.DeviceInfoNode* erased = node;
             node = node->left;
-            yb((std.DeviceInfoNodeAllocator*)a, erased);
+            DeleteDeviceInfoNode((std.DeviceInfoNodeAllocator*)a, erased);
         }
         head->parent = head;
         head->left = head;
@@ -344,7 +344,7 @@ internal unsafe partial class Module1 {
             EraseDeviceMapSubtree(a, allocator, rootNode->right);
             std.DeviceInfoNode* erased = rootNode;
             rootNode = rootNode->left;
-            yb(allocator, erased);
+            DeleteDeviceInfoNode(allocator, erased);
         }
     }
 
@@ -361,7 +361,7 @@ internal unsafe partial class Module1 {
 
     internal static unsafe void DestroyDeviceMap(std.DeviceInfoTree* a)
     {
-        wz((std.DeviceInfoTreeValue*)a, (std.DeviceInfoNodeAllocator*)a);
+        DeleteDeviceInfoTree((std.DeviceInfoTreeValue*)a, (std.DeviceInfoNodeAllocator*)a);
     }
 
     [SecuritySafeCritical]
@@ -424,7 +424,7 @@ internal unsafe partial class Module1 {
 
     internal static unsafe void DestroyMixerXP(MixerControl.MixerXP* a)
     {
-        aak(a);
+        CloseMixerXP(a);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -434,7 +434,7 @@ internal unsafe partial class Module1 {
         // A handle that is already open is closed first, so reopening does not leave the earlier
         // mixer handle open.
         if (*handle != null) {
-            aak(a);
+            CloseMixerXP(a);
         }
         // No callback is requested. On either failure false is returned and the caps buffer (80
         // bytes) may be partly filled.
@@ -470,14 +470,14 @@ internal unsafe partial class Module1 {
                 DeleteDeviceMap(captureMap, 1u);
                 a->captureMap = null;
             }
-            a->captureMap = ags();
+            a->captureMap = ReadCaptureDeviceMap();
             std.DeviceInfoMap* playbackMap = a->playbackMap;
             if (playbackMap != null) {
                 ClearDeviceMap((std.DeviceInfoTree*)playbackMap);
                 DeleteDeviceMap(playbackMap, 1u);
                 a->playbackMap = null;
             }
-            a->playbackMap = agr();
+            a->playbackMap = ReadPlaybackDeviceMap();
         } catch (Exception ex) {
             Logger.LoggerClient.Log.LogError("MixerControl", new string[] { string.Concat("Exception: ", ex.ToString()) });
         }
