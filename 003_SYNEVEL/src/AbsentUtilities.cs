@@ -43,8 +43,8 @@ namespace WorkstationUtil
 {
 	public abstract class CWorkstationUtil
 	{
-		// The release call carries an obfuscated name in the client's code.
-		public abstract void __nc1ef8c85050af59fc7ecb9ff();
+		// Releases the utility; the client calls it before it drops its reference.
+		public abstract void Release();
 		public abstract void TCMProcessDocPropertySet(SYNEVELPropertyBag aPropertyBag);
 		public abstract void TCMProcessPgrPropertySet(SYNEVELPropertyBag aPropertyBag);
 		public abstract void TCMProcessWksPropertySet(SYNEVELPropertyBag aPropertyBag);

@@ -314,7 +314,7 @@ namespace SYNEVEL
 			{
 				if (m_cWorkstationUtil != null)
 				{
-					m_cWorkstationUtil.__nc1ef8c85050af59fc7ecb9ff();
+					m_cWorkstationUtil.Release();
 					m_cWorkstationUtil = null;
 				}
 
