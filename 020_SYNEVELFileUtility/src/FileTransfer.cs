@@ -15,8 +15,8 @@ namespace SYNEVEL.FileUtility {
 	{
 
 
-		private FileTransferUpdated cu;
-		private FileTransferEnded cv;
+		private FileTransferUpdated m_TransferUpdatedHandler;
+		private FileTransferEnded m_TransferEndedHandler;
 
 
 
@@ -175,35 +175,35 @@ namespace SYNEVEL.FileUtility {
 		public virtual event FileTransferUpdated eventTransferUpdated {
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 			add {
-				cu = (FileTransferUpdated) System.Delegate.Combine(cu, value);
+				m_TransferUpdatedHandler = (FileTransferUpdated) System.Delegate.Combine(m_TransferUpdatedHandler, value);
 			}
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 			remove {
-				cu = (FileTransferUpdated) System.Delegate.Remove(cu, value);
+				m_TransferUpdatedHandler = (FileTransferUpdated) System.Delegate.Remove(m_TransferUpdatedHandler, value);
 			}
 		}
 
 		public virtual event FileTransferEnded eventTransferEnded {
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 			add {
-				cv = (FileTransferEnded) System.Delegate.Combine(cv, value);
+				m_TransferEndedHandler = (FileTransferEnded) System.Delegate.Combine(m_TransferEndedHandler, value);
 			}
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 			remove {
-				cv = (FileTransferEnded) System.Delegate.Remove(cv, value);
+				m_TransferEndedHandler = (FileTransferEnded) System.Delegate.Remove(m_TransferEndedHandler, value);
 			}
 		}
 
 		// raise events
 		protected virtual void raise_eventTransferUpdated(TransferUpdatedEventArgs value0) {
-			FileTransferUpdated handler = cu;
+			FileTransferUpdated handler = m_TransferUpdatedHandler;
 			if (handler != null) {
 				handler(value0);
 			}
 		}
 
 		protected virtual void raise_eventTransferEnded(TransferEndedEventArgs value0) {
-			FileTransferEnded handler = cv;
+			FileTransferEnded handler = m_TransferEndedHandler;
 			if (handler != null) {
 				handler(value0);
 			}

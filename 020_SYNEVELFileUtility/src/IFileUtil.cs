@@ -15,11 +15,11 @@ namespace SYNEVEL.FileUtility
 		/// Backing delegates for the five events, changed only under the synchronized add and
 		/// remove accessors.
 		/// </summary>
-		private FileUtilFolderShare dh = null;
-		private FileUtilFileListReceived di = null;
-		private FileUtilShareListReceived dj = null;
-		private FileUtilStartTransfer dk = null;
-		private FileUtilFolderUpdated dl = null;
+		private FileUtilFolderShare m_FolderShareHandler = null;
+		private FileUtilFileListReceived m_FileListReceivedHandler = null;
+		private FileUtilShareListReceived m_ShareListReceivedHandler = null;
+		private FileUtilStartTransfer m_StartTransferHandler = null;
+		private FileUtilFolderUpdated m_FolderUpdatedHandler = null;
 
 
 		private FileUtil m_FileUtil;
@@ -44,7 +44,7 @@ namespace SYNEVEL.FileUtility
 		/// Unsubscribes with new delegate instances; this works because delegate removal matches on
 		/// target and method, not on the instance.
 		/// </summary>
-		private void dm()
+		private void Unsubscribe()
 		{
             m_FileUtil.eventStartTransfer -= new FileUtilStartTransfer(OnStartTransfer);
             m_FileUtil.eventFileListReceived -= new FileUtilFileListReceived(OnFileListReceived);
@@ -162,13 +162,13 @@ namespace SYNEVEL.FileUtility
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             add
             {
-                dh = (FileUtilFolderShare)System.Delegate.Combine(dh, value);
+                m_FolderShareHandler = (FileUtilFolderShare)System.Delegate.Combine(m_FolderShareHandler, value);
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             remove
             {
-                dh = (FileUtilFolderShare)System.Delegate.Remove(dh, value);
+                m_FolderShareHandler = (FileUtilFolderShare)System.Delegate.Remove(m_FolderShareHandler, value);
             }
         }
 
@@ -176,7 +176,7 @@ namespace SYNEVEL.FileUtility
         {
             // Copies the delegate first so that a concurrent remove to null cannot break the null
             // check and the call.
-            FileUtilFolderShare handler = dh;
+            FileUtilFolderShare handler = m_FolderShareHandler;
             if (handler != null)
             {
                 handler(value0);
@@ -188,19 +188,19 @@ namespace SYNEVEL.FileUtility
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             add
             {
-                di = (FileUtilFileListReceived)System.Delegate.Combine(di, value);
+                m_FileListReceivedHandler = (FileUtilFileListReceived)System.Delegate.Combine(m_FileListReceivedHandler, value);
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             remove
             {
-                di = (FileUtilFileListReceived)System.Delegate.Remove(di, value);
+                m_FileListReceivedHandler = (FileUtilFileListReceived)System.Delegate.Remove(m_FileListReceivedHandler, value);
             }
         }
 
         protected virtual void raise_eventFileListReceived(FileListReceivedEventArgs value0)
         {
-            FileUtilFileListReceived handler = di;
+            FileUtilFileListReceived handler = m_FileListReceivedHandler;
             if (handler != null)
             {
                 handler(value0);
@@ -212,19 +212,19 @@ namespace SYNEVEL.FileUtility
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             add
             {
-                dj = (FileUtilShareListReceived)System.Delegate.Combine(dj, value);
+                m_ShareListReceivedHandler = (FileUtilShareListReceived)System.Delegate.Combine(m_ShareListReceivedHandler, value);
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             remove
             {
-                dj = (FileUtilShareListReceived)System.Delegate.Remove(dj, value);
+                m_ShareListReceivedHandler = (FileUtilShareListReceived)System.Delegate.Remove(m_ShareListReceivedHandler, value);
             }
         }
 
         protected virtual void raise_eventShareListReceived(ShareListReceivedEventArgs value0)
         {
-            FileUtilShareListReceived handler = dj;
+            FileUtilShareListReceived handler = m_ShareListReceivedHandler;
             if (handler != null)
             {
                 handler(value0);
@@ -236,19 +236,19 @@ namespace SYNEVEL.FileUtility
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             add
             {
-                dk = (FileUtilStartTransfer)System.Delegate.Combine(dk, value);
+                m_StartTransferHandler = (FileUtilStartTransfer)System.Delegate.Combine(m_StartTransferHandler, value);
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             remove
             {
-                dk = (FileUtilStartTransfer)System.Delegate.Remove(dk, value);
+                m_StartTransferHandler = (FileUtilStartTransfer)System.Delegate.Remove(m_StartTransferHandler, value);
             }
         }
 
         protected virtual void raise_eventStartTransfer(StartTransferEventArgs value0)
         {
-            FileUtilStartTransfer handler = dk;
+            FileUtilStartTransfer handler = m_StartTransferHandler;
             if (handler != null)
             {
                 handler(value0);
@@ -260,19 +260,19 @@ namespace SYNEVEL.FileUtility
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             add
             {
-                dl = (FileUtilFolderUpdated)System.Delegate.Combine(dl, value);
+                m_FolderUpdatedHandler = (FileUtilFolderUpdated)System.Delegate.Combine(m_FolderUpdatedHandler, value);
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             remove
             {
-                dl = (FileUtilFolderUpdated)System.Delegate.Remove(dl, value);
+                m_FolderUpdatedHandler = (FileUtilFolderUpdated)System.Delegate.Remove(m_FolderUpdatedHandler, value);
             }
         }
 
         protected virtual void raise_eventFolderUpdated(FolderUpdatedEventArgs value0)
         {
-            FileUtilFolderUpdated handler = dl;
+            FileUtilFolderUpdated handler = m_FolderUpdatedHandler;
             if (handler != null)
             {
                 handler(value0);
@@ -338,7 +338,7 @@ namespace SYNEVEL.FileUtility
         protected virtual void Dispose(bool A_0)
         {
             if (A_0)
-                dm();
+                Unsubscribe();
         }
 
         public void Dispose()

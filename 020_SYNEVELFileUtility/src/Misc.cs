@@ -90,13 +90,13 @@ namespace SYNEVEL.FileUtility
 	
 	internal class DelegateArgs
 	{
-		public MulticastDelegate D;
-		public object[] A;
+		public MulticastDelegate Method;
+		public object[] Arguments;
 
 		public DelegateArgs(MulticastDelegate d, object[] args)
 		{
-			D = d;
-			A = args;
+			Method = d;
+			Arguments = args;
 		}
 
 		public static void Invoke(object args)
@@ -105,7 +105,7 @@ namespace SYNEVEL.FileUtility
 			try
 			{
 				a = args as DelegateArgs;
-				a.D.DynamicInvoke(a.A);
+				a.Method.DynamicInvoke(a.Arguments);
 			}
 			catch (Exception e)
 			{
