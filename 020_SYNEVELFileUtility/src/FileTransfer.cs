@@ -1316,7 +1316,7 @@ namespace SYNEVEL.FileUtility {
 
 
 
-		private void EndTimerCallback(object A_0)
+		private void EndTimerCallback(object state)
 		{
 			System.Exception LastError = null;
 			if ((this.Type == FileTransferType.Send)) {
@@ -2035,9 +2035,9 @@ namespace SYNEVEL.FileUtility {
 
 
 
-        protected virtual void Dispose(bool A_0)
+        protected virtual void Dispose(bool disposing)
         {
-            if ((A_0)) {
+            if ((disposing)) {
 				FileTransferStatus X = this.Status;
 			
 				if (X != FileTransferStatus.Aborted & X != FileTransferStatus.Completed) {

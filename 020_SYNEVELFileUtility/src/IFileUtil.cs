@@ -335,9 +335,9 @@ namespace SYNEVEL.FileUtility
         /// With false, from a finalizer, nothing is done because the handlers would belong to
         /// another managed object.
         /// </summary>
-        protected virtual void Dispose(bool A_0)
+        protected virtual void Dispose(bool disposing)
         {
-            if (A_0)
+            if (disposing)
                 Unsubscribe();
         }
 

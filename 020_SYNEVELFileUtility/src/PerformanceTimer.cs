@@ -43,9 +43,9 @@ class PerformanceTimer : IDisposable
         return Duration(a_TimeFormat);
     }
 
-    protected virtual void Dispose(bool A_0)
+    protected virtual void Dispose(bool disposing)
     {
-        if (A_0)
+        if (disposing)
         {
             OnDispose();
         }
