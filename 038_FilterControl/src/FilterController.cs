@@ -124,9 +124,9 @@ namespace FilterControl
 		}
 
 		#region IDisposable Members
-		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
-			if (A_0)
+			if (disposing)
 			{
 				this.disposed = true;
 				this.CloseController();
