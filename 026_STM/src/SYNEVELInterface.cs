@@ -975,7 +975,7 @@ namespace STM
             return 0;
         }
 
-        private int SYNEVELConnectionStatusChanged(ConnectionEventArgs A_0)
+        private int SYNEVELConnectionStatusChanged(ConnectionEventArgs a_Args)
         {
             return 0;
         }
