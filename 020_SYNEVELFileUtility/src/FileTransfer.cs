@@ -2038,9 +2038,9 @@ namespace SYNEVEL.FileUtility {
         protected virtual void Dispose(bool disposing)
         {
             if ((disposing)) {
-				FileTransferStatus X = this.Status;
+				FileTransferStatus status = this.Status;
 			
-				if (X != FileTransferStatus.Aborted & X != FileTransferStatus.Completed) {
+				if (status != FileTransferStatus.Aborted & status != FileTransferStatus.Completed) {
 					this.Abort(null, true);
 				}
 				Close();
