@@ -6,9 +6,9 @@ namespace NProperty
 	/// </summary>
 	public class CProperty
 	{
-		private int num = 0;
+		private int playerPosition = 0;
 
-		private int num2 = 0;
+		private int graphMode = 0;
 
 		public int PropertyPlayerPosition
 		{
@@ -18,14 +18,14 @@ namespace NProperty
 				// threads.
 				lock (this)
 				{
-					return num;
+					return playerPosition;
 				}
 			}
 			set
 			{
 				lock (this)
 				{
-					num = value;
+					playerPosition = value;
 				}
 			}
 		}
@@ -36,14 +36,14 @@ namespace NProperty
 			{
 				lock (this)
 				{
-					return num2;
+					return graphMode;
 				}
 			}
 			set
 			{
 				lock (this)
 				{
-					num2 = value;
+					graphMode = value;
 				}
 			}
 		}
