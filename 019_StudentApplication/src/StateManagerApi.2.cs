@@ -24,7 +24,7 @@ namespace StudentApplication
         /// user first, because every later handler that filters on myUser ignores or drops events
         /// until this runs.
         /// </summary>
-        private void StateManagerEvents_eventConnected(IUser user, bool connected)
+        private void StateManagerEvents_eventConnected(IUser user, bool reconnected)
         {
             try
             {
