@@ -83,9 +83,9 @@ namespace ScreenTransfer
 					var destd = y * (dest.Stride / 4);
 					// Source rows are nearest-neighbour: dest row y reads source row floor(y *
 					// yRatio).
-					var soured = ((int)(y * yRatio) * (source.Stride / 4));
+					var sourceRowOffset = ((int)(y * yRatio) * (source.Stride / 4));
 					var row_dest = scan1 + destd;
-					var row_source = scan0 + soured;
+					var row_source = scan0 + sourceRowOffset;
 
 					for (var cx = 0; cx < cX; cx++)
 					{
@@ -105,9 +105,9 @@ namespace ScreenTransfer
 					for (var y = 0; y < cY; y++)
 					{
 						var destd = y * dest.Stride / 4;
-						var soured = y * source.Stride;
+						var sourceRowOffset = y * source.Stride;
 						var row_dest = scan1 + destd;
-						var row_source = scan0 + soured;
+						var row_source = scan0 + sourceRowOffset;
 						// Each pixel is read as a 4-byte int, which takes one byte of the next
 						// pixel as well. For that reason the last pixel of a row is built from its
 						// three bytes instead, so the read never goes past the row.
@@ -130,9 +130,9 @@ namespace ScreenTransfer
 				for (var y = 0; y < cY; y++)
 				{
 					var destd = y * dest.Stride / 4;
-					var soured = ((int)(y * yRatio) * source.Stride);
+					var sourceRowOffset = ((int)(y * yRatio) * source.Stride);
 					var row_dest = scan1 + destd;
-					var row_source = scan0 + soured;
+					var row_source = scan0 + sourceRowOffset;
 					for (var cx = 0; cx < cX - 1; cx++)
 					{
 						*row_dest = *((int*)row_source);
@@ -152,9 +152,9 @@ namespace ScreenTransfer
 					for (var y = 0; y < cY; y++)
 					{
 						var destd = y * dest.Stride;
-						var soured = y * source.Stride;
+						var sourceRowOffset = y * source.Stride;
 						var row_dest = scan1 + destd;
-						var row_source = scan0 + soured;
+						var row_source = scan0 + sourceRowOffset;
 						for (var cx = 0; cx < cX - 1; cx++)
 						{
 							*((int*)row_dest) = *((int*)row_source);
@@ -175,9 +175,9 @@ namespace ScreenTransfer
 				for (var y = 0; y < cY; y++)
 				{
 					var destd = y * dest.Stride;
-					var soured = ((int)(y * yRatio) * source.Stride);
+					var sourceRowOffset = ((int)(y * yRatio) * source.Stride);
 					var row_dest = scan1 + destd;
-					var row_source = scan0 + soured;
+					var row_source = scan0 + sourceRowOffset;
 					for (var cx = 0; cx < cX - 1; cx++)
 					{
 						*((int*)row_dest) = *((int*)row_source);
