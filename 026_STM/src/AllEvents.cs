@@ -132,7 +132,7 @@ namespace STM
       [method: System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
       public virtual  event STMInternalException eventInternalException;
       [System.Runtime.CompilerServices.SpecialName]
-      protected virtual  void raise_eventInternalException(Exception value0)
+      protected virtual  void raise_eventInternalException(Exception a_pException)
       {
          // The delegate is copied to a local so that an unsubscribe on another thread between the
          // null test and the call cannot cause a null invoke. The same pattern is used by every
@@ -140,7 +140,7 @@ namespace STM
          STMInternalException eventInternalExceptionLocal = eventInternalException;
          if (eventInternalExceptionLocal != null)
          {
-            eventInternalExceptionLocal(value0);
+            eventInternalExceptionLocal(a_pException);
          }
       }
 
@@ -159,48 +159,48 @@ namespace STM
       [method: System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
       public virtual  event STMServerVersion eventServerVersion;
       [System.Runtime.CompilerServices.SpecialName]
-      protected virtual  void raise_eventServerVersion(IVersionInfo value0)
+      protected virtual  void raise_eventServerVersion(IVersionInfo a_pVersionInfo)
       {
          STMServerVersion eventServerVersionLocal = eventServerVersion;
          if (eventServerVersionLocal != null)
          {
-            eventServerVersionLocal(value0);
+            eventServerVersionLocal(a_pVersionInfo);
          }
       }
 
       [method: System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
       public virtual  event STMLoginStatusChanged eventLoginStatusChanged;
       [System.Runtime.CompilerServices.SpecialName]
-      protected virtual  void raise_eventLoginStatusChanged(STM.Enums.LoginStatus value0)
+      protected virtual  void raise_eventLoginStatusChanged(STM.Enums.LoginStatus a_LoginStatus)
       {
          STMLoginStatusChanged eventLoginStatusChangedLocal = eventLoginStatusChanged;
          if (eventLoginStatusChangedLocal != null)
          {
-            eventLoginStatusChangedLocal(value0);
+            eventLoginStatusChangedLocal(a_LoginStatus);
          }
       }
 
       [method: System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
       public virtual  event STMUserLoginStatusChanged eventUserLoginStatusChanged;
       [System.Runtime.CompilerServices.SpecialName]
-      protected virtual  void raise_eventUserLoginStatusChanged(IClassRoom value0, IUser value1, STM.Enums.LoginStatus value2)
+      protected virtual  void raise_eventUserLoginStatusChanged(IClassRoom a_pClassRoom, IUser a_pUser, STM.Enums.LoginStatus a_LoginStatus)
       {
          STMUserLoginStatusChanged eventUserLoginStatusChangedLocal = eventUserLoginStatusChanged;
          if (eventUserLoginStatusChangedLocal != null)
          {
-            eventUserLoginStatusChangedLocal(value0, value1, value2);
+            eventUserLoginStatusChangedLocal(a_pClassRoom, a_pUser, a_LoginStatus);
          }
       }
 
       [method: System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
       public virtual  event STMConnected eventConnected;
       [System.Runtime.CompilerServices.SpecialName]
-      protected virtual  void raise_eventConnected(IUser value0, [MarshalAs(UnmanagedType.U1)] bool value1)
+      protected virtual  void raise_eventConnected(IUser a_pMe, [MarshalAs(UnmanagedType.U1)] bool a_bReconnected)
       {
          STMConnected eventConnectedLocal = eventConnected;
          if (eventConnectedLocal != null)
          {
-            eventConnectedLocal(value0, value1);
+            eventConnectedLocal(a_pMe, a_bReconnected);
          }
       }
 
@@ -243,179 +243,179 @@ namespace STM
       [method: System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
       public virtual  event STMClassRoomListReceived eventClassRoomListReceived;
       [System.Runtime.CompilerServices.SpecialName]
-      protected virtual  void raise_eventClassRoomListReceived(IClassRoomList value0)
+      protected virtual  void raise_eventClassRoomListReceived(IClassRoomList a_pClassRoomList)
       {
          STMClassRoomListReceived eventClassRoomListReceivedLocal = eventClassRoomListReceived;
          if (eventClassRoomListReceivedLocal != null)
          {
-            eventClassRoomListReceivedLocal(value0);
+            eventClassRoomListReceivedLocal(a_pClassRoomList);
          }
       }
 
       [method: System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
       public virtual  event STMUserListReceived eventUserListReceived;
       [System.Runtime.CompilerServices.SpecialName]
-      protected virtual  void raise_eventUserListReceived(IClassRoom value0, IUserList value1)
+      protected virtual  void raise_eventUserListReceived(IClassRoom a_pClassRoom, IUserList a_pUserList)
       {
          STMUserListReceived eventUserListReceivedLocal = eventUserListReceived;
          if (eventUserListReceivedLocal != null)
          {
-            eventUserListReceivedLocal(value0, value1);
+            eventUserListReceivedLocal(a_pClassRoom, a_pUserList);
          }
       }
 
       [method: System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
       public virtual  event STMSessionUserListReceived eventSessionUserListReceived;
       [System.Runtime.CompilerServices.SpecialName]
-      protected virtual  void raise_eventSessionUserListReceived(IClassRoom value0, ISession value1, IUserList value2)
+      protected virtual  void raise_eventSessionUserListReceived(IClassRoom a_pClassRoom, ISession a_pSession, IUserList a_pUserList)
       {
          STMSessionUserListReceived eventSessionUserListReceivedLocal = eventSessionUserListReceived;
          if (eventSessionUserListReceivedLocal != null)
          {
-            eventSessionUserListReceivedLocal(value0, value1, value2);
+            eventSessionUserListReceivedLocal(a_pClassRoom, a_pSession, a_pUserList);
          }
       }
 
       [method: System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
       public virtual  event STMClassRoomChanged eventClassRoomChanged;
       [System.Runtime.CompilerServices.SpecialName]
-      protected virtual  void raise_eventClassRoomChanged(IClassRoom value0, StateOperation value1)
+      protected virtual  void raise_eventClassRoomChanged(IClassRoom a_pClassRoom, StateOperation a_StateOperation)
       {
          STMClassRoomChanged eventClassRoomChangedLocal = eventClassRoomChanged;
          if (eventClassRoomChangedLocal != null)
          {
-            eventClassRoomChangedLocal(value0, value1);
+            eventClassRoomChangedLocal(a_pClassRoom, a_StateOperation);
          }
       }
 
       [method: System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
       public virtual  event STMClassRoomSessionChanged eventClassRoomSessionChanged;
       [System.Runtime.CompilerServices.SpecialName]
-      protected virtual  void raise_eventClassRoomSessionChanged(IClassRoom value0, ISession value1, StateOperation value2)
+      protected virtual  void raise_eventClassRoomSessionChanged(IClassRoom a_pClassRoom, ISession a_pSession, StateOperation a_StateOperation)
       {
          STMClassRoomSessionChanged eventClassRoomSessionChangedLocal = eventClassRoomSessionChanged;
          if (eventClassRoomSessionChangedLocal != null)
          {
-            eventClassRoomSessionChangedLocal(value0, value1, value2);
+            eventClassRoomSessionChangedLocal(a_pClassRoom, a_pSession, a_StateOperation);
          }
       }
 
       [method: System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
       public virtual  event STMClassRoomUserChanged eventClassRoomUserChanged;
       [System.Runtime.CompilerServices.SpecialName]
-      protected virtual  void raise_eventClassRoomUserChanged(IClassRoom value0, IUser value1, StateOperation value2)
+      protected virtual  void raise_eventClassRoomUserChanged(IClassRoom a_pClassRoom, IUser a_pUser, StateOperation a_StateOperation)
       {
          STMClassRoomUserChanged eventClassRoomUserChangedLocal = eventClassRoomUserChanged;
          if (eventClassRoomUserChangedLocal != null)
          {
-            eventClassRoomUserChangedLocal(value0, value1, value2);
+            eventClassRoomUserChangedLocal(a_pClassRoom, a_pUser, a_StateOperation);
          }
       }
 
       [method: System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
       public virtual  event STMClassRoomStateChanged eventClassRoomStateChanged;
       [System.Runtime.CompilerServices.SpecialName]
-      protected virtual  void raise_eventClassRoomStateChanged(IClassRoom value0, IStateList value1)
+      protected virtual  void raise_eventClassRoomStateChanged(IClassRoom a_pClassRoom, IStateList a_pStateList)
       {
          STMClassRoomStateChanged eventClassRoomStateChangedLocal = eventClassRoomStateChanged;
          if (eventClassRoomStateChangedLocal != null)
          {
-            eventClassRoomStateChangedLocal(value0, value1);
+            eventClassRoomStateChangedLocal(a_pClassRoom, a_pStateList);
          }
       }
 
       [method: System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
       public virtual  event STMSessionUserChanged eventSessionUserChanged;
       [System.Runtime.CompilerServices.SpecialName]
-      protected virtual  void raise_eventSessionUserChanged(IClassRoom value0, ISession value1, IUser value2, StateOperation value3)
+      protected virtual  void raise_eventSessionUserChanged(IClassRoom a_pClassRoom, ISession a_pSession, IUser a_pUser, StateOperation a_StateOperation)
       {
          STMSessionUserChanged eventSessionUserChangedLocal = eventSessionUserChanged;
          if (eventSessionUserChangedLocal != null)
          {
-            eventSessionUserChangedLocal(value0, value1, value2, value3);
+            eventSessionUserChangedLocal(a_pClassRoom, a_pSession, a_pUser, a_StateOperation);
          }
       }
 
       [method: System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
       public virtual  event STMSessionStateChanged eventSessionStateChanged;
       [System.Runtime.CompilerServices.SpecialName]
-      protected virtual  void raise_eventSessionStateChanged(IClassRoom value0, ISession value1, IStateList value2)
+      protected virtual  void raise_eventSessionStateChanged(IClassRoom a_pClassRoom, ISession a_pSession, IStateList a_pStateList)
       {
          STMSessionStateChanged eventSessionStateChangedLocal = eventSessionStateChanged;
          if (eventSessionStateChangedLocal != null)
          {
-            eventSessionStateChangedLocal(value0, value1, value2);
+            eventSessionStateChangedLocal(a_pClassRoom, a_pSession, a_pStateList);
          }
       }
 
       [method: System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
       public virtual  event STMUserStateChanged eventUserStateChanged;
       [System.Runtime.CompilerServices.SpecialName]
-      protected virtual  void raise_eventUserStateChanged(IClassRoom value0, IUser value1, IStateList value2)
+      protected virtual  void raise_eventUserStateChanged(IClassRoom a_pClassRoom, IUser a_pUser, IStateList a_pStateList)
       {
          STMUserStateChanged eventUserStateChangedLocal = eventUserStateChanged;
          if (eventUserStateChangedLocal != null)
          {
-            eventUserStateChangedLocal(value0, value1, value2);
+            eventUserStateChangedLocal(a_pClassRoom, a_pUser, a_pStateList);
          }
       }
 
       [method: System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
       public virtual  event STMServiceListReceived eventServiceListReceived;
       [System.Runtime.CompilerServices.SpecialName]
-      protected virtual  void raise_eventServiceListReceived(IUserList value0)
+      protected virtual  void raise_eventServiceListReceived(IUserList a_pServiceList)
       {
          STMServiceListReceived eventServiceListReceivedLocal = eventServiceListReceived;
          if (eventServiceListReceivedLocal != null)
          {
-            eventServiceListReceivedLocal(value0);
+            eventServiceListReceivedLocal(a_pServiceList);
          }
       }
 
       [method: System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
       public virtual  event STMClassRoomObjectReceived eventClassRoomObjectReceived;
       [System.Runtime.CompilerServices.SpecialName]
-      protected virtual  void raise_eventClassRoomObjectReceived(IUser value0, IClassRoom value1, object value2)
+      protected virtual  void raise_eventClassRoomObjectReceived(IUser a_pFrom, IClassRoom a_pClassRoom, object a_pObject)
       {
          STMClassRoomObjectReceived eventClassRoomObjectReceivedLocal = eventClassRoomObjectReceived;
          if (eventClassRoomObjectReceivedLocal != null)
          {
-            eventClassRoomObjectReceivedLocal(value0, value1, value2);
+            eventClassRoomObjectReceivedLocal(a_pFrom, a_pClassRoom, a_pObject);
          }
       }
 
       [method: System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
       public virtual  event STMSessionObjectReceived eventSessionObjectReceived;
       [System.Runtime.CompilerServices.SpecialName]
-      protected virtual  void raise_eventSessionObjectReceived(IUser value0, IClassRoom value1, ISession value2, object value3)
+      protected virtual  void raise_eventSessionObjectReceived(IUser a_pFrom, IClassRoom a_pClassRoom, ISession a_pSession, object a_pObject)
       {
          STMSessionObjectReceived eventSessionObjectReceivedLocal = eventSessionObjectReceived;
          if (eventSessionObjectReceivedLocal != null)
          {
-            eventSessionObjectReceivedLocal(value0, value1, value2, value3);
+            eventSessionObjectReceivedLocal(a_pFrom, a_pClassRoom, a_pSession, a_pObject);
          }
       }
 
       [method: System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
       public virtual event STMUserObjectReceived eventUserObjectReceived;
-      protected virtual void raise_eventUserObjectReceived(IUser value0, IClassRoom value1, object value2)
+      protected virtual void raise_eventUserObjectReceived(IUser a_pFrom, IClassRoom a_pClassRoom, object a_pObject)
       {
          STMUserObjectReceived eventUserObjectReceivedLocal = eventUserObjectReceived;
          if (eventUserObjectReceivedLocal != null)
          {
-            eventUserObjectReceivedLocal(value0, value1, value2);
+            eventUserObjectReceivedLocal(a_pFrom, a_pClassRoom, a_pObject);
          }
       }
 
       [method: System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
       public virtual  event STMServiceObjectReceived eventServiceObjectReceived;
       [System.Runtime.CompilerServices.SpecialName]
-      protected virtual  void raise_eventServiceObjectReceived(IUser value0, IClassRoom value1, ISession value2, object value3, String value4)
+      protected virtual  void raise_eventServiceObjectReceived(IUser a_pFrom, IClassRoom a_pClassRoom, ISession a_pSession, object a_pObject, String a_strId)
       {
          STMServiceObjectReceived eventServiceObjectReceivedLocal = eventServiceObjectReceived;
          if (eventServiceObjectReceivedLocal != null)
          {
-            eventServiceObjectReceivedLocal(value0, value1, value2, value3, value4);
+            eventServiceObjectReceivedLocal(a_pFrom, a_pClassRoom, a_pSession, a_pObject, a_strId);
          }
       }
       #endregion
@@ -425,12 +425,12 @@ namespace STM
       [method: System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
       public virtual  event STMAudioLevelChanged eventAudioLevel;
       [SpecialName]
-      protected virtual  void raise_eventAudioLevel(int value0, int value1)
+      protected virtual  void raise_eventAudioLevel(int a_iMicLevel, int a_iSpeakerLevel)
       {
          STMAudioLevelChanged eventAudioLevelLocal = eventAudioLevel;
          if (eventAudioLevelLocal != null)
          {
-            eventAudioLevelLocal(value0, value1);
+            eventAudioLevelLocal(a_iMicLevel, a_iSpeakerLevel);
          }
       }
 
@@ -441,12 +441,12 @@ namespace STM
       [method: System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
       public virtual  event STMApplicationBlocked eventApplicationBlocked;
       [System.Runtime.CompilerServices.SpecialName]
-      protected virtual  void raise_eventApplicationBlocked(String value0)
+      protected virtual  void raise_eventApplicationBlocked(String a_AppName)
       {
          STMApplicationBlocked eventApplicationBlockedLocal = eventApplicationBlocked;
          if (eventApplicationBlockedLocal != null)
          {
-            eventApplicationBlockedLocal(value0);
+            eventApplicationBlockedLocal(a_AppName);
          }
       }
 
@@ -457,28 +457,28 @@ namespace STM
       [method: System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
       public virtual  event STMApplicationListReceived eventApplicationListReceived;
       [System.Runtime.CompilerServices.SpecialName]
-      protected virtual  void raise_eventApplicationListReceived(IUser value0, SYNEVELApplicationList value1)
+      protected virtual  void raise_eventApplicationListReceived(IUser a_pFrom, SYNEVELApplicationList a_pList)
       {
          STMApplicationListReceived eventApplicationListReceivedLocal = eventApplicationListReceived;
          if (eventApplicationListReceivedLocal != null)
          {
-            eventApplicationListReceivedLocal(value0, value1);
+            eventApplicationListReceivedLocal(a_pFrom, a_pList);
          }
       }
 
       [method: System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
       public virtual  event STMLockWindowCreating eventLockWindowCreating;
       /// <summary>
-      /// The handler may replace value0 through ref. The new object is passed back to
+      /// The handler may replace a_MainWindowControl through ref. The new object is passed back to
       /// RaiseLockWindowCreating's caller.
       /// </summary>
       [System.Runtime.CompilerServices.SpecialName]
-      protected virtual  void raise_eventLockWindowCreating(ref object value0)
+      protected virtual  void raise_eventLockWindowCreating(ref object a_MainWindowControl)
       {
          STMLockWindowCreating eventLockWindowCreatingLocal = eventLockWindowCreating;
          if (eventLockWindowCreatingLocal != null)
          {
-            eventLockWindowCreatingLocal(ref value0);
+            eventLockWindowCreatingLocal(ref a_MainWindowControl);
          }
       }
 
@@ -489,12 +489,12 @@ namespace STM
       [method: System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
       public virtual  event STMSnapshotReceived eventSnapshotReceived;
       [System.Runtime.CompilerServices.SpecialName]
-      protected virtual  void raise_eventSnapshotReceived(IClassRoom value0, IUser value1, Bitmap value2)
+      protected virtual  void raise_eventSnapshotReceived(IClassRoom a_Classroom, IUser a_Sender, Bitmap a_Bitmap)
       {
          STMSnapshotReceived eventSnapshotReceivedLocal = eventSnapshotReceived;
          if (eventSnapshotReceivedLocal != null)
          {
-            eventSnapshotReceivedLocal(value0, value1, value2);
+            eventSnapshotReceivedLocal(a_Classroom, a_Sender, a_Bitmap);
          }
       }
 
@@ -509,24 +509,24 @@ namespace STM
       /// RaiseScreenTransferStart through the ref chain.
       /// </summary>
       [System.Runtime.CompilerServices.SpecialName]
-      protected virtual  void raise_eventScreenTransferStart(IUser value0, ref ScreenView value1)
+      protected virtual  void raise_eventScreenTransferStart(IUser a_pFrom, ref ScreenView a_View)
       {
          STMScreenTransferStart eventScreenTransferStartLocal = eventScreenTransferStart;
          if (eventScreenTransferStartLocal != null)
          {
-            eventScreenTransferStartLocal(value0, ref value1);
+            eventScreenTransferStartLocal(a_pFrom, ref a_View);
          }
       }
 
       [method: System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
       public virtual  event STMScreenTransferStop eventScreenTransferStop;
       [System.Runtime.CompilerServices.SpecialName]
-      protected virtual  void raise_eventScreenTransferStop(IUser value0)
+      protected virtual  void raise_eventScreenTransferStop(IUser a_pFrom)
       {
          STMScreenTransferStop eventScreenTransferStopLocal = eventScreenTransferStop;
          if (eventScreenTransferStopLocal != null)
          {
-            eventScreenTransferStopLocal(value0);
+            eventScreenTransferStopLocal(a_pFrom);
          }
       }
       #endregion
@@ -536,36 +536,36 @@ namespace STM
       [method: System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
       public virtual  event STMThumbnailReceiveStart eventThumbnailReceiveStart;
       [System.Runtime.CompilerServices.SpecialName]
-      protected virtual  void raise_eventThumbnailReceiveStart(IUser value0, Window value1)
+      protected virtual  void raise_eventThumbnailReceiveStart(IUser a_pFrom, Window a_Window)
       {
          STMThumbnailReceiveStart eventThumbnailReceiveStartLocal = eventThumbnailReceiveStart;
          if (eventThumbnailReceiveStartLocal != null)
          {
-            eventThumbnailReceiveStartLocal(value0, value1);
+            eventThumbnailReceiveStartLocal(a_pFrom, a_Window);
          }
       }
 
       [method: System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
       public virtual  event STMThumbnailReceived eventThumbnailReceived;
       [System.Runtime.CompilerServices.SpecialName]
-      protected virtual  void raise_eventThumbnailReceived(IClassRoom value0, IUser value1, Bitmap value2)
+      protected virtual  void raise_eventThumbnailReceived(IClassRoom a_Classroom, IUser a_Sender, Bitmap a_Bitmap)
       {
          STMThumbnailReceived eventThumbnailReceivedLocal = eventThumbnailReceived;
          if (eventThumbnailReceivedLocal != null)
          {
-            eventThumbnailReceivedLocal(value0, value1, value2);
+            eventThumbnailReceivedLocal(a_Classroom, a_Sender, a_Bitmap);
          }
       }
 
       [method: System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
       public virtual  event STMThumbnailReceiveStop eventThumbnailReceiveStop;
       [System.Runtime.CompilerServices.SpecialName]
-      protected virtual  void raise_eventThumbnailReceiveStop(IUser value0)
+      protected virtual  void raise_eventThumbnailReceiveStop(IUser a_pFrom)
       {
          STMThumbnailReceiveStop eventThumbnailReceiveStopLocal = eventThumbnailReceiveStop;
          if (eventThumbnailReceiveStopLocal != null)
          {
-            eventThumbnailReceiveStopLocal(value0);
+            eventThumbnailReceiveStopLocal(a_pFrom);
          }
       }
       #endregion
@@ -575,36 +575,36 @@ namespace STM
       [method: System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
       public virtual  event STMRemoteControlStart eventRemoteControlStart;
       [System.Runtime.CompilerServices.SpecialName]
-      protected virtual  void raise_eventRemoteControlStart(IUser value0, ref ScreenView value1)
+      protected virtual  void raise_eventRemoteControlStart(IUser a_pTo, ref ScreenView a_View)
       {
          STMRemoteControlStart eventRemoteControlStartLocal = eventRemoteControlStart;
          if (eventRemoteControlStartLocal != null)
          {
-            eventRemoteControlStartLocal(value0, ref value1);
+            eventRemoteControlStartLocal(a_pTo, ref a_View);
          }
       }
 
       [method: System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
       public virtual  event STMRemoteControlStop eventRemoteControlStop;
       [System.Runtime.CompilerServices.SpecialName]
-      protected virtual  void raise_eventRemoteControlStop(IUser value0)
+      protected virtual  void raise_eventRemoteControlStop(IUser a_pTo)
       {
          STMRemoteControlStop eventRemoteControlStopLocal = eventRemoteControlStop;
          if (eventRemoteControlStopLocal != null)
          {
-            eventRemoteControlStopLocal(value0);
+            eventRemoteControlStopLocal(a_pTo);
          }
       }
 
       [method: System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
       public virtual  event STMRemoteControlScreenSize eventRemoteControlScreenSize;
       [System.Runtime.CompilerServices.SpecialName]
-      protected virtual  void raise_eventRemoteControlScreenSize(IUser value0, int value1, int value2)
+      protected virtual  void raise_eventRemoteControlScreenSize(IUser a_pTo, int a_iWidth, int a_iHeight)
       {
          STMRemoteControlScreenSize eventRemoteControlScreenSizeLocal = eventRemoteControlScreenSize;
          if (eventRemoteControlScreenSizeLocal != null)
          {
-            eventRemoteControlScreenSizeLocal(value0, value1, value2);
+            eventRemoteControlScreenSizeLocal(a_pTo, a_iWidth, a_iHeight);
          }
       }
       #endregion
@@ -614,24 +614,24 @@ namespace STM
       [method: System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
       public virtual  event STMScreenRecordStart eventScreenRecordStart;
       [System.Runtime.CompilerServices.SpecialName]
-      protected virtual  void raise_eventScreenRecordStart(String value0)
+      protected virtual  void raise_eventScreenRecordStart(String a_strFilename)
       {
          STMScreenRecordStart eventScreenRecordStartLocal = eventScreenRecordStart;
          if (eventScreenRecordStartLocal != null)
          {
-            eventScreenRecordStartLocal(value0);
+            eventScreenRecordStartLocal(a_strFilename);
          }
       }
       
       [method: System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
       public virtual  event STMScreenRecordStop eventScreenRecordStop;
       [System.Runtime.CompilerServices.SpecialName]
-      protected virtual  void raise_eventScreenRecordStop(String value0)
+      protected virtual  void raise_eventScreenRecordStop(String a_strFilename)
       {
          STMScreenRecordStop eventScreenRecordStopLocal = eventScreenRecordStop;
          if (eventScreenRecordStopLocal != null)
          {
-            eventScreenRecordStopLocal(value0);
+            eventScreenRecordStopLocal(a_strFilename);
          }
       }
       #endregion
@@ -641,24 +641,24 @@ namespace STM
       [method: System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
       public virtual  event STMPlayerAnnotationCallback eventPlayerAnnotationCallback;
       [System.Runtime.CompilerServices.SpecialName]
-      protected virtual  void raise_eventPlayerAnnotationCallback(TAnnotationCallType value0, ref IPlayerAnnotation value1)
+      protected virtual  void raise_eventPlayerAnnotationCallback(TAnnotationCallType a_Type, ref IPlayerAnnotation a_Annotation)
       {
          STMPlayerAnnotationCallback eventPlayerAnnotationCallbackLocal = eventPlayerAnnotationCallback;
          if (eventPlayerAnnotationCallbackLocal != null)
          {
-            eventPlayerAnnotationCallbackLocal(value0, ref value1);
+            eventPlayerAnnotationCallbackLocal(a_Type, ref a_Annotation);
          }
       }
 
       [method: System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
       public virtual  event STMPlayerEventCallback eventPlayerEventCallback;
       [System.Runtime.CompilerServices.SpecialName]
-      protected virtual  void raise_eventPlayerEventCallback(TEventCallback value0)
+      protected virtual  void raise_eventPlayerEventCallback(TEventCallback a_PlayerEvent)
       {
          STMPlayerEventCallback eventPlayerEventCallbackLocal = eventPlayerEventCallback;
          if (eventPlayerEventCallbackLocal != null)
          {
-            eventPlayerEventCallbackLocal(value0);
+            eventPlayerEventCallbackLocal(a_PlayerEvent);
          }
       }
 
@@ -677,12 +677,12 @@ namespace STM
       [method: System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
       public virtual  event STMPlayerTimelineInfo eventPlayerTimelineInfo;
       [System.Runtime.CompilerServices.SpecialName]
-      protected virtual  void raise_eventPlayerTimelineInfo(TimelineInfo value0)
+      protected virtual  void raise_eventPlayerTimelineInfo(TimelineInfo a_Info)
       {
          STMPlayerTimelineInfo eventPlayerTimelineInfoLocal = eventPlayerTimelineInfo;
          if (eventPlayerTimelineInfoLocal != null)
          {
-            eventPlayerTimelineInfoLocal(value0);
+            eventPlayerTimelineInfoLocal(a_Info);
          }
       }
       #endregion
@@ -692,36 +692,36 @@ namespace STM
       [method: System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
       public virtual  event STMMixerVolumeChanged eventMixerVolumeChanged;
       [System.Runtime.CompilerServices.SpecialName]
-      protected virtual  void raise_eventMixerVolumeChanged(Object value0, Object value1)
+      protected virtual  void raise_eventMixerVolumeChanged(Object a_Sender, Object a_Args)
       {
          STMMixerVolumeChanged eventMixerVolumeChangedLocal = eventMixerVolumeChanged;
          if (eventMixerVolumeChangedLocal != null)
          {
-            eventMixerVolumeChangedLocal(value0, value1);
+            eventMixerVolumeChangedLocal(a_Sender, a_Args);
          }
       }
 
       [method: System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
       public virtual  event STMMixerSidetoneChanged eventMixerSidetoneChanged;
       [System.Runtime.CompilerServices.SpecialName]
-      protected virtual  void raise_eventMixerSidetoneChanged(Object value0, Object value1)
+      protected virtual  void raise_eventMixerSidetoneChanged(Object a_Sender, Object a_Args)
       {
          STMMixerSidetoneChanged eventMixerSidetoneChangedLocal = eventMixerSidetoneChanged;
          if (eventMixerSidetoneChangedLocal != null)
          {
-            eventMixerSidetoneChangedLocal(value0, value1);
+            eventMixerSidetoneChangedLocal(a_Sender, a_Args);
          }
       }
 
       [method: System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
       public virtual  event STMMixerAudioDeviceEventOccured eventMixerAudioDeviceEventOccured;
       [System.Runtime.CompilerServices.SpecialName]
-      protected virtual  void raise_eventMixerAudioDeviceEventOccured(Object value0, Object value1)
+      protected virtual  void raise_eventMixerAudioDeviceEventOccured(Object a_Sender, Object a_Args)
       {
          STMMixerAudioDeviceEventOccured eventMixerAudioDeviceEventOccuredLocal = eventMixerAudioDeviceEventOccured;
          if (eventMixerAudioDeviceEventOccuredLocal != null)
          {
-            eventMixerAudioDeviceEventOccuredLocal(value0, value1);
+            eventMixerAudioDeviceEventOccuredLocal(a_Sender, a_Args);
          }
       }
       #endregion
@@ -731,71 +731,71 @@ namespace STM
       [method: System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
       public virtual event STMFolderShare eventFolderShare;
       [System.Runtime.CompilerServices.SpecialName]
-      protected virtual  void raise_eventFolderShare(FolderShareEventArgs value0)
+      protected virtual  void raise_eventFolderShare(FolderShareEventArgs a_Args)
       {
          STMFolderShare eventFolderShareLocal = eventFolderShare;
          if (eventFolderShareLocal != null)
          {
-            eventFolderShareLocal(value0);
+            eventFolderShareLocal(a_Args);
          }
       }
       [method: System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
       public virtual  event STMFileFileListReceived eventFileListReceived;
       [System.Runtime.CompilerServices.SpecialName]
-      protected virtual  void raise_eventFileListReceived(FileListReceivedEventArgs value0)
+      protected virtual  void raise_eventFileListReceived(FileListReceivedEventArgs a_Args)
       {
          STMFileFileListReceived eventFileListReceivedLocal = eventFileListReceived;
          if (eventFileListReceivedLocal != null)
          {
-            eventFileListReceivedLocal(value0);
+            eventFileListReceivedLocal(a_Args);
          }
       }
 
       [method: System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
       public virtual  event STMFileShareListReceived eventShareListReceived;
       [System.Runtime.CompilerServices.SpecialName]
-      protected virtual  void raise_eventShareListReceived(ShareListReceivedEventArgs value0)
+      protected virtual  void raise_eventShareListReceived(ShareListReceivedEventArgs a_Args)
       {
          STMFileShareListReceived eventShareListReceivedLocal = eventShareListReceived;
          if (eventShareListReceivedLocal != null)
          {
-            eventShareListReceivedLocal(value0);
+            eventShareListReceivedLocal(a_Args);
          }
       }
 
       [method: System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
       public virtual  event STMFileStartReceive eventFileStartReceive;
       [System.Runtime.CompilerServices.SpecialName]
-      protected virtual  void raise_eventFileStartReceive(FileStartEventArgs value0)
+      protected virtual  void raise_eventFileStartReceive(FileStartEventArgs a_Args)
       {
          STMFileStartReceive eventFileStartReceiveLocal = eventFileStartReceive;
          if (eventFileStartReceiveLocal != null)
          {
-            eventFileStartReceiveLocal(value0);
+            eventFileStartReceiveLocal(a_Args);
          }
       }
 
       [method: System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
       public virtual  event STMFileStartSend eventFileStartSend;
       [System.Runtime.CompilerServices.SpecialName]
-      protected virtual  void raise_eventFileStartSend(FileStartEventArgs value0)
+      protected virtual  void raise_eventFileStartSend(FileStartEventArgs a_Args)
       {
          STMFileStartSend eventFileStartSendLocal = eventFileStartSend;
          if (eventFileStartSendLocal != null)
          {
-            eventFileStartSendLocal(value0);
+            eventFileStartSendLocal(a_Args);
          }
       }
 
       [method: System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
       public virtual  event STMFolderUpdated eventFolderUpdated;
       [System.Runtime.CompilerServices.SpecialName]
-      protected virtual  void raise_eventFolderUpdated(FolderUpdatedEventArgs value0)
+      protected virtual  void raise_eventFolderUpdated(FolderUpdatedEventArgs a_Args)
       {
          STMFolderUpdated eventFolderUpdatedLocal = eventFolderUpdated;
          if (eventFolderUpdatedLocal != null)
          {
-            eventFolderUpdatedLocal(value0);
+            eventFolderUpdatedLocal(a_Args);
          }
       }
       #endregion
@@ -805,12 +805,12 @@ namespace STM
       [method: System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
       public virtual  event STMStreamerServersReceived eventStreamerServersReceived;
       [System.Runtime.CompilerServices.SpecialName]
-      protected virtual  void raise_eventStreamerServersReceived(StreamerServer[] value0)
+      protected virtual  void raise_eventStreamerServersReceived(StreamerServer[] a_Servers)
       {
          STMStreamerServersReceived eventStreamerServersReceivedLocal = eventStreamerServersReceived;
          if (eventStreamerServersReceivedLocal != null)
          {
-            eventStreamerServersReceivedLocal(value0);
+            eventStreamerServersReceivedLocal(a_Servers);
          }
       }
       #endregion
@@ -852,36 +852,36 @@ namespace STM
       [method: System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
       public virtual event STMRelayUserCreated eventRelayUserCreated;
       [System.Runtime.CompilerServices.SpecialName]
-      protected virtual void raise_eventRelayUserCreated(IUser value0)
+      protected virtual void raise_eventRelayUserCreated(IUser a_User)
       {
          STMRelayUserCreated eventRelayUserCreatedLocal = eventRelayUserCreated;
          if (eventRelayUserCreatedLocal != null)
          {
-            eventRelayUserCreatedLocal(value0);
+            eventRelayUserCreatedLocal(a_User);
          }
       }
 
       [method: System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
       public virtual event STMRelayUserRemoved eventRelayUserRemoved;
       [System.Runtime.CompilerServices.SpecialName]
-      protected virtual void raise_eventRelayUserRemoved(IUser value0)
+      protected virtual void raise_eventRelayUserRemoved(IUser a_User)
       {
          STMRelayUserRemoved eventRelayUserRemovedLocal = eventRelayUserRemoved;
          if (eventRelayUserRemovedLocal != null)
          {
-            eventRelayUserRemovedLocal(value0);
+            eventRelayUserRemovedLocal(a_User);
          }
       }
 
       [method: System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
       public virtual event STMRelayUserObjectReceived eventRelayUserObjectReceived;
       [System.Runtime.CompilerServices.SpecialName]
-      protected virtual void raise_eventRelayUserObjectReceived(IUser value0, IUser value1, IClassRoom value2, object value3)
+      protected virtual void raise_eventRelayUserObjectReceived(IUser a_pFrom, IUser a_pTo, IClassRoom a_pClassRoom, object a_pObject)
       {
          STMRelayUserObjectReceived eventRelayUserObjectReceivedLocal = eventRelayUserObjectReceived;
          if (eventRelayUserObjectReceivedLocal != null)
          {
-            eventRelayUserObjectReceivedLocal(value0, value1, value2, value3);
+            eventRelayUserObjectReceivedLocal(a_pFrom, a_pTo, a_pClassRoom, a_pObject);
          }
       }
 
@@ -891,34 +891,34 @@ namespace STM
 
       [method: System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
       public virtual event STMUpdateFileTransferStarted eventUpdateTransferStarted;
-      protected virtual void raise_eventUpdateTransferStarted(String value0, String value1)
+      protected virtual void raise_eventUpdateTransferStarted(String a_strSource, String a_strDestination)
       {
          STMUpdateFileTransferStarted eventUpdateTransferStartedLocal = eventUpdateTransferStarted;
          if (eventUpdateTransferStartedLocal != null)
          {
-            eventUpdateTransferStartedLocal(value0, value1);
+            eventUpdateTransferStartedLocal(a_strSource, a_strDestination);
          }
       }
 
       [method: System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
       public virtual event STMUpdateFileTransferFinished eventUpdateTransferFinished;
-      protected virtual void raise_eventUpdateTransferFinished(String value0, String value1)
+      protected virtual void raise_eventUpdateTransferFinished(String a_strSource, String a_strDestination)
       {
          STMUpdateFileTransferFinished eventUpdateTransferFinishedLocal = eventUpdateTransferFinished;
          if (eventUpdateTransferFinishedLocal != null)
          {
-            eventUpdateTransferFinishedLocal(value0, value1);
+            eventUpdateTransferFinishedLocal(a_strSource, a_strDestination);
          }
       }
 
       [method: System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
       public virtual event STMUpdateFileTransferError eventUpdateTransferError;
-      protected virtual void raise_eventUpdateTransferError(String value0, String value1, String value2)
+      protected virtual void raise_eventUpdateTransferError(String a_strSource, String a_strDestination, String a_strError)
       {
          STMUpdateFileTransferError eventUpdateTransferErrorLocal = eventUpdateTransferError;
          if (eventUpdateTransferErrorLocal != null)
          {
-            eventUpdateTransferErrorLocal(value0, value1, value2);
+            eventUpdateTransferErrorLocal(a_strSource, a_strDestination, a_strError);
          }
       }
       #endregion
