@@ -195,17 +195,17 @@ namespace SYNEVEL.FileUtility {
 		}
 
 		// raise events
-		protected virtual void raise_eventTransferUpdated(TransferUpdatedEventArgs value0) {
+		protected virtual void raise_eventTransferUpdated(TransferUpdatedEventArgs a_Args) {
 			FileTransferUpdated handler = m_TransferUpdatedHandler;
 			if (handler != null) {
-				handler(value0);
+				handler(a_Args);
 			}
 		}
 
-		protected virtual void raise_eventTransferEnded(TransferEndedEventArgs value0) {
+		protected virtual void raise_eventTransferEnded(TransferEndedEventArgs a_Args) {
 			FileTransferEnded handler = m_TransferEndedHandler;
 			if (handler != null) {
-				handler(value0);
+				handler(a_Args);
 			}
 		}
 

@@ -1681,14 +1681,14 @@ namespace SYNEVEL.FileUtility
 		/// <summary>
 		/// Handle eventFolderShare event
 		/// </summary>
-		#region protected void raise_eventFolderShare (FolderShareEventArgs value0)
-		protected void raise_eventFolderShare (FolderShareEventArgs value0)
+		#region protected void raise_eventFolderShare (FolderShareEventArgs a_Args)
+		protected void raise_eventFolderShare (FolderShareEventArgs a_Args)
 		{
 			FileUtilFolderShare eventHandler = eventFolderShare;
 
 			if (eventHandler != null)
 			{
-				eventHandler (value0);
+				eventHandler (a_Args);
 			}
 		}
 		#endregion
@@ -1696,14 +1696,14 @@ namespace SYNEVEL.FileUtility
 		/// <summary>
 		/// Handle eventFileListReceived event
 		/// </summary>
-		#region protected void raise_eventFileListReceived (FileUtilFileListReceivedEventArgs value0)
-		protected void raise_eventFileListReceived (FileListReceivedEventArgs value0)
+		#region protected void raise_eventFileListReceived (FileUtilFileListReceivedEventArgs a_Args)
+		protected void raise_eventFileListReceived (FileListReceivedEventArgs a_Args)
 		{
 			FileUtilFileListReceived eventHandler = eventFileListReceived;
 
 			if (eventHandler != null)
 			{
-				eventHandler (value0);
+				eventHandler (a_Args);
 			}
 		}
 		#endregion
@@ -1711,38 +1711,38 @@ namespace SYNEVEL.FileUtility
 		/// <summary>
 		/// Handle eventShareListReceived event
 		/// </summary>
-		#region protected void raise_eventShareListReceived (FileUtilShareListReceivedEventArgs value0)
-		protected void raise_eventShareListReceived (ShareListReceivedEventArgs value0)
+		#region protected void raise_eventShareListReceived (FileUtilShareListReceivedEventArgs a_Args)
+		protected void raise_eventShareListReceived (ShareListReceivedEventArgs a_Args)
 		{
 			FileUtilShareListReceived eventHandler = eventShareListReceived;
 
 			if (eventHandler != null)
 			{
-				eventHandler (value0);
+				eventHandler (a_Args);
 			}
 		}
 		#endregion
 
-		#region protected void raise_eventStartTransfer (StartTransferEventArgs value0)
-		protected void raise_eventStartTransfer (StartTransferEventArgs value0)
+		#region protected void raise_eventStartTransfer (StartTransferEventArgs a_Args)
+		protected void raise_eventStartTransfer (StartTransferEventArgs a_Args)
 		{
 			FileUtilStartTransfer eventHandler = eventStartTransfer;
 
 			if (eventHandler != null)
 			{
-				eventHandler (value0);
+				eventHandler (a_Args);
 			}
 		}
 		#endregion
 
-		#region protected void raise_eventFolderUpdated (FolderUpdatedEventArgs value0)
-		protected void raise_eventFolderUpdated (FolderUpdatedEventArgs value0)
+		#region protected void raise_eventFolderUpdated (FolderUpdatedEventArgs a_Args)
+		protected void raise_eventFolderUpdated (FolderUpdatedEventArgs a_Args)
 		{
 			FileUtilFolderUpdated eventHandler = eventFolderUpdated;
 
 			if (eventHandler != null)
 			{
-				eventHandler (value0);
+				eventHandler (a_Args);
 			}
 		}
 		#endregion

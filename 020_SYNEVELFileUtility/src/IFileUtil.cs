@@ -172,14 +172,14 @@ namespace SYNEVEL.FileUtility
             }
         }
 
-        protected virtual void raise_eventFolderShare(FolderShareEventArgs value0)
+        protected virtual void raise_eventFolderShare(FolderShareEventArgs a_Args)
         {
             // Copies the delegate first so that a concurrent remove to null cannot break the null
             // check and the call.
             FileUtilFolderShare handler = m_FolderShareHandler;
             if (handler != null)
             {
-                handler(value0);
+                handler(a_Args);
             }
         }
 
@@ -198,12 +198,12 @@ namespace SYNEVEL.FileUtility
             }
         }
 
-        protected virtual void raise_eventFileListReceived(FileListReceivedEventArgs value0)
+        protected virtual void raise_eventFileListReceived(FileListReceivedEventArgs a_Args)
         {
             FileUtilFileListReceived handler = m_FileListReceivedHandler;
             if (handler != null)
             {
-                handler(value0);
+                handler(a_Args);
             }
         }
 
@@ -222,12 +222,12 @@ namespace SYNEVEL.FileUtility
             }
         }
 
-        protected virtual void raise_eventShareListReceived(ShareListReceivedEventArgs value0)
+        protected virtual void raise_eventShareListReceived(ShareListReceivedEventArgs a_Args)
         {
             FileUtilShareListReceived handler = m_ShareListReceivedHandler;
             if (handler != null)
             {
-                handler(value0);
+                handler(a_Args);
             }
         }
 
@@ -246,12 +246,12 @@ namespace SYNEVEL.FileUtility
             }
         }
 
-        protected virtual void raise_eventStartTransfer(StartTransferEventArgs value0)
+        protected virtual void raise_eventStartTransfer(StartTransferEventArgs a_Args)
         {
             FileUtilStartTransfer handler = m_StartTransferHandler;
             if (handler != null)
             {
-                handler(value0);
+                handler(a_Args);
             }
         }
 
@@ -270,12 +270,12 @@ namespace SYNEVEL.FileUtility
             }
         }
 
-        protected virtual void raise_eventFolderUpdated(FolderUpdatedEventArgs value0)
+        protected virtual void raise_eventFolderUpdated(FolderUpdatedEventArgs a_Args)
         {
             FileUtilFolderUpdated handler = m_FolderUpdatedHandler;
             if (handler != null)
             {
-                handler(value0);
+                handler(a_Args);
             }
         }
 
