@@ -89,7 +89,7 @@ namespace MixerControl
         }
 
         [SpecialName]
-        protected void raise_SidetoneChanged(object value0, SidetoneChangedEventArgs value1)
+        protected void raise_SidetoneChanged(object sender, SidetoneChangedEventArgs arg)
         {
             // Copying the delegate first keeps an unsubscribe on another thread from nulling it
             // between the check and the call.
@@ -98,7 +98,7 @@ namespace MixerControl
             {
                 return;
             }
-            handler(value0, value1);
+            handler(sender, arg);
         }
 
         /// <summary>
@@ -125,14 +125,14 @@ namespace MixerControl
         }
 
         [SpecialName]
-        protected void raise_StorageValueChanged(object value0, ValueChangedEventArgs value1)
+        protected void raise_StorageValueChanged(object sender, ValueChangedEventArgs arg)
         {
             ValueChangedHandler handler = this.storageValueChangedHandler;
             if (handler == null)
             {
                 return;
             }
-            handler(value0, value1);
+            handler(sender, arg);
         }
 
         public event EventHandler DeviceAssociationsChanged
@@ -153,14 +153,14 @@ namespace MixerControl
         }
 
         [SpecialName]
-        protected void raise_DeviceAssociationsChanged(object value0, EventArgs value1)
+        protected void raise_DeviceAssociationsChanged(object sender, EventArgs e)
         {
             EventHandler handler = this.deviceAssociationsChangedHandler;
             if (handler == null)
             {
                 return;
             }
-            handler(value0, value1);
+            handler(sender, e);
         }
 
         public event EventHandler AudioDeviceEventOccured
@@ -181,14 +181,14 @@ namespace MixerControl
         }
 
         [SpecialName]
-        protected void raise_AudioDeviceEventOccured(object value0, EventArgs value1)
+        protected void raise_AudioDeviceEventOccured(object sender, EventArgs e)
         {
             EventHandler handler = this.audioDeviceEventOccuredHandler;
             if (handler == null)
             {
                 return;
             }
-            handler(value0, value1);
+            handler(sender, e);
         }
 
         /// <summary>
@@ -629,14 +629,14 @@ namespace MixerControl
         }
 
         [SpecialName]
-        private void raise_volumeChanged(object value0, VolumeChangedEventArgs value1)
+        private void raise_volumeChanged(object sender, VolumeChangedEventArgs arg)
         {
             VolumeChangedHandler handler = this.volumeChangedHandler;
             if (handler == null)
             {
                 return;
             }
-            handler(value0, value1);
+            handler(sender, arg);
         }
 
         [HandleProcessCorruptedStateExceptions]
