@@ -192,49 +192,49 @@ namespace StudentApplication
         {
             // Amplitude 1000 gives 32767, the largest short value. Larger amplitudes push the
             // rounded sample outside short range before the cast.
-            double num = ((double)Amplitude) * 32768.0;
-            num /= 1000.0;
-            num -= 1.0;
+            double peak = ((double)Amplitude) * 32768.0;
+            peak /= 1000.0;
+            peak -= 1.0;
             // This is the phase step per sample. With Frequency 600 it is 2π * 600 / 44100 ≈
             // 0.0855 radians.
-            double num2 = 6.2831853071795862 * Frequency;
-            num2 /= 44100.0;
+            double phaseStep = 6.2831853071795862 * Frequency;
+            phaseStep /= 44100.0;
             // 0xac44 is 44100, the same divisor used for the phase step. Duration must stay at or
             // below 48695, or 44100 * Duration exceeds int range before the division by 1000.
-            int num3 = 0xac44;
-            num3 *= Duration;
-            num3 /= 0x3e8;
-            Console.WriteLine(num3);
+            int sampleCount = 0xac44;
+            sampleCount *= Duration;
+            sampleCount /= 0x3e8;
+            Console.WriteLine(sampleCount);
             // This is the byte count of the sample data. Each step writes two 2-byte values, so
             // 26460 steps take 105840 bytes.
-            int num4 = num3 * 4;
+            int dataLength = sampleCount * 4;
             // Each entry is written in this order as a 4-byte integer. Only the two entries built
-            // from num4 depend on the tone length.
-            int[] numArray = new int[] { 
-                0x46464952, 0x24 + num4, 0x45564157, 0x20746d66, 0x10, 0x20001, 0xac44, 0x2b110, 0x100004, 0x61746164, 
-                num4
+            // from dataLength depend on the tone length.
+            int[] header = new int[] { 
+                0x46464952, 0x24 + dataLength, 0x45564157, 0x20746d66, 0x10, 0x20001, 0xac44, 0x2b110, 0x100004, 0x61746164, 
+                dataLength
              };
-            using (MemoryStream stream = new MemoryStream(0x24 + num4))
+            using (MemoryStream stream = new MemoryStream(0x24 + dataLength))
             {
                 using (BinaryWriter writer = new BinaryWriter(stream))
                 {
-                    int num7 = numArray.Length - 1;
+                    int num7 = header.Length - 1;
                     int i = 0;
                     while (i <= num7)
                     {
-                        writer.Write(numArray[i]);
+                        writer.Write(header[i]);
                         i++;
                     }
-                    int num8 = num3 - 1;
-                    int num9 = 0;
+                    int num8 = sampleCount - 1;
+                    int sampleIndex = 0;
                     // The same value is written twice per step, which makes every step 4 bytes
-                    // wide and matches num4 = num3 * 4.
-                    while (num9 <= num8)
+                    // wide and matches dataLength = sampleCount * 4.
+                    while (sampleIndex <= num8)
                     {
-                        short num10 = (short)Math.Round((double)(num * Math.Sin(num2 * num9)));
-                        writer.Write(num10);
-                        writer.Write(num10);
-                        num9++;
+                        short sample = (short)Math.Round((double)(peak * Math.Sin(phaseStep * sampleIndex)));
+                        writer.Write(sample);
+                        writer.Write(sample);
+                        sampleIndex++;
                     }
                     writer.Flush();
                     // Writing leaves the position at the end of the stream. SoundPlayer reads from
