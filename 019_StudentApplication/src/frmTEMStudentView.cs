@@ -201,9 +201,7 @@ namespace StudentApplication
             phaseStep /= 44100.0;
             // 0xac44 is 44100, the same divisor used for the phase step. Duration must stay at or
             // below 48695, or 44100 * Duration exceeds int range before the division by 1000.
-            int sampleCount = 0xac44;
-            sampleCount *= Duration;
-            sampleCount /= 0x3e8;
+            int sampleCount = 0xac44 * Duration / 0x3e8;
             Console.WriteLine(sampleCount);
             // This is the byte count of the sample data. Each step writes two 2-byte values, so
             // 26460 steps take 105840 bytes.
@@ -218,18 +216,16 @@ namespace StudentApplication
             {
                 using (BinaryWriter writer = new BinaryWriter(stream))
                 {
-                    int num7 = header.Length - 1;
                     int i = 0;
-                    while (i <= num7)
+                    while (i <= header.Length - 1)
                     {
                         writer.Write(header[i]);
                         i++;
                     }
-                    int num8 = sampleCount - 1;
                     int sampleIndex = 0;
                     // The same value is written twice per step, which makes every step 4 bytes
                     // wide and matches dataLength = sampleCount * 4.
-                    while (sampleIndex <= num8)
+                    while (sampleIndex <= sampleCount - 1)
                     {
                         short sample = (short)Math.Round((double)(peak * Math.Sin(phaseStep * sampleIndex)));
                         writer.Write(sample);
