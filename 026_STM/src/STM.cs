@@ -168,12 +168,10 @@ namespace STM
             // A WsId of zero or below is treated as 1 so the product never collapses to zero or
             // flips sign from the ID; for example WsId 0 and WsId 1 in the same domain hash alike,
             // which is allowed because they are still compared by Equals.
-            int num = this.m_lWsId;
-            int num2 = (num > 0) ? num : 1;
-            int num3 = num2;
+            int wsId = (this.m_lWsId > 0) ? this.m_lWsId : 1;
             // The multiplication is unchecked by default and may wrap; that only changes the
             // bucket, not equality. A null domain throws here.
-            return (this.m_strDomain.GetHashCode() * num3);
+            return (this.m_strDomain.GetHashCode() * wsId);
         }
 
         public User ToSimple()
