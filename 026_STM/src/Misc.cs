@@ -8,38 +8,27 @@ namespace STM
     {
         public static string Concat(string str1, string str2, string str3, string str4, string str5)
         {
-            string loc3 = str4 + _s;
-            string loc1 = str5;
-            string loc2 = str3 + _s;
-            string loc4 = str2 + _s;
-            return str1 + _s + loc4 + loc2 + loc3 + loc1;
+            return str1 + _s + str2 + _s + str3 + _s + str4 + _s + str5;
         }
 
         public static string Concat(string str1, string str2, string str3, string str4)
         {
-            string loc2 = str3 + _s;
-            string loc1 = str4;
-            string loc3 = str2 + _s;
-            return str1 + _s + loc3 + loc2 + loc1;
+            return str1 + _s + str2 + _s + str3 + _s + str4;
         }
 
         public static string Concat(string str1, string str2, string str3)
         {
-            string loc2 = str2 + _s;
-            string loc1 = str3;
-            return str1 + _s + loc2 + loc1;
+            return str1 + _s + str2 + _s + str3;
         }
 
         public static string Concat(string str1, string str2)
         {
-            string loc1 = str2;
-            return str1 + _s + loc1;
+            return str1 + _s + str2;
         }
 
         public static string Concat(string str1)
         {
-            string loc1 = str1 + _s;
-            return loc1;
+            return str1 + _s;
         }
 
         public static string _Separator = "/";
