@@ -334,7 +334,7 @@ namespace StudentApplication
 			}
 			catch (Exception ex)
 			{
-				LoggerClient.Log.LogInformation((string)LogIdPrefix, "getSubtitleAnnotationsCallback() Exception: " + ex.ToString());
+				LoggerClient.Log.LogInformation(LogIdPrefix, "getSubtitleAnnotationsCallback() Exception: " + ex.ToString());
 			}
 		}
 
@@ -416,14 +416,14 @@ namespace StudentApplication
 			}
 			catch
 			{
-				LoggerClient.Log.LogInformation((string)LogIdPrefix, "Main exiting with unhandled error");
+				LoggerClient.Log.LogInformation(LogIdPrefix, "Main exiting with unhandled error");
 				// The exception is rethrown after logging, so the process still ends with the
 				// unhandled error and does not return 0.
 				throw;
 			}
 
-			LoggerClient.Log.LogInformation((string)LogIdPrefix, "Main exiting on value 0");
-			return (int)0;
+			LoggerClient.Log.LogInformation(LogIdPrefix, "Main exiting on value 0");
+			return 0;
 		}
 
 		private static void LogPanicException(string logMessage, Exception ex)
@@ -461,7 +461,7 @@ namespace StudentApplication
 			}
 			catch (Exception e)
 			{
-				LoggerClient.Log.LogInformation((string)LogIdPrefix, "LoadFile: " + e.ToString());
+				LoggerClient.Log.LogInformation(LogIdPrefix, "LoadFile: " + e.ToString());
 			}
 		}
 
@@ -485,7 +485,7 @@ namespace StudentApplication
 			var fe = ex as FileNotFoundException;
 			if (fe != null)
 			{
-				LoggerClient.Log.LogInformation((string)logPrefixPanic, "Student.exe: file \"" + fe.FileName + "\" not found! More info at " + fe.FusionLog);
+				LoggerClient.Log.LogInformation(logPrefixPanic, "Student.exe: file \"" + fe.FileName + "\" not found! More info at " + fe.FusionLog);
 			}
 		}
 
@@ -536,15 +536,15 @@ namespace StudentApplication
 				if (settingsSubkey != null)
 				{
 					retVal = settingsSubkey.GetValue(keyName, keyDefaultValue);
-					LoggerClient.Log.LogInformation((string)LogIdPrefix, "readRegistry: " + keyName + " default value would be " + keyDefaultValue.ToString());
-					LoggerClient.Log.LogInformation((string)LogIdPrefix, "readRegistry: " + keyName + " = " + retVal.ToString());
+					LoggerClient.Log.LogInformation(LogIdPrefix, "readRegistry: " + keyName + " default value would be " + keyDefaultValue.ToString());
+					LoggerClient.Log.LogInformation(LogIdPrefix, "readRegistry: " + keyName + " = " + retVal.ToString());
 					settingsSubkey.Close();
 				}
 				else
 				{
-					LoggerClient.Log.LogInformation((string)LogIdPrefix, "readRegistry: " + keyName + " settingsSubkey == null");
+					LoggerClient.Log.LogInformation(LogIdPrefix, "readRegistry: " + keyName + " settingsSubkey == null");
 					retVal = keyDefaultValue;
-					LoggerClient.Log.LogInformation((string)LogIdPrefix, "readRegistry: " + keyName + " default value would be " + retVal.ToString());
+					LoggerClient.Log.LogInformation(LogIdPrefix, "readRegistry: " + keyName + " default value would be " + retVal.ToString());
 				}
 
 				registryKey.Close();
@@ -580,13 +580,13 @@ namespace StudentApplication
 				var Searcher = new System.Management.ManagementObjectSearcher("SELECT * FROM " + device);
 				if ((Searcher != null))
 				{
-					LoggerClient.Log.LogInformation((string)logString, device + " WMI class:");
+					LoggerClient.Log.LogInformation(logString, device + " WMI class:");
 					foreach (System.Management.ManagementObject item in Searcher.Get())
 					{
 						foreach (System.Management.PropertyData property in item.Properties)
 						{
 							if (property.IsLocal)
-								LoggerClient.Log.LogInformation((string)logString, " " + property.Name + ":" + (property.Value != null ? property.Value.ToString() : ""));
+								LoggerClient.Log.LogInformation(logString, " " + property.Name + ":" + (property.Value != null ? property.Value.ToString() : ""));
 						}
 					}
 				}
@@ -843,7 +843,7 @@ namespace StudentApplication
 						}
 
 						if (!process.HasExited)
-							LoggerClient.Log.LogInformation((string)LogIdPrefix, "Was not able to shut down previous process. We might have a problem!");
+							LoggerClient.Log.LogInformation(LogIdPrefix, "Was not able to shut down previous process. We might have a problem!");
 					}
 				}
 
@@ -854,7 +854,7 @@ namespace StudentApplication
 
 			if (mParams.ArgumentFile.Length > 0) // OPTION TO PASS FILENAME TO PREV. PROCESS
 			{
-				LoggerClient.Log.LogInformation((string)LogIdPrefix, "Student: Passing file as a parameter to existing instance: " + mParams.ArgumentFile.ToString());
+				LoggerClient.Log.LogInformation(LogIdPrefix, "Student: Passing file as a parameter to existing instance: " + mParams.ArgumentFile.ToString());
 				// The file name is sent as UTF-16 bytes with no terminator. cbData gives the byte
 				// length, so "a.txt" sends 10 bytes.
 				int length = Encoding.Unicode.GetByteCount(mParams.ArgumentFile.ToString());
@@ -964,30 +964,30 @@ namespace StudentApplication
 			GetPreviousInstance(out var previousWindow, out var process);
 			if (previousWindow != IntPtr.Zero)
 			{
-				LoggerClient.Log.LogInformation((string)LogIdPrefix, "Student: Sending info to previous instance to show up...");
+				LoggerClient.Log.LogInformation(LogIdPrefix, "Student: Sending info to previous instance to show up...");
 				int returnValue = SendMessage(previousWindow, WM_MY_SHOWAPPMESSAGE, IntPtr.Zero, IntPtr.Zero);
 				// A non-zero reply from the previous window is treated as a failure.
 				if (returnValue != 0)
 				{
-					LoggerClient.Log.LogError((string)LogIdPrefix, "Student: Sending info to previous instance failed! ");
+					LoggerClient.Log.LogError(LogIdPrefix, "Student: Sending info to previous instance failed! ");
 				}
 			}
 			else
 			{
-				LoggerClient.Log.LogError((string)LogIdPrefix, "Student: Sending info to previous instance failed! ----> Previous window handle NOT found");
+				LoggerClient.Log.LogError(LogIdPrefix, "Student: Sending info to previous instance failed! ----> Previous window handle NOT found");
 			}
 
 			// A process that does not respond is killed even after the show message was sent.
 			if (process != null && !process.Responding)
 			{
-				LoggerClient.Log.LogError((string)LogIdPrefix, "Student: previous instance is not responding -> forcefully kill it");
+				LoggerClient.Log.LogError(LogIdPrefix, "Student: previous instance is not responding -> forcefully kill it");
 				try
 				{
 					process.Kill();
 				}
 				catch (Exception ex)
 				{
-					LoggerClient.Log.LogError((string)LogIdPrefix, "Student: failed to kill previous instance, exception " + ex);
+					LoggerClient.Log.LogError(LogIdPrefix, "Student: failed to kill previous instance, exception " + ex);
 				}
 			}
 		}
@@ -1027,7 +1027,7 @@ namespace StudentApplication
 
 					process = p;
 					windowHandle = foundHandle;
-					LoggerClient.Log.LogInformation((string)LogIdPrefix, "Student: Previous instance window handle found. ProcessID = " + p.Id);
+					LoggerClient.Log.LogInformation(LogIdPrefix, "Student: Previous instance window handle found. ProcessID = " + p.Id);
 					break;
 				}
 			}
