@@ -75,7 +75,7 @@ namespace STM
 			a_pPacket.AddData( (int)etUtilType.BROWSER );
 			// A zero fills the properties slot so the close packet keeps the same four-item layout
 			// as the open packet.
-			a_pPacket.AddData( (int)0 );
+			a_pPacket.AddData( 0 );
 			a_pPacket.AddData( (int)UtilPropertySetType.BY_WHOM );
 			bRetVal = Utils.Communication.SendToStateManager( a_pPacket );
 			GC.KeepAlive(this);
@@ -144,7 +144,7 @@ namespace STM
 			a_pPacket.FromClassRoom = a_pClassRoom;
 			a_pPacket.AddData( a_pDestination.SimpleItem );
 			a_pPacket.AddData( (int)etUtilType.MASTER_BROWSER );
-			a_pPacket.AddData( (int)0 );
+			a_pPacket.AddData( 0 );
 			a_pPacket.AddData( (int)UtilPropertySetType.BY_CLASSROOM );
 			bRetVal = Utils.Communication.SendToStateManager( a_pPacket );
 			GC.KeepAlive(this);

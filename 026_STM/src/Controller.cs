@@ -47,7 +47,7 @@ namespace STM
 			Client client = m_pClient;
 			if (client != null)
 			{
-				((IDisposable)(object)client).Dispose();
+				client.Dispose();
 			}
 			m_pClient = null;
 		}
@@ -57,7 +57,7 @@ namespace STM
 			Server server = m_pServer;
 			if (server != null)
 			{
-				((IDisposable)(object)server).Dispose();
+				server.Dispose();
 			}
 			m_pServer = null;
 		}

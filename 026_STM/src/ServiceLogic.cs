@@ -35,9 +35,9 @@ namespace STM
 				for (int i=0; i<iCount; i++)
 				{
 					pState = a_pStateList.GetStateListInterface(i);
-					// Type is compared as an object, so it must equal the reserved name and not
+					// Type is an object, so it must equal the reserved name and not
 					// merely look alike.
-					if ((((object)pState.Type).Equals(Names.Reserved._ServiceActive)) && 
+					if ((pState.Type.Equals(Names.Reserved._ServiceActive)) && 
 						pState.Operation == StateOperation.SetCreate
 						)
 					{
