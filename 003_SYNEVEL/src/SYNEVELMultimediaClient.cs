@@ -411,7 +411,7 @@ namespace SYNEVEL
 		/////////////////////////
 		private int SetAudioProperty(string a_strDestAddress, SYNEVELCommon.SYNEVELProperty a_Property)
 		{
-			return SetAudioProperty(a_strDestAddress, (object)a_Property.m_Name, (object)a_Property.m_Value);
+			return SetAudioProperty(a_strDestAddress, a_Property.m_Name, a_Property.m_Value);
 		}
 
 		private int GetAudioProperty(string a_strAddress, ref SYNEVELCommon.SYNEVELProperty a_Property)
