@@ -169,7 +169,7 @@ namespace VocabActivity
 
             // The bar spans buttonDone.X minus groupName.X, which is 516 px in the designer
             // layout. With half the time left it is 258 px wide.
-            panelTime.Width = (int)((double)msecleft / (double)msectotal * (buttonDone.Location.X - groupName.Location.X));
+            panelTime.Width = (int)(msecleft / msectotal * (buttonDone.Location.X - groupName.Location.X));
 
             // For example, 125000 ms shows as "2min 5sec left".
             TimeSpan duration = new TimeSpan(0, 0, 0, 0, (int)msecleft);

@@ -43,7 +43,7 @@ namespace VocabActivity
 
         public override int GetHashCode()
         {
-            return ((object)Classroom).GetHashCode() + Item.GetHashCode();
+            return Classroom.GetHashCode() + Item.GetHashCode();
         }
     }
    
