@@ -799,11 +799,11 @@ namespace ScreenTransfer
             int lPos = 0;
             Common.MemCpy.Invoke(&aData[lPos], &aMasterSequence, 4);
             lPos += 4;
-            aData[lPos++] = (byte)aParity;
-            aData[lPos++] = (byte)aPartNum;
-            aData[lPos++] = (byte)aPartsTotal;
-            aData[lPos++] = (byte)aId;
-            aData[lPos++] = (byte)aDataCount;
+            aData[lPos++] = aParity;
+            aData[lPos++] = aPartNum;
+            aData[lPos++] = aPartsTotal;
+            aData[lPos++] = aId;
+            aData[lPos++] = aDataCount;
             Common.MemCpy.Invoke(&aData[lPos], &aLength, sizeof(ushort));
             lPos += 2;
             Common.MemCpy.Invoke(&aData[lPos], &aZeros, sizeof(ushort));
