@@ -1105,7 +1105,7 @@ namespace SYNEVEL.FileUtility
 							if (prop != null)
 							{
 								int rate = Convert.ToInt32 (prop.Value);
-								transfer.MaxRate = (int)rate;
+								transfer.MaxRate = rate;
 							}
 						}						
 						break;
