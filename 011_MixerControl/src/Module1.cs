@@ -77,7 +77,7 @@ internal unsafe partial class Module1 {
         a->Type = (int)device.Type;
         a->IsDefault = device.IsDefault;
         a->HardwareId = null;
-        if (device.HardwareId != (string)null)
+        if (device.HardwareId != null)
         {
             a->HardwareId = ToWcharTPointer(device.HardwareId);
         }
@@ -122,7 +122,7 @@ internal unsafe partial class Module1 {
                 constructed = true;
             } finally {
                 if (!constructed) {
-                    delete((void*)memory, (uint)sizeof(MixerControl.VolumeMixerWin7));
+                    delete(memory, (uint)sizeof(MixerControl.VolumeMixerWin7));
                 }
             }
             return (MixerControl.IVolumeMixer*)mixer;
@@ -137,7 +137,7 @@ internal unsafe partial class Module1 {
             xpConstructed = true;
         } finally {
             if (!xpConstructed) {
-                delete((void*)xpMemory, (uint)sizeof(MixerControl.VolumeMixerXP));
+                delete(xpMemory, (uint)sizeof(MixerControl.VolumeMixerXP));
             }
         }
         return (MixerControl.IVolumeMixer*)xpMixer;
@@ -354,9 +354,9 @@ internal unsafe partial class Module1 {
         // Bit 1 of the flags also frees the map object itself. Without it, only the contents are
         // destroyed.
         if ((flags & 1u) != 0u) {
-            delete((void*)a, (uint)sizeof(std.DeviceInfoMap));
+            delete(a, (uint)sizeof(std.DeviceInfoMap));
         }
-        return (void*)a;
+        return a;
     }
 
     internal static unsafe void DestroyDeviceMap(std.DeviceInfoTree* a)
@@ -388,7 +388,7 @@ internal unsafe partial class Module1 {
     {
         // Each call allocates a new handle, so calling it again without FreeEventTarget leaves the
         // earlier handle allocated.
-        IntPtr handle = GCHandle.ToIntPtr(GCHandle.Alloc((object)target));
+        IntPtr handle = GCHandle.ToIntPtr(GCHandle.Alloc(target));
         *(void**)a = handle.ToPointer();
         return a;
     }

@@ -38,10 +38,10 @@ namespace MixerControl
             if (this.FullName != null && !this.FullName.Equals(""))
             {
                 int hashCode = this.FullName.GetHashCode();
-                GC.KeepAlive((object)this);
+                GC.KeepAlive(this);
                 return hashCode;
             }
-            GC.KeepAlive((object)this);
+            GC.KeepAlive(this);
             return 0;
         }
 
@@ -49,7 +49,7 @@ namespace MixerControl
         {
             if (this.FullName == null)
             {
-                GC.KeepAlive((object)this);
+                GC.KeepAlive(this);
                 return "";
             }
             return this.FullName;

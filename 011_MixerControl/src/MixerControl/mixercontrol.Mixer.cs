@@ -33,7 +33,7 @@ namespace MixerControl
                 {
                     Monitor.Exit(this.sync);
                 }
-                GC.KeepAlive((object)this);
+                GC.KeepAlive(this);
             }
 
             remove
@@ -43,7 +43,7 @@ namespace MixerControl
                 {
                     if (this.volumeChangedHandlers.Count == 0)
                     {
-                        GC.KeepAlive((object)this);
+                        GC.KeepAlive(this);
                         return;
                     }
                     if (this.volumeChangedHandlers.Contains(value))
@@ -67,7 +67,7 @@ namespace MixerControl
                 {
                     Monitor.Exit(this.sync);
                 }
-                GC.KeepAlive((object)this);
+                GC.KeepAlive(this);
             }
         }
 
@@ -77,14 +77,14 @@ namespace MixerControl
             add
             {
                 this.sidetoneChangedHandler = (SidetoneChangedHandler)Delegate.Combine(this.sidetoneChangedHandler, value);
-                GC.KeepAlive((object)this);
+                GC.KeepAlive(this);
             }
 
             [MethodImpl(MethodImplOptions.Synchronized)]
             remove
             {
                 this.sidetoneChangedHandler = (SidetoneChangedHandler)Delegate.Remove(this.sidetoneChangedHandler, value);
-                GC.KeepAlive((object)this);
+                GC.KeepAlive(this);
             }
         }
 
@@ -104,7 +104,7 @@ namespace MixerControl
         /// <summary>
         /// Chains to the constructor that takes a string, passing null.
         /// </summary>
-        public Mixer() : this((string)null) { }
+        public Mixer() : this(null) { }
 
 
         public event ValueChangedHandler StorageValueChanged
@@ -113,14 +113,14 @@ namespace MixerControl
             add
             {
                 this.storageValueChangedHandler = (ValueChangedHandler)Delegate.Combine(this.storageValueChangedHandler, value);
-                GC.KeepAlive((object)this);
+                GC.KeepAlive(this);
             }
 
             [MethodImpl(MethodImplOptions.Synchronized)]
             remove
             {
                 this.storageValueChangedHandler = (ValueChangedHandler)Delegate.Remove(this.storageValueChangedHandler, value);
-                GC.KeepAlive((object)this);
+                GC.KeepAlive(this);
             }
         }
 
@@ -141,14 +141,14 @@ namespace MixerControl
             add
             {
                 this.deviceAssociationsChangedHandler = (EventHandler)Delegate.Combine(this.deviceAssociationsChangedHandler, value);
-                GC.KeepAlive((object)this);
+                GC.KeepAlive(this);
             }
 
             [MethodImpl(MethodImplOptions.Synchronized)]
             remove
             {
                 this.deviceAssociationsChangedHandler = (EventHandler)Delegate.Remove(this.deviceAssociationsChangedHandler, value);
-                GC.KeepAlive((object)this);
+                GC.KeepAlive(this);
             }
         }
 
@@ -169,14 +169,14 @@ namespace MixerControl
             add
             {
                 this.audioDeviceEventOccuredHandler = (EventHandler)Delegate.Combine(this.audioDeviceEventOccuredHandler, value);
-                GC.KeepAlive((object)this);
+                GC.KeepAlive(this);
             }
 
             [MethodImpl(MethodImplOptions.Synchronized)]
             remove
             {
                 this.audioDeviceEventOccuredHandler = (EventHandler)Delegate.Remove(this.audioDeviceEventOccuredHandler, value);
-                GC.KeepAlive((object)this);
+                GC.KeepAlive(this);
             }
         }
 
@@ -212,7 +212,7 @@ namespace MixerControl
                 if (this.associations.ContainsKey((int)study))
                 {
                     AudioDevice result = this.associations[(int)study];
-                    GC.KeepAlive((object)this);
+                    GC.KeepAlive(this);
                     return result;
                 }
             }
@@ -220,7 +220,7 @@ namespace MixerControl
             {
                 Monitor.Exit(this.sync);
             }
-            GC.KeepAlive((object)this);
+            GC.KeepAlive(this);
             return null;
         }
 
@@ -253,7 +253,7 @@ namespace MixerControl
                 else
                     timer.Change(0, ms);
             }
-            GC.KeepAlive((object)this);
+            GC.KeepAlive(this);
         }
 
         /// <summary>
@@ -294,7 +294,7 @@ namespace MixerControl
             {
                 if (values.ContainsKey(name) && (double)this.storagevalues[name] == (double)value)
                 {
-                    GC.KeepAlive((object)this);
+                    GC.KeepAlive(this);
                 }
                 else
                 {
@@ -314,7 +314,7 @@ namespace MixerControl
             if (values != null && values.ContainsKey(name))
             {
                 value = this.storagevalues[name];
-                GC.KeepAlive((object)this);
+                GC.KeepAlive(this);
                 return true;
             }
             else
@@ -349,7 +349,7 @@ namespace MixerControl
           "Mixer::ExportDeviceAssociations Exception occured: " + ex.ToString()
                 });
             }
-            GC.KeepAlive((object)this);
+            GC.KeepAlive(this);
             return text;
         }
 
@@ -369,7 +369,7 @@ namespace MixerControl
           "Mixer::ImportDeviceAssociations Exception occured: " + ex.ToString()
                 });
             }
-            GC.KeepAlive((object)this);
+            GC.KeepAlive(this);
         }
 
         /// <summary>
@@ -407,7 +407,7 @@ namespace MixerControl
             {
                 Monitor.Exit(this.sync);
             }
-            GC.KeepAlive((object)this);
+            GC.KeepAlive(this);
         }
 
         public object Tag
@@ -435,7 +435,7 @@ namespace MixerControl
                 {
           "Object is already receiving sound device events. Returning..."
                 });
-                GC.KeepAlive((object)this);
+                GC.KeepAlive(this);
             }
             else
             {
@@ -498,7 +498,7 @@ namespace MixerControl
                         eventWatcher.Stop();
                     }
                 }
-                GC.KeepAlive((object)this);
+                GC.KeepAlive(this);
             }
         }
 
@@ -544,7 +544,7 @@ namespace MixerControl
           ex.ToString()
                 });
             }
-            GC.KeepAlive((object)this);
+            GC.KeepAlive(this);
         }
 
         /// <summary>
@@ -603,7 +603,7 @@ namespace MixerControl
             {
                 Monitor.Exit(this.SyncAudioEvent);
             }
-            GC.KeepAlive((object)this);
+            GC.KeepAlive(this);
         }
 
         /// <summary>
@@ -617,14 +617,14 @@ namespace MixerControl
             add
             {
                 this.volumeChangedHandler = (VolumeChangedHandler)Delegate.Combine(this.volumeChangedHandler, value);
-                GC.KeepAlive((object)this);
+                GC.KeepAlive(this);
             }
 
             [MethodImpl(MethodImplOptions.Synchronized)]
             remove
             {
                 this.volumeChangedHandler = (VolumeChangedHandler)Delegate.Remove(this.volumeChangedHandler, value);
-                GC.KeepAlive((object)this);
+                GC.KeepAlive(this);
             }
         }
 
@@ -655,8 +655,8 @@ namespace MixerControl
         public void Dispose()
         {
             this.Dispose(true);
-            GC.SuppressFinalize((object)this);
-            GC.KeepAlive((object)this);
+            GC.SuppressFinalize(this);
+            GC.KeepAlive(this);
         }
 
         public delegate void SidetoneChangedHandler(object sender, SidetoneChangedEventArgs arg);
