@@ -227,7 +227,7 @@ namespace StudentApplication
                     // wide and matches dataLength = sampleCount * 4.
                     while (sampleIndex <= sampleCount - 1)
                     {
-                        short sample = (short)Math.Round((double)(peak * Math.Sin(phaseStep * sampleIndex)));
+                        short sample = (short)Math.Round(peak * Math.Sin(phaseStep * sampleIndex));
                         writer.Write(sample);
                         writer.Write(sample);
                         sampleIndex++;
