@@ -223,9 +223,9 @@ namespace StudentApplication
 
 		private void runLoginTest()
 		{
-			// The counter only tracks milliseconds while this step equals THREAD_INTERVAL. Time
-			// spent in handlers is not counted, so it falls behind real time.
-			loginTestTimeCounter += 100;
+			// The counter steps by THREAD_INTERVAL, the sleep per tick, so it counts milliseconds.
+			// Time spent in handlers is not counted, so it falls behind real time.
+			loginTestTimeCounter += THREAD_INTERVAL;
 			if(loginTestSequence != null)
 			{
 				switch(loginTestSequence.DoTest(loginTestTimeCounter))
@@ -249,7 +249,7 @@ namespace StudentApplication
 
 		private void runSpeakTest()
 		{
-			speakTestTimeCounter += 100;
+			speakTestTimeCounter += THREAD_INTERVAL;
 			if(speakTestSequence != null)
 			{
 				switch(speakTestSequence.DoTest(speakTestTimeCounter))
@@ -279,7 +279,7 @@ namespace StudentApplication
 		{
 			MixerTest.MixerTestActionType tmp = MixerTest.MixerTestActionType.Nothing;
 
-			mixerTestTimeCounter += 100;
+			mixerTestTimeCounter += THREAD_INTERVAL;
 			if(mixerTestSequence != null)
 			{
 				tmp = mixerTestSequence.DoTest(mixerTestTimeCounter);
@@ -313,7 +313,7 @@ namespace StudentApplication
 			FileOpenTest.FileOpenTestActionType actionType = FileOpenTest.FileOpenTestActionType.Nothing;
 			TestWindowEventType eventType = TestWindowEventType.None;
 
-			fileOpenTestTimeCounter += 100;
+			fileOpenTestTimeCounter += THREAD_INTERVAL;
 			if(fileOpenTestSequence != null)
 			{
 				actionType = fileOpenTestSequence.DoTest(fileOpenTestTimeCounter);
@@ -727,8 +727,8 @@ namespace StudentApplication
 
 		#region constants
 			/// <summary>
-			/// The run methods add a literal 100 per tick rather than this constant, so changing it
-			/// alone stretches or shrinks every schedule.
+			/// The thread sleeps this long per tick, and the run methods add it to their time
+			/// counters, so the counters stay in milliseconds.
 			/// </summary>
 			private const int THREAD_INTERVAL = 100;	//100 ms
 
