@@ -104,7 +104,7 @@ namespace Pridelio.ExternalApplicationUtil
 
       if (dataQueue.Length > MessageHeaderLength)
       {
-        Int32 datalen = BitConverter.ToInt32(dataQueue.Peek(5, out temp), 1);
+        Int32 datalen = BitConverter.ToInt32(dataQueue.Peek(MessageHeaderLength, out temp), 1);
 
         if (dataQueue.Length >= MessageHeaderLength + datalen)
         {
