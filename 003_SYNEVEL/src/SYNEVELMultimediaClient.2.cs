@@ -127,7 +127,7 @@ namespace SYNEVEL
 					m_cAudioClient.LoadEngine();
 			}
 
-			if (a_Utilities.SYNEVELIsUtil(2) && m_cFileUtil == null)
+			if (a_Utilities.SYNEVELIsUtil((int)SYNEVELCommon.etUtilType.File) && m_cFileUtil == null)
 				m_cFileUtil = new SYNEVEL.FileUtility.IFileUtil(this);
 
 			if (a_Utilities.SYNEVELIsUtil(6) && m_cDocOpener == null)
@@ -153,10 +153,10 @@ namespace SYNEVEL
 				m_cMixerUtil.AudioDeviceEventOccured += new EventHandler(MixerAudioDeviceEventOccured);
 			}
 
-			if (a_Utilities.SYNEVELIsUtil(10) && m_cWhiteboardClients == null)
+			if (a_Utilities.SYNEVELIsUtil((int)SYNEVELCommon.etUtilType.Whiteboard) && m_cWhiteboardClients == null)
 				m_cWhiteboardClients = new Dictionary<SYNEVELMultimediaClient.ClassSessionPair, Whiteboard.Client>();
 
-			if (a_Utilities.SYNEVELIsUtil(13) && m_cExternalApp == null)
+			if (a_Utilities.SYNEVELIsUtil((int)SYNEVELCommon.etUtilType.ExternalApp) && m_cExternalApp == null)
 				m_cExternalApp = (Pridelio.ExternalApplicationUtil.SYNEVELSideExtAppUtilConnection)Pridelio.ExternalApplicationUtil.ExternalAppUtilConnection.GetExtAppConnection(Pridelio.ExternalApplicationUtil.ExtUtilConnectionCommons.ConnectionType.SYNEVELConnection, this);
 
 			return 0;

@@ -284,7 +284,7 @@ namespace SYNEVEL
 				}
 			}
 
-			if (a_Utilities.SYNEVELIsUtil(2))
+			if (a_Utilities.SYNEVELIsUtil((int)SYNEVELCommon.etUtilType.File))
 			{
 				if (m_cFileUtil != null)
 				{
@@ -293,7 +293,7 @@ namespace SYNEVEL
 				}
 			}
 
-			if (a_Utilities.SYNEVELIsUtil(3))
+			if (a_Utilities.SYNEVELIsUtil((int)SYNEVELCommon.etUtilType.ThumbCapture))
 			{
 				if (m_cThumbCap != null)
 				{
@@ -346,7 +346,7 @@ namespace SYNEVEL
 				}
 			}
 
-			if (a_Utilities.SYNEVELIsUtil(10))
+			if (a_Utilities.SYNEVELIsUtil((int)SYNEVELCommon.etUtilType.Whiteboard))
 			{
 				if (m_cWhiteboardClients != null)
 				{
@@ -362,7 +362,7 @@ namespace SYNEVEL
 				}
 			}
 
-			if (a_Utilities.SYNEVELIsUtil(13) && m_cExternalApp != null)
+			if (a_Utilities.SYNEVELIsUtil((int)SYNEVELCommon.etUtilType.ExternalApp) && m_cExternalApp != null)
 				m_cExternalApp = null;
 
 			return iResult;
