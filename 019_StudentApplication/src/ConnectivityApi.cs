@@ -4608,7 +4608,7 @@ namespace StudentApplication
                 this.number = myIdentification;
                 this.eventType = eType;
                 this.exception = null;
-                this.workTimeSpan = new TimeSpan(0);
+                this.workTimeSpan = TimeSpan.Zero;
             }
 
             public WorkerEventArgs(int myIdentification, WorkerEventType eType, TimeSpan eConsumedDtime)
@@ -4624,7 +4624,7 @@ namespace StudentApplication
                 this.number = myIdentification;
                 this.eventType = eType;
                 this.exception = ee;
-                this.workTimeSpan = new TimeSpan(0);
+                this.workTimeSpan = TimeSpan.Zero;
             }
 
             public TimeSpan ConsumedTime
