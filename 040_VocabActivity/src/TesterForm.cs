@@ -163,7 +163,7 @@ namespace VocabActivity
                 return;
 
             // A zero Time marks an untimed test, which has no bar to draw.
-            if (test.Time == new TimeSpan(0))
+            if (test.Time == TimeSpan.Zero)
                 return;
 
 
@@ -230,7 +230,7 @@ namespace VocabActivity
             this.BringToFront();
             // SetTestInfo must be called before the form is shown, because test is read here
             // without a null check.
-            if (test.Time != new TimeSpan(0) && test.Time != TimeSpan.MinValue)
+            if (test.Time != TimeSpan.Zero && test.Time != TimeSpan.MinValue)
             {
                 timer = new System.Windows.Forms.Timer();
                 timer.Tick += new EventHandler(timer_Tick);

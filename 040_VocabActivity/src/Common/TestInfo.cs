@@ -17,7 +17,7 @@ namespace VocabActivity.Common
         {
             Id = id;
             Words = new List<TestEntry>();
-            Time = new TimeSpan(0);
+            Time = TimeSpan.Zero;
             Random = 0;
         }
 
