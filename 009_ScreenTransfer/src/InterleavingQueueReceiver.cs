@@ -20,7 +20,7 @@ namespace ScreenTransfer
 
         private static long GetTime()
         {
-            return System.DateTime.Now.Ticks / 10000;
+            return System.DateTime.Now.Ticks / System.TimeSpan.TicksPerMillisecond;
         }
 
         public byte[][] PopPackets()
