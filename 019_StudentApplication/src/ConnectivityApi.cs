@@ -157,9 +157,9 @@ namespace StudentApplication
         /// </summary>
         private object getAnnotationsObject = new object();
         /// <summary>
-        /// TimeSpan ticks are 100 ns, so 10000 ticks = 1 ms and 10000 * 100 = 100 ms.
+        /// How long getAnnotations waits for its lock: 100 ms, given in TimeSpan ticks.
         /// </summary>
-        private System.TimeSpan monitorTryEnterWaitTime = new System.TimeSpan(10000 * 100); // 100 ms
+        private System.TimeSpan monitorTryEnterWaitTime = new System.TimeSpan(System.TimeSpan.TicksPerMillisecond * 100); // 100 ms
         #endregion private members
 
         #region public methods
