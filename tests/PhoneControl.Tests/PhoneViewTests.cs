@@ -4,7 +4,7 @@ using PhoneControl;
 using Xunit;
 
 // The call states (idle, calling, ringing, in a call, hang-up) move only on the state manager's
-// events, so they are run through the real STM in the STM-core issue. Here: the activity rules
+// events, so they are run through the real STM in STM.Tests (ClassroomJobTests). Here: the activity rules
 // that hold without it.
 public class PhoneViewTests
 {
