@@ -23,9 +23,9 @@ public class SpeechTests
         return exe;
     });
 
-    static void RunChild(string job)
+    static void RunChild(string job, params string[] environment)
     {
-        var run = Programs.Run("env", "MONO_IOMAP=all", "mono", Launcher.Value, job);
+        var run = Programs.Run("env", environment.Concat(new[] { "MONO_IOMAP=all", "mono", Launcher.Value, job }).ToArray());
         Assert.True(run.ExitCode == 0, run.Output);
     }
 
@@ -37,12 +37,8 @@ public class SpeechTests
 
     // A render that fails (here: the temp folder is missing) gives no sentence; it does not end the program.
     [Fact]
-    public void TextToSpeechGivesNoSentenceWhenTheTempFolderIsMissing()
-    {
-        string missing = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
-        var run = Programs.Run("env", "MONO_IOMAP=all", "TMPDIR=" + missing, "mono", Launcher.Value, nameof(SpeechJobs.RenderWithoutTempFolder));
-        Assert.True(run.ExitCode == 0, run.Output);
-    }
+    public void TextToSpeechGivesNoSentenceWhenTheTempFolderIsMissing() =>
+        RunChild(nameof(SpeechJobs.RenderWithoutTempFolder), "TMPDIR=" + Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N")));
 }
 
 /// <summary>The child program's jobs; a failed assertion ends it with a non-zero code.</summary>
