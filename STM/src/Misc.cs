@@ -468,6 +468,7 @@ namespace STM
                 return null;
             }
             BinaryFormatter bf = new BinaryFormatter();
+            bf.Binder = new SYNEVELCommon.MessageTypeBinder();
             MemoryStream ms = new MemoryStream(a_InData);
             ms.Position = 0;
 

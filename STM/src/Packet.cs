@@ -207,6 +207,7 @@ internal class Packet
   public static Packet GetDeserializedPacket(byte[] a_pData)
   {
       BinaryFormatter formatter = new BinaryFormatter();
+      formatter.Binder = new SYNEVELCommon.MessageTypeBinder();
       MemoryStream ms = new MemoryStream(Decompress(a_pData));
       ms.Position = 0;
       System.Object obj = formatter.Deserialize(ms);

@@ -58,6 +58,7 @@ namespace SYNEVEL.FileUtility
 				return null;
 
 			BinaryFormatter Serializer = new BinaryFormatter(); 
+			Serializer.Binder = new SYNEVELCommon.MessageTypeBinder();
 			MemoryStream Memory = new MemoryStream(a_InData);
 			Memory.Position = 0;
 			object result = Serializer.Deserialize(Memory);

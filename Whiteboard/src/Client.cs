@@ -525,6 +525,7 @@ namespace Whiteboard
             try
             {
                 BinaryFormatter formatter = new BinaryFormatter();
+                formatter.Binder = new SYNEVELCommon.MessageTypeBinder();
                 object data = formatter.Deserialize(ms);
 
                 if(ms != null)
