@@ -591,6 +591,13 @@ namespace SYNEVEL.FileUtility
 								path = "";
 							}
 
+							// Without a share the file keeps only its own name, so it lands in the
+							// working folder and not where a path in the name points.
+							if (path.Length == 0)
+							{
+								filename = Misc.GetFileName (filename);
+							}
+
 							transfer = FileTransfer.InitReceiving (this,
 									   a_Classroom,
 									   a_Dest,
