@@ -1319,6 +1319,7 @@ namespace STM
       public bool UnhookAllProperties(IUser a_RelayUser)
       {
          bool found = false;
+         Monitor.Enter(m_pEvents);
          for (int i = 0; i < m_pEvents.Count; i++)
          {
             RelayCustomEvent relayCustomEvent = m_pEvents[i] as RelayCustomEvent;
@@ -1328,6 +1329,7 @@ namespace STM
                if ( index != -1 )
                {
                   found = true;
+                  relayCustomEvent.Events.RemoveAt(index);
                   relayCustomEvent.Users.RemoveAt(index);
                   if(relayCustomEvent.Users.Count == 0)
                   {
@@ -1337,6 +1339,7 @@ namespace STM
                }
             }
          }
+         Monitor.Exit(m_pEvents);
          GC.KeepAlive(this);
          return found;
       }
@@ -1385,8 +1388,8 @@ namespace STM
                LoggerClient.Log.LogInformation(SettingsManager.ModuleName, "Raising event " + "Internal Exception");
                performanceTimer = PerformanceTimer.EventStart();
                RaiseEventStart();
-               raise_eventInternalException(a_pException);
-               RaiseEventEnd();
+               try { raise_eventInternalException(a_pException); }
+               finally { RaiseEventEnd(); }
                PerformanceTimer.EventEnd(this, performanceTimer);
             }
             catch (Exception e)
@@ -1411,8 +1414,8 @@ namespace STM
                LoggerClient.Log.LogInformation(SettingsManager.ModuleName, "Raising event " + "Uncombatible Version");
                performanceTimer = PerformanceTimer.EventStart();
                RaiseEventStart();
-               raise_eventUncombatibleVersion();
-               RaiseEventEnd();
+               try { raise_eventUncombatibleVersion(); }
+               finally { RaiseEventEnd(); }
                PerformanceTimer.EventEnd(this, performanceTimer);
             }
             catch (Exception e)
@@ -1435,8 +1438,8 @@ namespace STM
                LoggerClient.Log.LogInformation(SettingsManager.ModuleName, "Raising event " + "Server Version");
                performanceTimer = PerformanceTimer.EventStart();
                RaiseEventStart();
-               raise_eventServerVersion(a_pVersionInfo);
-               RaiseEventEnd();
+               try { raise_eventServerVersion(a_pVersionInfo); }
+               finally { RaiseEventEnd(); }
                PerformanceTimer.EventEnd(this, performanceTimer);
             }
             catch (Exception e)
@@ -1459,8 +1462,8 @@ namespace STM
                LoggerClient.Log.LogInformation(SettingsManager.ModuleName, "Raising event " + "Login Status Changed " + Convert.ToString(a_LoginStatus));
                performanceTimer = PerformanceTimer.EventStart();
                RaiseEventStart();
-               raise_eventLoginStatusChanged(a_LoginStatus);
-               RaiseEventEnd();
+               try { raise_eventLoginStatusChanged(a_LoginStatus); }
+               finally { RaiseEventEnd(); }
                PerformanceTimer.EventEnd(this, performanceTimer);
             }
             catch (Exception e)
@@ -1483,8 +1486,8 @@ namespace STM
                LoggerClient.Log.LogInformation(SettingsManager.ModuleName, "Raising event " + "User Login Status Changed");
                performanceTimer = PerformanceTimer.EventStart();
                RaiseEventStart();
-               raise_eventUserLoginStatusChanged(a_pClassRoom, a_pUser, a_LoginStatus);
-               RaiseEventEnd();
+               try { raise_eventUserLoginStatusChanged(a_pClassRoom, a_pUser, a_LoginStatus); }
+               finally { RaiseEventEnd(); }
                PerformanceTimer.EventEnd(this, performanceTimer);
             }
             catch (Exception e)
@@ -1507,8 +1510,8 @@ namespace STM
                LoggerClient.Log.LogInformation(SettingsManager.ModuleName, "Raising event " + "Connected");
                performanceTimer = PerformanceTimer.EventStart();
                RaiseEventStart();
-               raise_eventConnected(a_pMe, a_bReconnected);
-               RaiseEventEnd();
+               try { raise_eventConnected(a_pMe, a_bReconnected); }
+               finally { RaiseEventEnd(); }
                PerformanceTimer.EventEnd(this, performanceTimer);
             }
             catch (Exception e)
@@ -1531,8 +1534,8 @@ namespace STM
                LoggerClient.Log.LogInformation(SettingsManager.ModuleName, "Raising event " + "Connection problem");
                performanceTimer = PerformanceTimer.EventStart();
                RaiseEventStart();
-               raise_eventConnectionProblem();
-               RaiseEventEnd();
+               try { raise_eventConnectionProblem(); }
+               finally { RaiseEventEnd(); }
                PerformanceTimer.EventEnd(this, performanceTimer);
             }
             catch (Exception e)
@@ -1555,8 +1558,8 @@ namespace STM
                LoggerClient.Log.LogInformation(SettingsManager.ModuleName, "Raising event " + "Disconnected");
                performanceTimer = PerformanceTimer.EventStart();
                RaiseEventStart();
-               raise_eventDisconnected();
-               RaiseEventEnd();
+               try { raise_eventDisconnected(); }
+               finally { RaiseEventEnd(); }
                PerformanceTimer.EventEnd(this, performanceTimer);
             }
             catch (Exception e)
@@ -1579,8 +1582,8 @@ namespace STM
                LoggerClient.Log.LogInformation(SettingsManager.ModuleName, "Raising event " + "Connection timeout");
                performanceTimer = PerformanceTimer.EventStart();
                RaiseEventStart();
-               raise_eventConnectionTimeout();
-               RaiseEventEnd();
+               try { raise_eventConnectionTimeout(); }
+               finally { RaiseEventEnd(); }
                PerformanceTimer.EventEnd(this, performanceTimer);
             }
             catch (Exception e)
@@ -1603,8 +1606,8 @@ namespace STM
                LoggerClient.Log.LogInformation(SettingsManager.ModuleName, "Raising event " + "ClassRoom List Received");
                performanceTimer = PerformanceTimer.EventStart();
                RaiseEventStart();
-               raise_eventClassRoomListReceived(a_pClassRoomList);
-               RaiseEventEnd();
+               try { raise_eventClassRoomListReceived(a_pClassRoomList); }
+               finally { RaiseEventEnd(); }
                PerformanceTimer.EventEnd(this, performanceTimer);
             }
             catch (Exception e)
@@ -1627,8 +1630,8 @@ namespace STM
                LoggerClient.Log.LogInformation(SettingsManager.ModuleName, "Raising event " + "User List Received");
                performanceTimer = PerformanceTimer.EventStart();
                RaiseEventStart();
-               raise_eventUserListReceived(a_pClassRoom, a_pUserList);
-               RaiseEventEnd();
+               try { raise_eventUserListReceived(a_pClassRoom, a_pUserList); }
+               finally { RaiseEventEnd(); }
                PerformanceTimer.EventEnd(this, performanceTimer);
             }
             catch (Exception e)
@@ -1651,8 +1654,8 @@ namespace STM
                LoggerClient.Log.LogInformation(SettingsManager.ModuleName, "Raising event " + "User List Received");
                performanceTimer = PerformanceTimer.EventStart();
                RaiseEventStart();
-               raise_eventSessionUserListReceived(a_pClassRoom, a_pSession, a_pUserList);
-               RaiseEventEnd();
+               try { raise_eventSessionUserListReceived(a_pClassRoom, a_pSession, a_pUserList); }
+               finally { RaiseEventEnd(); }
                PerformanceTimer.EventEnd(this, performanceTimer);
             }
             catch (Exception e)
@@ -1678,8 +1681,8 @@ namespace STM
                LoggerClient.Log.LogInformation(SettingsManager.ModuleName, "Raising event " + "Class Room Changed");
                performanceTimer = PerformanceTimer.EventStart();
                RaiseEventStart();
-               raise_eventClassRoomChanged(a_pClassRoom, a_StateOperation);
-               RaiseEventEnd();
+               try { raise_eventClassRoomChanged(a_pClassRoom, a_StateOperation); }
+               finally { RaiseEventEnd(); }
                PerformanceTimer.EventEnd(this, performanceTimer);
             }
             catch (Exception e)
@@ -1704,8 +1707,8 @@ namespace STM
                LoggerClient.Log.LogInformation(SettingsManager.ModuleName, "Raising event " + "ClassRoom Session Changed");
                performanceTimer = PerformanceTimer.EventStart();
                RaiseEventStart();
-               raise_eventClassRoomSessionChanged(a_pClassRoom, a_pSession, a_StateOperation);
-               RaiseEventEnd();
+               try { raise_eventClassRoomSessionChanged(a_pClassRoom, a_pSession, a_StateOperation); }
+               finally { RaiseEventEnd(); }
                PerformanceTimer.EventEnd(this, performanceTimer);
             }
             catch (Exception e)
@@ -1730,8 +1733,8 @@ namespace STM
                LoggerClient.Log.LogInformation(SettingsManager.ModuleName, "Raising event " + string.Format("ClassRoom:{0}  User:{1} Changed state:{2} ", a_pClassRoom.ToString(), a_pUser.ToString(), a_StateOperation));
                performanceTimer = PerformanceTimer.EventStart();
                RaiseEventStart();
-               raise_eventClassRoomUserChanged(a_pClassRoom, a_pUser, a_StateOperation);
-               RaiseEventEnd();
+               try { raise_eventClassRoomUserChanged(a_pClassRoom, a_pUser, a_StateOperation); }
+               finally { RaiseEventEnd(); }
                PerformanceTimer.EventEnd(this, performanceTimer);
             }
             catch (Exception e)
@@ -1755,8 +1758,8 @@ namespace STM
                LoggerClient.Log.LogInformation(SettingsManager.ModuleName, "Raising event " + "ClassRoom State Changed");
                performanceTimer = PerformanceTimer.EventStart();
                RaiseEventStart();
-               raise_eventClassRoomStateChanged(a_pClassRoom, a_pStateList);
-               RaiseEventEnd();
+               try { raise_eventClassRoomStateChanged(a_pClassRoom, a_pStateList); }
+               finally { RaiseEventEnd(); }
                PerformanceTimer.EventEnd(this, performanceTimer);
             }
             catch (Exception e)
@@ -1782,8 +1785,8 @@ namespace STM
                LoggerClient.Log.LogInformation(SettingsManager.ModuleName, "Raising event " + string.Format("Session:{0} User: {1}Changed state:{2}", a_pSession.ToString(), a_pUser.ToString(), a_StateOperation));
                performanceTimer = PerformanceTimer.EventStart();
                RaiseEventStart();
-               raise_eventSessionUserChanged(a_pClassRoom, a_pSession, a_pUser, a_StateOperation);
-               RaiseEventEnd();
+               try { raise_eventSessionUserChanged(a_pClassRoom, a_pSession, a_pUser, a_StateOperation); }
+               finally { RaiseEventEnd(); }
                PerformanceTimer.EventEnd(this, performanceTimer);
             }
             catch (Exception e)
@@ -1808,8 +1811,8 @@ namespace STM
                LoggerClient.Log.LogInformation(SettingsManager.ModuleName, "Raising event " + "Session State Changed");
                performanceTimer = PerformanceTimer.EventStart();
                RaiseEventStart();
-               raise_eventSessionStateChanged(a_pClassRoom, a_pSession, a_pStateList);
-               RaiseEventEnd();
+               try { raise_eventSessionStateChanged(a_pClassRoom, a_pSession, a_pStateList); }
+               finally { RaiseEventEnd(); }
                PerformanceTimer.EventEnd(this, performanceTimer);
             }
             catch (Exception e)
@@ -1834,8 +1837,8 @@ namespace STM
                LoggerClient.Log.LogInformation(SettingsManager.ModuleName, "Raising event " + "User State Changed");
                performanceTimer = PerformanceTimer.EventStart();
                RaiseEventStart();
-               raise_eventUserStateChanged(a_pClassRoom, a_pUser, a_pStateList);
-               RaiseEventEnd();
+               try { raise_eventUserStateChanged(a_pClassRoom, a_pUser, a_pStateList); }
+               finally { RaiseEventEnd(); }
                PerformanceTimer.EventEnd(this, performanceTimer);
             }
             catch (Exception e)
@@ -1858,8 +1861,8 @@ namespace STM
                LoggerClient.Log.LogInformation(SettingsManager.ModuleName, "Raising event " + "Service List Received");
                performanceTimer = PerformanceTimer.EventStart();
                RaiseEventStart();
-               raise_eventServiceListReceived(a_pServiceList);
-               RaiseEventEnd();
+               try { raise_eventServiceListReceived(a_pServiceList); }
+               finally { RaiseEventEnd(); }
                PerformanceTimer.EventEnd(this, performanceTimer);
             }
             catch (Exception e)
@@ -1882,8 +1885,8 @@ namespace STM
                LoggerClient.Log.LogInformation(SettingsManager.ModuleName, "Raising event " + "ClassRoom Object Received");
                performanceTimer = PerformanceTimer.EventStart();
                RaiseEventStart();
-               raise_eventClassRoomObjectReceived(a_pFrom, a_pClassRoom, a_pObject);
-               RaiseEventEnd();
+               try { raise_eventClassRoomObjectReceived(a_pFrom, a_pClassRoom, a_pObject); }
+               finally { RaiseEventEnd(); }
                PerformanceTimer.EventEnd(this, performanceTimer);
             }
             catch (Exception e)
@@ -1906,8 +1909,8 @@ namespace STM
                LoggerClient.Log.LogInformation(SettingsManager.ModuleName, "Raising event " + "Session Object Received");
                performanceTimer = PerformanceTimer.EventStart();
                RaiseEventStart();
-               raise_eventSessionObjectReceived(a_pFrom, a_pClassRoom, a_pSession, a_pObject);
-               RaiseEventEnd();
+               try { raise_eventSessionObjectReceived(a_pFrom, a_pClassRoom, a_pSession, a_pObject); }
+               finally { RaiseEventEnd(); }
                PerformanceTimer.EventEnd(this, performanceTimer);
             }
             catch (Exception e)
@@ -1930,8 +1933,8 @@ namespace STM
                LoggerClient.Log.LogInformation(SettingsManager.ModuleName, "Raising event " + "User Object Received");
                performanceTimer = PerformanceTimer.EventStart();
                RaiseEventStart();
-               raise_eventUserObjectReceived(a_pFrom, a_pClassRoom, a_pObject);
-               RaiseEventEnd();
+               try { raise_eventUserObjectReceived(a_pFrom, a_pClassRoom, a_pObject); }
+               finally { RaiseEventEnd(); }
                PerformanceTimer.EventEnd(this, performanceTimer);
             }
             catch (Exception e)
@@ -1954,8 +1957,8 @@ namespace STM
                LoggerClient.Log.LogInformation(SettingsManager.ModuleName, "Raising event " + "Relay User Object Received");
                performanceTimer = PerformanceTimer.EventStart();
                RaiseEventStart();
-               raise_eventRelayUserObjectReceived(a_pFrom, a_pTo, a_pClassRoom, a_pObject);
-               RaiseEventEnd();
+               try { raise_eventRelayUserObjectReceived(a_pFrom, a_pTo, a_pClassRoom, a_pObject); }
+               finally { RaiseEventEnd(); }
                PerformanceTimer.EventEnd(this, performanceTimer);
             }
             catch (Exception e)
@@ -1978,8 +1981,8 @@ namespace STM
                LoggerClient.Log.LogInformation(SettingsManager.ModuleName, "Raising event " + "Service Object Received");
                performanceTimer = PerformanceTimer.EventStart();
                RaiseEventStart();
-               raise_eventServiceObjectReceived(a_pFrom, a_pClassRoom, a_pSession, a_pObject, a_strId);
-               RaiseEventEnd();
+               try { raise_eventServiceObjectReceived(a_pFrom, a_pClassRoom, a_pSession, a_pObject, a_strId); }
+               finally { RaiseEventEnd(); }
                PerformanceTimer.EventEnd(this, performanceTimer);
             }
             catch (Exception e)
@@ -2006,8 +2009,8 @@ namespace STM
             {
                performanceTimer = PerformanceTimer.EventStart();
                RaiseEventStart();
-               raise_eventAudioLevel(a_iMicLevel, a_iSpeakerLevel);
-               RaiseEventEnd();
+               try { raise_eventAudioLevel(a_iMicLevel, a_iSpeakerLevel); }
+               finally { RaiseEventEnd(); }
                PerformanceTimer.EventEnd(this, performanceTimer);
             }
             catch (Exception ex)
@@ -2032,8 +2035,8 @@ namespace STM
                 LoggerClient.Log.LogInformation(SettingsManager.ModuleName, "Raising event " + "Application Blocked");
                 performanceTimer = PerformanceTimer.EventStart();
                 RaiseEventStart();
-                raise_eventApplicationBlocked(a_AppName);
-                RaiseEventEnd();
+                try { raise_eventApplicationBlocked(a_AppName); }
+                finally { RaiseEventEnd(); }
                 PerformanceTimer.EventEnd(this, performanceTimer);
              }
              catch (Exception e)
@@ -2057,8 +2060,8 @@ namespace STM
                 LoggerClient.Log.LogInformation(SettingsManager.ModuleName, "Raising event " + "Application List Received");
                 performanceTimer = PerformanceTimer.EventStart();
                 RaiseEventStart();
-                raise_eventApplicationListReceived(a_pFrom, a_pList);
-                RaiseEventEnd();
+                try { raise_eventApplicationListReceived(a_pFrom, a_pList); }
+                finally { RaiseEventEnd(); }
                 PerformanceTimer.EventEnd(this, performanceTimer);
              }
              catch (Exception e)
@@ -2080,8 +2083,8 @@ namespace STM
                 LoggerClient.Log.LogInformation(SettingsManager.ModuleName, "Raising event " + "Lock window creating");
                 performanceTimer = PerformanceTimer.EventStart();
                 RaiseEventStart();
-                raise_eventLockWindowCreating (ref a_MainWindowControl);
-                RaiseEventEnd();
+                try { raise_eventLockWindowCreating (ref a_MainWindowControl); }
+                finally { RaiseEventEnd(); }
                 PerformanceTimer.EventEnd(this, performanceTimer);
              }
              catch (Exception e)
@@ -2106,8 +2109,8 @@ namespace STM
                 LoggerClient.Log.LogInformation(SettingsManager.ModuleName, "Raising event " + "Snapshot Received");
                 performanceTimer = PerformanceTimer.EventStart();
                 RaiseEventStart();
-                raise_eventSnapshotReceived(a_Classroom, a_Sender, a_Bitmap);
-                RaiseEventEnd();
+                try { raise_eventSnapshotReceived(a_Classroom, a_Sender, a_Bitmap); }
+                finally { RaiseEventEnd(); }
                 PerformanceTimer.EventEnd(this, performanceTimer);
              }
              catch (Exception e)
@@ -2132,8 +2135,8 @@ namespace STM
                 LoggerClient.Log.LogInformation(SettingsManager.ModuleName, "Raising event " + "Screen Transfer Start");
                 performanceTimer = PerformanceTimer.EventStart();
                 RaiseEventStart();
-                raise_eventScreenTransferStart(a_pFrom, ref a_View);
-                RaiseEventEnd();
+                try { raise_eventScreenTransferStart(a_pFrom, ref a_View); }
+                finally { RaiseEventEnd(); }
                 PerformanceTimer.EventEnd(this, performanceTimer);
              }
              catch (Exception e)
@@ -2156,8 +2159,8 @@ namespace STM
                 LoggerClient.Log.LogInformation(SettingsManager.ModuleName, "Raising event " + "Screen Transfer Stop");
                 performanceTimer = PerformanceTimer.EventStart();
                 RaiseEventStart();
-                raise_eventScreenTransferStop(a_pFrom);
-                RaiseEventEnd();
+                try { raise_eventScreenTransferStop(a_pFrom); }
+                finally { RaiseEventEnd(); }
                 PerformanceTimer.EventEnd(this, performanceTimer);
              }
              catch (Exception e)
@@ -2185,8 +2188,8 @@ namespace STM
                 LoggerClient.Log.LogInformation(SettingsManager.ModuleName, "Raising event " + "Thumbnail Receive Start");
                 performanceTimer = PerformanceTimer.EventStart();
                 RaiseEventStart();
-                raise_eventThumbnailReceiveStart(a_pFrom, window);
-                RaiseEventEnd();
+                try { raise_eventThumbnailReceiveStart(a_pFrom, window); }
+                finally { RaiseEventEnd(); }
                 PerformanceTimer.EventEnd(this, performanceTimer);
              }
              catch (Exception e)
@@ -2209,8 +2212,8 @@ namespace STM
                 LoggerClient.Log.LogInformation(SettingsManager.ModuleName, "Raising event " + "Thumbnail Received Start");
                 performanceTimer = PerformanceTimer.EventStart();
                 RaiseEventStart();
-                raise_eventThumbnailReceived(a_Classroom, a_Sender, a_Bitmap);
-                RaiseEventEnd();
+                try { raise_eventThumbnailReceived(a_Classroom, a_Sender, a_Bitmap); }
+                finally { RaiseEventEnd(); }
                 PerformanceTimer.EventEnd(this, performanceTimer);
              }
              catch (Exception e)
@@ -2233,8 +2236,8 @@ namespace STM
                 LoggerClient.Log.LogInformation(SettingsManager.ModuleName, "Raising event " + "Thumbnail Receive Stop");
                 performanceTimer = PerformanceTimer.EventStart();
                 RaiseEventStart();
-                raise_eventThumbnailReceiveStop(a_pFrom);
-                RaiseEventEnd();
+                try { raise_eventThumbnailReceiveStop(a_pFrom); }
+                finally { RaiseEventEnd(); }
                 PerformanceTimer.EventEnd(this, performanceTimer);
              }
              catch (Exception e)
@@ -2258,8 +2261,8 @@ namespace STM
                 LoggerClient.Log.LogInformation(SettingsManager.ModuleName, "Raising event " + "Remote Control Start");
                 performanceTimer = PerformanceTimer.EventStart();
                 RaiseEventStart();
-                raise_eventRemoteControlStart(a_pTo, ref a_View);
-                RaiseEventEnd();
+                try { raise_eventRemoteControlStart(a_pTo, ref a_View); }
+                finally { RaiseEventEnd(); }
                 PerformanceTimer.EventEnd(this, performanceTimer);
              }
              catch (Exception e)
@@ -2282,8 +2285,8 @@ namespace STM
                 LoggerClient.Log.LogInformation(SettingsManager.ModuleName, "Raising event " + "Remote Control Stop");
                 performanceTimer = PerformanceTimer.EventStart();
                 RaiseEventStart();
-                raise_eventRemoteControlStop(a_pTo);
-                RaiseEventEnd();
+                try { raise_eventRemoteControlStop(a_pTo); }
+                finally { RaiseEventEnd(); }
                 PerformanceTimer.EventEnd(this, performanceTimer);
              }
              catch (Exception e)
@@ -2306,8 +2309,8 @@ namespace STM
                 LoggerClient.Log.LogInformation(SettingsManager.ModuleName, "Raising event " + "Remote Control Screen Size");
                 performanceTimer = PerformanceTimer.EventStart();
                 RaiseEventStart();
-                raise_eventRemoteControlScreenSize(a_pTo, a_iWidth, a_iHeight);
-                RaiseEventEnd();
+                try { raise_eventRemoteControlScreenSize(a_pTo, a_iWidth, a_iHeight); }
+                finally { RaiseEventEnd(); }
                 PerformanceTimer.EventEnd(this, performanceTimer);
              }
              catch (Exception e)
@@ -2331,8 +2334,8 @@ namespace STM
                 LoggerClient.Log.LogInformation(SettingsManager.ModuleName, "Raising event " + "Screen Record Start");
                 performanceTimer = PerformanceTimer.EventStart();
                 RaiseEventStart();
-                raise_eventScreenRecordStart(filename);
-                RaiseEventEnd();
+                try { raise_eventScreenRecordStart(filename); }
+                finally { RaiseEventEnd(); }
                 PerformanceTimer.EventEnd(this, performanceTimer);
              }
              catch (Exception e)
@@ -2355,8 +2358,8 @@ namespace STM
                 LoggerClient.Log.LogInformation(SettingsManager.ModuleName, "Raising event " + "Screen Record Stop");
                 performanceTimer = PerformanceTimer.EventStart();
                 RaiseEventStart();
-                raise_eventScreenRecordStop(filename);
-                RaiseEventEnd();
+                try { raise_eventScreenRecordStop(filename); }
+                finally { RaiseEventEnd(); }
                 PerformanceTimer.EventEnd(this, performanceTimer);
              }
              catch (Exception e)
@@ -2382,8 +2385,8 @@ namespace STM
                 RaiseEventStart();
                 // The annotation is passed by ref, but the change only reaches the local
                 // parameter. The caller's reference is left as it was.
-                raise_eventPlayerAnnotationCallback(a_Type, ref a_Annotation);
-                RaiseEventEnd();
+                try { raise_eventPlayerAnnotationCallback(a_Type, ref a_Annotation); }
+                finally { RaiseEventEnd(); }
                 PerformanceTimer.EventEnd(this, performanceTimer);
              }
              catch (Exception e)
@@ -2404,8 +2407,8 @@ namespace STM
              {
                 performanceTimer = PerformanceTimer.EventStart();
                 RaiseEventStart();
-                raise_eventPlayerEventCallback(a_PlayerEvent);
-                RaiseEventEnd();
+                try { raise_eventPlayerEventCallback(a_PlayerEvent); }
+                finally { RaiseEventEnd(); }
                 PerformanceTimer.EventEnd(this, performanceTimer);
              }
              catch (Exception ex)
@@ -2428,8 +2431,8 @@ namespace STM
                 LoggerClient.Log.LogInformation(SettingsManager.ModuleName, "Raising event " + "Player TimelineInfo");
                 performanceTimer = PerformanceTimer.EventStart();
                 RaiseEventStart();
-                raise_eventPlayerTimelineInfo(info);
-                RaiseEventEnd();
+                try { raise_eventPlayerTimelineInfo(info); }
+                finally { RaiseEventEnd(); }
                 PerformanceTimer.EventEnd(this, performanceTimer);
              }
              catch (Exception e)
@@ -2452,8 +2455,8 @@ namespace STM
                 LoggerClient.Log.LogInformation(SettingsManager.ModuleName, "Raising event " + "Player About To Open File");
                 performanceTimer = PerformanceTimer.EventStart();
                 RaiseEventStart();
-                raise_eventPlayerAboutToOpenFile();
-                RaiseEventEnd();
+                try { raise_eventPlayerAboutToOpenFile(); }
+                finally { RaiseEventEnd(); }
                 PerformanceTimer.EventEnd(this, performanceTimer);
              }
              catch (Exception e)
@@ -2477,8 +2480,8 @@ namespace STM
                 LoggerClient.Log.LogInformation(SettingsManager.ModuleName, "Raising event " + "Mixer Volume Changed");
                 performanceTimer = PerformanceTimer.EventStart();
                 RaiseEventStart();
-                raise_eventMixerVolumeChanged(sender, args);
-                RaiseEventEnd();
+                try { raise_eventMixerVolumeChanged(sender, args); }
+                finally { RaiseEventEnd(); }
                 PerformanceTimer.EventEnd(this, performanceTimer);
              }
              catch (Exception e)
@@ -2501,8 +2504,8 @@ namespace STM
                 LoggerClient.Log.LogInformation(SettingsManager.ModuleName, "Raising event " + "Mixer Mute Changed");
                 performanceTimer = PerformanceTimer.EventStart();
                 RaiseEventStart();
-                raise_eventMixerSidetoneChanged(sender, args);
-                RaiseEventEnd();
+                try { raise_eventMixerSidetoneChanged(sender, args); }
+                finally { RaiseEventEnd(); }
                 PerformanceTimer.EventEnd(this, performanceTimer);
              }
              catch (Exception e)
@@ -2525,8 +2528,8 @@ namespace STM
                 LoggerClient.Log.LogInformation(SettingsManager.ModuleName, "Raising event " + "Mixer Audio Device Event Occured");
                 performanceTimer = PerformanceTimer.EventStart();
                 RaiseEventStart();
-                raise_eventMixerAudioDeviceEventOccured(sender, args);
-                RaiseEventEnd();
+                try { raise_eventMixerAudioDeviceEventOccured(sender, args); }
+                finally { RaiseEventEnd(); }
                 PerformanceTimer.EventEnd(this, performanceTimer);
              }
              catch (Exception e)
@@ -2551,8 +2554,8 @@ namespace STM
                 LoggerClient.Log.LogInformation(SettingsManager.ModuleName, "Raising event " + "Folder Share");
                 performanceTimer = PerformanceTimer.EventStart();
                 RaiseEventStart();
-                raise_eventFolderShare(a_Args);
-                RaiseEventEnd();
+                try { raise_eventFolderShare(a_Args); }
+                finally { RaiseEventEnd(); }
                 PerformanceTimer.EventEnd(this, performanceTimer);
              }
              catch (Exception e)
@@ -2575,8 +2578,8 @@ namespace STM
                 LoggerClient.Log.LogInformation(SettingsManager.ModuleName, "Raising event " + "File List Received");
                 performanceTimer = PerformanceTimer.EventStart();
                 RaiseEventStart();
-                raise_eventFileListReceived(a_Args);
-                RaiseEventEnd();
+                try { raise_eventFileListReceived(a_Args); }
+                finally { RaiseEventEnd(); }
                 PerformanceTimer.EventEnd(this, performanceTimer);
              }
              catch (Exception e)
@@ -2599,8 +2602,8 @@ namespace STM
                 LoggerClient.Log.LogInformation(SettingsManager.ModuleName, "Raising event " + "Share List Received");
                 performanceTimer = PerformanceTimer.EventStart();
                 RaiseEventStart();
-                raise_eventShareListReceived(a_Args);
-                RaiseEventEnd();
+                try { raise_eventShareListReceived(a_Args); }
+                finally { RaiseEventEnd(); }
                 PerformanceTimer.EventEnd(this, performanceTimer);
              }
              catch (Exception e)
@@ -2623,8 +2626,8 @@ namespace STM
                 LoggerClient.Log.LogInformation(SettingsManager.ModuleName, "Raising event " + "Start File Send");
                 performanceTimer = PerformanceTimer.EventStart();
                 RaiseEventStart();
-                raise_eventFileStartSend(a_Args);
-                RaiseEventEnd();
+                try { raise_eventFileStartSend(a_Args); }
+                finally { RaiseEventEnd(); }
                 PerformanceTimer.EventEnd(this, performanceTimer);
              }
              catch (Exception e)
@@ -2647,8 +2650,8 @@ namespace STM
                 LoggerClient.Log.LogInformation(SettingsManager.ModuleName, "Raising event " + "Start File Receive");
                 performanceTimer = PerformanceTimer.EventStart();
                 RaiseEventStart();
-                raise_eventFileStartReceive(a_Args);
-                RaiseEventEnd();
+                try { raise_eventFileStartReceive(a_Args); }
+                finally { RaiseEventEnd(); }
                 PerformanceTimer.EventEnd(this, performanceTimer);
              }
              catch (Exception e)
@@ -2671,8 +2674,8 @@ namespace STM
                 LoggerClient.Log.LogInformation(SettingsManager.ModuleName, "Raising event " + "Raise Folder Updated");
                 performanceTimer = PerformanceTimer.EventStart();
                 RaiseEventStart();
-                raise_eventFolderUpdated(a_Args);
-                RaiseEventEnd();
+                try { raise_eventFolderUpdated(a_Args); }
+                finally { RaiseEventEnd(); }
                 PerformanceTimer.EventEnd(this, performanceTimer);
              }
              catch (Exception e)
@@ -2696,8 +2699,8 @@ namespace STM
                 LoggerClient.Log.LogInformation(SettingsManager.ModuleName, "Raising event " + "Streamer servers Received");
                 performanceTimer = PerformanceTimer.EventStart();
                 RaiseEventStart();
-                raise_eventStreamerServersReceived(a_Args);
-                RaiseEventEnd();
+                try { raise_eventStreamerServersReceived(a_Args); }
+                finally { RaiseEventEnd(); }
                 PerformanceTimer.EventEnd(this, performanceTimer);
              }
              catch (Exception e)
@@ -2722,8 +2725,8 @@ namespace STM
                 LoggerClient.Log.LogInformation(SettingsManager.ModuleName, "Raising event " + "License ");
                 performanceTimer = PerformanceTimer.EventStart();
                 RaiseEventStart();
-                raise_eventLicense(reply);
-                RaiseEventEnd();
+                try { raise_eventLicense(reply); }
+                finally { RaiseEventEnd(); }
                 PerformanceTimer.EventEnd(this, performanceTimer);
              }
              catch (Exception e)
@@ -2748,8 +2751,8 @@ namespace STM
                 LoggerClient.Log.LogInformation(SettingsManager.ModuleName, "Raising event " + "Marker Closed");
                 performanceTimer = PerformanceTimer.EventStart();
                 RaiseEventStart();
-                raise_eventMarkerClosed ();
-                RaiseEventEnd();
+                try { raise_eventMarkerClosed (); }
+                finally { RaiseEventEnd(); }
                 PerformanceTimer.EventEnd(this, performanceTimer);
              }
              catch (Exception e)
@@ -2773,8 +2776,8 @@ namespace STM
                 LoggerClient.Log.LogInformation(SettingsManager.ModuleName, "Raising event " + "Relay User Created");
                 performanceTimer = PerformanceTimer.EventStart();
                 RaiseEventStart();
-                raise_eventRelayUserCreated (a_User);
-                RaiseEventEnd();
+                try { raise_eventRelayUserCreated (a_User); }
+                finally { RaiseEventEnd(); }
                 PerformanceTimer.EventEnd(this, performanceTimer);
              }
              catch (Exception e)
@@ -2797,8 +2800,8 @@ namespace STM
                 LoggerClient.Log.LogInformation(SettingsManager.ModuleName, "Raising event " + "Relay User Removed");
                 performanceTimer = PerformanceTimer.EventStart();
                 RaiseEventStart();
-                raise_eventRelayUserRemoved (a_User);
-                RaiseEventEnd();
+                try { raise_eventRelayUserRemoved (a_User); }
+                finally { RaiseEventEnd(); }
                 PerformanceTimer.EventEnd(this, performanceTimer);
              }
              catch (Exception e)
@@ -2821,8 +2824,8 @@ namespace STM
           if (AllowRaise)
           {
              RaiseEventStart();
-             raise_eventUpdateTransferStarted(src, dst);
-             RaiseEventEnd();
+             try { raise_eventUpdateTransferStarted(src, dst); }
+             finally { RaiseEventEnd(); }
           }
        }
 
@@ -2831,8 +2834,8 @@ namespace STM
           if (AllowRaise)
           {
              RaiseEventStart();
-             raise_eventUpdateTransferFinished(src, dst);
-             RaiseEventEnd();
+             try { raise_eventUpdateTransferFinished(src, dst); }
+             finally { RaiseEventEnd(); }
           }
        }
 
@@ -2841,8 +2844,8 @@ namespace STM
           if (AllowRaise)
           {
              RaiseEventStart();
-             raise_eventUpdateTransferError(src, dst, error);
-             RaiseEventEnd();
+             try { raise_eventUpdateTransferError(src, dst, error); }
+             finally { RaiseEventEnd(); }
           }
        }
 
@@ -2854,8 +2857,8 @@ namespace STM
           if (AllowRaise)
           {
              RaiseEventStart();
-             raise_eventKeyboardDriverError();
-             RaiseEventEnd();
+             try { raise_eventKeyboardDriverError(); }
+             finally { RaiseEventEnd(); }
           }
        }
        #endregion
@@ -2958,8 +2961,8 @@ namespace STM
                   // DynamicInvoke binds m_pArgs to the delegate's parameters at run time. A count
                   // or type mismatch, or an exception thrown by the handler, lands in the general
                   // catch below, and the rest of the queue waits for the next loop pass.
-                  event_delegate.m_pEvent.DynamicInvoke(event_delegate.m_pArgs);
-                  RaiseEventEnd();
+                  try { event_delegate.m_pEvent.DynamicInvoke(event_delegate.m_pArgs); }
+                  finally { RaiseEventEnd(); }
                }
 
                Utils.Database.ExitSafeSection();

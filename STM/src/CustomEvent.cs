@@ -33,7 +33,12 @@ internal class CustomEvent : Object, IEquatable<CustomEvent>, IEquatable<object>
   [return: MarshalAs(UnmanagedType.U1)]
   public override bool Equals(object otherObj)
   {
-      CustomEvent other = (CustomEvent)otherObj;
+      // The list of hooks also holds relay groups, which are never equal to a hook.
+      CustomEvent other = otherObj as CustomEvent;
+      if (other == null)
+      {
+          return false;
+      }
       int result;
       if (Event.Equals(other.Event) && Property.Equals(other.Property) && ItemType.Equals(other.ItemType))
       {
@@ -64,7 +69,7 @@ internal class RelayCustomEvent
   {
     bool result;
       bool result2;
-      if (o == null)
+      if (!(o is RelayCustomEvent))
       {
           result2 = false;
       }

@@ -118,6 +118,39 @@ public class StateManagerTests
         }
     }
 
+    [Fact]
+    public void AHandlerThatThrowsLeavesNoEventInFlightAndARelayUserUnhookedTakesItsCallbackAlong()
+    {
+        using (var room = new Classroom())
+        using (var student = new Student(room.Server))
+        {
+            student.WaitFor("me joined " + Classroom.Name);
+            // A handler of a raised event and one of a queued property hook throw; the events
+            // raised after them still arrive, and then none is left in flight.
+            student.Stm.Interface.Events.eventSessionUserChanged += (c, session, user, op) => { throw new InvalidOperationException(); };
+            student.Stm.Interface.Events.HookProperty("Tutor/Fail", new STMUserPropertyChanged((c, user, path, state, op) => { throw new InvalidOperationException(); }));
+            room.Tutor.Type("set Tutor/Fail now");
+            room.Tutor.Type("session S1");
+            room.Tutor.WaitFor("session S1 added");
+            room.Tutor.Type("add S1 " + student.Id);
+            student.WaitFor("session S1 user " + student.Id + " added");
+            room.Tutor.Type("set Tutor/Message after");
+            student.WaitFor("property " + room.TutorId + " Tutor/Message = after");
+            Utils.Events.WaitForEvents(true);
+            Assert.False(Utils.Events.AllowRaise);
+
+            // Each relay user's callback stays beside it when another user of the group unhooks.
+            IUser tutor = student.User(room.TutorId), me = student.User(student.Id);
+            STMItemPropertyChangedForUser toTutor = (user, c, item, path, state, op) => { }, toMe = (user, c, item, path, state, op) => { };
+            Utils.Events.HookProperty(tutor, "Answer", toTutor);
+            Utils.Events.HookProperty(me, "Answer", toMe);
+            Assert.True(Utils.Events.UnhookAllProperties(tutor));
+            RelayCustomEvent hook = Utils.Events.GetRelayPropertyEvents("Answer").Single();
+            Assert.Equal(new object[] { me }, hook.Users.ToArray());
+            Assert.Equal(new object[] { toMe }, hook.Events.ToArray());
+        }
+    }
+
     static LicenseReply Reply(Student student)
     {
         Assert.True(student.Licences.TryTake(out LicenseReply reply, 30000), "no licence reply");
