@@ -353,8 +353,8 @@ public sealed class MainForm : Form, IPlayerApi, IPropertyContainer<TProperty>, 
     {
         Int32 index = 0;
 
-        // get current device
-        StudyAudioDevice dev_o = StudyAudioDevice.kVoice;
+        // get current device (written into the boxed value)
+        Enum dev_o = StudyAudioDevice.kVoice;
         mixer.GetActiveCaptureDevice(dev_o);
 
         // select VoIP device
@@ -373,7 +373,7 @@ public sealed class MainForm : Form, IPlayerApi, IPropertyContainer<TProperty>, 
         waitDialog.ShowDialog(this);
 
         // restore device selecion
-        mixer.SelectActiveCaptureDevice(dev_o);
+        mixer.SelectActiveCaptureDevice((StudyAudioDevice)dev_o);
         waitDialog.Dispose();
 
         MessageBox.Show(localization.GetString(Resources.StringFileExtractionCompleted, Resources.StringInformation), Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -385,8 +385,8 @@ public sealed class MainForm : Form, IPlayerApi, IPropertyContainer<TProperty>, 
     {
         Int32 index = 0;
 
-        // get current device
-        StudyAudioDevice dev_o = StudyAudioDevice.kVoice;
+        // get current device (written into the boxed value)
+        Enum dev_o = StudyAudioDevice.kVoice;
         mixer.GetActiveCaptureDevice(dev_o);
 
         // select Karaoke microphone
@@ -403,7 +403,7 @@ public sealed class MainForm : Form, IPlayerApi, IPropertyContainer<TProperty>, 
         waitDialog.ShowDialog(this);
 
         // restore device selecion
-        mixer.SelectActiveCaptureDevice(dev_o);
+        mixer.SelectActiveCaptureDevice((StudyAudioDevice)dev_o);
         waitDialog.Dispose();
 
         MessageBox.Show(localization.GetString(Resources.StringFileExtractionCompleted, Resources.StringInformation), Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -772,13 +772,14 @@ public sealed class MainForm : Form, IPlayerApi, IPropertyContainer<TProperty>, 
             AddTrackAnnotations(timeline);
         }
 
-        // write the transcript
+        // write the transcript; the flag is cleared first, as the save may finish before
+        // EventCall returns
+        xmlDone = false;
         xmlParser = new CXmlParser(this);
         xmlParser.SetEventCall(TEventCall.kSaveXml);
         xmlParser.EventCall();
 
         // wait until it finishes
-        xmlDone = false;
         // The wait ends only when EventCall receives kClose and sets xmlDone. This runs on the
         // conversion or recording thread, not the UI thread, so polling here does not freeze the
         // form.

@@ -119,6 +119,8 @@ public class ExtractionToolTests
             .When<MainForm>(f => f.GetState() == FormState.file_selection_from_file, f =>
             {
                 tool = f;
+                // The student last recorded from line in.
+                ToolRun.Field<Mixer>(f, "mixer").SelectActiveCaptureDevice(StudyAudioDevice.kKaraoke);
                 RadioButton option = ToolRun.Find<RadioButton>(f, source);
                 Assert.True(option.Enabled);
                 option.Checked = true;
@@ -140,7 +142,7 @@ public class ExtractionToolTests
 
         Assert.Equal(new[] { "File extraction completed." }, messages);
         Assert.Equal(device, recording);
-        Assert.Equal(StudyAudioDevice.kVoice, ActiveCaptureDevice(tool));
+        Assert.Equal(StudyAudioDevice.kKaraoke, ActiveCaptureDevice(tool));
         string result = Path.Combine(output, file);
         if (file.EndsWith(".wav"))
         {
