@@ -521,11 +521,16 @@ namespace ContentWindow
                         string imageFileMime = "";
 
                         GetImageElementDataAsByteArray(backgroundImage, out imageData, out imageFileMime);
-                        xmlWriter.WriteStartElement("Background-Image");
-                        xmlWriter.WriteAttributeString("Index", (background + 1).ToString());
-                        xmlWriter.WriteAttributeString("Mime", imageFileMime);
-                        xmlWriter.WriteBase64(imageData, 0, imageData.Length);
-                        xmlWriter.WriteEndElement();
+                        // An unsupported url is skipped as in WriteImagesToXml, and still uses up
+                        // its number.
+                        if (imageData != null && imageFileMime != null)
+                        {
+                            xmlWriter.WriteStartElement("Background-Image");
+                            xmlWriter.WriteAttributeString("Index", (background + 1).ToString());
+                            xmlWriter.WriteAttributeString("Mime", imageFileMime);
+                            xmlWriter.WriteBase64(imageData, 0, imageData.Length);
+                            xmlWriter.WriteEndElement();
+                        }
                         background++;
                     }
                 }
@@ -543,7 +548,7 @@ namespace ContentWindow
                 foreach(string s in style)
                 {
                     string[] nameValue = s.Split(new char[] { ':' });
-                    if(nameValue[0].ToLowerInvariant() == "background-image")
+                    if(nameValue[0].Trim().ToLowerInvariant() == "background-image")
                     {
                         string value = "";
                         for (int i=1; i<nameValue.Length; i++)
@@ -656,7 +661,7 @@ namespace ContentWindow
                     string value = "";
                     for (int i=1; i<nameValue.Length; i++)
                         value += ":" + nameValue[i];
-                    if(name.ToLowerInvariant() != "background-image")
+                    if(name.Trim().ToLowerInvariant() != "background-image")
                         element.Style += ";" + nameValue[0] + " " + value;
                     else
                         element.Style += ";" + nameValue[0] + ": url(" + url + ")";
@@ -855,12 +860,12 @@ namespace ContentWindow
             }
 
             file = fileXml;
-            // Holds decoded HTML, not Base64. It stays empty for a path not ending in .xml, and it
-            // is null when the file has neither a PridelioContent nor a sanakocontent element.
+            // Holds decoded HTML, not Base64. It stays empty for a path not ending in .xml, and
+            // for a file with neither a PridelioContent nor a sanakocontent element.
             string exerciseContentInBase64 = "";
 
             if (fileXml.ToLowerInvariant().EndsWith(".xml"))
-                exerciseContentInBase64 = LoadHtmlFromXml(fileXml);
+                exerciseContentInBase64 = LoadHtmlFromXml(fileXml) ?? "";
 
             UpdateLoadedHtmlStyles(ref exerciseContentInBase64);
             // The page is shown by navigating to a temp HTML copy. DocumentCompleted then enables

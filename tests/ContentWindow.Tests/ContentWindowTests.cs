@@ -70,16 +70,43 @@ public class ContentWindowTests : IDisposable
     }
 
     [Fact]
-    public void AnExerciseFormWithNoContentSavesNothing()
+    public void AnExerciseSkipsABackgroundItCannotStoreAndKeepsOneAfterOtherStyles()
     {
+        byte[] png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNk+M9QDwADhgGAWjR9awAAAABJRU5ErkJggg==");
+        string page = "<html><head></head><body><p style=\"background-image: url(pattern.svg)\">Read.</p>"
+            + "<div style=\"color: red; background-image: url(paper.png)\">Answer.</div></body></html>";
+        string file = Path.Combine(folder, "exercise.xml");
+        File.WriteAllText(file, "<PridelioContent><Html>" + Convert.ToBase64String(Encoding.UTF8.GetBytes(page)) + "</Html><Images>"
+            + "<Background-Image Index=\"2\" Mime=\".png\">" + Convert.ToBase64String(png) + "</Background-Image></Images></PridelioContent>");
+
         using (var form = new ExerciseForm(false, parent, FormDockHelper.DockLocation.Left))
         {
-            string saved = null;
-            form.m_SaveRequest += f => saved = f;
-            Open(form, window => window.OpenContent(null));
+            Open(form, window => window.OpenContent(file));
 
             form.Save();
-            Assert.Null(saved);
+            XElement stored = XDocument.Load(file).Root.Element("Images").Elements("Background-Image").Single();
+            Assert.Equal("2", stored.Attribute("Index").Value);
+            Assert.Equal(png, Convert.FromBase64String(stored.Value));
+        }
+    }
+
+    [Fact]
+    public void AnExerciseFormWithNoContentSavesNothing()
+    {
+        // Nothing, and a file that holds no exercise.
+        string other = Path.Combine(folder, "other.xml");
+        File.WriteAllText(other, "<Answers />");
+        foreach (string content in new[] { null, other })
+        {
+            using (var form = new ExerciseForm(false, parent, FormDockHelper.DockLocation.Left))
+            {
+                string saved = null;
+                form.m_SaveRequest += f => saved = f;
+                Open(form, window => window.OpenContent(content));
+
+                form.Save();
+                Assert.Null(saved);
+            }
         }
     }
 
