@@ -2352,13 +2352,13 @@ namespace StudentApplication
                                 LoggerClient.Log.LogError(logIdPrefix + "_error", "ConnectivityApi deleteBookmarkAnnotation SetPropertyInt/EventCall");
                                 throw;
                             }
+                            // The reply uses the long form when text was given, so a caller that
+                            // passed text gets its index value and text echoed back.
+                            if (text == null)
+                                return new AnnotationOperationEventArgs(this.errorValue, index);
+                            else
+                                return new AnnotationOperationEventArgs(this.errorValue, index, indexValue, text);
                         }
-                        // The reply uses the long form when text was given, so a caller that
-                        // passed text gets its index value and text echoed back.
-                        if (text == null)
-                            return new AnnotationOperationEventArgs(this.errorValue, index);
-                        else
-                            return new AnnotationOperationEventArgs(this.errorValue, index, indexValue, text);
                     }
                 }
             }

@@ -75,6 +75,15 @@ namespace Mono.WebKit
             controlThread.Post(delegate { LoadPage(url, uri); }, null);
         }
 
+        /// <summary>
+        /// Loads the page shown again; without one there is nothing to load.
+        /// </summary>
+        internal void Reload()
+        {
+            if (document != null)
+                Open(document.Url);
+        }
+
         private void LoadPage(string url, Uri uri)
         {
             LoadStartedEventArgs started = new LoadStartedEventArgs(url, "");
@@ -149,8 +158,9 @@ namespace Mono.WebKit
         public bool Back() { throw WebBrowser.Unsupported("Back"); }
         public bool Forward() { throw WebBrowser.Unsupported("Forward"); }
         public void Home() { throw WebBrowser.Unsupported("Home"); }
-        public void Reload() { throw WebBrowser.Unsupported("Reload"); }
-        public void Reload(ReloadOption option) { throw WebBrowser.Unsupported("Reload"); }
+        // The control reloads the page when its window is enabled or disabled (Mono's modal dialogs).
+        public void Reload() { browser.Reload(); }
+        public void Reload(ReloadOption option) { browser.Reload(); }
         public void Stop() { throw WebBrowser.Unsupported("Stop"); }
         public void Go(int index) { throw WebBrowser.Unsupported("Go"); }
         public void Go(int index, bool relative) { throw WebBrowser.Unsupported("Go"); }

@@ -95,6 +95,16 @@ public class PlayerJobTests
             Assert.True(Seat.Eventually(() => Seconds(desktop) >= 2), "play " + desktop.Time);
             desktop.ClickPlayer(BookmarkSet, Marks);
             Assert.True(Seat.Eventually(() => Seconds(desktop) >= 4), "on " + desktop.Time);
+            // A second one at 00:04, selected in the list (the click on its half-shown row scrolls
+            // it to the top, where the next click plays it) and cleared: the player deletes that one.
+            desktop.ClickPlayer(BookmarkSet, Marks);
+            desktop.ClickPlayer(Stop, Row);
+            Assert.True(Seat.Eventually(() => desktop.Time == "00:00"), "stop " + desktop.Time);
+            desktop.Click(desktop.Player.X + 30, desktop.Player.Y + Marks + 22);
+            desktop.Click(desktop.Player.X + 30, desktop.Player.Y + Marks + 6);
+            Assert.True(Seat.Eventually(() => Seconds(desktop) >= 4), "second " + desktop.Time);
+            desktop.ClickPlayer(BookmarkClear, Marks);
+            Assert.True(Seat.Eventually(() => seat.Log("Student_main").Contains("Annotation to delete by GuiSlot value")), "the second bookmark is still there");
             desktop.ClickPlayer(Stop, Row);
             Assert.True(Seat.Eventually(() => desktop.Time == "00:00"), "stop " + desktop.Time);
             desktop.Click(desktop.Player.X + 30, desktop.Player.Y + Marks + 6);
@@ -171,6 +181,14 @@ public class PlayerJobTests
             desktop.Answer("Open", "exercise.mff");
             Assert.True(Seat.Eventually(() => Holds(desktop, "exercise.mff", "00:03")), "exercise " + Length(desktop));
             Assert.True(Seat.Eventually(() => desktop.Shows("Exercise")), "no exercise");
+
+            // The next lesson, opened through the file dialog (which disables the windows, and
+            // the exercise page reloads), brings its own exercise.
+            File.WriteAllText(Path.Combine(MyFiles(seat), "drill.mff"), File.ReadAllText(Path.Combine(MyFiles(seat), "exercise.mff")).Replace("gaps.xml", "drill.xml"));
+            desktop.Menu("File", 1);
+            desktop.Answer("Open", "drill.mff");
+            Assert.True(Seat.Eventually(() => Holds(desktop, "drill.mff", "00:03")), "drill " + Length(desktop));
+            Assert.True(Seat.Eventually(() => seat.Log("Exerciseform").Contains("drill.xml")), "the exercise was not loaded");
         }
     }
 

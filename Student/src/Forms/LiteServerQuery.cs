@@ -27,6 +27,7 @@ namespace StudentApplication.Forms
 
         // default value for return -- will not be changed unless the user clicks ok
         DialogResult = DialogResult.Cancel;
+        this.comboBoxServerName.KeyDown += new System.Windows.Forms.KeyEventHandler(comboBoxServerName_KeyDown);
 
         // Without both, the window keeps its designer size and gets no button area, so only Return
         // or Escape in the combo box closes it.
@@ -48,7 +49,6 @@ namespace StudentApplication.Forms
         // build up the button area
         cpopwba = new PopupWindowButtonAreaControl(PopupControlButton.ApplyWord, styleGuide, bmpLibrary);
         cpopwba.EventButton += new PopupButtonControlEventHandler(cpopwba_EventButton);
-        this.comboBoxServerName.KeyDown += new System.Windows.Forms.KeyEventHandler(comboBoxServerName_KeyDown);
 
         // add in everything
         this.Controls.Add(this.cpopwba);
