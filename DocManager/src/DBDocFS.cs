@@ -94,10 +94,13 @@ namespace DocManager
           }
           else if (val.Equals(SYNEVELCommon.SYNEVELCommonDefs.RROBJ_DOCSTATE_NAME_OPENED))
           {
-            // Process.Start on a file name opens it in its associated application; it can return
-            // null when an existing process handles the file, and then the next line throws.
+            // Process.Start on a file name opens it in its associated application; it returns
+            // null when an existing process handles the file, and then there is no process to watch.
             Process = System.Diagnostics.Process.Start(Name);
-            Process.EnableRaisingEvents = true;
+            if (Process != null)
+            {
+              Process.EnableRaisingEvents = true;
+            }
           }
         }
       }

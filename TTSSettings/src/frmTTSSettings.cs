@@ -489,8 +489,8 @@ namespace TTSSettings
 			if (od.ShowDialog() == DialogResult.OK)
 			{
 				// Only the first selected file is read, even though Multiselect is on. When the
-				// file has a byte order mark, it overrides the UTF-7 default.
-				System.IO.StreamReader sr = new System.IO.StreamReader(od.FileName, System.Text.Encoding.UTF7, true);
+				// file has a byte order mark, it overrides the UTF-8 default.
+				System.IO.StreamReader sr = new System.IO.StreamReader(od.FileName, System.Text.Encoding.UTF8, true);
 				TextBox.Text = sr.ReadToEnd();
 				sr.Close();
 				sr.Dispose();
