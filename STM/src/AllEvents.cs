@@ -1278,6 +1278,7 @@ namespace STM
                   {
                      relayCustomEvent.Events.RemoveAt(j);
                      relayCustomEvent.Users.RemoveAt(j);
+                     j--;
 
                      // A relay group is dropped once its last callback is removed, so an empty
                      // group never stays in the list.

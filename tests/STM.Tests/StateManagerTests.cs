@@ -148,6 +148,10 @@ public class StateManagerTests
             RelayCustomEvent hook = Utils.Events.GetRelayPropertyEvents("Answer").Single();
             Assert.Equal(new object[] { me }, hook.Users.ToArray());
             Assert.Equal(new object[] { toMe }, hook.Events.ToArray());
+            // A callback hooked for two users in a row is unhooked for both, and the group goes.
+            Utils.Events.HookProperty(tutor, "Answer", toMe);
+            Assert.True(Utils.Events.UnhookProperty("Answer", toMe));
+            Assert.Null(Utils.Events.GetRelayPropertyEvents("Answer"));
         }
     }
 
