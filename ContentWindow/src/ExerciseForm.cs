@@ -121,12 +121,12 @@ namespace ContentWindow
         {
             FileInfo executable = new FileInfo(Application.ExecutablePath);
 
-            string normalize = string.Format(stylesheet_link, executable.Directory.Name + "\\" + "Exercise_normalize.css");
-            string pridelio = string.Format(stylesheet_link, executable.Directory.Name + "\\" + "Exercise_pridelio.css");
-            string bsccs = string.Format(stylesheet_link, executable.Directory.Name + "\\" + "HTML\\css\\bootstrap.css");
-            string bscminccs = string.Format(stylesheet_link, executable.Directory.Name + "\\" + "HTML\\css\\bootstrap.min.css");
-            string respccs = string.Format(stylesheet_link, executable.Directory.Name + "\\" + "HTML\\css\\responsive.min.css");
-            string respminccs = string.Format(stylesheet_link, executable.Directory.Name + "\\" + "HTML\\css\\responsive.min.css");
+            string normalize = string.Format(stylesheet_link, executable.Directory.FullName + "\\" + "Exercise_normalize.css");
+            string pridelio = string.Format(stylesheet_link, executable.Directory.FullName + "\\" + "Exercise_pridelio.css");
+            string bsccs = string.Format(stylesheet_link, executable.Directory.FullName + "\\" + "HTML\\css\\bootstrap.css");
+            string bscminccs = string.Format(stylesheet_link, executable.Directory.FullName + "\\" + "HTML\\css\\bootstrap.min.css");
+            string respccs = string.Format(stylesheet_link, executable.Directory.FullName + "\\" + "HTML\\css\\responsive.min.css");
+            string respminccs = string.Format(stylesheet_link, executable.Directory.FullName + "\\" + "HTML\\css\\responsive.min.css");
 
             blank = blank.Replace(style_tag, normalize + pridelio + bsccs + bscminccs + respccs + respminccs);
         }
@@ -145,11 +145,11 @@ namespace ContentWindow
 
             string stylesheets;
             stylesheets = string.Format(stylesheet_link, executable.Directory.FullName + "\\" + "Exercise_normalize.css");
-            stylesheets += string.Format(stylesheet_link, executable.Directory.Name + "\\" + "Exercise_pridelio.css");
-            stylesheets += string.Format(stylesheet_link, executable.Directory.Name + "\\" + "HTML\\css\\bootstrap.css");
-            stylesheets += string.Format(stylesheet_link, executable.Directory.Name + "\\" + "HTML\\css\\bootstrap.min.css");
-            stylesheets += string.Format(stylesheet_link, executable.Directory.Name + "\\" + "HTML\\css\\responsive.min.css");
-            stylesheets += string.Format(stylesheet_link, executable.Directory.Name + "\\" + "HTML\\css\\responsive.min.css");
+            stylesheets += string.Format(stylesheet_link, executable.Directory.FullName + "\\" + "Exercise_pridelio.css");
+            stylesheets += string.Format(stylesheet_link, executable.Directory.FullName + "\\" + "HTML\\css\\bootstrap.css");
+            stylesheets += string.Format(stylesheet_link, executable.Directory.FullName + "\\" + "HTML\\css\\bootstrap.min.css");
+            stylesheets += string.Format(stylesheet_link, executable.Directory.FullName + "\\" + "HTML\\css\\responsive.min.css");
+            stylesheets += string.Format(stylesheet_link, executable.Directory.FullName + "\\" + "HTML\\css\\responsive.min.css");
 
             if (!html.Contains(stylesheets))
                 html = html.Replace("</HEAD>", stylesheets + "</HEAD>");

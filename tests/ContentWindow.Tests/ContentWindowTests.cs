@@ -3,6 +3,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Linq;
@@ -66,6 +67,18 @@ public class ContentWindowTests : IDisposable
             form.Save();
             Assert.Equal(file, saved);
             Assert.Equal(page, Encoding.UTF8.GetString(Convert.FromBase64String(XDocument.Load(file).Root.Element("Html").Value)));
+        }
+
+        // A page whose head closes in capitals gets the stylesheets of the program's folder: the
+        // page itself is in the temp folder, so a link must hold the whole path.
+        File.WriteAllText(file, "<PridelioContent><Html>" + Convert.ToBase64String(Encoding.UTF8.GetBytes(page.Replace("</head>", "</HEAD>"))) + "</Html><Images /></PridelioContent>");
+        using (var form = new ExerciseForm(false, parent, FormDockHelper.DockLocation.Left))
+        {
+            Open(form, window => window.OpenContent(file));
+            form.Save();
+            string[] links = Regex.Matches(Encoding.UTF8.GetString(Convert.FromBase64String(XDocument.Load(file).Root.Element("Html").Value)), "href=\"([^\"]*)\"").Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
+            Assert.Equal(6, links.Length);
+            Assert.All(links, link => Assert.StartsWith(Path.GetDirectoryName(Application.ExecutablePath) + "\\", link));
         }
     }
 
