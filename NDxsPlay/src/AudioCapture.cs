@@ -16,7 +16,7 @@ using NDxNet.Device;
 
 namespace NDxsPlay
 {
-	/// <summary>Plays an audio file through a DirectShow filter graph and prepares a WAV file writer</summary>
+	/// <summary>Plays an audio file through a DirectShow filter graph and prepares a WAV file writer for the file's name with ".wav" added</summary>
 	[PermissionSet(SecurityAction.Demand, Name = "FullTrust")]
 	public class AudioCapture : IDisposable
 	{
@@ -299,7 +299,7 @@ namespace NDxsPlay
 			pSink.SetMode(1);
 			
 			AMMediaType mediaType = new AMMediaType();
-			((IFileSinkFilter)pSink).SetFileName(aFilename, mediaType);
+			((IFileSinkFilter)pSink).SetFileName(aFilename + ".wav", mediaType);
 		}
 
 		/// <summary>Plays the loaded audio file</summary>
